@@ -1,0 +1,37 @@
+using ProtoBuf;
+
+namespace Dorvimex.Core.DataStructures
+{
+    [ProtoContract]
+    public class DorvimexTuple<T1, T2, T3, T4, T5>
+    {
+        /// <summary>
+        /// Tags 10 to 50 are the stored layout; give any new item a fresh tag.
+        /// </summary>
+        [ProtoMember(10)]  public T1 item1 = default(T1);
+        [ProtoMember(20)]  public T2 item2 = default(T2);
+        [ProtoMember(30)]  public T3 item3 = default(T3);
+        [ProtoMember(40)]  public T4 item4 = default(T4);
+        [ProtoMember(50)]  public T5 item5 = default(T5);
+
+        public DorvimexTuple(T1 item1, T2 item2, T3 item3, T4 item4, T5 item5)
+        {
+            this.item1 = item1;
+            this.item2 = item2;
+            this.item3 = item3;
+            this.item4 = item4;
+            this.item5 = item5;
+        }
+
+        public DorvimexTuple() { }
+
+        /// <summary>
+        /// An overload, not an override of object.Equals, so == and collections still use reference
+        /// equality.
+        /// </summary>
+        public bool Equals(DorvimexTuple<T1, T2, T3, T4, T5> obj)
+        {
+            return item1.Equals(obj.item1) && item2.Equals(obj.item2) && item3.Equals(obj.item3) && item4.Equals(obj.item4) && item5.Equals(obj.item5);
+        }
+    }
+}

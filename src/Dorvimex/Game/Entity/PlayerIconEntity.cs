@@ -1,0 +1,37 @@
+using UnityEngine;
+
+using ProtoBuf;
+
+using Dorvimex.Core.Data;
+using Dorvimex.Core.Net;
+using Dorvimex.Core.Libraries.CSV;
+
+namespace Dorvimex.Game.Entity
+{
+    /// <summary>
+    /// Maps a player icon id to its asset name.
+    /// </summary>
+    [ProtoContract]
+    public class PlayerIconExcelEntity : DataWithID<int>
+    {
+        [ProtoMember(10)]
+        [CSVData("ID", Translator = "StringToInt")]
+        public int Id { get; set; }
+
+        [ProtoMember(20)]
+        [CSVData("Name")]
+        public string Name { get; set; }
+
+        public override int ID
+        {
+            get
+            {
+                return this.Id;
+            }
+        }
+    }
+    public class PlayerIconExcelManager : DataWithIDManager<PlayerIconExcelEntity, int>
+    {
+        public static PlayerIconExcelManager Instance = new PlayerIconExcelManager();
+    }
+}

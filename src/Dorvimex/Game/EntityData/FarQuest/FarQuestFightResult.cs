@@ -1,0 +1,9 @@
+namespace Dorvimex.Game.EntityData.FarQuest
+{
+    /// <summary>
+    /// No members; carries no data.
+    /// </summary>
+    public class FarQuestFightResult
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Implicit values 0 to 2; NotStart is the default of an unset field.
+/// </summary>
+public enum OSkillPrefabState
+{
+	NotStart,
+	WatingCheck,
+	Created
+}

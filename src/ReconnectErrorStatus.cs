@@ -1,0 +1,11 @@
+/// <summary>
+/// None is 0, so an unset status reads as no error.
+/// </summary>
+public enum ReconnectErrorStatus
+{
+	None,
+	ServerFileError,
+	GameVersionFileError,
+	ServerError,
+	GameVersionTooOld
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Detail screen that shows the picture passed in.
+/// </summary>
+public class SampleUI_HeroDetail : UIManager {
+
+	public Image HeroPicture;
+	
+	private static SampleUI_HeroDetail m_instance;
+	public static SampleUI_HeroDetail Instance 				{get{return m_instance;}}
+	
+
+
+	
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+	
+	void Awake(){
+		m_instance = this;
+	}
+
+
+
+	public void Show(Sprite pic){
+
+		// The base Show runs first, then the picture is set.
+		Show ();
+
+		HeroPicture.sprite = pic;
+
+	}
+	
+	public void OnOut_Click(){
+		
+		SampleUI_HeroList.Instance.Show ();
+	}
+
+	public void OnHintCampaign_Click(){
+		
+		// Passes this screen so the hint screen's back button returns here.
+		SampleUI_HintCampaign.Instance.Show (base.gameObject.GetComponent<UIManager>(), true);
+	}
+}

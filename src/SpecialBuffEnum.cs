@@ -1,0 +1,8 @@
+/// <summary>
+/// None is 0 and so the default of an unset field.
+/// </summary>
+public enum SpecialBuffEnum
+{
+	None,
+	EnlargeBuffEffect
+}
