@@ -3,17 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Utilities;
-using UnityEngine.SocialPlatforms;
 using Spine.Unity;
 using Spine;
 using UnityEngine.UI;
-using Dorvimex.UI;
-using Dorvimex.Game.Controller;
-using Dorvimex.Common;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Event;
 
 public partial class BattleContorller : MonoBehaviour
 {

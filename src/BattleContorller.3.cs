@@ -1,15 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DG.Tweening;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Service.RequestHandle;
-using Dorvimex.Protocol;
-using Dorvimex.Util;
-using Dorvimex.Game.ObscuredTypes;
 using System;
 
 public partial class BattleContorller : MonoBehaviour

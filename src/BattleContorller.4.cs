@@ -9,11 +9,8 @@ using UnityEngine.UI;
 
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Enums;
-using Dorvimex.Game.Misc;
 
 using Dorvimex.Game.IngameData;
-using Dorvimex.Game.Summit;
 using Dorvimex.Game.Photon.Operations;
 
 public partial class BattleContorller : MonoBehaviour

@@ -5,12 +5,10 @@ using Facebook.Unity;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Spine.Unity;
-using JetBrains.Annotations;
 using System;
 using System.Linq;
 using System.Collections;
 using UnityEngine.UI;
-using Stackmob;
 using Dorvimex.Core.Photon.Operations;
 using ExitGames.Client.Photon;
 

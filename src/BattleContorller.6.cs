@@ -2,13 +2,10 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Dorvimex.ClientContents.Data;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.IngameData;
-using Dorvimex.ClientContents.Data.BetaTest;
 using Spine;
-using Dorvimex.Game.PvPData;
 using System.Runtime.CompilerServices;
 
 public partial class BattleContorller : MonoBehaviour

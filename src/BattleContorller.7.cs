@@ -527,8 +527,6 @@ public partial class BattleContorller : MonoBehaviour
     {
     }
       
-    public delegate void UltimateCastDelegate();
-    public delegate void TutorialPauseDelegate();
 
     private void playStory(StoryPlayingTime storyPlayingTime, Action<int> finishStoryCallback)
     {

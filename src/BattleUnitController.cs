@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Network.Protocol;
 using System.Collections.Generic;
 using System;
-using Dorvimex.Core.Battle.FSM;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Utilities;

@@ -1,5 +1,4 @@
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Entity.XGameServerData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Entity;
 using System.Collections.Generic;

@@ -3,23 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Core.Http;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Core.Photon.Requests;
-using Dorvimex.Core.Photon.Responses;
 using Dorvimex.Core.Utilities;
-using Dorvimex.Game.Competition.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Photon.Objects;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Photon.Requests;
-using Dorvimex.Game.Photon.Responses;
 using Dorvimex.Game.Utilities;
 using Photon;
 using UnityEngine;
 using ExitGames.Client.Photon;
-using Dorvimex.Game.Avatar.UI;
-using Dorvimex.Core.Modules.Notification;
 
 public class ChatData
 {

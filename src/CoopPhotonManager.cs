@@ -11,7 +11,6 @@ using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
-using GoogleAnalyticsV4_Internal;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.Constant;
 using Dorvimex.Game.Photon.Operations;
 using System;
 using System.IO;
@@ -12,9 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Core.I18N;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Client.Utilities;
 
 public class DataManager : MonoBehaviour
 {

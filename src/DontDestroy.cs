@@ -8,7 +8,6 @@ using Dorvimex.Game.Photon;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.PhotonClient;
-using GoogleAnalyticsV4_Internal;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

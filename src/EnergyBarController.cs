@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.DataCenter.ResourceManager;
 using UnityEngine.UI;
 
 /// <summary>

@@ -2,7 +2,6 @@ using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
-using LitJson;
 using System;
 using System.Collections.Generic;
 

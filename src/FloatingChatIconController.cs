@@ -278,7 +278,7 @@ public class FloatingChatIconController : MonoBehaviour,IPointerClickHandler, IB
                 script.chatType.sprite = UI_ChatSystemPopUp.Instance.systemTag;
                 script.sender.text = PanelContentExcelManager.GetContentText("Chat_Announce");
             }
-            else if (chatMessage.chatMessageType == ChatMessageType.World)//世界頻道
+            else if (chatMessage.chatMessageType == ChatMessageType.ServerWide)//世界頻道
             {
                 script.chatType.sprite = UI_ChatSystemPopUp.Instance.worldTag;
             }

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game;
-using Dorvimex.Game.Managers;
 #endregion
 /// <summary>
 /// Friend panel.

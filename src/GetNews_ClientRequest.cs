@@ -1,8 +1,5 @@
 using UnityEngine;
 using Dorvimex.Game.Utilities;
-using ParadoxNotion.Serialization;
-using Dorvimex.Game.Entity.XGameServerData;
-using Dorvimex.Game.Client;
 using Dorvimex.Game.Photon.Operations;
 
 // Client Request

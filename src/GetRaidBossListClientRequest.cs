@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.XGameServerData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Dorvimex.Game.Entity;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Entity.XGameServerData;
 using Dorvimex.Game.Photon.Operations;
 using System.Collections.Generic;
 

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Data;
 using Dorvimex.Game.IngameData;
 
 /// <summary>

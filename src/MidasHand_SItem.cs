@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.LiveEvent;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
 

@@ -3,8 +3,6 @@ using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.ExcelEntity;
-using Dorvimex.Game.Managers;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using JPush;
 using System;

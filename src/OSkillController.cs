@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
-using DG.Tweening;
 using System.Collections;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.UI;
-using Dorvimex.Game.UI.PopUpMessage;
 using Dorvimex.Game.Utilities;
 using System;
 using System.Collections.Generic;

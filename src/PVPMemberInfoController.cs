@@ -43,13 +43,13 @@ public class PVPMemberInfoController : MonoBehaviour {
 	private bool isRealPVP;
 
 	// for SetGuild()
-	private Entity.PlayerArenaData testEnemyDate;
+	private PlayerArenaData testEnemyDate;
 
 	/// <summary>
 	/// Fills the pre-match panel for a normal arena or real-time PVP match. isRealPVP must be set
 	/// first because both rank-badge branches read it.
 	/// </summary>
-	public void Init(Entity.PlayerArenaData enemyData, bool isRealPVP = false){
+	public void Init(PlayerArenaData enemyData, bool isRealPVP = false){
 		this.isRealPVP = isRealPVP;
 		SetPlayerData ();
 		SetEnemyData (enemyData);
@@ -60,7 +60,7 @@ public class PVPMemberInfoController : MonoBehaviour {
 	/// The summit overload never sets isRealPVP, so it keeps its last value. Its SetDefaultData
 	/// hides the rank badges anyway.
 	/// </summary>
-	public void Init(Entity.PlayerSummitArenaData enemyData){
+	public void Init(PlayerSummitArenaData enemyData){
 		SetPlayerData ();
 		SetEnemyData (enemyData);
 		SetDefaultData (enemyData);
@@ -128,7 +128,7 @@ public class PVPMemberInfoController : MonoBehaviour {
 	/// Enemy power is summed over the keys of the defend team, with each hero's power computed
 	/// against the local player's data.
 	/// </summary>
-	private void SetEnemyData(Entity.PlayerArenaData enemyData){
+	private void SetEnemyData(PlayerArenaData enemyData){
 		if (null != enemyPowerText) {
 			int powerSum = 0;
 			foreach (HeroDBEntity hero in enemyData.arenaDefendTeam.Keys) {
@@ -175,7 +175,7 @@ public class PVPMemberInfoController : MonoBehaviour {
 	/// The summit enemy's power always shows 0 here. InitForSummit overwrites it when it is given
 	/// hero lists.
 	/// </summary>
-	private void SetEnemyData(Entity.PlayerSummitArenaData enemyData){
+	private void SetEnemyData(PlayerSummitArenaData enemyData){
 		if (null != enemyPowerText) {
 			int powerSum = 0;
 			enemyPowerText.text = powerSum.ToString ();
@@ -197,7 +197,7 @@ public class PVPMemberInfoController : MonoBehaviour {
 	/// and the guild display. Because it is public, it can refresh the panel without recomputing
 	/// team power.
 	/// </summary>
-	public void SetDefaultData(Entity.PlayerArenaData enemyData){
+	public void SetDefaultData(PlayerArenaData enemyData){
 		if (null != allyLvText) {
 			allyLvText.text = "Lv." + DataManager.Instance.GetPlayerData.playerDBEntity.levelData.level.ToString ();
 		}
@@ -291,7 +291,7 @@ public class PVPMemberInfoController : MonoBehaviour {
 	/// Summit mode shows no rank badges. Sprites are still loaded into the hidden images, so
 	/// arenaLevelData.level must still be a valid table ID.
 	/// </summary>
-	public void SetDefaultData(Entity.PlayerSummitArenaData enemyData){
+	public void SetDefaultData(PlayerSummitArenaData enemyData){
 		if (null != allyLvText) {
 			allyLvText.text = "Lv." + DataManager.Instance.GetPlayerData.playerDBEntity.levelData.level.ToString ();
 		}

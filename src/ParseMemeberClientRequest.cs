@@ -1,5 +1,4 @@
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.XGameServerData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 

@@ -48,11 +48,11 @@ public class PaymentActivityGetReward_ClientRequest : ClientRequestBaseClass<Pay
             {
                 PaymentActivityExcelEntity ac = PaymentActivityExcelManager.Instance.GetDataByID(player.paymentActivity.paymentActivityMainId);
 
-                // Only TotalTopUp activities are handled; any other type grants nothing locally
+                // Only TotalPaid activities are handled; any other type grants nothing locally
                 // even on success.
                 switch (ac.Type)
                 {
-                    case PaymentActivityType.TotalTopUp:
+                    case PaymentActivityType.TotalPaid:
 
                         PaymentActivityTotalPaidEntity actData = PaymentActivityTotalPaidManager.Instance.getActivityByExcuteIdAndOrder(player.paymentActivity.paymentActivitySubId, m_order);
 

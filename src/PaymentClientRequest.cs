@@ -1,11 +1,7 @@
 using UnityEngine;
 using Dorvimex.Game.Utilities;
-using ParadoxNotion.Serialization;
-using Dorvimex.Game.Entity.XGameServerData;
-using Dorvimex.Game.Client;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Entity;
-using DigitalOpus.MB.Examples;
 using System.Collections.Generic;
 
 /// <summary>

@@ -4,8 +4,6 @@ using System.Linq;
 using Dorvimex.Game;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
-using Dorvimex.Game.Photon.Utilities;
-using Dorvimex.Game.Utilities.Enum;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using UnityEngine.UI;

@@ -1,12 +1,7 @@
 using UnityEngine;
 using Dorvimex.Game.Utilities;
-using ParadoxNotion.Serialization;
-using Dorvimex.Game.Client;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.RealTimeFight;
-using RealtimeFight.Main;
-using Dorvimex.Game.Entity.XGameServerData;
 using System.Collections.Generic;
 
 /// <summary>

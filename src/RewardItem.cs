@@ -1,4 +1,3 @@
-using Dorvimex.Core.CSV;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game;

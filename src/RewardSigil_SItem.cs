@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Dorvimex.Core.CSV;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Dorvimex.Core.Entity;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.Expressions;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.XOperation;

@@ -1,14 +1,11 @@
 using UnityEngine;
 using System.Collections;
 using Dorvimex.Game.Utilities;
-using UI.Utilities;
-using Dorvimex.Photon.Operations;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.PhotonClient;
 using Dorvimex.Game.Entity;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Dorvimex.UI.Utilities;
 using Dorvimex.Core.Data;
 using Facebook.Unity;
 

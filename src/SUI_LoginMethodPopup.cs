@@ -1,11 +1,8 @@
 using UnityEngine;
 using Dorvimex.Game.Utilities;
-using UI.Utilities;
-using Dorvimex.Photon.Operations;
 using Dorvimex.PhotonClient;
 using Dorvimex.Game.Entity;
 using UnityEngine.UI;
-using Dorvimex.UI.Utilities;
 using Dorvimex.Core.Data;
 
 /// <summary>

@@ -152,12 +152,12 @@ public class SUI_Manager_New : MultiUIManager
                     {
                         systemLoadingPanel.Hide();
                         mainLoginPanel.Show();
-                        state = SUI_Manager_State.LegameLogin;
+                        state = SUI_Manager_State.EvrevioLogin;
                         break;
                     }
             }
         }
-        else if (state == SUI_Manager_State.LegameLogin)
+        else if (state == SUI_Manager_State.EvrevioLogin)
         {
             // Runs for a single frame, then moves on so the announcement opens only once.
             mainLoginPanel.fillAllLocalization();

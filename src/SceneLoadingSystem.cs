@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Photon.Effect;
 using Dorvimex.Game.Entity;
 using Dorvimex.Core.Utilities;
 

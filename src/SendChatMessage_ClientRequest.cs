@@ -3,12 +3,8 @@ using Dorvimex.Game.Photon.Operations;
 using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using LitJson;
-using Dorvimex.Game.SaveData;
 using Dorvimex.Core.Photon.Operations;
-using GameTimer;
 using ExitGames.Client.Photon;
-using Dorvimex.Game.EnumToChineseTable;
 using Dorvimex.Core.DataStructures;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Dorvimex.Game.Entity.XGameServerData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using System.Collections.Generic;

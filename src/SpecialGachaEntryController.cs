@@ -1,6 +1,5 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.State;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
 using System.Collections.Generic;

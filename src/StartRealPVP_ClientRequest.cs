@@ -1,10 +1,8 @@
 using UnityEngine;
 using Dorvimex.Game.Utilities;
-using ParadoxNotion.Serialization;
 using Dorvimex.Game.Photon.Operations;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.XGameServerData;
 
 /// <summary>
 /// Enters live player-versus-player mode. The caller's action goes in the action list because no

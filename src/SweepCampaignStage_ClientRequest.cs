@@ -1,7 +1,5 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.UI;
-using Dorvimex.Game.UI.PopUpMessage;
 using Dorvimex.Game.Utilities;
 using System;
 using System.Collections.Generic;

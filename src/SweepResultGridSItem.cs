@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using InGame;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.FunUI;
 using System;
 using Dorvimex;
 

@@ -8,7 +8,6 @@ using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Data;
 using Dorvimex.Game.IngameData;
 
 /// <summary>

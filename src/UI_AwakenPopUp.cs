@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-using Dorvimex.Game.Data;
 using Dorvimex.Game.Entity;
 
 /// <summary>

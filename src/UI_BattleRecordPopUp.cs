@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Data;
 
 /// <summary>
 /// Pop-up that fills a list area with battle record rows each time it is shown.

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Delegate;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;

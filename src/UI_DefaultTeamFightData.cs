@@ -1,12 +1,7 @@
 using UnityEngine;
 using Dorvimex.Game.IngameData;
-using Dorvimex.Game.LogicManager;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Game.CampaignDirector;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.DungeonDirector;
-using Dorvimex.Controller;
-using Dorvimex.Core.FSM;
 
 /// <summary>
 /// Fight data that carries only which team to use.

@@ -8,9 +8,7 @@ using System.Linq;
 using Dorvimex.Core.Data;
 using System;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Game.Logic;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.Data.ExceptionExchange;
 using Dorvimex.Core;
 
 /// <summary>

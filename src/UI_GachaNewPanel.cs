@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dorvimex.Game.UI;
-using Dorvimex.Game.Client;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Core.Data;

@@ -1,6 +1,5 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.File;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

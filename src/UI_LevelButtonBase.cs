@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using Dorvimex.Game.Entity;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Game.State;
 using System.Collections.Generic;
 using System.Linq;
 

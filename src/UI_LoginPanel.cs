@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Core.ExcelData;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;

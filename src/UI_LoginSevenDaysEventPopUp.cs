@@ -1,7 +1,6 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.File;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

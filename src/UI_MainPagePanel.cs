@@ -10,7 +10,6 @@ using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Game.IngameData;
-using Dorvimex.Game.PVP;
 using Dorvimex.Core.Data;
 
 /// <summary>

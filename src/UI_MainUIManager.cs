@@ -2,13 +2,10 @@ using ExitGames.Client.Photon;
 using Facebook.Unity;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Utilities;
-using Dorvimex.Game.Architecture;
-using Dorvimex.Game.Clock;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Utilities.PVPRound;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,11 +13,8 @@ using System;
 using System.Linq;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Dorvimex.Game.Entity.ExcelEntity;
 using Dorvimex.Game.Photon;
-using Dorvimex.Game.Utilities.Settings;
 using UnityEngine.Purchasing;
-using Dorvimex.Game.Strategy;
 using Debug = UnityEngine.Debug;
 
 public class UI_MainUIManager : MultiUIManager
@@ -1388,7 +1382,7 @@ public class UI_MainUIManager : MultiUIManager
             // Cash and CashToSigilGold purchases show the diamond popup. RegisterPurchase shows a
             // confirm popup that, when closed, hides the register popup and rechecks the main page
             // button. Every other payment type only shows a success alert.
-            if (payExcelItem.paymentType == PaymentType.Cash 
+            if (payExcelItem.paymentType == PaymentType.CashToDiamond 
                 || payExcelItem.paymentType == PaymentType.CashToSigilGold)
             {
                 List<ItemDBEntity> itemList = UtilitiesFunctions.getDisplayItemList(response.gainItems);

@@ -57,11 +57,11 @@ public class UI_MissionPopup : MultiUIPopUpPanel {
 	}
 
 	/// <summary>
-	/// Only All and Daily set a title. Any other type leaves the previous text in place.
+	/// Only Achievement and Daily set a title. Any other type leaves the previous text in place.
 	/// </summary>
 	public void ShowTitle (MissionShowType showType)
 	{
-		if (showType == MissionShowType.All) {
+		if (showType == MissionShowType.Achievement) {
 			txtTitle.text = LevelConstraintExcelManager.Instance.GetDataByType (SubSystemType.MissionPage).getName;
 		} else if (showType == MissionShowType.Daily) {
 			txtTitle.text = LevelConstraintExcelManager.Instance.GetDataByType (SubSystemType.DailyMissionPage).getName;

@@ -5,12 +5,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Core.Data;
-using Dorvimex.Common.Entity;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Client;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core;
-using Dorvimex.Game.Network;
 using Dorvimex.Game.Photon.Operations;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Raccoon.GameUI;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Core.Data;

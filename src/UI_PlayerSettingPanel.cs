@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Raccoon.GameUI;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Core.Data;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Raccoon.GameUI;
 
 /// <summary>
 /// Back button shared by pages; it goes back to the previous saved UI config.

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
-using UnityStandard3DExample;
 
 public class UI_RaidBossDetailPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 {

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.IngameData;
 using System;
-using UnityStandard3DExample;
 using Dorvimex.Game.Entity;
 
 public class UI_RaidBossListPopUp : MultiUIPopUpPanel, IBlackGroundOnClick

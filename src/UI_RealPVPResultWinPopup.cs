@@ -5,10 +5,7 @@ using UnityEngine;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;
-using JsonFx.Json;
 using UnityEngine.UI;
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
 
 public class UI_RealPVPResultWinPopup : MultiUIPopUpPanel
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Dorvimex.Core.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.DataCenter;
 using Dorvimex.Game.Photon.Operations;
 
 public class UI_ResourcesPanel : MultiUIPanelBase

@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UE = UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Game.Manager;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Localization;
 
 /// <summary>
 /// Shop screen: tabs hold merchant ids, the current merchant id drives every view, and server

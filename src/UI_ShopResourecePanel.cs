@@ -1,5 +1,4 @@
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Manager;
 using Dorvimex.Game.Utilities;
 using UE = UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,3 @@
-using Dorvimex.Core.GenericClasses;
-using Dorvimex.Game.Control.Utilities;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;

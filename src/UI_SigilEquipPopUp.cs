@@ -1,5 +1,4 @@
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Game.Control.Utilities;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;

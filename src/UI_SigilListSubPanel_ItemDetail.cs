@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.Core.ExcelData;
-using Dorvimex.Game.Photon.GameServer;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Photon.Operations;
 

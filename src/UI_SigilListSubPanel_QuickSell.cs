@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
 using System;
-using Dorvimex.Game.Photon.GameServer;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using System.Linq;

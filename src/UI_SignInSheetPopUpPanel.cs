@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Data;
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Photon.Operations;

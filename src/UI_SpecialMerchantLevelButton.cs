@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.State;
 using Dorvimex.Game.Utilities;
 using System;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
 using UnityEngine.EventSystems;
-using Dorvimex.Game.Data;
 
 /// <summary>
 /// Story dialogue box. Types each dialogue line one character at a time, using unscaled real time

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Photon.Data;
 using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Photon.Operations;

@@ -2,19 +2,12 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dorvimex.Core.DataManipulator;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using UnityEngine.UI;
-using Dorvimex.Game.Scenes.MainUI.Utilities.UIPrefabLoader;
 
-using Dorvimex.Game.Data.Localization;
-using Dorvimex.Game.Notification;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Misc;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
-using Dorvimex.Core.UI;
-using Dorvimex.Game.Utilities.ItemExchange;
 using Dorvimex.Core.DataStructures;
 
 public class UI_XOP_Popup : MultiUIPopUpPanel,IBlackGroundOnClick {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
 
-using Dorvimex.Game.Purchases;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Core.DataStructures;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Dorvimex.Core.Manager;
 using Dorvimex.Core;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
@@ -9,7 +8,6 @@ using Dorvimex.Game.XOperation;
 using System.Collections;
 using System.Linq;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Photon.Data;
 using Dorvimex.Game.Factory;
 
 

@@ -6,7 +6,6 @@ using Dorvimex.Game.Factory;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Core.Manager;
 using System.Collections;
 using System;
 using Dorvimex.Game;
@@ -50,10 +49,10 @@ public class UI_XOperationSubPanel_Universal : UI_XOperationSubPanelBase
         PaymentActivityExcelEntity paymentActivityExcel = PaymentActivityExcelManager.Instance.GetDataByID(paymentActivity.paymentActivityMainId);
         // The period shown runs from the execute date to that date plus ACTIVITY_INTERVAL days.
         ActTime.text = paymentActivity.paymentActivityExcuteDate.ToString() + " - " + paymentActivity.paymentActivityExcuteDate.AddDays(ActivityParam.Instance.ACTIVITY_INTERVAL).ToString();
-        // Only the TOTALPAIDEXCUTE type builds rows. Any other type leaves the grid as it was.
+        // Only the TotalPaid type builds rows. Any other type leaves the grid as it was.
         switch (paymentActivityExcel.Type)
         {
-            case PaymentActivityType.TOTALPAIDEXCUTE:
+            case PaymentActivityType.TotalPaid:
                 paymentActivityTotalPaidExcute(paymentActivity);
                 break;
         }

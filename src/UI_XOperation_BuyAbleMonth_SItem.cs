@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using Dorvimex.Core;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Manager;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Dorvimex.Core;
-using Dorvimex.Core.Manager;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Game.Factory;

@@ -22,7 +22,8 @@ def files(top, skip):
             continue
         yield from (os.path.join(d, f) for f in fs if f.endswith(".cs"))
 
-src = sorted(files("src", ["src/ProtoBuf"]))
+left_out = re.search(r'Include="src/\*\*/\*\.cs" Exclude="([^"]*)"', open("Game.csproj").read()).group(1).split(";")
+src = sorted(f for f in files("src", [p[:-3] for p in left_out if p.endswith("/**")]) if f not in left_out)
 stubs = sorted(files("stubs", ["stubs/GameServer"]))
 out_set = set()
 while True:

@@ -3,7 +3,6 @@ using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
 using ProtoBuf;
 using System.Collections.Generic;
-using Dorvimex.SevenSouls.Controller;
 
 namespace Dorvimex.Game.Entity
 {

@@ -5,9 +5,6 @@ using ProtoBuf;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using System.Collections.Generic;
 ///SsPartialIgnore BEGIN
-using Dorvimex.SevenSouls.Utilities.Manager.Notify;
-using Dorvimex.SevenSouls.Constant;
-using Dorvimex.SevenSouls.GlobalDataTable;
 ///SsPartialIgnore END
 
 namespace Dorvimex.Game.Entity

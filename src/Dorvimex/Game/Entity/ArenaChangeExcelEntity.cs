@@ -1,8 +1,6 @@
 using UnityEngine;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Core.Libraries.Thinkangle;
-using Dorvimex.Core.Libraries.Utility;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using ProtoBuf;
 

@@ -4,8 +4,6 @@ using System;
 using System.Linq;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Core.Libraries.Thinkangle;
-using Dorvimex.Core.Libraries.Utility;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using ProtoBuf;
 

@@ -1,7 +1,6 @@
 namespace Dorvimex.Game.Entity
 {
     using Dorvimex.Core.Data;
-    using Dorvimex.Game.Panel;
     using Dorvimex.Game.Utilities;
     using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.SevenSouls.Data;
 
 namespace Dorvimex.Game.Entity
 {

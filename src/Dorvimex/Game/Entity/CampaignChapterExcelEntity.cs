@@ -13,9 +13,9 @@ namespace Dorvimex.Game.Entity
 	public class CampaignChapterExcelEntity : DateTimeEventDataWithID<string>
 	{
 
-		[ProtoMember(5), CSVData("episodeId"), System.ComponentModel.DataAnnotations.Schema.Required]
+		[ProtoMember(5), CSVData("episodeId"), System.ComponentModel.DataAnnotations.Required]
 		public string episodeId{get; set;}
-		[ProtoMember(10), CSVData("chapterId", Translator = "StringToInt"), System.ComponentModel.DataAnnotations.Schema.Required]
+		[ProtoMember(10), CSVData("chapterId", Translator = "StringToInt"), System.ComponentModel.DataAnnotations.Required]
 		public int chapterId{get; set;}
 
 		/// <summary>
@@ -30,7 +30,7 @@ namespace Dorvimex.Game.Entity
 		}
 
 
-		[System.ComponentModel.DataAnnotations.Schema.Required, CSVData("maximumQuota", Translator = "StringToInt"), ProtoMember(25)]
+		[System.ComponentModel.DataAnnotations.Required, CSVData("maximumQuota", Translator = "StringToInt"), ProtoMember(25)]
 		public int maximumQuota{get; set;}
 
 		private static string s_CampaignChapterNameCategory = "CampaignChapterNameCategory";
@@ -61,7 +61,7 @@ namespace Dorvimex.Game.Entity
 			}
 		}
 
-		[System.ComponentModel.DataAnnotations.Schema.Required, System.ComponentModel.DataAnnotations.Schema.StringLength(200),CSVData("strDisplayItems"), ProtoMember(26)]
+		[System.ComponentModel.DataAnnotations.Required, System.ComponentModel.DataAnnotations.StringLength(200),CSVData("strDisplayItems"), ProtoMember(26)]
 		public string strDisplayItems{get; set;}
 		[NonSerialized, System.ComponentModel.DataAnnotations.Schema.NotMapped]
 		private List<int> _displayItems;
@@ -78,7 +78,7 @@ namespace Dorvimex.Game.Entity
 			}
 		}
 
-		[System.ComponentModel.DataAnnotations.Schema.StringLength(200), CSVData("strRequireHeroProperties"), ProtoMember(28)]
+		[System.ComponentModel.DataAnnotations.StringLength(200), CSVData("strRequireHeroProperties"), ProtoMember(28)]
 		public string strRequireHeroProperties{get; set;}
 		[NonSerialized, System.ComponentModel.DataAnnotations.Schema.NotMapped]
 		private List<string> _requireHeroProperties;
@@ -94,7 +94,7 @@ namespace Dorvimex.Game.Entity
 			}
 		}
 
-		[System.ComponentModel.DataAnnotations.Schema.Required, System.ComponentModel.DataAnnotations.Schema.StringLength(500),CSVData("strAvalibleTime"),ProtoMember(40)]
+		[System.ComponentModel.DataAnnotations.Required, System.ComponentModel.DataAnnotations.StringLength(500),CSVData("strAvalibleTime"),ProtoMember(40)]
 		public string strAvalibleTime{get; set;}
 		[NonSerialized, System.ComponentModel.DataAnnotations.Schema.NotMapped]
 		private DateTimeJudger _avalibleTime;
@@ -110,44 +110,44 @@ namespace Dorvimex.Game.Entity
 			}
 		}
 
-		[System.ComponentModel.DataAnnotations.Schema.Required, System.ComponentModel.DataAnnotations.Schema.StringLength(100),  CSVData("picture"), ProtoMember(60)]
+		[System.ComponentModel.DataAnnotations.Required, System.ComponentModel.DataAnnotations.StringLength(100),  CSVData("picture"), ProtoMember(60)]
 		public string picture{get; set;}
-		[System.ComponentModel.DataAnnotations.Schema.Required, System.ComponentModel.DataAnnotations.Schema.StringLength(100),  CSVData("bgPic"), ProtoMember(65)]
+		[System.ComponentModel.DataAnnotations.Required, System.ComponentModel.DataAnnotations.StringLength(100),  CSVData("bgPic"), ProtoMember(65)]
 		public string bgPic{get; set;}
-		[System.ComponentModel.DataAnnotations.Schema.Required, System.ComponentModel.DataAnnotations.Schema.StringLength(100),  CSVData("chapterPic"), ProtoMember(69)]
+		[System.ComponentModel.DataAnnotations.Required, System.ComponentModel.DataAnnotations.StringLength(100),  CSVData("chapterPic"), ProtoMember(69)]
 		public string chapterPic{get; set;}
-		[System.ComponentModel.DataAnnotations.Schema.Required, CSVData("difficulty"), ProtoMember(70)]
+		[System.ComponentModel.DataAnnotations.Required, CSVData("difficulty"), ProtoMember(70)]
 		public string difficulty{get; set;}
 
-		[System.ComponentModel.DataAnnotations.Schema.Required, CSVData("isAbleToEncountRaidBoss", Translator = "StringToTFBool"), ProtoMember(80)]
+		[System.ComponentModel.DataAnnotations.Required, CSVData("isAbleToEncountRaidBoss", Translator = "StringToTFBool"), ProtoMember(80)]
 		public bool isAbleToEncountRaidBoss{get; set;}
 
-		[System.ComponentModel.DataAnnotations.Schema.Required, CSVData("isAbleToShowChapterOpen", Translator = "StringToTFBool"),ProtoMember(90)]
+		[System.ComponentModel.DataAnnotations.Required, CSVData("isAbleToShowChapterOpen", Translator = "StringToTFBool"),ProtoMember(90)]
 		public bool isAbleToShowChapterOpen{get; set;}
 
 		/// <summary>
 		/// This flag and the xs_ fields below carry no CSV column, so they are only set by protobuf
 		/// or by code.
 		/// </summary>
-		[System.ComponentModel.DataAnnotations.Schema.Required]
+		[System.ComponentModel.DataAnnotations.Required]
 		public bool xs_is_enable {
 			get;
 			set;
 		}
 
-		[System.ComponentModel.DataAnnotations.Schema.Required, System.ComponentModel.DataAnnotations.Schema.StringLength(100),  ProtoMember(1010)]
+		[System.ComponentModel.DataAnnotations.Required, System.ComponentModel.DataAnnotations.StringLength(100),  ProtoMember(1010)]
 		public string xs_name {
 			get;
 			set;
 		}
 
-		[System.ComponentModel.DataAnnotations.Schema.Required, System.ComponentModel.DataAnnotations.Schema.StringLength(500),  ProtoMember(1020)]
+		[System.ComponentModel.DataAnnotations.Required, System.ComponentModel.DataAnnotations.StringLength(500),  ProtoMember(1020)]
 		public string xs_subName {
 			get;
 			set;
 		}
 
-		[System.ComponentModel.DataAnnotations.Schema.Required, System.ComponentModel.DataAnnotations.Schema.StringLength(500),  ProtoMember(1030)]
+		[System.ComponentModel.DataAnnotations.Required, System.ComponentModel.DataAnnotations.StringLength(500),  ProtoMember(1030)]
 		public string xs_description {
 			get;
 			set;

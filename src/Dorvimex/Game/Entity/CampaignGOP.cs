@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game;
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Factory;
 using Dorvimex.Game.IngameData;
-using Dorvimex.Game.Math;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
 

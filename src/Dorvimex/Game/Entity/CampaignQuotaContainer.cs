@@ -7,7 +7,6 @@ using Dorvimex.Game.Factory;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
-using NodeCanvas.Tasks.Actions;
 using ProtoBuf;
 
 namespace Dorvimex.Game.Entity

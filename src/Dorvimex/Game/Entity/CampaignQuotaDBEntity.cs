@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
-using NodeCanvas.Tasks.Actions;
 using ProtoBuf;
 using UnityEngine;
 

@@ -8,15 +8,7 @@ using System;
 using System.Linq;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.SevenSouls.Utilities.Localization;
-using Dorvimex.Core.Libraries.Data;
-using Dorvimex.Core.Manager;
-using Dorvimex.Core.Data.Localization;
-using Dorvimex.Core.Comparator;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Core.Manager;
-using Dorvimex.Game.Core;
-using Dorvimex.Game.Entity.XenoScript;
-using SevenSouls.Client.Utilities;
 using Dorvimex.Game.Entity;
 
 namespace Dorvimex.Game.Entity

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
 
-using Dorvimex.Core.Constant;
 using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Dorvimex.Game.Entity

@@ -58,7 +58,7 @@ namespace Dorvimex.Game.Entity
                 merchantDB = playerData.merchantDictionary[merchantId];
             }
 
-            if (enableStatus == MerchantEnableStatus.Disable)
+            if (enableStatus == MerchantEnableStatus.DisableDueToLevel)
             {
                 return this.result = GameOPResultCode.MerchantIsDisabled;
             }

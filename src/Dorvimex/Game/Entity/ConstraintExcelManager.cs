@@ -5,7 +5,6 @@ using Dorvimex.Game.Utilities;
 using ProtoBuf;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.SevenSouls.Utilities.Localization;
-using Dorvimex.Core.Utilities.Extension;
 
 namespace Dorvimex.Game.Entity
 {

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Convert;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Factory;
 

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.Utilities;
 
 namespace Dorvimex.Game.Entity
@@ -51,7 +52,7 @@ namespace Dorvimex.Game.Entity
         {
             // Only a locked decoration can be unlocked; any other state returns false before the
             // date check.
-            if (decorationUnlock != DecorationUnlockType.locked)
+            if (decorationUnlock != DecorationUnlockType.NotUnlock)
             {
                 return false;
             }

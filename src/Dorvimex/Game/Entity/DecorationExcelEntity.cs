@@ -4,7 +4,6 @@ using UnityEngine;
 using ProtoBuf;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.Net;
 using Dorvimex.Core.Libraries.CSV;
 namespace Dorvimex.Game.Entity
 {

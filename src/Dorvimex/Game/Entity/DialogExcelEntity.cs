@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ProtoBuf;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Net;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.SevenSouls.Utilities;
 using Dorvimex.Game.Utilities;

@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.EntityData;
 using Dorvimex.Game;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.Languages;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Components.UI;
 
 namespace Dorvimex.Game.Entity
 {

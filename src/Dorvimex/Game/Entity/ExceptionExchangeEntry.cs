@@ -26,9 +26,9 @@ namespace Dorvimex.Game.Entity {
 		/// </summary>
 		public List<ExceptionExchangeItemEntry> getItemEntries() {
 			var res = new List<ExceptionExchangeItemEntry>();
-			// Star always yields the same item id repeated count times, each carrying the shared
+			// UR always yields the same item id repeated count times, each carrying the shared
 			// quantity range.
-			if (exceptionExchangeType == ExceptionExchangeType.Star) { 
+			if (exceptionExchangeType == ExceptionExchangeType.UR) { 
 				for (int i = 0; i < count; i++) {
 					var entry = new ExceptionExchangeItemEntry();
 					entry.itemId = 4200;

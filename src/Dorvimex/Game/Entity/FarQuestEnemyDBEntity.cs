@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Core.Data;
 
 namespace Dorvimex.Game.Entity

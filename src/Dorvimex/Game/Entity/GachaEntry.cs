@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Core.Languages;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Utilities;
 

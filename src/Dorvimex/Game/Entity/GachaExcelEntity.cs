@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Manager;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using ProtoBuf;
 

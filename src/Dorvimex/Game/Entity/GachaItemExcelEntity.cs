@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Manager;
-using Dorvimex.Game.Data;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using ProtoBuf;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Manager;
 using ProtoBuf;
 
 namespace Dorvimex.Game.Entity

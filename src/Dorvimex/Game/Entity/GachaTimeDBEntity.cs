@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
-using Dorvimex.Core.Languages;
+using System.ComponentModel.DataAnnotations;
 
 namespace Dorvimex.Game.Entity
 {

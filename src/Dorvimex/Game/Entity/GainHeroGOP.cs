@@ -4,13 +4,7 @@ using System.Linq;
 
 
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Entity;
 using Dorvimex.Core.Utilities;
-using Dorvimex.Core.Protocol;
-using Dorvimex.Game.Constant;
-using Dorvimex.Game.Convert;
-using Dorvimex.Game.Define;
-using Dorvimex.Game.Manager;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Factory;
 

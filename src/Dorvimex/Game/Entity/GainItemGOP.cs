@@ -2,7 +2,6 @@ namespace Dorvimex.Game.Entity
 {
     using Dorvimex.Core.Data;
     using Dorvimex.Game.Factory;
-    using Dorvimex.Game.Excel;
     using Dorvimex.Game.Utilities;
     using System;
     using System.Linq;

@@ -3,6 +3,7 @@ using Dorvimex.Game.Utilities;
 using ProtoBuf;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 namespace Dorvimex.Game.Entity
 {

@@ -3,6 +3,7 @@ using Dorvimex.SevenSouls.Utilities.Localization;
 using ProtoBuf;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using System.Linq;
 
 namespace Dorvimex.Game.Entity

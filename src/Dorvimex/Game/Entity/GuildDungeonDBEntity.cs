@@ -1,5 +1,6 @@
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 namespace Dorvimex.Game.Entity
 {

@@ -1,6 +1,7 @@
 using Dorvimex.Core.Data;
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 namespace Dorvimex.Game.Entity
 {

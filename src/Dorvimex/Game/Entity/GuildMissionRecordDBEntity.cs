@@ -1,10 +1,10 @@
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Game.Excel;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 namespace Dorvimex.Game.Entity
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Constant;
 using Dorvimex.Game.Utilities;
 
 namespace Dorvimex.Game.Entity

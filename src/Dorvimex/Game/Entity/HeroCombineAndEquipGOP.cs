@@ -1,5 +1,4 @@
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Convert;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Factory;
 

@@ -3,11 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using ProtoBuf;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.SceneFlows;
 using Dorvimex.Game.Factory;
-using Dorvimex.Game.Entity.ParameterEntity;
 using Dorvimex.Core.Data;
 
 namespace Dorvimex.Game.Entity

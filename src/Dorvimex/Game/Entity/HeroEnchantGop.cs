@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Constant;
 using System.Collections.Generic;
 using System;
 using Dorvimex.Game.Utilities;

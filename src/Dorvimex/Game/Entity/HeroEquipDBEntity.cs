@@ -5,8 +5,6 @@ using System.Data.Entity;
 using Dorvimex.Core.Data;
 
 using ProtoBuf;
-using Soomla.Profile;
-using Dorvimex.Core.Logger;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Utilities;
 

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Libraries.Network;
-using Dorvimex.Core.Libraries.StackableSystem;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Core.Events;
 using Dorvimex.Game.Utilities;
 using Dorvimex.SevenSouls.Utilities.Localization;
 

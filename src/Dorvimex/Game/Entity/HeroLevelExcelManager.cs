@@ -1,9 +1,7 @@
 using System;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Libraries.StackableSystem;
 using System.Linq;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Core.Events;
 
 namespace Dorvimex.Game.Entity
 {

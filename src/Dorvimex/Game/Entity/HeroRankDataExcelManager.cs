@@ -1,7 +1,5 @@
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Libraries.StackableSystem;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Core.Events;
 
 namespace Dorvimex.Game.Entity
 {

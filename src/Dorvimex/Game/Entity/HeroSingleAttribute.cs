@@ -1,5 +1,4 @@
 using System;
-using Dorvimex.Game.Manager.UISkill;
 using Dorvimex.Game.Utilities;
 using Object = UnityEngine.Object;
 

@@ -7,7 +7,6 @@ using Dorvimex.Core.Data;
 
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.Logger;
 
 using ProtoBuf;
 using System.Linq;

@@ -9,7 +9,6 @@ using Dorvimex.Core.Data;
 
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.Logger;
 
 using ProtoBuf;
 using Dorvimex.Core.DataStructures;

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.Game.Entity.Effect;
-using Dorvimex.Game.Entity.Skill;
-using Dorvimex.Game.Manager.Map;
 using Dorvimex.Game.Utilities;
 using Object = UnityEngine.Object;
 using System.Linq;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core;
-using Dorvimex.Core.Manager;
-using Dorvimex.Game.Protocol;
 
 using ProtoBuf;
 

@@ -7,7 +7,6 @@ using System.Data.Entity;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Core.Logger;
 
 using ProtoBuf;
 

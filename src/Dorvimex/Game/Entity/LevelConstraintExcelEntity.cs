@@ -3,10 +3,8 @@ using Dorvimex.Core.Data;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
 using ProtoBuf;
-using Dorvimex.Game.Panel;
 using Dorvimex.Game.Utilities;
 using Dorvimex.SevenSouls.Utilities.Localization;
-using Dorvimex.SevenSouls.GlobalDataTable;
 
 namespace Dorvimex.Game.Entity
 {

@@ -1,6 +1,4 @@
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Panel;
-using Dorvimex.SevenSouls.GlobalDataTable;
 
 namespace Dorvimex.Game.Entity
 {

@@ -30,7 +30,7 @@ namespace Dorvimex.Game.Entity
                 {
                     picIndex = string.Empty;
                 }
-                else if (excelEntity.type == LoadingPictureGroupType.First)
+                else if (excelEntity.type == LoadingPictureGroupType.Priority)
                 {
                     picIndex = availablePictures[0];
                 }

@@ -7,9 +7,7 @@ using System.Data.Entity;
 using System.Linq;
 
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Network;
 
-using Dorvimex.Game.Service;
 
 namespace Dorvimex.Game.Entity
 {

@@ -1,6 +1,5 @@
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Game.Panel;
 using Dorvimex.Game.Utilities;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using ProtoBuf;

@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Libraries.Thinkangle;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Core.Libraries.Utility;
 using Dorvimex.SevenSouls.Utilities;
 using ProtoBuf;
 

@@ -3,7 +3,6 @@ using System;
 using Dorvimex.Core.Data;
 using ProtoBuf;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Game.Models;
 using Dorvimex.Game.Utilities;
 using Dorvimex.SevenSouls.Utilities.Localization;
 

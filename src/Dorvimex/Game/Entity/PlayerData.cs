@@ -598,7 +598,7 @@ namespace Dorvimex.Game.Entity
             {
                 // Any mode other than EnableAndDisplay blocks the feature regardless of player
                 // level.
-                if (constraint.enableMode != SubSystemEnableType.EnableAndDisplay)
+                if (constraint.enableMode != SubSystemEnableType.Enable)
                 {
                     return false;
                 }
@@ -689,7 +689,7 @@ namespace Dorvimex.Game.Entity
                 {
                     var newEntity = DataFactoryBase.Instance.createDecorationData(this);
                     newEntity.decorationId = excel.id;
-                    if (excel.startingStatus == DecorationStartingType.Unlocked)
+                    if (excel.startingStatus == DecorationStartingType.StartOpen)
                     {
                         newEntity.decorationUnlock = DecorationUnlockType.StartUnlock;
                         newEntity.unlockTime       = synchronizedNowTime;

@@ -6,9 +6,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 using ProtoBuf;
 
-using Dorvimex.Core.Game;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Database.ORM.Entity;
 using Dorvimex.Game.Utilities;
 
 namespace Dorvimex.Game.Entity

@@ -1,7 +1,6 @@
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
 using ProtoBuf;
-using Dorvimex.SevenSouls.Controller;
 
 namespace Dorvimex.Game.Entity
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.View;
-using Dorvimex.SevenSouls.Controller;
 
 namespace Dorvimex.Game.Entity
 {

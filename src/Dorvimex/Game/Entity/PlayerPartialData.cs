@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
-using Dorvimex.Game.DB;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Excel;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Arena;
-using Dorvimex.Game.PVP;
 
 namespace Dorvimex.Game.Entity
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
-using Dorvimex.Game.DB;
 
 namespace Dorvimex.Game.Entity
 {

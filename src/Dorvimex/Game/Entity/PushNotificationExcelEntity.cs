@@ -6,7 +6,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Dorvimex.Core.Libraries;
-using Dorvimex.SevenSouls.Controller;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using System.Collections.Generic;
 using Dorvimex.Core.DataStructures;

@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Libraries;
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.View;
 using Dorvimex.SevenSouls.Utilities.Localization;
-using Dorvimex.SevenSouls.Utilities.Newbee.Utilities;
-using Dorvimex.SevenSouls.View;
-using Dorvimex.Utilities;
 
 namespace Dorvimex.Game.Entity
 {

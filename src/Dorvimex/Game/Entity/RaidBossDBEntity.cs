@@ -2,10 +2,8 @@ using ProtoBuf;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
-using Dorvimex.Game.DB;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.XOperation;
-using Dorvimex.Game.XOperation.Conditions;
-using Dorvimex.Game.Excel;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;
 

@@ -1,7 +1,7 @@
 using ProtoBuf;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
-using Dorvimex.Game.DB;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.XOperation;
 namespace Dorvimex.Game.Entity
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Core.Libraries.Thinkangle;
-using Dorvimex.Core.Libraries.Utility;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using ProtoBuf;
 

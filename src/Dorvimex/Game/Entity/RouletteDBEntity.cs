@@ -2,6 +2,7 @@ using ProtoBuf;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using System.Linq;
 
 namespace Dorvimex.Game.Entity

@@ -5,7 +5,6 @@ using System.Linq;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Manager;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using ProtoBuf;
 

@@ -10,7 +10,6 @@ using Dorvimex.Core.DataStructures;
 
 namespace Dorvimex.Game.Entity
 {
-    using Utilities;
 /// <summary>
 /// One gift bundle rule. Each bool property whose name equals a MilkItemCategory member marks that
 /// category as allowed in the bundle.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.SevenSouls.GlobalDataTable;
 using Dorvimex.Core.Data;
 
 

@@ -1,10 +1,9 @@
 using ProtoBuf;
 using System;
-using Dorvimex.Game.Excel;
 using Dorvimex.Game.Utilities;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.DB;
 
 namespace Dorvimex.Game.Entity
 {

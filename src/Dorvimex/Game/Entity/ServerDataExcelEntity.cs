@@ -2,7 +2,6 @@ using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
 using ProtoBuf;
 using System;
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Utilities;
 using Dorvimex.SevenSouls.Utilities.Localization;
 

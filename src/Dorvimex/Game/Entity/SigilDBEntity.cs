@@ -2,11 +2,11 @@ using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using ProtoBuf;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Logic;
 
 namespace Dorvimex.Game.Entity
 {

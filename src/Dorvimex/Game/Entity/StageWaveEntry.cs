@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Core.Constant;
 using System.Collections.Generic;
 
 namespace Dorvimex.Game.Entity

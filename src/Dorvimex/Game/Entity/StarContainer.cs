@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.Entity;
 using System.Collections.Generic;
 using ProtoBuf;

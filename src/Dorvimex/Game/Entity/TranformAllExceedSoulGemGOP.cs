@@ -1,6 +1,5 @@
 namespace Dorvimex.Game.Entity
 {
-    using Dorvimex.Core.UI;
     using Dorvimex.Game.Utilities;
     using System.Collections.Generic;
 

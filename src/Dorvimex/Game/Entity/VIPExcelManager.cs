@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Utilities;
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Utilities;
 using Dorvimex.SevenSouls.Utilities.Localization;
 

@@ -2,6 +2,7 @@ using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using ProtoBuf;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Libraries;

@@ -5,7 +5,6 @@ using UnityEngine;
 using ProtoBuf;
 
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Net;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.SevenSouls.Utilities;
 

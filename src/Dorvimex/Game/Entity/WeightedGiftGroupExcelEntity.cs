@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ProtoBuf;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Net;
 using Dorvimex.Core.Libraries.CSV;
 
 namespace Dorvimex.Game.Entity

@@ -1,6 +1,7 @@
 using ProtoBuf;
 
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using UnityEngine;
 using Dorvimex.Game.XOperation;
 

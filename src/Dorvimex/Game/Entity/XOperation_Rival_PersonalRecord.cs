@@ -1,6 +1,7 @@
 using System;
 using Dorvimex.Game.Entity;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using System.Data.Entity;
 using Dorvimex.Game.XOperation;
 using ProtoBuf;

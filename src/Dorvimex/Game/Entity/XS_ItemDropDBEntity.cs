@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using System.Data.Entity;
 using Dorvimex.Game.XOperation;
 using ProtoBuf;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Core.Utilities.Extension;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
 

@@ -13,5 +13,6 @@ namespace Dorvimex.Game.Utilities
 	    NotActive = -10,
 	    Closed = -20,
 	    Maintain = -30,
+	    Offline = 0,
 	}
 }

@@ -5,7 +5,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using Dorvimex.Game.Entity;
 using Dorvimex.Core.Data;
 using Dorvimex.Core;
-using Dorvimex.Game.UI;
 using ProtoBuf;
 
 namespace Dorvimex.Game.XOperation

@@ -5,6 +5,7 @@
 using ProtoBuf;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Utilities;

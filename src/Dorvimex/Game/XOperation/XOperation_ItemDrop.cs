@@ -2,6 +2,7 @@ using Dorvimex.Core.Data;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 namespace Dorvimex.Game.XOperation
 {

@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
-using Newtonsoft.Json;
 using ProtoBuf;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -2,6 +2,7 @@ using ProtoBuf;
 using System.Collections.Generic;
 using Dorvimex.Core.Data;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 
 namespace Dorvimex.Game.XOperation

@@ -62,13 +62,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<AcceptGiftCodeRequest>(this);
+			return Serialize<AcceptGiftCodeRequest>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// On null, giftCode and pageList stay unchanged.
-			AcceptGiftCodeRequest tmpResult = base.Deserialize<AcceptGiftCodeRequest>(str);
+			AcceptGiftCodeRequest tmpResult = Deserialize<AcceptGiftCodeRequest>(str);
 			if(tmpResult != null){
 				this.giftCode = tmpResult.giftCode;
 				this.pageList = tmpResult.pageList;

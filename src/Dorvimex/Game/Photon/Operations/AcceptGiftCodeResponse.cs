@@ -53,13 +53,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<AcceptGiftCodeResponse>(this);
+			return Serialize<AcceptGiftCodeResponse>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// A null result leaves result, category and entry untouched.
-			AcceptGiftCodeResponse tmpResult = base.Deserialize<AcceptGiftCodeResponse>(str);
+			AcceptGiftCodeResponse tmpResult = Deserialize<AcceptGiftCodeResponse>(str);
 			if(tmpResult != null){
 				this.result = tmpResult.result;
 				this.category = tmpResult.category;

@@ -63,13 +63,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<AcceptInviterCodeRequest>(this);
+			return Serialize<AcceptInviterCodeRequest>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// A null result keeps inviteCode and pageList unchanged.
-			AcceptInviterCodeRequest tmpResult = base.Deserialize<AcceptInviterCodeRequest>(str);
+			AcceptInviterCodeRequest tmpResult = Deserialize<AcceptInviterCodeRequest>(str);
 			if(tmpResult != null){
 				this.inviteCode = tmpResult.inviteCode;
 				this.pageList = tmpResult.pageList;

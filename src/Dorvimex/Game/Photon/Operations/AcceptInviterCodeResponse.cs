@@ -69,13 +69,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<AcceptInviterCodeResponse>(this);
+			return Serialize<AcceptInviterCodeResponse>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// A null result leaves all five fields as they were.
-			AcceptInviterCodeResponse tmpResult = base.Deserialize<AcceptInviterCodeResponse>(str);
+			AcceptInviterCodeResponse tmpResult = Deserialize<AcceptInviterCodeResponse>(str);
 			if(tmpResult != null){
 				this.result = tmpResult.result;
 				this.inviterPlayer = tmpResult.inviterPlayer;

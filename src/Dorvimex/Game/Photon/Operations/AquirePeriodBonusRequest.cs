@@ -64,13 +64,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<AquirePeriodBonusRequest>(this);
+			return Serialize<AquirePeriodBonusRequest>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// On null, periodId and pageList keep their values.
-			AquirePeriodBonusRequest tmpResult = base.Deserialize<AquirePeriodBonusRequest>(str);
+			AquirePeriodBonusRequest tmpResult = Deserialize<AquirePeriodBonusRequest>(str);
 			if(tmpResult != null){
 				this.periodId = tmpResult.periodId;
 				this.pageList = tmpResult.pageList;

@@ -59,13 +59,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<AquirePeriodBonusResponse>(this);
+			return Serialize<AquirePeriodBonusResponse>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// A null result leaves result, periodId, dbEntity and gainItems untouched.
-			AquirePeriodBonusResponse tmpResult = base.Deserialize<AquirePeriodBonusResponse>(str);
+			AquirePeriodBonusResponse tmpResult = Deserialize<AquirePeriodBonusResponse>(str);
 			if(tmpResult != null){
 				this.result = tmpResult.result;
 				this.periodId = tmpResult.periodId;

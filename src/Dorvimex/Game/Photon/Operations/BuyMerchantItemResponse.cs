@@ -53,14 +53,14 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<BuyMerchantItemResponse>(this);
+			return Serialize<BuyMerchantItemResponse>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// If the base deserializer yields null, this instance keeps its current field values
 			// unchanged.
-			BuyMerchantItemResponse tmpResult = base.Deserialize<BuyMerchantItemResponse>(str);
+			BuyMerchantItemResponse tmpResult = Deserialize<BuyMerchantItemResponse>(str);
 			if(tmpResult != null){
 				this.result = tmpResult.result;
 				this.merchantId = tmpResult.merchantId;

@@ -2,14 +2,9 @@ using System;
 using System.Collections.Generic;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Game.Photon.Utilities;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
-using Dorvimex.Core.CommonHandler;
-using Dorvimex.Game.Photon.Network;
-using Dorvimex.Core.Photon.SubSystem;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Photon.Controller;
 
 namespace Dorvimex.Game.Photon.Operations
 {

@@ -69,13 +69,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<CheckMilkGiftBuyableRequest>(this);
+			return Serialize<CheckMilkGiftBuyableRequest>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// On null, paymentId, sequenceCounter and pageList stay as before.
-			CheckMilkGiftBuyableRequest tmpResult = base.Deserialize<CheckMilkGiftBuyableRequest>(str);
+			CheckMilkGiftBuyableRequest tmpResult = Deserialize<CheckMilkGiftBuyableRequest>(str);
 			if(tmpResult != null){
 				this.paymentId = tmpResult.paymentId;
 				this.sequenceCounter = tmpResult.sequenceCounter;

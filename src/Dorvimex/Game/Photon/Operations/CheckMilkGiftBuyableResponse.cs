@@ -58,13 +58,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<CheckMilkGiftBuyableResponse>(this);
+			return Serialize<CheckMilkGiftBuyableResponse>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// A null result keeps all four fields unchanged.
-			CheckMilkGiftBuyableResponse tmpResult = base.Deserialize<CheckMilkGiftBuyableResponse>(str);
+			CheckMilkGiftBuyableResponse tmpResult = Deserialize<CheckMilkGiftBuyableResponse>(str);
 			if(tmpResult != null){
 				this.resultCode = tmpResult.resultCode;
 				this.paymentId = tmpResult.paymentId;

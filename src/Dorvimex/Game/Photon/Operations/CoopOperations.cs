@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.Core.CommonHandler;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Core.Photon.SubSystem;
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Photon.Controller;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
 

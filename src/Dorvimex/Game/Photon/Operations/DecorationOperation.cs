@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.Core.CommonHandler;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Photon.Controller;
-using Dorvimex.Game.Photon.Utilities;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
-using Dorvimex.Core.Photon.SubSystem;
 
 namespace Dorvimex.Game.Photon.Operations
 {

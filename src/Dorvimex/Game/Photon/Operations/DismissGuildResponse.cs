@@ -2,7 +2,6 @@ using ExitGames.Client.Photon;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Model;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
 

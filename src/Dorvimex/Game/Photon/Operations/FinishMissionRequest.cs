@@ -67,13 +67,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<FinishMissionRequest>(this);
+			return Serialize<FinishMissionRequest>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// If the result is null, missionId, isAllMission and pageList remain as they were.
-			FinishMissionRequest tmpResult = base.Deserialize<FinishMissionRequest>(str);
+			FinishMissionRequest tmpResult = Deserialize<FinishMissionRequest>(str);
 			if(tmpResult != null){
 				this.missionId = tmpResult.missionId;
 				this.isAllMission = tmpResult.isAllMission;

@@ -51,13 +51,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<FinishMissionResponse>(this);
+			return Serialize<FinishMissionResponse>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// A null result leaves result, missionId and rewardList unchanged.
-			FinishMissionResponse tmpResult = base.Deserialize<FinishMissionResponse>(str);
+			FinishMissionResponse tmpResult = Deserialize<FinishMissionResponse>(str);
 			if(tmpResult != null){
 				this.result = tmpResult.result;
 				this.missionId = tmpResult.missionId;

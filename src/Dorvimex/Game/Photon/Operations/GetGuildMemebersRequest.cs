@@ -1,7 +1,6 @@
 using ExitGames.Client.Photon;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Game.Model;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
 using System;

@@ -67,14 +67,14 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<GetMerchantDataRequest>(this);
+			return Serialize<GetMerchantDataRequest>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// On a null result nothing is copied, so merchantIdList and pageList keep their prior
 			// values.
-			GetMerchantDataRequest tmpResult = base.Deserialize<GetMerchantDataRequest>(str);
+			GetMerchantDataRequest tmpResult = Deserialize<GetMerchantDataRequest>(str);
 			if(tmpResult != null){
 				this.merchantIdList = tmpResult.merchantIdList;
 				this.pageList = tmpResult.pageList;

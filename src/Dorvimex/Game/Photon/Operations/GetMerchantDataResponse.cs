@@ -53,13 +53,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<GetMerchantDataResponse>(this);
+			return Serialize<GetMerchantDataResponse>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// A null result leaves both dictionaries as they were.
-			GetMerchantDataResponse tmpResult = base.Deserialize<GetMerchantDataResponse>(str);
+			GetMerchantDataResponse tmpResult = Deserialize<GetMerchantDataResponse>(str);
 			if(tmpResult != null){
 				this.detailResult = tmpResult.detailResult;
 				this.merchantData = tmpResult.merchantData;

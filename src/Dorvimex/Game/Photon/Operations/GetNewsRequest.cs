@@ -63,13 +63,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<GetNewsRequest>(this);
+			return Serialize<GetNewsRequest>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// Only pageList is restored; a null result leaves it unchanged.
-			GetNewsRequest tmpResult = base.Deserialize<GetNewsRequest>(str);
+			GetNewsRequest tmpResult = Deserialize<GetNewsRequest>(str);
 			if(tmpResult != null){
 				this.pageList = tmpResult.pageList;
 			}

@@ -45,13 +45,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<GetNewsResponse>(this);
+			return Serialize<GetNewsResponse>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// A null result keeps result and newsList as they were.
-			GetNewsResponse tmpResult = base.Deserialize<GetNewsResponse>(str);
+			GetNewsResponse tmpResult = Deserialize<GetNewsResponse>(str);
 			if(tmpResult != null){
 				this.result = tmpResult.result;
 				this.newsList = tmpResult.newsList;

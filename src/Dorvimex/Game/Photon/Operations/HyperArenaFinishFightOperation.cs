@@ -6,9 +6,7 @@ using ProtoBuf;
 
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Core.DI;
 
-using Dorvimex.Core.Application;
 
 using Dorvimex.Game.Utilities;
 

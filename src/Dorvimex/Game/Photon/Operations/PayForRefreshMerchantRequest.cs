@@ -70,14 +70,14 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<PayForRefreshMerchantRequest>(this);
+			return Serialize<PayForRefreshMerchantRequest>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// If deserialization returns null, merchantId, nextRefreshCount and pageList all keep
 			// their existing values.
-			PayForRefreshMerchantRequest tmpResult = base.Deserialize<PayForRefreshMerchantRequest>(str);
+			PayForRefreshMerchantRequest tmpResult = Deserialize<PayForRefreshMerchantRequest>(str);
 			if(tmpResult != null){
 				this.merchantId = tmpResult.merchantId;
 				this.nextRefreshCount = tmpResult.nextRefreshCount;

@@ -52,13 +52,13 @@ namespace Dorvimex.Game.Photon.Operations
 		
 		public override string Serialize ()
 		{
-			return base.Serialize<PayForRefreshMerchantResponse>(this);
+			return Serialize<PayForRefreshMerchantResponse>(this);
 		}
 		
 		public override void Deserialize(string str)
 		{
 			// A null result leaves result, payItem and merchant untouched.
-			PayForRefreshMerchantResponse tmpResult = base.Deserialize<PayForRefreshMerchantResponse>(str);
+			PayForRefreshMerchantResponse tmpResult = Deserialize<PayForRefreshMerchantResponse>(str);
 			if(tmpResult != null){
 				this.result = tmpResult.result;
 				this.payItem = tmpResult.payItem;

@@ -5,9 +5,6 @@ using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.DataTables;
-using Dorvimex.Configurations.DataTables;
-using Dorvimex.Model.Utilities;
 using UnityEngine;
 
 namespace Dorvimex.Game.Photon.Operations

@@ -5,7 +5,6 @@ using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
-using Dorvimex.Game.DataTables;
 
 namespace Dorvimex.Game.Photon.Operations
 {

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
-using Dorvimex.Core.CommonHandler;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Photon.Controller;
 
 namespace Dorvimex.Game.Photon.Operations
 {
