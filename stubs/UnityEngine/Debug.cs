@@ -10,5 +10,7 @@ namespace UnityEngine
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+
+        public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
     }
 }
