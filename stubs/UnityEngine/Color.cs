@@ -19,8 +19,6 @@ namespace UnityEngine
         public static Color blue { get { return new Color(0f, 0f, 1f); } }
         public static Color cyan { get { return new Color(0f, 1f, 1f); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
-        public static Color gray { get { return grey; } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         public static Color Lerp(Color a, Color b, float t)
         {

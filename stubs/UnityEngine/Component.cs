@@ -18,19 +18,11 @@ namespace UnityEngine
 
         internal override void SetName(string value) { if (m_gameObject == null) base.SetName(value); else m_gameObject.name = value; }
 
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-
-        public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
-
-        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-        public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 
         public bool CompareTag(string tag) { return m_gameObject.tag == tag; }
 

@@ -1,6 +1,6 @@
 // Stand-in for the game engine's player loop (UnityEngine); the real engine has no such class. The start program and
 // the tests play the engine's part: RegisterScene gives a builder per scene name, RunFrame runs one frame
-// (pending scene load, Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, due destroys, end of frame),
+// (pending scene load, Start, FixedUpdate, Update, coroutines, LateUpdate, due destroys, end of frame),
 // Reset destroys everything for the next test.
 using System;
 using System.Collections;
@@ -14,17 +14,10 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        static readonly List<Invocation> s_invokes = new List<Invocation>();
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
         internal static readonly List<KeyValuePair<string, Action>> Scenes = new List<KeyValuePair<string, Action>>();
         internal static bool InFrame;
 
-        class Invocation
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float due, repeat;
-        }
 
         public static void RegisterScene(string name, Action build)
         {
@@ -48,7 +41,6 @@ namespace UnityEngine
                 Message("FixedUpdate");
                 RunCoroutines(Phase.Fixed);
                 Message("Update");
-                RunInvokes();
                 RunCoroutines(Phase.Normal);
                 Message("LateUpdate");
                 foreach (var d in s_destroys.ToArray())
@@ -68,7 +60,6 @@ namespace UnityEngine
                 if (go && go.transform.parent == null) go.DestroyNow();
             Objects.Clear();
             s_coroutines.Clear();
-            s_invokes.Clear();
             s_destroys.Clear();
             SceneManager.Clear();
             Time.Clear();
@@ -90,7 +81,7 @@ namespace UnityEngine
         // Coroutines: each runs at once up to its first yield, then resumes when what it yielded is over.
         enum Phase { Fixed, Normal, EndOfFrame }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
@@ -98,7 +89,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_owner = owner, m_routine = routine, m_method = method };
+            var co = new Coroutine { m_owner = owner, m_routine = routine };
             s_coroutines.Add(co);
             Step(co);
             return co;
@@ -119,12 +110,13 @@ namespace UnityEngine
                 {
                     co.m_done = true;
                     s_coroutines.Remove(co);
+                    foreach (Coroutine waiting in s_coroutines.Where(w => w.m_wait == co).ToArray()) Step(waiting);
                     return;
                 }
                 object yielded = co.m_routine.Current;
                 if (yielded is IEnumerator)
                 {
-                    yielded = StartCoroutine(co.m_owner, (IEnumerator)yielded, null);
+                    yielded = StartCoroutine(co.m_owner, (IEnumerator)yielded);
                     if (yielded == null) continue;
                 }
                 if (yielded is Coroutine && ((Coroutine)yielded).m_done) continue;
@@ -161,47 +153,17 @@ namespace UnityEngine
             }
         }
 
-        // what: null for all of the owner's, or a Coroutine, an IEnumerator or a method name.
+        // what: null for all of the owner's, or a Coroutine or an IEnumerator.
         internal static void StopCoroutines(MonoBehaviour owner, object what)
         {
             foreach (Coroutine co in s_coroutines.ToArray())
-                if (co.m_owner == owner && (what == null || what == co || what == co.m_routine || (what as string) == co.m_method))
+                if (co.m_owner == owner && (what == null || what == co || what == co.m_routine))
                 {
                     co.m_done = true;
                     s_coroutines.Remove(co);
                 }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            s_invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + time, repeat = repeat });
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            s_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_invokes.Any(i => i.owner == (object)owner && i.method == method);
-        }
-
-        static void RunInvokes()
-        {
-            foreach (Invocation i in s_invokes.ToArray())
-            {
-                if (!s_invokes.Contains(i)) continue;
-                if (!i.owner)
-                {
-                    s_invokes.Remove(i);
-                    continue;
-                }
-                if (i.due > Time.time) continue;
-                if (i.repeat > 0) i.due += i.repeat; else s_invokes.Remove(i);
-                i.owner.Send(i.method);
-            }
-        }
     }
 
     public class YieldInstruction { }
@@ -210,7 +172,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_owner;
         internal IEnumerator m_routine;
-        internal string m_method;
         internal object m_wait;
         internal int m_frame;
         internal float m_until;

@@ -116,37 +116,16 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type type) { return m_components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
+        internal Component GetComponent(Type type) { return m_components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component[] GetComponents(Type type) { return m_components.Where(c => type.IsInstanceOfType(c)).ToArray(); }
-
-        public T[] GetComponents<T>() { return m_components.OfType<T>().ToArray(); }
-
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            return m_transform.Subtree().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.m_components).FirstOrDefault(c => type.IsInstanceOfType(c));
-        }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return m_transform.Subtree().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.m_components.OfType<T>()).ToArray();
         }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                T found = t.gameObject.m_components.OfType<T>().FirstOrDefault();
-                if (found != null && t.gameObject.activeInHierarchy) return found;
-            }
-            return default(T);
-        }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public static GameObject Find(string name)
         {

@@ -1,16 +1,15 @@
 // Stand-in for the game engine's Mathf, Random and Rect (UnityEngine): float maths, a seedable random source
-// and a plain rectangle.
+// (InitState) and a plain rectangle.
 using System;
 
 namespace UnityEngine
 {
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
         public const float NegativeInfinity = float.NegativeInfinity;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
+        internal const float Deg2Rad = (float)Math.PI / 180f;
+        public const float Rad2Deg = 180f / (float)Math.PI;
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int i) { return Math.Abs(i); }
@@ -22,7 +21,7 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-        public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length); }
+        internal static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
@@ -38,8 +37,6 @@ namespace UnityEngine
 
         public static void InitState(int seed) { s_random = new System.Random(seed); }
 
-        public static float value { get { return (float)s_random.NextDouble(); } }
-
         // min inclusive, max exclusive (returns min when max <= min).
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
 
@@ -53,14 +50,5 @@ namespace UnityEngine
         public float x, y, width, height;
 
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-
-        public Vector2 size { get { return new Vector2(width, height); } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
-
-        public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the game engine's MonoBehaviour (UnityEngine): the game's scripts. Their messages (Awake, OnEnable,
-// Start, Update, ...) are found by name, private or public, and called by Engine; coroutines and Invoke run there.
+// Start, Update, ...) are found by name, private or public, and called by Engine; coroutines run there.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool m_awoken, m_live, m_started;
-        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
 
         internal void Wake()
         {
@@ -44,12 +44,11 @@ namespace UnityEngine
         {
             if (m_awoken) Send("OnDestroy");
             Engine.StopCoroutines(this, null);
-            Engine.CancelInvokes(this, null);
         }
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            var key = new KeyValuePair<Type, string>(type, name);
+            var key = (type, name);
             MethodInfo m;
             if (s_methods.TryGetValue(key, out m)) return m;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
@@ -74,42 +73,12 @@ namespace UnityEngine
             }
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo m = null;
-            for (Type t = GetType(); t != null && m == null; t = t.BaseType)
-                m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (m == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return Engine.StartCoroutine(this, routine, methodName);
-        }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.StopCoroutines(this, routine); }
 
         public void StopCoroutine(IEnumerator routine) { if (routine != null) Engine.StopCoroutines(this, routine); }
 
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-
-        public void CancelInvoke() { Engine.CancelInvokes(this, null); }
-
-        public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

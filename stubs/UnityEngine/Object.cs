@@ -19,8 +19,6 @@ namespace UnityEngine
 
         internal virtual void SetName(string value) { m_name = value; }
 
-        public int GetInstanceID() { return m_id; }
-
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
 
         public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -60,8 +58,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.m_keepOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
         public static Object[] FindObjectsOfType(Type type)
@@ -72,7 +68,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (Component c in go.m_components)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)) found.Add(c);
+                    if (type.IsInstanceOfType(c)) found.Add(c);
             }
             return found.ToArray();
         }

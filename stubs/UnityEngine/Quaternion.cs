@@ -12,7 +12,7 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             axis = axis.normalized;
             double half = angle * Mathf.Deg2Rad / 2;
@@ -35,7 +35,7 @@ namespace UnityEngine
             return angle < 1e-4f ? identity : AngleAxis(angle, axis);
         }
 
-        public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+        internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
         public Vector3 eulerAngles
         {

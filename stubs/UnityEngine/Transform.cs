@@ -34,11 +34,9 @@ namespace UnityEngine
             set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
         public Vector3 lossyScale { get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 inParent = m_localPosition + m_localRotation * Vector3.Scale(m_localScale, p);
             return m_parent == null ? inParent : m_parent.TransformPoint(inParent);
@@ -57,7 +55,7 @@ namespace UnityEngine
 
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
 
-        public Transform root { get { return m_parent == null ? this : m_parent.root; } }
+        internal Transform root { get { return m_parent == null ? this : m_parent.root; } }
 
         public int childCount { get { return m_children.Count; } }
 
@@ -100,13 +98,6 @@ namespace UnityEngine
         }
 
         public Transform FindChild(string name) { return Find(name); }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_parent)
-                if (t == parent) return true;
-            return false;
-        }
 
         public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
 
