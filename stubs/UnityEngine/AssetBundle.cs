@@ -63,8 +63,6 @@ namespace UnityEngine
 
         public Object[] LoadAllAssets() { return m_entries.Keys.Select(k => LoadAsset(k)).ToArray(); }
 
-        public T[] LoadAllAssets<T>() where T : Object { return m_entries.Keys.Select(k => LoadAsset(k, typeof(T))).OfType<T>().ToArray(); }
-
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects)
@@ -77,12 +75,11 @@ namespace UnityEngine
 
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        readonly string m_url, m_path;
+        readonly string m_path;
         AssetBundle m_bundle;
 
         public WWW(string url)
         {
-            m_url = url;
             try
             {
                 if (url.StartsWith("http://") || url.StartsWith("https://"))
@@ -100,12 +97,10 @@ namespace UnityEngine
             }
         }
 
-        public string url { get { return m_url; } }
         public byte[] bytes { get; private set; }
         public string text { get { return new UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF'); } }
         public string error { get; private set; }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public override bool keepWaiting { get { return !isDone; } }
 
         public AssetBundle assetBundle { get { return m_bundle ?? (m_bundle = m_path != null && error == null ? AssetBundle.LoadFromFile(m_path) : null); } }

@@ -1,5 +1,5 @@
-// Stand-in for the game engine's assets (UnityEngine): Resources, TextAsset, Sprite, Texture, Texture2D, AudioClip,
-// Material, Shader and Font. Resources.Load reads the files shipped in the program's Resources/ folder: a text
+// Stand-in for the game engine's assets (UnityEngine): Resources, TextAsset, Sprite, AudioClip, Material and
+// Shader. Resources.Load reads the files shipped in the program's Resources/ folder: a text
 // asset holds the file's bytes (null when there is no file); missing art, sounds and prefabs are blank
 // placeholders named after the path (a prefab placeholder is an object outside the scene, to Instantiate).
 using System;
@@ -69,33 +69,12 @@ namespace UnityEngine
         public override string ToString() { return text; }
     }
 
-    public class Texture : Object
-    {
-        public int width, height;
-    }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D() { }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
-
-    public class Sprite : Object
-    {
-        public Texture2D texture = new Texture2D();
-    }
+    public class Sprite : Object { }
 
     public class AudioClip : Object
     {
         public float length;
     }
-
-    public class Font : Object { }
 
     public class Shader : Object
     {

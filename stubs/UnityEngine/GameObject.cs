@@ -16,15 +16,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)), false)
-        {
-            foreach (Type t in components)
-                if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
-        }
 
         // A pending object (a clone being built, or an asset) stays out of the scene: no messages, never active.
         internal GameObject(string name, bool rect, bool pending)

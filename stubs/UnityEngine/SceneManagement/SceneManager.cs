@@ -9,12 +9,11 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
     {
-        static Scene s_active = new Scene { name = "", buildIndex = -1 };
+        static Scene s_active = new Scene { name = "" };
         static readonly List<KeyValuePair<string, AsyncOperation>> s_pending = new List<KeyValuePair<string, AsyncOperation>>();
 
         public static Scene GetActiveScene() { return s_active; }
@@ -25,18 +24,12 @@ namespace UnityEngine.SceneManagement
             else Load(sceneName);
         }
 
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex)); }
-
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation { progress = 0.9f };
             s_pending.Add(new KeyValuePair<string, AsyncOperation>(sceneName, op));
             return op;
         }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(NameOf(sceneBuildIndex)); }
-
-        static string NameOf(int index) { return index >= 0 && index < Engine.Scenes.Count ? Engine.Scenes[index].Key : "#" + index; }
 
         internal static void LoadPending()
         {
@@ -60,14 +53,14 @@ namespace UnityEngine.SceneManagement
             }
             foreach (GameObject go in Engine.Objects.ToArray())
                 if (go && go.transform.parent == null && !go.m_keepOnLoad) go.DestroyNow();
-            s_active = new Scene { name = sceneName, buildIndex = index };
+            s_active = new Scene { name = sceneName };
             Engine.Scenes[index].Value();
         }
 
         internal static void Clear()
         {
             s_pending.Clear();
-            s_active = new Scene { name = "", buildIndex = -1 };
+            s_active = new Scene { name = "" };
         }
     }
 }
