@@ -1,0 +1,36 @@
+/// <summary>
+/// Keys of the dimension values sent with an analytics event.
+/// </summary>
+public enum DimensionName
+{
+	AP,
+	Chapter,
+	DValue,
+	DimensionPath,
+	EntryPostion,
+	FlowType,
+	FromId,
+	GameOperation,
+	Gem,
+	Gold,
+	GuildID,
+	Hero,
+	HeroExcelId,
+	HeroJoyGemAmount,
+	HeroStatus,
+	HeroTeam,
+	InFlowOutFlow,
+	Income,
+	JoyGemOpTarget,
+	Level,
+	Operation,
+	OperationName,
+	Path,
+	PathName,
+	PayType,
+	PlayDay,
+	Result,
+	Soulstone,
+	Type,
+	UserID,
+}
