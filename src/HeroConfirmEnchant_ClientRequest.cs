@@ -1,5 +1,6 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
+using Dorvimex.Game.Utilities;
 using System;
 
 /// <summary>

@@ -6,6 +6,7 @@ using Dorvimex.Game.Factory;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Game.Photon.Operations;
+using Dorvimex.Game.Utilities;
 using System.Collections;
 using System;
 using Dorvimex.Game;

@@ -847,7 +847,7 @@ namespace Dorvimex.PhotonClient {
       }
       else if ( theResponse.GetType() == typeof ( VersionCheckResponse ) ) {
         VersionCheckResponse r = (VersionCheckResponse)theResponse;
-        if ( r.Result == VersionCheckResponse.GOPResultcode.Success ) {
+        if ( r.Result == VersionCheckResultCode.Succeed ) {
           m_state = PhotonClientState.VersionChecked;
         }
       }
@@ -857,7 +857,7 @@ namespace Dorvimex.PhotonClient {
           m_state = PhotonClientState.LoggedIn;
           m_memberData = r.memberDbEntity;
         }
-        else if ( r.Result == Game.Utilities.GOPResultCode.DeviceNumberReachLimit ) {
+        else if ( r.Result == Game.Utilities.GameOPResultCode.DeviceNumberReachLimit ) {
           DorvimexPhotonClientDelegateHandler.Instance.waitAndRestartAutoDialog = true;
         }
       }

@@ -185,6 +185,18 @@ namespace Dorvimex.Game.Photon.Operations
         ResumeDiamondOperation = 206,
         ResumeItemOperation = 207,
         DeletePlayerOperation =  208,
-        UpdatePayloadOperation = 209
+        UpdatePayloadOperation = 209,
+
+        // Names the guild and rival request classes use for their operations.
+        GetGuildMemebers = GetGuildMemebersOperation,
+        GuildMailAll = GuildMailAllOperation,
+        RequestForJoinGuild = RequestForJoinGuildOperation,
+        KickMember = KickMemberOperation,
+        LeaveGuild = LeaveGuildOperation,
+        SetGuildDungeonCheckPoint = SetGuildDungeonCheckPointOperation,
+        GuildBuildingExpUp = GuildBuildingExpUpOperation,
+        GetGuildRivalData = GetGuildRivalDataOperation,
+        SendRivalMessage = SendRivalMessageOperation,
+        GetRivalMessage = GetRivalMessageOperation,
     }
 }
