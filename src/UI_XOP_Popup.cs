@@ -454,7 +454,7 @@ public class UI_XOP_Popup : MultiUIPopUpPanel,IBlackGroundOnClick {
 				// The entry also stays listed if any special consumable of the gift can be removed
 				// from the player's items.
 				foreach(var item in allItems){
-					XOPDeleteItemGOP checkItemRule = new XOPDeleteItemGOP(item.itemId, 1, true);
+					DeleteItemGOP checkItemRule = new DeleteItemGOP(item.itemId, 1, true);
 					if(checkItemRule.checkDeletable(DataManager.Instance.GetPlayerData).IsGeneralSuccsess()){
 						return true;
 					}

@@ -13,6 +13,11 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		public GameOPResultCode result = GameOPResultCode.NotExcute;
 
+		/// <summary>
+		/// playerKey of the player the operation ran for, kept for the items it logs.
+		/// </summary>
+		protected int playerId;
+
 		protected GameOPBase()
 		{
 		}

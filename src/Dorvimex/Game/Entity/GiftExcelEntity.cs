@@ -90,7 +90,7 @@ namespace Dorvimex.Game.Entity
     {
       if (priceType == Dorvimex.Game.Utilities.GiftPaymentType.ItemPaid) {
         return itemPrice;
-      } else if (priceType == Dorvimex.Game.Utilities.GiftPaymentType.Cash) {
+      } else if (priceType == Dorvimex.Game.Utilities.GiftPaymentType.CashPaid) {
         PaymentExcelEntity _cashPayment = PaymentExcelManager.Instance.GetDataByID (cashPaymentId);
         if (_cashPayment != null) {
           ItemDBEntity item = new ItemDBEntity (Dorvimex.Game.Utilities.GameDefinitions.Instance.ITEM_CASH_DISPLAY_ID, _cashPayment.cashPaid, 0);

@@ -18,7 +18,7 @@ namespace Dorvimex.Game.Entity
     {
       if (base.Init (forceInit)) {
         foreach (var data in m_list) {
-          if (data.priceType == GiftPaymentType.Cash) {
+          if (data.priceType == GiftPaymentType.CashPaid) {
             cashPaymentTable [data.cashPaymentId] = data;
           }
         }

@@ -89,10 +89,10 @@ namespace Dorvimex.Game.Entity
 						this.dbEntiy = playerData.periodBonusTable[this.periodName];
 					}
 
-					// Under Denie, a rebuy is refused if the held period is permanent (-1 days).
+					// Under CannotRebuy, a rebuy is refused if the held period is permanent (-1 days).
 					// It is also refused if the held period is still running and the new one isn't
 					// permanent.
-					if(this.periodExcel.rebuyRuleType == RebuyRuleType.Denie)
+					if(this.periodExcel.rebuyRuleType == PeriodRebuyRuleType.CannotRebuy)
 					{
 						if(dbEntiy != null)
 						{
