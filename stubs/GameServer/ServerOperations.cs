@@ -1,0 +1,95 @@
+// Stand-in for the game's server: its answers. VersionCheck, LogIn, GetServerStatus and GetAllData
+// answer from the settings and the player record; operations for which the project holds a rule
+// (a GOP class) run it on the server's copy of the player's data; any other operation is answered
+// with its response type, its result set to Success.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using Dorvimex.Core.Photon.Operations;
+using Dorvimex.Core.Utilities;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Photon.Operations;
+using Dorvimex.Game.Utilities;
+using Dorvimex.Game.XData;
+using Newtonsoft.Json;
+
+namespace StandInServer
+{
+    public partial class ServerOperations
+    {
+        private readonly ServerSettings m_settings;
+        private readonly Dictionary<Type, Func<RequestBase, ResponseBase>> m_rules = new Dictionary<Type, Func<RequestBase, ResponseBase>>();
+        private readonly Dictionary<byte, Type> m_responseTypes = new Dictionary<byte, Type>();
+
+        /// <summary>The server's copy of the one player's data.</summary>
+        public readonly PlayerData Player;
+
+        public ServerOperations(ServerSettings settings)
+        {
+            m_settings = settings;
+            Player = JsonConvert.DeserializeObject<PlayerData>(File.ReadAllText(settings.PlayerFile));
+            foreach (Type type in typeof(ResponseBase).Assembly.GetTypes())
+            {
+                if (!type.IsAbstract && !type.IsGenericTypeDefinition && typeof(ResponseBase).IsAssignableFrom(type))
+                {
+                    m_responseTypes[((ResponseBase)FormatterServices.GetUninitializedObject(type)).Code] = type;
+                }
+            }
+
+            On<VersionCheckRequest>(r =>
+            {
+                Version accepted = m_settings.Version ?? CoreDefinitions.DorvimexCoreVersionNumber;
+                VersionCheckResultCode result = VersionCheckResultCode.Succeed;
+                if (r.Version.Major != accepted.Major)
+                {
+                    result = VersionCheckResultCode.MajorIncorrect;
+                }
+                else if (r.Version.Minor != accepted.Minor)
+                {
+                    result = VersionCheckResultCode.MinorIncorrect;
+                }
+                return new VersionCheckResponse(result, accepted, null, new Dictionary<string, byte[]>());
+            });
+            On<GetServerStatusRequest>(r => new GetServerStatusResponse(GameOPResultCode.Success, m_settings.Servers));
+            On<LogInRequest>(r => new LogInResponse(GameOPResultCode.Success, Player.memberDBEntity, string.Empty));
+            On<GetAllDataRequest>(r => new GetAllDataResponse(Player, r.ignoreDataType, new XWholeDatas(), new Dictionary<PlayerPartialData, HeroDBEntity>()));
+            AddGameRules();
+        }
+
+        private void On<T>(Func<T, ResponseBase> rule) where T : RequestBase
+        {
+            m_rules[typeof(T)] = request => rule((T)request);
+        }
+
+        public ResponseBase Handle(RequestBase request)
+        {
+            Func<RequestBase, ResponseBase> rule;
+            lock (Player)
+            {
+                if (m_rules.TryGetValue(request.GetType(), out rule))
+                {
+                    return rule(request);
+                }
+            }
+            Type responseType;
+            if (!m_responseTypes.TryGetValue(request.Code, out responseType))
+            {
+                Console.WriteLine("Server: no response class has code " + request.Code);
+                return null;
+            }
+            var response = responseType.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null
+                ? (ResponseBase)Activator.CreateInstance(responseType, true)
+                : (ResponseBase)FormatterServices.GetUninitializedObject(responseType);
+            foreach (FieldInfo field in responseType.GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (field.FieldType == typeof(GameOPResultCode))
+                {
+                    field.SetValue(response, GameOPResultCode.Success);
+                }
+            }
+            return response;
+        }
+    }
+}
