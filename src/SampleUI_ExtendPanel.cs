@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Extend-panel menu whose open state is remembered for the game hall only.
 /// </summary>
-public class SampleUI_ExtendPanel : SampleUI_UIManager {
+public class SampleUI_ExtendPanel : UIManager {
 	
 	public GameObject PanelButtons;
 	public GameObject BlackBackground;

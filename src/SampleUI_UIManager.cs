@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Base screen class: Show runs OnShow and then activates the object; Hide does the reverse.
 /// </summary>
-public class SampleUI_UIManager : MonoBehaviour {
+public class UIManager : MonoBehaviour {
 
 
 	protected UIPanelBase m_currentPanel;
@@ -95,6 +95,18 @@ public class SampleUI_UIManager : MonoBehaviour {
 		OnHide ();
 		ActiveUI (false);
 		
+	}
+
+	/// <summary>
+	/// Hides this screen's sub-panel of the given kind.
+	/// </summary>
+	public void hideOnePanel<T>() where T : UIPanelBase
+	{
+		T panel = GetComponentInChildren<T>(true);
+		if (panel != null)
+		{
+			panel.Hide();
+		}
 	}
 	
 	

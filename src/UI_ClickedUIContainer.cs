@@ -1,51 +1,53 @@
+using System;
 using System.Collections.Generic;
+using Dorvimex.Core.DataStructures;
 
 /// <summary>
 /// A lazily created global list of page names. It is not thread-safe, and duplicates are kept in
 /// the order they were added.
 /// </summary>
-public class UI_ClickedUIContainer {
+public class ClickedUIContainer {
 
-    #region Singleton:UI_ClickedUIContainer
+    #region Singleton:ClickedUIContainer
 
-    private static UI_ClickedUIContainer m_instance;
+    private static ClickedUIContainer m_instance;
 
 	/// <summary>
 	/// Gets the instance.
 	/// </summary>
 	/// <value>The instance.</value>
-	public static  UI_ClickedUIContainer Instance
+	public static  ClickedUIContainer Instance
 	{
 		get
 		{	
 			if (m_instance == null)
 			{
-				m_instance = new UI_ClickedUIContainer();
+				m_instance = new ClickedUIContainer();
 			}
 			return m_instance;	
 		}
 	}
 
-    #endregion Singleton:UI_ClickedUIContainer
+    #endregion Singleton:ClickedUIContainer
 
 	#region Public property
-    private List<string> m_pageNameList = new List<string>();
+    private List<DorvimexTuple<string, DateTime>> m_pageNameList = new List<DorvimexTuple<string, DateTime>>();
 	/// <summary>
-	/// The live list is returned, so callers can change it directly.
+	/// A copy is returned, so clearing the list afterwards leaves the caller's copy whole.
 	/// </summary>
-	public List<string> pageNameList
+	public List<DorvimexTuple<string, DateTime>> GetPageTupleList()
 	{
-		get{ return m_pageNameList;}
+		return new List<DorvimexTuple<string, DateTime>>(m_pageNameList);
 	}
 	#endregion
 
 	#region Public Function
-    public void AddPageName(string name)
+    public void AddPageName(DorvimexTuple<string, DateTime> name)
 	{
 		m_pageNameList.Add(name);
 	}
 	
-	public void ClearPanelNameList()
+	public void ClearPageTupleList()
 	{
 		m_pageNameList.Clear();
 	}
