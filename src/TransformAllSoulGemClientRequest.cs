@@ -46,7 +46,7 @@ public class TransformAllSoulGemClientRequest : ClientRequestBaseClass<TranformA
         {
             // The local change was already applied, so a full reload is what brings the client
             // back in line with the server.
-            C2S_ErrorHandleing.ReloadAllData();
+            UIHandleError.ReloadAllData(null);
             return;
         }
     }

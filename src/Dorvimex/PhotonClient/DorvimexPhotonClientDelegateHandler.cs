@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Dorvimex.Core.Photon.Operations;
+using Dorvimex.Game.Utilities;
 
 namespace Dorvimex.PhotonClient
 {
@@ -69,7 +70,7 @@ namespace Dorvimex.PhotonClient
 			{
 				waitAndRestartAutoDialog = false;
 				ClientLoadingSystem.Instance.endUnitLoading("Login");
-				TextAlertSystem.Instance.Show(TextAlertMessageType.Alert, PanelContentExcelManager.GetContentText("DeviceNumberReachLimit"), 3f);
+				TextAlertSystem.Instance.Show(GameOPResultCode.DeviceNumberReachLimit, 3f);
 			}
 		}
 	}
