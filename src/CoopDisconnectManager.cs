@@ -30,7 +30,7 @@ public class CoopDisconnectManager : MonoBehaviour
         {
             ChangeSceneHelper.gotoUIGameHall();
         }
-        else if (this.nextScene == SceneName.StartingScene)
+        else if (this.nextScene == SceneName.StartingSceneNew)
         {
             ChangeSceneHelper.gotoStartingScene();
         }

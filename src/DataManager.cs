@@ -200,7 +200,7 @@ public class DataManager : MonoBehaviour
         m_playerData.tryToConstructDecorationTable();
 
         int id = 0;
-        if (dType == DecorationType.Background)
+        if (dType == DecorationType.Main_BG)
         {
             id = m_playerData.playerDBEntity.decorationBackground;
         }

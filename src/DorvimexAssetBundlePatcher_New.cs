@@ -697,7 +697,7 @@ public class DorvimexAssetBundlePatcher_New : MonoBehaviour
                 // A bundle listed in the table is patched here only if it loads immediately on
                 // game start and is newer than the stored version or was never stored. Bundles
                 // with any other load time are left for later.
-                if (newAssetBundleInfo.loadABTime == AssetBundleLoadTime.ImmediatelyLoadOnGame)
+                if (newAssetBundleInfo.loadABTime == LoadABTimeType.Start)
                 {
                     // The CSV bundle was already fetched in loadExcelABBundle.
                     if (ABVersion.bundleName == "CSVData.unity3d")

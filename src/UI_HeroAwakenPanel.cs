@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
