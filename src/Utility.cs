@@ -10,22 +10,17 @@ using UnityEngine;
 public static class Utility
 {
     /// <summary>
-    /// Sums the currencies in the list into the Diamond and Gold metrics, as quantity strings. Both
-    /// are always present unless isTrimZero drops the ones that came to 0.
+    /// Sums the diamonds in the list into the Diamond metric, as a quantity string. It is always
+    /// present unless isTrimZero drops it when it came to 0.
     /// </summary>
     public static Dictionary<MetricName, string> GetMetricDicByItemList(this List<ItemDBEntity> items, bool isTrimZero = false)
     {
         int diamond = 0;
-        int gold = 0;
         foreach (ItemDBEntity item in items)
         {
             if (item.itemId == GameDefinitions.Instance.ITEM_DIAMOND_ID)
             {
                 diamond += item.quantity;
-            }
-            else if (item.itemId == GameDefinitions.Instance.ITEM_GOLD_ID)
-            {
-                gold += item.quantity;
             }
         }
 
@@ -33,10 +28,6 @@ public static class Utility
         if (!isTrimZero || diamond != 0)
         {
             metrics.Add(MetricName.Diamond, diamond.ToString());
-        }
-        if (!isTrimZero || gold != 0)
-        {
-            metrics.Add(MetricName.Gold, gold.ToString());
         }
         return metrics;
     }
