@@ -1,9 +1,9 @@
 /// <summary>
-/// Implicit values 0 to 2; Normal is the default of an unset field.
+/// Implicit values 0 to 2; Gem is the default of an unset field.
 /// </summary>
 public enum RG_GridSlotType
 {
-	Normal,
+	Gem,
 	Spawner,
 	Blocking
 }
