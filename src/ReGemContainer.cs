@@ -27,7 +27,7 @@ public class ReGemContainer : MonoBehaviour
     public bool isSpecialDestroy;
     public float specialDestroyTime;
 
-    public StateMachineController<RG_GemState, RG_GemTransition> stateMachine = new StateMachineController<RG_GemState, RG_GemTransition>();
+    public StateMachineController<RG_GemState, RG_GemTransition> stateMachine;
     public RG_GemState currentState { get { return stateMachine.currentState; } }
 
     Action<ReGemContainer> callbackDisappear;
@@ -41,7 +41,7 @@ public class ReGemContainer : MonoBehaviour
         isSpecialDestroy = false;
         specialDestroyTime = 0;
 
-        stateMachine.init();
+        stateMachine = new StateMachineController<RG_GemState, RG_GemTransition>();
         stateMachine.addState(new StateMachineState<RG_GemState>(RG_GemState.Disappear, null, SM_EnterState));
         stateMachine.addState(new StateMachineState<RG_GemState>(RG_GemState.Creating, null, SM_EnterState));
         stateMachine.addState(new StateMachineState<RG_GemState>(RG_GemState.Falling, null, SM_EnterState, SM_ExitState));
