@@ -107,8 +107,8 @@ public static class ImageLoader
 		yield return www;
 		if (www.error == null && image != null)
 		{
-			Texture2D texture = www.texture;
-			image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+			// No renderer decodes the picture here: the sprite stands for the downloaded file.
+			image.sprite = new Sprite { name = url };
 		}
 	}
 }

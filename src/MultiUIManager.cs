@@ -61,7 +61,7 @@ public class MultiUIManager : MonoBehaviour
         {
             // The floating chat icon is hidden on Home and Gacha and flagged as in the main panel
             // on Home and PlayerSetting.
-            if (CurrentPanel == PanelName.Home || CurrentPanel == PanelName.PlayerSetting)
+            if (CurrentPanel == PanelName.MainPage || CurrentPanel == PanelName.PlayerSetting)
             {
                 FloatingChatIconController.Instance.inMainPanel = true;
             }
@@ -70,7 +70,7 @@ public class MultiUIManager : MonoBehaviour
                 FloatingChatIconController.Instance.inMainPanel = false;
             }
 
-            if (CurrentPanel == PanelName.Home || CurrentPanel == PanelName.Gacha)
+            if (CurrentPanel == PanelName.MainPage || CurrentPanel == PanelName.Gacha)
             {
                 FloatingChatIconController.Instance.SetActive(false);
             }
