@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Runs the tutorial's starting scene; the login panel sets staticForceTutorial before loading it
-/// so that the tutorial plays even for a player who has seen it.
+/// Controller of the tutorial starting scene. The login panel sets staticForceTutorial to send the
+/// next start through the tutorial whatever the saved progress says.
 /// </summary>
 public class TutorialStartingSceneController : MonoBehaviour
 {
-    public static bool staticForceTutorial;
+    public static bool staticForceTutorial = false;
 }
