@@ -1,13 +1,14 @@
 // Stand-in for the game engine's Renderer, SpriteRenderer, MeshRenderer, ParticleSystemRenderer and ParticleSystem
-// (UnityEngine): renderers keep their materials, color and sorting; nothing is drawn. A particle system plays for
-// the engine's default duration (5 s) and its particles live the default lifetime (5 s) after that, unless it
-// loops; Stop clears it at once.
+// (UnityEngine): renderers keep their materials, color, sorting and enabled flag; nothing is drawn. A particle
+// system plays for the engine's default duration (5 s) and its particles live the default lifetime (5 s) after
+// that, unless it loops; Stop clears it at once.
 using System;
 
 namespace UnityEngine
 {
     public class Renderer : Component
     {
+        public bool enabled = true;
         public Material[] sharedMaterials = new Material[0];
         public int sortingOrder;
         public string sortingLayerName = "Default";
@@ -21,7 +22,7 @@ namespace UnityEngine
             set { sharedMaterials = new[] { value }; }
         }
 
-        public bool isVisible { get { return gameObject.activeInHierarchy; } }
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class SpriteRenderer : Renderer
