@@ -1,7 +1,9 @@
 // Stand-in for the game engine's serialization as used by Instantiate (UnityEngine): copies a component's fields to
 // its clone. The game's scripts copy what the engine serializes (public or [SerializeField] fields, not
-// [NonSerialized]/static/readonly); the stand-ins' own components copy all their fields. References to objects
-// inside the cloned hierarchy point at their clones; serializable classes, lists and arrays are copied by value.
+// [NonSerialized]/static/readonly, of a serializable type: primitives, enums, strings, engine objects and values,
+// [Serializable] classes and arrays or Lists of those); the stand-ins' own components copy all their fields.
+// References to objects inside the cloned hierarchy point at their clones; classes, lists and arrays are copied
+// by value.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +26,15 @@ namespace UnityEngine
         {
             if (f.IsInitOnly || f.IsNotSerialized) return false;
             if (f.DeclaringType.Assembly == typeof(Object).Assembly) return true;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+            return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Serialized(f.FieldType);
+        }
+
+        static bool Serialized(Type t)
+        {
+            if (t.IsArray) return t.GetArrayRank() == 1 && Serialized(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serialized(t.GetGenericArguments()[0]);
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.Assembly == typeof(Object).Assembly) return true;
+            return t.IsSerializable && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(Uri).Assembly;
         }
 
         static object CopyValue(object value, Dictionary<object, object> map, int depth)

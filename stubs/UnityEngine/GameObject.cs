@@ -38,10 +38,10 @@ namespace UnityEngine
 
         public bool activeSelf { get { return m_activeSelf; } }
 
-        public bool activeInHierarchy
-        {
-            get { return m_inScene && !m_destroyed && m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); }
-        }
+        public bool activeInHierarchy { get { return m_inScene && !m_destroyed && activeChain; } }
+
+        // Active itself and up its parents; prefab assets (outside the scene) count it too.
+        internal bool activeChain { get { return m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeChain); } }
 
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
@@ -116,7 +116,7 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            return m_transform.Subtree().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.m_components.OfType<T>()).ToArray();
+            return m_transform.Subtree().Where(t => includeInactive || t.gameObject.activeChain).SelectMany(t => t.gameObject.m_components.OfType<T>()).ToArray();
         }
 
         public static GameObject Find(string name)
