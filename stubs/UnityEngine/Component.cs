@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }
 
-        public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-
         internal override string GetName() { return m_gameObject == null ? base.GetName() : m_gameObject.name; }
 
         internal override void SetName(string value) { if (m_gameObject == null) base.SetName(value); else m_gameObject.name = value; }

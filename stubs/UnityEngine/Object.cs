@@ -73,27 +73,13 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static Object Instantiate(Object original) { return Clone(original, null, false, null); }
+        public static Object Instantiate(Object original) { return Clone(original, null); }
 
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null); }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, null); }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, false, Tuple.Create(position, rotation)); }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, Tuple.Create(position, rotation)); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, Tuple.Create(position, rotation)); }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
-
-        static Object Clone(Object original, Transform parent, bool worldStays, Tuple<Vector3, Quaternion> placement)
+        static Object Clone(Object original, Tuple<Vector3, Quaternion> placement)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -114,7 +100,6 @@ namespace UnityEngine
                 clone.transform.position = placement.Item1;
                 clone.transform.rotation = placement.Item2;
             }
-            if (parent != null) clone.transform.SetParent(parent, worldStays);
             clone.EnterScene();
             return original is GameObject ? clone : (Object)map[original];
         }
