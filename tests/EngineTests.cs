@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in is one static world: tests that touch it must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 [Collection("Engine")]
 public class EngineTests
 {

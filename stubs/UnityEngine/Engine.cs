@@ -1,7 +1,7 @@
 // Stand-in for the game engine's player loop (UnityEngine); the real engine has no such class. The start program and
 // the tests play the engine's part: RegisterScene gives a builder per scene name, RunFrame runs one frame
 // (pending scene load, Start, FixedUpdate, Update, coroutines, LateUpdate, due destroys, end of frame),
-// Reset destroys everything for the next test.
+// Reset destroys everything and sets the clock back for the next test.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +17,6 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
         internal static readonly List<KeyValuePair<string, Action>> Scenes = new List<KeyValuePair<string, Action>>();
         internal static bool InFrame;
-
 
         public static void RegisterScene(string name, Action build)
         {
@@ -86,7 +85,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine { m_owner = owner, m_routine = routine };
@@ -163,7 +162,6 @@ namespace UnityEngine
                     s_coroutines.Remove(co);
                 }
         }
-
     }
 
     public class YieldInstruction { }

@@ -100,7 +100,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(componentType)) return m_transform;
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_gameObject = this;
             m_components.Add(c);
