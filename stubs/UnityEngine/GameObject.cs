@@ -16,15 +16,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)), false)
-        {
-            foreach (Type t in components)
-                if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
-        }
 
         // A pending object (a clone being built, or an asset) stays out of the scene: no messages, never active.
         internal GameObject(string name, bool rect, bool pending)
@@ -46,10 +38,10 @@ namespace UnityEngine
 
         public bool activeSelf { get { return m_activeSelf; } }
 
-        public bool activeInHierarchy
-        {
-            get { return m_inScene && !m_destroyed && m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); }
-        }
+        public bool activeInHierarchy { get { return m_inScene && !m_destroyed && activeChain; } }
+
+        // Active itself and up its parents; prefab assets (outside the scene) count it too.
+        internal bool activeChain { get { return m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeChain); } }
 
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
@@ -116,37 +108,16 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type type) { return m_components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
+        internal Component GetComponent(Type type) { return m_components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component[] GetComponents(Type type) { return m_components.Where(c => type.IsInstanceOfType(c)).ToArray(); }
-
-        public T[] GetComponents<T>() { return m_components.OfType<T>().ToArray(); }
-
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            return m_transform.Subtree().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.m_components).FirstOrDefault(c => type.IsInstanceOfType(c));
-        }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            return m_transform.Subtree().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.m_components.OfType<T>()).ToArray();
+            return m_transform.Subtree().Where(t => includeInactive || t.gameObject.activeChain).SelectMany(t => t.gameObject.m_components.OfType<T>()).ToArray();
         }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                T found = t.gameObject.m_components.OfType<T>().FirstOrDefault();
-                if (found != null && t.gameObject.activeInHierarchy) return found;
-            }
-            return default(T);
-        }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public static GameObject Find(string name)
         {
