@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the background music and the interface sounds. The clips are set on the scene object, one
-/// per PlayAudioType; music loops on m_audioSource and sounds play over it once.
+/// per PlayAudioType; music plays on m_audioSource (set to loop in the scene) and sounds on
+/// m_seSource beside it.
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
@@ -23,6 +24,8 @@ public class AudioManager : MonoBehaviour
 
     public AudioSource m_audioSource;
 
+    public AudioSource m_seSource;
+
     public List<AudioData> audioDatas = new List<AudioData>();
 
     public Dictionary<PlayAudioType, AudioData> audioDataTable = new Dictionary<PlayAudioType, AudioData>();
@@ -33,6 +36,10 @@ public class AudioManager : MonoBehaviour
         if (m_audioSource == null)
         {
             m_audioSource = gameObject.AddComponent<AudioSource>();
+        }
+        if (m_seSource == null)
+        {
+            m_seSource = gameObject.AddComponent<AudioSource>();
         }
 
         audioDataTable.Clear();
@@ -48,7 +55,7 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Music already playing the same clip goes on unless restart is set. A type with no clip
+    /// Music already on the same clip goes on unless restart is set. A type with no clip
     /// leaves the music as it is.
     /// </summary>
     public void PlayBGM(PlayAudioType type, bool restart = false)
@@ -59,13 +66,12 @@ public class AudioManager : MonoBehaviour
         }
 
         AudioClip clip = audioDataTable[type].audioClip;
-        if (!restart && m_audioSource.clip == clip && m_audioSource.isPlaying)
+        if (!restart && m_audioSource.clip == clip)
         {
             return;
         }
 
         m_audioSource.clip = clip;
-        m_audioSource.loop = true;
         m_audioSource.Play();
     }
 
@@ -81,7 +87,8 @@ public class AudioManager : MonoBehaviour
     {
         if (audioDataTable.ContainsKey(type))
         {
-            m_audioSource.PlayOneShot(audioDataTable[type].audioClip);
+            m_seSource.clip = audioDataTable[type].audioClip;
+            m_seSource.Play();
         }
     }
 }
