@@ -4,8 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the background music and the interface sounds. The clips are set on the scene object, one
-/// per PlayAudioType; music plays on m_audioSource (set to loop in the scene) and sounds on
-/// m_seSource beside it.
+/// per PlayAudioType; music loops on m_audioSource and sounds play over it once.
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
@@ -24,8 +23,6 @@ public class AudioManager : MonoBehaviour
 
     public AudioSource m_audioSource;
 
-    public AudioSource m_seSource;
-
     public List<AudioData> audioDatas = new List<AudioData>();
 
     public Dictionary<PlayAudioType, AudioData> audioDataTable = new Dictionary<PlayAudioType, AudioData>();
@@ -36,10 +33,6 @@ public class AudioManager : MonoBehaviour
         if (m_audioSource == null)
         {
             m_audioSource = gameObject.AddComponent<AudioSource>();
-        }
-        if (m_seSource == null)
-        {
-            m_seSource = gameObject.AddComponent<AudioSource>();
         }
 
         audioDataTable.Clear();
@@ -72,6 +65,7 @@ public class AudioManager : MonoBehaviour
         }
 
         m_audioSource.clip = clip;
+        m_audioSource.loop = true;
         m_audioSource.Play();
     }
 
@@ -87,8 +81,7 @@ public class AudioManager : MonoBehaviour
     {
         if (audioDataTable.ContainsKey(type))
         {
-            m_seSource.clip = audioDataTable[type].audioClip;
-            m_seSource.Play();
+            m_audioSource.PlayOneShot(audioDataTable[type].audioClip);
         }
     }
 }
