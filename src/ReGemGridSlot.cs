@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 /// One cell of the board. It passes the pointer to its controller, holds the gem that belongs in
 /// it (finalGem), and shows fog over itself. Its lower-left corner sits at its local position.
 /// </summary>
-public class ReGemGridSlot : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler, IPointerUpHandler
+public class ReGemGridSlot : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler, IPointerUpHandler
 {
     public Image fogMask;
 
@@ -134,11 +134,6 @@ public class ReGemGridSlot : MonoBehaviour, IPointerDownHandler, IPointerEnterHa
     public void OnPointerEnter(PointerEventData eventData)
     {
         controller.ReGemGridSlot_OnPointerEnter(this);
-    }
-
-    public void OnPointerExit(PointerEventData eventData)
-    {
-        controller.ReGemGridSlot_OnPointerExit(this);
     }
 
     public void OnPointerUp(PointerEventData eventData)

@@ -105,7 +105,7 @@ public class ReGemSupplier
         {
             return new Fever_ReGemFunc(null, owningChar);
         }
-        if (owningChar < randomAdditionalGemChanceList.Count && UnityEngine.Random.value < randomAdditionalGemChanceList[owningChar])
+        if (owningChar < randomAdditionalGemChanceList.Count && UnityEngine.Random.Range(0f, 1f) < randomAdditionalGemChanceList[owningChar])
         {
             presetGemGenerator.Enqueue(new Normal_ReGemFunc(null, owningChar));
         }
