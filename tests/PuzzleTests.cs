@@ -22,7 +22,8 @@ public class PuzzleTests
 
     static T Child<T>(Transform parent, string name) where T : Component
     {
-        var go = new GameObject(name, typeof(RectTransform));
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>();
         go.transform.SetParent(parent);
         return go.AddComponent<T>();
     }
@@ -40,7 +41,8 @@ public class PuzzleTests
     {
         new GameObject("battle").AddComponent<BattleContorller>().gameObject.SetActive(false);
         new GameObject("combo").AddComponent<GemComboController>();
-        var root = new GameObject("board", typeof(RectTransform));
+        var root = new GameObject("board");
+        root.AddComponent<RectTransform>();
         root.SetActive(false);
         var controller = root.AddComponent<ReGemController>();
         controller.GEM_GRID_WIDTH = 3;
