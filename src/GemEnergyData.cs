@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Dorvimex.Game.Utilities;
 
 /// <summary>
 /// One side's energy that comes with time: each living unit gains GEM_ENERGY_RECOVERY_PER_SECOND

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Dorvimex.Core.DataStructures;
+using Dorvimex.Game.Utilities;
 
 /// <summary>
 /// Fills the board: every TIME_PER_SUPPLY seconds (scaled by timeFactor and the supply speed) one
