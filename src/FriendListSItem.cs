@@ -180,7 +180,7 @@ public class FriendListSItem : MonoBehaviour {
 
     public void onClickGetCondtion()
 	{
-		GetConditionGiftClientRequest _request = new GetConditionGiftClientRequest(this.invitedPlayerKey, optionalCallback: getConditionGiftCallback);
+		GetConditionGiftClientRequest _request = new GetConditionGiftClientRequest(this.invitedPlayerKey, null, getConditionGiftCallback);
 		_request.doSendRequest ();
 	}
 }

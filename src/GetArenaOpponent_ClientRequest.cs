@@ -38,7 +38,7 @@ public class GetArenaOpponent_ClientRequest : ClientRequestBaseClass<GetArenaOpp
             // local player data is kept.
             DataManager.Instance.GetPlayerData.playerDBEntity.arenaCooldown = response.playerDBEntity.arenaCooldown;
 
-            DataManager.Instance.setArenaOpponentList(response.opponentList);
+            DataManager.Instance.setArenaOpponentList(response.opponentList, null);
         }
     }
 }

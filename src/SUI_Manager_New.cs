@@ -270,7 +270,7 @@ public class SUI_Manager_New : MultiUIManager
 
         if (clientLoginType == SUI_ClientLoginType.RealNone)
         {
-            SUI_MainLoginPanel.Instance.ChangePlayerUI();
+            SUI_MainLoginPanel.Instance.ChangePlayerUI(true);
         }      
         else if (clientLoginType == SUI_ClientLoginType.QuickLogin_FBNotSeen)
         {

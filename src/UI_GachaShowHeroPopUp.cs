@@ -173,7 +173,7 @@ public class UI_GachaShowHeroPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
             {
                 SingleBundleVersion currentABVersion = DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions[heroABName];
                 int bundleVersion = currentABVersion.version;
-                int bundleCrc = currentABVersion.crcCode;
+                uint bundleCrc = currentABVersion.crcCode;
 
                 StartCoroutine(DorvimexAssetBundleReader.LoadAssetBundleNew(heroABName, bundleVersion, bundleCrc, true, onLoadABDone));
             }

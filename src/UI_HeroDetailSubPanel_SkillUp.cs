@@ -245,7 +245,7 @@ public class UI_HeroDetailSubPanel_SkillUp : MultiUIPanelBase {
         // swap the hero data underneath.
         renewCurrentHero();
         renewAllSkillData();
-        UI_HeroDetailPanel.Instance.RenewDataCustom(true);
+        UI_HeroDetailPanel.Instance.RenewDataCustom(true, true, true, false, true, false);
         renewCurrentHero();
         setSkillPointText();
     }

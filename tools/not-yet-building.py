@@ -26,6 +26,12 @@ left_out = re.search(r'Include="src/\*\*/\*\.cs" Exclude="([^"]*)"', open("Game.
 src = sorted(f for f in files("src", [p[:-3] for p in left_out if p.endswith("/**")]) if f not in left_out)
 stubs = sorted(files("stubs", ["stubs/GameServer"]))
 out_set = set()
+def write_props():
+    with open("NotYetBuilding.props", "w") as f:
+        f.write("<Project>\n  <!-- Files of src/ that do not build yet: this list only shrinks (tools/not-yet-building.py). -->\n  <ItemGroup>\n")
+        for p in sorted(out_set):
+            f.write(f'    <Compile Remove="{p}" />\n')
+        f.write("  </ItemGroup>\n</Project>\n")
 while True:
     keep = [f for f in src if f not in out_set]
     res = subprocess.run(["dotnet", tool, rf.name, "latest", *keep, *stubs], capture_output=True, text=True).stdout
@@ -37,13 +43,15 @@ while True:
                 sys.exit("stubs/ does not build:\n" + line)
             bad.add(m.group(1))
     if not bad:
-        break
+        # the compiler proper sees only what stubs/ makes public: check with the real build too
+        write_props()
+        build = subprocess.run(["dotnet", "build", "Game.csproj", "-v", "q", "-nologo"], capture_output=True, text=True).stdout
+        bad = {os.path.relpath(m.group(1)) for m in re.finditer(r"^(\S+?\.cs)\(\d+,\d+\): error", build, re.M)}
+        if any(not p.startswith("src/") for p in bad):
+            sys.exit("the build fails outside src/:\n" + build)
+        if not bad:
+            break
     out_set |= bad
     print(f"{len(bad)} more files left out", file=sys.stderr)
 os.unlink(rf.name)
-with open("NotYetBuilding.props", "w") as f:
-    f.write("<Project>\n  <!-- Files of src/ that do not build yet: this list only shrinks (tools/not-yet-building.py). -->\n  <ItemGroup>\n")
-    for p in sorted(out_set):
-        f.write(f'    <Compile Remove="{p}" />\n')
-    f.write("  </ItemGroup>\n</Project>\n")
 print(f"{len(out_set)} of {len(src)} files of src/ do not build yet")

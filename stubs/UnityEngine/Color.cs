@@ -43,6 +43,11 @@ namespace UnityEngine
 
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
+        public static implicit operator Color32(Color c)
+        {
+            return new Color32((byte)Mathf.RoundToInt(Mathf.Clamp01(c.r) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.g) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.b) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.a) * 255));
+        }
+
         public static Color32 Lerp(Color32 a, Color32 b, float t)
         {
             t = Mathf.Clamp01(t);

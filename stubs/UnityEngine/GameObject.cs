@@ -18,6 +18,12 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, false, false) { }
 
+        public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0, false)
+        {
+            foreach (Type type in components)
+                if (!typeof(Transform).IsAssignableFrom(type)) AddComponent(type);
+        }
+
         // A pending object (a clone being built, or an asset) stays out of the scene: no messages, never active.
         internal GameObject(string name, bool rect, bool pending)
         {
@@ -108,7 +114,7 @@ namespace UnityEngine
             return c;
         }
 
-        internal Component GetComponent(Type type) { return m_components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
+        public Component GetComponent(Type type) { return m_components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 

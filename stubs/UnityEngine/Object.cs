@@ -79,6 +79,13 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            T clone = Instantiate(original);
+            ((clone as GameObject)?.transform ?? ((Component)(Object)clone).transform).SetParent(parent, false);
+            return clone;
+        }
+
         static Object Clone(Object original, Tuple<Vector3, Quaternion> placement)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");

@@ -304,7 +304,7 @@ namespace Dorvimex.Game.Entity
                             }
                         }
                     }
-                    if (isSuitId && item.checkAvalible(pData, this, onlyCheckDate: true))
+                    if (isSuitId && item.checkAvalible(pData, this))
                     {
                         MissionRecordDBEntity r = this.createNewRecord(item, pData, 0);
                         returnList.Add(r);
