@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using Dorvimex.Core.Data;
+using Dorvimex.Core.DataStructures;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
+using Xunit;
+
+public class DataTests
+{
+    [Fact]
+    public void LoaderFillsTheManagersFromTheShippedTables()
+    {
+        // The loader's step for one table, as UnityExcelManagerLoader runs it for each entity type
+        // (that loop also meets entity types whose managers are not in the build yet).
+        foreach (var type in new[] { typeof(MonsterExcelEntity), typeof(PlayerLevelExcelEntity), typeof(LevelConstraintExcelEntity), typeof(MonsterTypeExcelEntity) })
+        {
+            GameExcelManagerLoader.initialExcelManager(type, "Assets/GameData/CSVData/");
+        }
+
+        Assert.Equal("Golem", MonsterExcelManager.Instance.GetDataByID(1003).prefab);
+        Assert.True(MonsterExcelManager.Instance.GetDataByID(1003).isBoss);
+        Assert.Null(MonsterExcelManager.Instance.GetDataByID(9999));
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, PlayerLevelExcelManager.Instance.GetList.ConvertAll(l => l.level));
+        Assert.Equal(5, DataWithIDManager<LevelConstraintExcelEntity, string>.Instance.GetDataByID("Arena").levelRequire);
+        Assert.Equal(500f, MonsterTypeExcelManager.Instance.GetDataByID(1).monsterTypeAttributeBase[AttributeType.Life]);
+    }
+
+    [Fact]
+    public void CellTranslatorsReadListsRangesAndValues()
+    {
+        var cell = new DataBase();
+        Assert.Equal(new List<int> { 1, 2, 3 }, cell.StringToIntList(" 1, 2,,3\r\n"));
+        var pairs = (List<StringList>)cell.StringToListOfStringList("1001,5|1002");
+        Assert.Equal(new[] { "1001", "5" }, pairs[0].List);
+        Assert.Equal(new[] { "1002" }, pairs[1].List);
+        var range = (IntRange)cell.StringToIntRange("5,3");
+        Assert.Equal(3, range.Start);
+        Assert.Equal(6, range.End);
+        Assert.Equal(7, ((IntRange)cell.StringToIntRange("7")).Start);
+        Assert.Equal(1.5f, cell.StringToFloat("1.5"));
+        Assert.Equal(true, cell.StringToTFBool("t"));
+        Assert.Equal(false, cell.StringToTFBool("yes"));
+        Assert.Equal(ElementType.Water, cell.StringToEnumObject("water", typeof(ElementType)));
+    }
+
+    [Fact]
+    public void EmptyCellsGiveEmptyValuesAndMalformedOnesThrow()
+    {
+        var cell = new DataBase();
+        Assert.Equal(0, cell.StringToInt(null));
+        Assert.Equal(-1, cell.StringToIntNullReturnNegative(""));
+        Assert.Empty((List<string>)cell.StringToStringList("\n"));
+        Assert.Equal(ElementType.Normal, cell.StringToEnumObject("", typeof(ElementType)));
+        Assert.Throws<FormatException>(() => cell.StringToInt("12a"));
+        Assert.Throws<FormatException>(() => cell.StringToIntList("1,x"));
+        Assert.Throws<FormatException>(() => cell.StringToIntIntDictionary("1,2|3"));
+        Assert.Throws<ArgumentException>(() => cell.StringToEnumObject("Ice", typeof(ElementType)));
+    }
+}
