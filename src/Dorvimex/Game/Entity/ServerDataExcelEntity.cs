@@ -13,6 +13,17 @@ namespace Dorvimex.Game.Entity
         public override int ID { get { return serverId; } }
         private static string s_ServerNameCategory = "ServerNameCategory";
 
+        /// <summary>
+        /// The server list's manager (the table has no manager instance of its own).
+        /// </summary>
+        public static DataWithIDManager<ServerDataExcelEntity, int> dataManager {
+            get { return DataWithIDManager<ServerDataExcelEntity, int>.Instance; }
+        }
+
+        public static DataWithIDManager<ServerDataExcelEntity, int> Instance {
+            get { return dataManager; }
+        }
+
         [CSVData("serverId", Translator = "StringToInt")]
         [ProtoMember(10)]
         public int serverId { get; set; }

@@ -74,7 +74,7 @@ namespace Dorvimex.Game.Utilities
         /// 所以不能用在Campaign Drop和Sweep的顯示裡面
         /// 因為他會Add上玩家手邊有的道具數量<- 這樣道具顯示上會加上玩家手邊有的數量
         /// </summary>
-        public static List<ItemDBEntity> getDisplayItemList(List<ItemDBEntity> realItemList, PlayerData playerData)
+        public static List<ItemDBEntity> getDisplayItemList(this List<ItemDBEntity> realItemList, PlayerData playerData)
         {
             // Shows only how many whole items the rewards add to the player's count once points
             // convert. E.g. the player has 2 items and 40 points and the rewards add 1 item and 70
@@ -126,7 +126,7 @@ namespace Dorvimex.Game.Utilities
         /// player's items, so sweep gains sit on top of all drops. The result has one entry per
         /// input entry, even when that entry's lists are empty.
         /// </summary>
-        public static List<DropAndSweepItemList> getDisplayItemList(List<DropAndSweepItemList> realItemList, PlayerData playerData)
+        public static List<DropAndSweepItemList> getDisplayItemList(this List<DropAndSweepItemList> realItemList, PlayerData playerData)
         {
             List<DropAndSweepItemList> result = new List<DropAndSweepItemList>();
 

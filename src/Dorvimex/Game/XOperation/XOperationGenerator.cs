@@ -107,7 +107,7 @@ namespace Dorvimex.Game.XOperation
 						var strArr = strConstraintList.Split(new char[] { ':' });
 						foreach (var str in strArr) {
 							var tmp  = ConstraintExcelManager.Instance.GetDataByID(str.Trim());
-							if (tmp == null || tmp.constraintType == ConstraintExcelEntity.ConstraintType.None) {
+							if (tmp == null || tmp.constraintType == ConstrinatType.None) {
 								continue;	
 							}
 							_constraintList.Add(tmp);
@@ -136,7 +136,7 @@ namespace Dorvimex.Game.XOperation
 						var strArr = strDisplayConstraintList.Split(new char[] { ':' });
 						foreach (var str in strArr) {
 							var tmp  = ConstraintExcelManager.Instance.GetDataByID(str.Trim());
-							if (tmp == null || tmp.constraintType == ConstraintExcelEntity.ConstraintType.None) {
+							if (tmp == null || tmp.constraintType == ConstrinatType.None) {
 								continue;	
 							}
 							_displayConstraintList.Add(tmp);
