@@ -43,7 +43,7 @@ namespace Dorvimex.Game.Entity
                 return result = GameOPResultCode.GachaGachaIdError;
             }
             GachaExcelEntity excelEntity = GachaExcelManager.Instance.GetTable[gachaId];
-            if(excelEntity.enableRule == GachaEnableMode.NotEnable)
+            if(excelEntity.enableRule == GachaEnableMode.Disable)
             {
                 return result = GameOPResultCode.GachaGachaIdError;
             }

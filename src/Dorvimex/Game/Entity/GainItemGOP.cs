@@ -144,7 +144,7 @@ namespace Dorvimex.Game.Entity
                             // Guild experience is always removed from the inventory, but it is
                             // only added while the player is in a guild with a position above
                             // Member. The result is Success either way.
-                            if (playerData.guildContainer.guildData != null && playerData.guildContainer.selfData.guildPosition > GuildPosition.Member)
+                            if (playerData.guildContainer.guildData != null && playerData.guildContainer.selfData.guildPosition > GuildPositionType.Member)
                             {
                                 playerData.guildContainer.addGuildExp(guildExpTotalGain);
                             }

@@ -71,12 +71,12 @@ namespace Dorvimex.Game.Entity
                 case GuildMissionRequireType.MemberLevel:
                     int requireLevel = Convert.ToInt32(excelData.requireParams[0]);
                     int currentLevel = 0;
-                    // Sums the levels of members above general rank, e.g. levels 30 and 25 give 55
+                    // Sums the levels of members above Member rank, e.g. levels 30 and 25 give 55
                     // against the target.
                     foreach (PlayerPartialData member in guildContainer.guildMemberList)
                     {
                         
-                        if (member.guildPosition > GuildPositionType.general)
+                        if (member.guildPosition > GuildPositionType.Member)
                         {
                             currentLevel += member.levelData.level;
                         }

@@ -484,11 +484,11 @@ namespace Dorvimex.Game.Entity
 				}
 
 				// The guild bonus is added only when playerData is given and the player's guild
-				// position compares above SubLeader. getFightPower never passes playerData, so a
+				// position compares above Elder. getFightPower never passes playerData, so a
 				// refresh made from there leaves the guild bonus out.
 				if (playerData != null 
 					&& playerData.guildContainer.guildData != null && playerData.guildContainer.guildBuildings != null 
-					&& playerData.guildContainer.selfData != null && playerData.guildContainer.selfData.guildPosition > GuildPositionType.SubLeader) {
+					&& playerData.guildContainer.selfData != null && playerData.guildContainer.selfData.guildPosition > GuildPositionType.Elder) {
 					foreach (GuildBuildingDBEntity building in playerData.guildContainer.guildBuildings)
 					{
 						GuildBuildingExcelEntity excelEntity = DataWithIDManager<GuildBuildingExcelEntity, int>.Instance.GetDataByID(building.buildingId);

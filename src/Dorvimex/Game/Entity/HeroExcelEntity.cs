@@ -178,7 +178,7 @@ namespace Dorvimex.Game.Entity
 
                 var stageProgress = playerData.checkStageProgress(stage);
                 // Only an unlocked stage shows the hero; any other progress state hides it.
-                if (stageProgress == StageProgressState.UNLOCKED) {
+                if (stageProgress == StageProgressState.Newest) {
                     return true;
                 }
 

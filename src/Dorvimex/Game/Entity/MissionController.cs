@@ -272,8 +272,8 @@ namespace Dorvimex.Game.Entity
         }
 
         /// <summary>
-        /// Creates records under xopId 0 for Daily and Achievement missions not yet recorded, once
-        /// their previous mission is finished and the date check passes, and returns only the newly
+        /// Creates records under xopId 0 for Daily and Normal missions not yet recorded, once
+        /// their previous mission is finished and the level check passes, and returns only the newly
         /// created records.
         /// </summary>
         public List<MissionRecordDBEntity> recheckAllMission(PlayerData pData)
@@ -281,7 +281,7 @@ namespace Dorvimex.Game.Entity
             List<MissionRecordDBEntity> returnList = new List<MissionRecordDBEntity>();
             foreach (MissionExcelEntity item in MissionExcelManager.Instance.GetList)
             {
-                if(item.missionType == MissionType.Daily || item.missionType == MissionType.Achievement)
+                if(item.missionType == MissionType.Daily || item.missionType == MissionType.Normal)
                 {
                     bool isSuitId = false;
                     if(!this.recordTable.ContainsKey(0))
@@ -304,7 +304,7 @@ namespace Dorvimex.Game.Entity
                             }
                         }
                     }
-                    if (isSuitId && item.checkAvalible(pData, this, onlyCheckDate: true))
+                    if (isSuitId && item.checkAvalible(pData, this))
                     {
                         MissionRecordDBEntity r = this.createNewRecord(item, pData, 0);
                         returnList.Add(r);

@@ -128,7 +128,7 @@ namespace Dorvimex.Game.Entity
                             return invalidReturn;
                         }
 
-                        if (playerData.checkStageProgress(stageRow) == StageProgress.FINISHED)
+                        if (playerData.checkStageProgress(stageRow) == StageProgressState.cleared)
                         {
                             return returnFinish;
                         }

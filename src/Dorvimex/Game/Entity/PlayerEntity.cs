@@ -967,7 +967,7 @@ public class PlayerDBEntity: ICloneable
 	{
 		switch (rankType)
 		{
-			case LeaderBoardType.Arena:
+			case LeaderBoardType.ArenaRanking:
 				return this.arenaExp;
 
 			case LeaderBoardType.MaxHeroFightPower:
@@ -1000,7 +1000,7 @@ public class PlayerDBEntity: ICloneable
 	{
 		switch (rankType)
 		{
-			case LeaderBoardType.Arena:
+			case LeaderBoardType.ArenaRanking:
 				// Setting arenaExp through its property also drops the cached arena level data.
 				this.arenaExp = afterValue;
 				break;
