@@ -70,7 +70,7 @@ namespace Dorvimex.Game.Entity
                 return string.Empty;
             }
 
-            string displayText = Localizer.GetLocalization(s_ConstraintDisplayCategory, this.constraintType.ToString(), prefixName: true);
+            string displayText = Localizer.GetLocalization(s_ConstraintDisplayCategory, this.constraintType.ToString(), isShowErrorLog: true);
             // The localized text uses constraintParams as {0}, {1} and so on; a format string
             // referring to more placeholders than there are params throws FormatException.
             displayText = string.Format(displayText, this.constraintParams.ToArray());

@@ -64,7 +64,7 @@ namespace Dorvimex.Game.Entity
                 return string.Empty;
             }
 
-            string displayText = Localizer.GetLocalization(s_ConstraintDisplayCategory, this.constraintType.ToString(), prefixName: true);
+            string displayText = Localizer.GetLocalization(s_ConstraintDisplayCategory, this.constraintType.ToString(), isShowErrorLog: true);
             displayText = string.Format(displayText, this.constraintParams.ToArray());
 
 

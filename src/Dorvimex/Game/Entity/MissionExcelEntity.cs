@@ -8,6 +8,7 @@ using Dorvimex.SevenSouls.Utilities.Localization;
 
 namespace Dorvimex.Game.Entity
 {
+	using Utilities;
 	/// <summary>
 	/// A mission row. The prerequisites are a player level, a VIP level and a previous mission,
 	/// where a previous-mission id of 0 means none.

@@ -10,6 +10,7 @@ using Dorvimex.Core.DataStructures;
 
 namespace Dorvimex.Game.Entity
 {
+    using Utilities;
 /// <summary>
 /// One gift bundle rule. Each bool property whose name equals a MilkItemCategory member marks that
 /// category as allowed in the bundle.

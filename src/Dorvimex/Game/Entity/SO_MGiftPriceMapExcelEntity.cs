@@ -10,6 +10,7 @@ using Dorvimex.Core.DataStructures;
 
 namespace Dorvimex.Game.Entity
 {
+    using Utilities;
 /// <summary>
 /// One price row per sequence range. Each float property whose name equals a MilkItemCategory
 /// member gives that category's price.

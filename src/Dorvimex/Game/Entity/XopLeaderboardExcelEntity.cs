@@ -31,21 +31,21 @@ namespace Dorvimex.Game.Entity
         {
             get
             {
-                return Localizer.GetLocalization(s_LeaderboardNameCategory, id.ToString(), prefixName: true);
+                return Localizer.GetLocalization(s_LeaderboardNameCategory, id.ToString(), isShowErrorLog: true);
             }
         }
         public string getParam1Name
         {
             get
             {
-                return Localizer.GetLocalization(s_LeaderboardParam1NameCategory, id.ToString(), prefixName: true);
+                return Localizer.GetLocalization(s_LeaderboardParam1NameCategory, id.ToString(), isShowErrorLog: true);
             }
         }
         public string getParam2Name
         {
             get
             {
-                return Localizer.GetLocalization(s_LeaderboardParam2NameCategory, id.ToString(), prefixName: true);
+                return Localizer.GetLocalization(s_LeaderboardParam2NameCategory, id.ToString(), isShowErrorLog: true);
             }
         }
         [ProtoMember(12)]

@@ -30,7 +30,7 @@ namespace Dorvimex.Game.Entity
         {
             get
             {
-                return Localizer.GetLocalization(s_RivalRoundNameCategory, id, prefixName: true);
+                return Localizer.GetLocalization(s_RivalRoundNameCategory, id, isShowErrorLog: true);
             }
         }
 
