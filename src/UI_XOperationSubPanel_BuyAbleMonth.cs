@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Dorvimex.Core.DataStructures;
 using UnityEngine;
 using UnityEngine.UI;
+using Dorvimex.Core.Data;
 using Dorvimex.Game.XOperation;
 
 using Dorvimex.Game.Entity;

@@ -648,7 +648,7 @@ namespace Dorvimex.Game.Entity
 				foreach(var xsdrop in xsItemDropList){
 					if (xsdrop.xsDropType == XS_ItemDropType.Display) {
 						displayDropItems.Add (xsdrop.itemId);
-					} else if (xsdrop.xsDropType == XS_ItemDropType.Real) {
+					} else if (xsdrop.xsDropType == XS_ItemDropType.NormalDrop) {
 
 						// Sweep entries are read but not added to either list.
 						dropItemListData.excelEntity.dropItemsData.Add (xsdrop.getDropItemEntry ());
