@@ -1,5 +1,7 @@
 // Stand-in for the game's server: the operations whose rule the project holds as a GOP class;
 // each runs that rule on the server's copy of the player's data and answers with its result.
+using System.Collections.Generic;
+using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
@@ -10,6 +12,127 @@ namespace StandInServer
     {
         private void AddGameRules()
         {
+            On<BuyMerchantItemRequest>(r =>
+            {
+                var detail = new Dictionary<int, GameOPResultCode>();
+                foreach (int pos in r.posList)
+                {
+                    detail[pos] = Run(new BuyMerchantItemGOP(r.merchantId, pos));
+                }
+                return new BuyMerchantItemResponse(Overall(detail.Values), r.merchantId, detail);
+            });
+            On<SellItemsRequest>(r =>
+            {
+                int goldBefore = Quantity(GameDefinitions.Instance.ITEM_GOLD_ID);
+                var detail = new Dictionary<ItemDBEntity, GameOPResultCode>();
+                foreach (ItemDBEntity item in r.sellItemList)
+                {
+                    detail[item] = Run(new SellItemGOP(item.itemId, item.quantity));
+                }
+                return new SellItemsResponse(Overall(detail.Values), Quantity(GameDefinitions.Instance.ITEM_GOLD_ID) - goldBefore, detail);
+            });
+            On<CombineItemsRequest>(r =>
+            {
+                int gold = 0;
+                var detail = new Dictionary<ItemDBEntity, GameOPResultCode>();
+                foreach (ItemDBEntity item in r.itemList)
+                {
+                    var gop = new CombineItemGOP(item.itemId, item.quantity);
+                    detail[item] = Run(gop);
+                    gold += gop.costGold;
+                }
+                return new CombineItemsResponse(Overall(detail.Values), gold, detail);
+            });
+            On<ConsumeItemToPlayerRequest>(r =>
+                new ConsumeItemToPlayerResponse(Run(new ConsumeItemToPlayerGOP(r.itemid, r.quantity)), new List<ItemDBEntity>(), new List<SigilDBEntity>()));
+            On<ConsumeItemsToHeroRequest>(r =>
+            {
+                var detail = new Dictionary<KeyValuePair<ItemDBEntity, int>, GameOPResultCode>();
+                foreach (KeyValuePair<ItemDBEntity, int> pair in r.itemToHeroDict)
+                {
+                    detail[pair] = Run(new ConsumeItemToHeroGOP(pair.Value, pair.Key.itemId, pair.Key.quantity));
+                }
+                var response = (ConsumeItemsToHeroResponse)NewResponse(r);
+                response.result = Overall(detail.Values);
+                response.itemToHeroResult = detail;
+                return response;
+            });
+            On<HeroAwakenRequest>(r =>
+            {
+                GameOPResultCode result = Run(new HeroAwakeUnlockGOP(r.heroId));
+                HeroDBEntity hero;
+                Player.heroDictionary.TryGetValue(r.heroId, out hero);
+                return new HeroAwakenResponse(result, r.heroId, hero);
+            });
+            On<HeroEquipItemRequest>(r =>
+            {
+                var detail = new Dictionary<int, GameOPResultCode>();
+                foreach (int pos in r.equipPos)
+                {
+                    detail[pos] = Run(new HeroCombineAndEquipGOP(r.heroId, pos));
+                }
+                return new HeroEquipItemResponse(Overall(detail.Values), r.heroId, detail);
+            });
+            On<RaiseSkillLevelRequest>(r =>
+            {
+                int goldBefore = Quantity(GameDefinitions.Instance.ITEM_GOLD_ID);
+                var results = new List<DorvimexTuple<int, int, GameOPResultCode>>();
+                foreach (DorvimexTuple<int, int> skill in r.skillIdAndQuantityList)
+                {
+                    results.Add(new DorvimexTuple<int, int, GameOPResultCode>(skill.item1, skill.item2, Run(new RaiseSkillLevelGOP(r.heroId, skill.item1, skill.item2))));
+                }
+                return new RaiseSkillLevelResponse(results, goldBefore - Quantity(GameDefinitions.Instance.ITEM_GOLD_ID));
+            });
+            On<UseMidasHandRequest>(r =>
+            {
+                var gop = new UseMidasHandGOP(r.count);
+                return new UseMidasHandResponse(Run(gop), gop.priceItem, gop.gainitem);
+            });
+            On<TransformOmniToSoulGemRequest>(r =>
+                new TransformOmniToSoulGemResponse(Run(new TransformOmniToSoulGemGOP(r.itemId, r.quantity)), r.itemId, r.quantity));
+            On<TranformAllExceedSoulGemRequest>(r =>
+            {
+                var gop = new TranformAllExceedSoulGemGOP();
+                return new TranformAllExceedSoulGemResponse(Run(gop), gop.targetItems, gop.totaldust);
+            });
+            On<SigilEquipRequest>(r => new SigilEquipResponse(Run(new SigilEquipGOP(r.heroId, r.sigilKey))));
+            On<SigilSellRequest>(r =>
+            {
+                var gop = new SigilSellGOP(r.sigilKeyList);
+                return new SigilSellResponse(Run(gop), gop.gainItems);
+            });
+            On<XExchangeRequest>(r =>
+                new XExchangeResponse(Run(new XOpExchangeGOP(r.xOperationId, r.exchangeKey, r.exchangeCount)), r.xOperationId, r.exchangeKey, r.exchangeCount));
+        }
+
+        private GameOPResultCode Run(GameOPBase gop)
+        {
+            return gop.execute(Player);
+        }
+
+        private static GameOPResultCode Overall(IEnumerable<GameOPResultCode> results)
+        {
+            foreach (GameOPResultCode result in results)
+            {
+                if (!result.IsGeneralSuccsess())
+                {
+                    return result;
+                }
+            }
+            return GameOPResultCode.Success;
+        }
+
+        private int Quantity(int itemId)
+        {
+            int quantity = 0;
+            foreach (ItemDBEntity item in Player.itemDictionary.Values)
+            {
+                if (item.itemId == itemId)
+                {
+                    quantity += item.quantity;
+                }
+            }
+            return quantity;
         }
     }
 }

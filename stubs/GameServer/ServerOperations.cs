@@ -63,6 +63,19 @@ namespace StandInServer
             m_rules[typeof(T)] = request => rule((T)request);
         }
 
+        /// <summary>An empty response of the type that answers the request's code.</summary>
+        private ResponseBase NewResponse(RequestBase request)
+        {
+            Type responseType;
+            if (!m_responseTypes.TryGetValue(request.Code, out responseType))
+            {
+                return null;
+            }
+            return responseType.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null
+                ? (ResponseBase)Activator.CreateInstance(responseType, true)
+                : (ResponseBase)FormatterServices.GetUninitializedObject(responseType);
+        }
+
         public ResponseBase Handle(RequestBase request)
         {
             Func<RequestBase, ResponseBase> rule;
@@ -73,16 +86,13 @@ namespace StandInServer
                     return rule(request);
                 }
             }
-            Type responseType;
-            if (!m_responseTypes.TryGetValue(request.Code, out responseType))
+            ResponseBase response = NewResponse(request);
+            if (response == null)
             {
                 Console.WriteLine("Server: no response class has code " + request.Code);
                 return null;
             }
-            var response = responseType.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null
-                ? (ResponseBase)Activator.CreateInstance(responseType, true)
-                : (ResponseBase)FormatterServices.GetUninitializedObject(responseType);
-            foreach (FieldInfo field in responseType.GetFields(BindingFlags.Public | BindingFlags.Instance))
+            foreach (FieldInfo field in response.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (field.FieldType == typeof(GameOPResultCode))
                 {
