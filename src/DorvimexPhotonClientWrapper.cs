@@ -30,6 +30,9 @@ public class DorvimexPhotonClientWrapper
 		{
 			return false;
 		}
+		// Responses reach their callbacks through the delegate handler, made here on the caller's
+		// thread.
+		DorvimexPhotonClientDelegateHandler.createIfNotExist();
 		DorvimexPhotonClient.Instance.registerCallback<T>(callback, cannotDestroy);
 		return true;
 	}

@@ -19,15 +19,24 @@ namespace Dorvimex.PhotonClient
 		{
 			get
 			{
-				lock (s_instanceLock)
+				createIfNotExist();
+				return s_instance;
+			}
+		}
+
+		/// <summary>
+		/// The handler is an engine object, so it is best made on the main thread, before the
+		/// update thread first queues a callback on it.
+		/// </summary>
+		public static void createIfNotExist()
+		{
+			lock (s_instanceLock)
+			{
+				if (s_instance == null)
 				{
-					if (s_instance == null)
-					{
-						GameObject handlerObject = new GameObject("DorvimexPhotonClientDelegateHandler");
-						DontDestroyOnLoad(handlerObject);
-						s_instance = handlerObject.AddComponent<DorvimexPhotonClientDelegateHandler>();
-					}
-					return s_instance;
+					GameObject handlerObject = new GameObject("DorvimexPhotonClientDelegateHandler");
+					DontDestroyOnLoad(handlerObject);
+					s_instance = handlerObject.AddComponent<DorvimexPhotonClientDelegateHandler>();
 				}
 			}
 		}
