@@ -582,7 +582,7 @@ public class NewCampaignChapter : MonoBehaviour
 		{
 			// The chapter's maximum stars count only replayable stages, each worth
 			// MAXIMUM_STAR_OF_CAMPAIGN_STAGE.
-			if (element.Value.campaignReplayAbleType != CampaignReplayAbleType.None)
+			if (element.Value.campaignReplayAbleType != CampaignReplayAbleType.CannotReplay)
 			{
 				totalStar += GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE;
 			}

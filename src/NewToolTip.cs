@@ -15,7 +15,9 @@ public class NewToolTip : MonoBehaviour
 		{
 			if (m_instance == null)
 			{
-				m_instance = new GameObject("NewToolTip", typeof(RectTransform)).AddComponent<NewToolTip>();
+				GameObject toolTipObject = new GameObject("NewToolTip");
+				toolTipObject.AddComponent<RectTransform>();
+				m_instance = toolTipObject.AddComponent<NewToolTip>();
 			}
 			return m_instance;
 		}

@@ -13,7 +13,15 @@ public class UIPanelBase : MonoBehaviour
 	{
 		get
 		{
-			return GetComponentInParent<UIManager>();
+			for (Transform parent = transform; parent != null; parent = parent.parent)
+			{
+				UIManager manager = parent.GetComponent<UIManager>();
+				if (manager != null)
+				{
+					return manager;
+				}
+			}
+			return null;
 		}
 	}
 

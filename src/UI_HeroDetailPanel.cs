@@ -177,13 +177,13 @@ public class UI_HeroDetailPanel : MultiUIPanelBase
         }
     }
 
-    public UIWidgetConfig CreateConfig(HeroDBEntity hero, ShowType showType)
+    public UIWidgetConfig CreateConfig(HeroDBEntity heroData, ShowType type)
     {
         var config = new UIWidgetConfig(this);
 
-        config.paramList.Add(hero);
+        config.paramList.Add(heroData);
         config.paramList.Add(null);
-        config.paramList.Add(showType);
+        config.paramList.Add(type);
 
         return config;
     }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The player's heroes, one icon each, strongest first. Opened as the hero list a click shows the
-X
+/// hero's details; opened for the default teams it only lists them.
 /// </summary>
 public class UI_HeroListPanel : MultiUIPanelBase
 {

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -107,17 +106,24 @@ public class UI_PrefabLoader
 		Type componentType = typeof(UI_PrefabLoader).Assembly.GetType(prefabName);
 		if (componentType == null || componentType.IsAbstract || typeof(Component).IsAssignableFrom(componentType) == false)
 		{
-			return new GameObject(prefabName, typeof(RectTransform));
+			return newUIObject(prefabName);
 		}
 		return Build(componentType).gameObject;
 	}
 
 	public static Component Build(Type componentType)
 	{
-		GameObject obj = new GameObject(componentType.Name, typeof(RectTransform));
+		GameObject obj = newUIObject(componentType.Name);
 		Component component = obj.AddComponent(componentType);
 		FillFields(component);
 		return component;
+	}
+
+	private static GameObject newUIObject(string name)
+	{
+		GameObject obj = new GameObject(name);
+		obj.AddComponent<RectTransform>();
+		return obj;
 	}
 
 	/// <summary>
@@ -142,15 +148,15 @@ public class UI_PrefabLoader
 				Type fieldType = field.FieldType;
 				if (fieldType == typeof(GameObject))
 				{
-					GameObject child = new GameObject(field.Name, typeof(RectTransform));
+					GameObject child = newUIObject(field.Name);
 					child.transform.SetParent(component.transform);
 					field.SetValue(component, child);
 				}
 				else if (typeof(Component).IsAssignableFrom(fieldType) && fieldType.IsAbstract == false && fieldType.Assembly == typeof(GameObject).Assembly)
 				{
-					GameObject child = new GameObject(field.Name, typeof(RectTransform));
+					GameObject child = newUIObject(field.Name);
 					child.transform.SetParent(component.transform);
-					field.SetValue(component, fieldType == typeof(Transform) || fieldType == typeof(RectTransform) ? child.transform : child.GetComponent(fieldType) ?? child.AddComponent(fieldType));
+					field.SetValue(component, fieldType == typeof(Transform) || fieldType == typeof(RectTransform) ? child.transform : child.AddComponent(fieldType));
 				}
 				else if (fieldType.IsArray)
 				{

@@ -208,9 +208,9 @@ namespace Dorvimex.Game.Entity
 					
 			quotaData = playerData.campaignQuotaContainer.getData (targetStage, playerData);
 
-			// A NoSweepNoReplay stage may be entered only when it is the current, not yet cleared
+			// A CannotReplay stage may be entered only when it is the current, not yet cleared
 			// stage.
-			if (targetStage.campaignReplayAbleType == CampaignReplayAbleType.NoSweepNoReplay) {
+			if (targetStage.campaignReplayAbleType == CampaignReplayAbleType.CannotReplay) {
 				if (stageChecker.result != GameOPResultCode.SuccessAndIsCurrentStage) {
 					return GameOPResultCode.ThisStageIsNotReplayAble;
 				}
@@ -540,7 +540,7 @@ namespace Dorvimex.Game.Entity
 				return this.result = GameOPResultCode.NotAllowToSweepBecauseStarNotEnough;
 			}
 					
-			if (quotaData.replayAbleType == CampaignReplayAbleType.NoSweepNoReplay) {
+			if (quotaData.replayAbleType == CampaignReplayAbleType.CannotReplay) {
 				return this.result = GameOPResultCode.ThisStageIsNotReplayAbleOrSweepAble;
 			} else if (quotaData.replayAbleType == CampaignReplayAbleType.ByChapter || quotaData.replayAbleType == CampaignReplayAbleType.ByStage) {
 				// One quota point is needed per sweep. With quota 3 and sweepCount 5 the sweep is

@@ -102,7 +102,7 @@ namespace Dorvimex.Game.Entity
                     replayAbleType = _stage.Value.campaignReplayAbleType;
 
                     // Non-replayable stages always stand alone as one-stage blocks.
-                    if (_stage.Value.campaignReplayAbleType != CampaignReplayAbleType.Replayable)
+                    if (_stage.Value.campaignReplayAbleType != CampaignReplayAbleType.NoLimit)
                     {
                         //replayble不能encap
                         _encapsulate = true;
