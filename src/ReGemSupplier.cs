@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Dorvimex.Core.DataStructures;
+using Dorvimex.Game.Utilities;
 
 /// <summary>
 /// Fills the board: every TIME_PER_SUPPLY seconds (scaled by timeFactor and the supply speed) one
@@ -105,7 +106,7 @@ public class ReGemSupplier
         {
             return new Fever_ReGemFunc(null, owningChar);
         }
-        if (owningChar < randomAdditionalGemChanceList.Count && UnityEngine.Random.value < randomAdditionalGemChanceList[owningChar])
+        if (owningChar < randomAdditionalGemChanceList.Count && UnityEngine.Random.Range(0f, 1f) < randomAdditionalGemChanceList[owningChar])
         {
             presetGemGenerator.Enqueue(new Normal_ReGemFunc(null, owningChar));
         }
