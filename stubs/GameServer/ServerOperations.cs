@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
+using Dorvimex.Core.Data;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Entity;
@@ -14,6 +15,7 @@ using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XData;
 using Newtonsoft.Json;
+using UnityEngine;
 
 namespace StandInServer
 {
@@ -29,6 +31,7 @@ namespace StandInServer
         public ServerOperations(ServerSettings settings)
         {
             m_settings = settings;
+            LoadTables();
             Player = JsonConvert.DeserializeObject<PlayerData>(File.ReadAllText(settings.PlayerFile));
             foreach (Type type in typeof(ResponseBase).Assembly.GetTypes())
             {
@@ -56,6 +59,27 @@ namespace StandInServer
             On<LogInRequest>(r => new LogInResponse(GameOPResultCode.Success, Player.memberDBEntity, string.Empty));
             On<GetAllDataRequest>(r => new GetAllDataResponse(Player, r.ignoreDataType, new XWholeDatas(), new Dictionary<PlayerPartialData, HeroDBEntity>()));
             AddGameRules();
+        }
+
+        /// <summary>
+        /// The rules read the game's tables; they are loaded as the client loads them, from the
+        /// CSVData bundle that ships beside the program.
+        /// </summary>
+        private static void LoadTables()
+        {
+            const string bundleName = "CSVData.unity3d";
+            if (DorvimexAssetBundleReader.AssetBundles.ContainsKey(bundleName))
+            {
+                return;
+            }
+            DorvimexAssetBundleReader.AssetBundles[bundleName] = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, bundleName));
+            foreach (Type type in typeof(DataWithID<int>).Assembly.GetTypes())
+            {
+                if (type.IsClass && !type.IsAbstract && (type.IsSubclassOf(typeof(DataWithID<int>)) || type.IsSubclassOf(typeof(DataWithID<string>))))
+                {
+                    GameExcelManagerLoader.initialExcelManager(type, "Assets/GameData/CSVData/");
+                }
+            }
         }
 
         private void On<T>(Func<T, ResponseBase> rule) where T : RequestBase
