@@ -176,10 +176,13 @@ namespace ExitGames.Client.Photon
             }
         }
 
-        /// <summary>Delivers everything received since the last call to the listener.</summary>
+        /// <summary>
+        /// Delivers everything received since the last call to the listener; nothing more once
+        /// the listener has called Disconnect.
+        /// </summary>
         public void Service()
         {
-            while (true)
+            while (!m_closed)
             {
                 Action next;
                 lock (m_incoming)
