@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
+using Dorvimex.Core.Data;
 using System;
 using UnityEngine.UI;
 using Spine.Unity;
