@@ -256,9 +256,9 @@ public class SUI_MainLoginPanel : MultiUIPanelBase
     }
 
     /// <summary>
-    /// The two layouts are exclusive; true shows the new-player layout.
+    /// The two layouts are exclusive; true, the default, shows the new-player layout.
     /// </summary>
-    public void ChangePlayerUI(bool newUI)
+    public void ChangePlayerUI(bool newUI = true)
     {
         oldPlayerUI.SetActive(!newUI);
         newPlayerUI.SetActive(newUI);

@@ -65,7 +65,7 @@ public class StageItem : ScrollViewSingleItem
             Star.fillAmount = fillAmount;
             // With zero stars the background is hidden unless the stage is playable; a playable
             // stage with zero stars keeps its current state.
-            if (fillAmount == 0 && starBackground != null && state != StageProgressState.CanPlay)
+            if (fillAmount == 0 && starBackground != null && state != StageProgressState.Newest)
             {
                 starBackground.SetActive(false);
             }

@@ -699,10 +699,10 @@ public void onClickEnchantment()
 /// </summary>
 public void onClickGuild()
 {
-    // Players with no guild data, or below General rank, go to create or join. All others open the
+    // Players with no guild data, or below Member rank, go to create or join. All others open the
     // guild panel.
     if (DataManager.Instance.GetPlayerData.guildContainer.selfData == null ||
-        DataManager.Instance.GetPlayerData.guildContainer.selfData.guildPosition < GuildPositionType.General)
+        DataManager.Instance.GetPlayerData.guildContainer.selfData.guildPosition < GuildPositionType.Member)
     {
         UI_MainUIManager.Instance.switchPanels(PanelName.Guild_CreateOrJoin, true);
     }

@@ -25,6 +25,31 @@ public class UI_PrefabLoader
 	}
 
 	/// <summary>
+	/// The prefabs whose component has another name than the prefab.
+	/// </summary>
+	private static readonly Dictionary<string, Type> s_prefabComponentTypes = new Dictionary<string, Type>
+	{
+		{ "AwakenItemObject", typeof(AwakenMaterialObject) },
+		{ "CampaignStageBlock", typeof(NewCampaignStageBlock) },
+		{ "CampaignStarAnimation", typeof(CampaignStarAnimation_SItem) },
+		{ "ChatSystem_PopUpPanelGeneral_SItem", typeof(ChatSystem_PopUpPanel_SItem) },
+		{ "ChatSystem_QuickWindow_SItem", typeof(ChatSystem_QuckWindow_SItem) },
+		{ "DailyBonusItem", typeof(SignInItem) },
+		{ "FeedExpItem", typeof(ExpItemObject) },
+		{ "FriendListAcceptSItem", typeof(FriendListSItem) },
+		{ "GachaCard", typeof(GachaCardSItem) },
+		{ "GachaInfo_SItem", typeof(GachaInfoSItem) },
+		{ "GetEquippedEffect", typeof(Animator) },
+		{ "HeroRaiseUpAnimationText", typeof(UnityEngine.UI.Text) },
+		{ "NormalPVPRecordAtk_SItem", typeof(NormalPVPRecord_SItem) },
+		{ "NormalPVPRecordDef_SItem", typeof(NormalPVPRecord_SItem) },
+		{ "RealPVPFavoriteHeros", typeof(UI_RealPVPFavoriteHeros) },
+		{ "SelectGuildIconItem", typeof(IconPrefab) },
+		{ "ShopTab", typeof(TabButton) },
+		{ "SpecialGacha", typeof(Animator) },
+	};
+
+	/// <summary>
 	/// The objects loaded for each owner type, until that owner hides.
 	/// </summary>
 	private Dictionary<Type, List<GameObject>> m_loadedObjects = new Dictionary<Type, List<GameObject>>();
@@ -98,12 +123,16 @@ public class UI_PrefabLoader
 	}
 
 	/// <summary>
-	/// Builds the object of a prefab name: the component of the same class name (in the game's
-	/// assembly), with empty GameObject and engine component fields filled.
+	/// Builds the object of a prefab name: the prefab's component (by default the game's class of
+	/// the same name), with empty GameObject and engine component fields filled.
 	/// </summary>
 	public static GameObject Build(string prefabName)
 	{
-		Type componentType = typeof(UI_PrefabLoader).Assembly.GetType(prefabName);
+		Type componentType;
+		if (s_prefabComponentTypes.TryGetValue(prefabName, out componentType) == false)
+		{
+			componentType = typeof(UI_PrefabLoader).Assembly.GetType(prefabName);
+		}
 		if (componentType == null || componentType.IsAbstract || typeof(Component).IsAssignableFrom(componentType) == false)
 		{
 			return newUIObject(prefabName);

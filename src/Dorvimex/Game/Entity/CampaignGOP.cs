@@ -101,7 +101,7 @@ namespace Dorvimex.Game.Entity
 
 			// Only already-cleared stages return plain Success. Callers rely on
 			// SuccessAndIsCurrentStage to recognise the player's frontier stage.
-			if (stageProcess == StageProgressState.OriginallyCompleteStage) {
+			if (stageProcess == StageProgressState.cleared) {
 				return this.result = GameOPResultCode.Success;
 			}
 			return this.result = GameOPResultCode.SuccessAndIsCurrentStage;

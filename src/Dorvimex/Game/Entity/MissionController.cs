@@ -281,7 +281,7 @@ namespace Dorvimex.Game.Entity
             List<MissionRecordDBEntity> returnList = new List<MissionRecordDBEntity>();
             foreach (MissionExcelEntity item in MissionExcelManager.Instance.GetList)
             {
-                if(item.missionType == MissionType.Daily || item.missionType == MissionType.Achievement)
+                if(item.missionType == MissionType.Daily || item.missionType == MissionType.Normal)
                 {
                     bool isSuitId = false;
                     if(!this.recordTable.ContainsKey(0))

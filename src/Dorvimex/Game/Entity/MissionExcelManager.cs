@@ -37,7 +37,7 @@ namespace Dorvimex.Game.Entity
                         }
                         dictByDailyGroupTable[m.groupId].Add(m);
                     }
-                    else if (m.missionType == MissionType.Achievement)
+                    else if (m.missionType == MissionType.Normal)
                     {
                         if (!dictByAchievementGroupTable.ContainsKey(m.groupId))
                         {
