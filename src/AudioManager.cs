@@ -48,7 +48,7 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Music already playing the same clip goes on unless restart is set. A type with no clip
+    /// Music already on the same clip goes on unless restart is set. A type with no clip
     /// leaves the music as it is.
     /// </summary>
     public void PlayBGM(PlayAudioType type, bool restart = false)
@@ -59,7 +59,7 @@ public class AudioManager : MonoBehaviour
         }
 
         AudioClip clip = audioDataTable[type].audioClip;
-        if (!restart && m_audioSource.clip == clip && m_audioSource.isPlaying)
+        if (!restart && m_audioSource.clip == clip)
         {
             return;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 using UnityEngine;
 
 /// <summary>
@@ -30,6 +31,11 @@ public static class Utility
             metrics.Add(MetricName.Diamond, diamond.ToString());
         }
         return metrics;
+    }
+
+    public static void fillItemComeFromData(ItemExcelEntity item, GameObject grid, Action<EquipMaterialGetFromItem> onClick, PrefabName prefabName)
+    {
+        fillItemComeFromData<EquipMaterialGetFromItem>(item, grid, onClick, prefabName);
     }
 
     /// <summary>
