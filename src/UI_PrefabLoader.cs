@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -24,6 +23,31 @@ public class UI_PrefabLoader
 			return m_instance;
 		}
 	}
+
+	/// <summary>
+	/// The prefabs whose component has another name than the prefab.
+	/// </summary>
+	private static readonly Dictionary<string, Type> s_prefabComponentTypes = new Dictionary<string, Type>
+	{
+		{ "AwakenItemObject", typeof(AwakenMaterialObject) },
+		{ "CampaignStageBlock", typeof(NewCampaignStageBlock) },
+		{ "CampaignStarAnimation", typeof(CampaignStarAnimation_SItem) },
+		{ "ChatSystem_PopUpPanelGeneral_SItem", typeof(ChatSystem_PopUpPanel_SItem) },
+		{ "ChatSystem_QuickWindow_SItem", typeof(ChatSystem_QuckWindow_SItem) },
+		{ "DailyBonusItem", typeof(SignInItem) },
+		{ "FeedExpItem", typeof(ExpItemObject) },
+		{ "FriendListAcceptSItem", typeof(FriendListSItem) },
+		{ "GachaCard", typeof(GachaCardSItem) },
+		{ "GachaInfo_SItem", typeof(GachaInfoSItem) },
+		{ "GetEquippedEffect", typeof(Animator) },
+		{ "HeroRaiseUpAnimationText", typeof(UnityEngine.UI.Text) },
+		{ "NormalPVPRecordAtk_SItem", typeof(NormalPVPRecord_SItem) },
+		{ "NormalPVPRecordDef_SItem", typeof(NormalPVPRecord_SItem) },
+		{ "RealPVPFavoriteHeros", typeof(UI_RealPVPFavoriteHeros) },
+		{ "SelectGuildIconItem", typeof(IconPrefab) },
+		{ "ShopTab", typeof(TabButton) },
+		{ "SpecialGacha", typeof(Animator) },
+	};
 
 	/// <summary>
 	/// The objects loaded for each owner type, until that owner hides.
@@ -99,25 +123,36 @@ public class UI_PrefabLoader
 	}
 
 	/// <summary>
-	/// Builds the object of a prefab name: the component of the same class name (in the game's
-	/// assembly), with empty GameObject and engine component fields filled.
+	/// Builds the object of a prefab name: the prefab's component (by default the game's class of
+	/// the same name), with empty GameObject and engine component fields filled.
 	/// </summary>
 	public static GameObject Build(string prefabName)
 	{
-		Type componentType = typeof(UI_PrefabLoader).Assembly.GetType(prefabName);
+		Type componentType;
+		if (s_prefabComponentTypes.TryGetValue(prefabName, out componentType) == false)
+		{
+			componentType = typeof(UI_PrefabLoader).Assembly.GetType(prefabName);
+		}
 		if (componentType == null || componentType.IsAbstract || typeof(Component).IsAssignableFrom(componentType) == false)
 		{
-			return new GameObject(prefabName, typeof(RectTransform));
+			return newUIObject(prefabName);
 		}
 		return Build(componentType).gameObject;
 	}
 
 	public static Component Build(Type componentType)
 	{
-		GameObject obj = new GameObject(componentType.Name, typeof(RectTransform));
+		GameObject obj = newUIObject(componentType.Name);
 		Component component = obj.AddComponent(componentType);
 		FillFields(component);
 		return component;
+	}
+
+	private static GameObject newUIObject(string name)
+	{
+		GameObject obj = new GameObject(name);
+		obj.AddComponent<RectTransform>();
+		return obj;
 	}
 
 	/// <summary>
@@ -142,15 +177,15 @@ public class UI_PrefabLoader
 				Type fieldType = field.FieldType;
 				if (fieldType == typeof(GameObject))
 				{
-					GameObject child = new GameObject(field.Name, typeof(RectTransform));
+					GameObject child = newUIObject(field.Name);
 					child.transform.SetParent(component.transform);
 					field.SetValue(component, child);
 				}
 				else if (typeof(Component).IsAssignableFrom(fieldType) && fieldType.IsAbstract == false && fieldType.Assembly == typeof(GameObject).Assembly)
 				{
-					GameObject child = new GameObject(field.Name, typeof(RectTransform));
+					GameObject child = newUIObject(field.Name);
 					child.transform.SetParent(component.transform);
-					field.SetValue(component, fieldType == typeof(Transform) || fieldType == typeof(RectTransform) ? child.transform : child.GetComponent(fieldType) ?? child.AddComponent(fieldType));
+					field.SetValue(component, fieldType == typeof(Transform) || fieldType == typeof(RectTransform) ? child.transform : child.AddComponent(fieldType));
 				}
 				else if (fieldType.IsArray)
 				{
