@@ -7,7 +7,7 @@ using UnityEngine;
 /// Keeps the loading units that wait on the server. The loading page opens with the first unit
 /// that shows it and closes with the last; ending a unit runs its action list. A unit started
 /// with a request and endOnResponse ends by itself once that request's response has been handled;
-/// a unit that outlives its timeout calls the error action.
+/// a unit that outlives its timeout gives them all up and calls the error action.
 /// </summary>
 public class ClientLoadingSystem : MonoBehaviour
 {
@@ -152,23 +152,30 @@ public class ClientLoadingSystem : MonoBehaviour
 
 	void Update()
 	{
-		var timedOut = new List<object>();
-		foreach (var pair in m_units)
+		foreach (LoadingUnit unit in m_units.Values)
 		{
-			if (Time.realtimeSinceStartup > pair.Value.deadline)
+			if (Time.realtimeSinceStartup > unit.deadline)
 			{
-				timedOut.Add(pair.Key);
+				failLoading();
+				return;
 			}
 		}
-		foreach (object key in timedOut)
+	}
+
+	/// <summary>
+	/// Gives up every unit: the loading page closes and the error action runs.
+	/// </summary>
+	internal void failLoading()
+	{
+		bool wasShown = isLoadingPageShown();
+		m_units.Clear();
+		if (wasShown && m_closeLoadingAction != null)
 		{
-			LoadingUnit unit = m_units[key];
-			m_units.Remove(key);
-			closeIfNothingShown(unit);
-			if (m_errorLoadingAction != null)
-			{
-				m_errorLoadingAction();
-			}
+			m_closeLoadingAction();
+		}
+		if (m_errorLoadingAction != null)
+		{
+			m_errorLoadingAction();
 		}
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Game.Utilities;
 
 namespace Dorvimex.PhotonClient
 {
@@ -43,7 +42,7 @@ namespace Dorvimex.PhotonClient
 
 		/// <summary>
 		/// Set when the server turned the login down because the account is in use on too many
-		/// devices; the next Update tells the player to wait and start again.
+		/// devices; the next Update takes the loading error path, whose dialog starts again.
 		/// </summary>
 		public bool waitAndRestartAutoDialog = false;
 
@@ -78,8 +77,7 @@ namespace Dorvimex.PhotonClient
 			if (waitAndRestartAutoDialog)
 			{
 				waitAndRestartAutoDialog = false;
-				ClientLoadingSystem.Instance.endUnitLoading("Login");
-				TextAlertSystem.Instance.Show(GameOPResultCode.DeviceNumberReachLimit, 3f);
+				ClientLoadingSystem.Instance.failLoading();
 			}
 		}
 	}

@@ -221,7 +221,7 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public static float getFightPowerWithBuff(HeroDBEntity heroData, HeroPropertyType compareType, Dictionary<string, float> buffParams)
         {
-            float fightPower = heroData.getFightPower();
+            float fightPower = heroData.getFightPower(null);
             foreach(var pair in buffParams)
             {
                 var excel = DataWithIDManager<HeroPropertyExcelEntity, string>.Instance.GetDataByID(pair.Key);
