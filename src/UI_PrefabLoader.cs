@@ -27,26 +27,26 @@ public class UI_PrefabLoader
 	/// <summary>
 	/// The prefabs whose component has another name than the prefab.
 	/// </summary>
-	private static readonly Dictionary<string, Type> s_prefabComponentTypes = new Dictionary<string, Type>
+	private static readonly Dictionary<string, string> s_prefabComponentNames = new Dictionary<string, string>
 	{
-		{ "AwakenItemObject", typeof(AwakenMaterialObject) },
-		{ "CampaignStageBlock", typeof(NewCampaignStageBlock) },
-		{ "CampaignStarAnimation", typeof(CampaignStarAnimation_SItem) },
-		{ "ChatSystem_PopUpPanelGeneral_SItem", typeof(ChatSystem_PopUpPanel_SItem) },
-		{ "ChatSystem_QuickWindow_SItem", typeof(ChatSystem_QuckWindow_SItem) },
-		{ "DailyBonusItem", typeof(SignInItem) },
-		{ "FeedExpItem", typeof(ExpItemObject) },
-		{ "FriendListAcceptSItem", typeof(FriendListSItem) },
-		{ "GachaCard", typeof(GachaCardSItem) },
-		{ "GachaInfo_SItem", typeof(GachaInfoSItem) },
-		{ "GetEquippedEffect", typeof(Animator) },
-		{ "HeroRaiseUpAnimationText", typeof(UnityEngine.UI.Text) },
-		{ "NormalPVPRecordAtk_SItem", typeof(NormalPVPRecord_SItem) },
-		{ "NormalPVPRecordDef_SItem", typeof(NormalPVPRecord_SItem) },
-		{ "RealPVPFavoriteHeros", typeof(UI_RealPVPFavoriteHeros) },
-		{ "SelectGuildIconItem", typeof(IconPrefab) },
-		{ "ShopTab", typeof(TabButton) },
-		{ "SpecialGacha", typeof(Animator) },
+		{ "AwakenItemObject", "AwakenMaterialObject" },
+		{ "CampaignStageBlock", "NewCampaignStageBlock" },
+		{ "CampaignStarAnimation", "CampaignStarAnimation_SItem" },
+		{ "ChatSystem_PopUpPanelGeneral_SItem", "ChatSystem_PopUpPanel_SItem" },
+		{ "ChatSystem_QuickWindow_SItem", "ChatSystem_QuckWindow_SItem" },
+		{ "DailyBonusItem", "SignInItem" },
+		{ "FeedExpItem", "ExpItemObject" },
+		{ "FriendListAcceptSItem", "FriendListSItem" },
+		{ "GachaCard", "GachaCardSItem" },
+		{ "GachaInfo_SItem", "GachaInfoSItem" },
+		{ "GetEquippedEffect", "UnityEngine.Animator" },
+		{ "HeroRaiseUpAnimationText", "UnityEngine.UI.Text" },
+		{ "NormalPVPRecordAtk_SItem", "NormalPVPRecord_SItem" },
+		{ "NormalPVPRecordDef_SItem", "NormalPVPRecord_SItem" },
+		{ "RealPVPFavoriteHeros", "UI_RealPVPFavoriteHeros" },
+		{ "SelectGuildIconItem", "IconPrefab" },
+		{ "ShopTab", "TabButton" },
+		{ "SpecialGacha", "UnityEngine.Animator" },
 	};
 
 	/// <summary>
@@ -128,11 +128,12 @@ public class UI_PrefabLoader
 	/// </summary>
 	public static GameObject Build(string prefabName)
 	{
-		Type componentType;
-		if (s_prefabComponentTypes.TryGetValue(prefabName, out componentType) == false)
+		string componentName;
+		if (s_prefabComponentNames.TryGetValue(prefabName, out componentName) == false)
 		{
-			componentType = typeof(UI_PrefabLoader).Assembly.GetType(prefabName);
+			componentName = prefabName;
 		}
+		Type componentType = typeof(UI_PrefabLoader).Assembly.GetType(componentName) ?? typeof(GameObject).Assembly.GetType(componentName);
 		if (componentType == null || componentType.IsAbstract || typeof(Component).IsAssignableFrom(componentType) == false)
 		{
 			return newUIObject(prefabName);

@@ -21,7 +21,7 @@ namespace Dorvimex.Game.Entity
 		public CampaignStageExcelEntity stage;
 		public CampaignQuotaDBEntity quotaData;
 			
-		public CheckCampaignStageGOP (string _id, bool pretentDone, bool isCoop, bool isHostClient)
+		public CheckCampaignStageGOP (string _id, bool pretentDone = false, bool isCoop = false, bool isHostClient = false)
 		{
 			id = _id;
 			this.pretentDone = pretentDone;
