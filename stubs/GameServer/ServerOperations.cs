@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
+using Dorvimex.Core.Data;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Entity;
@@ -14,6 +15,7 @@ using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XData;
 using Newtonsoft.Json;
+using UnityEngine;
 
 namespace StandInServer
 {
@@ -29,6 +31,7 @@ namespace StandInServer
         public ServerOperations(ServerSettings settings)
         {
             m_settings = settings;
+            LoadTables();
             Player = JsonConvert.DeserializeObject<PlayerData>(File.ReadAllText(settings.PlayerFile));
             foreach (Type type in typeof(ResponseBase).Assembly.GetTypes())
             {
@@ -58,9 +61,43 @@ namespace StandInServer
             AddGameRules();
         }
 
+        /// <summary>
+        /// The rules read the game's tables; they are loaded as the client loads them, from the
+        /// CSVData bundle that ships beside the program.
+        /// </summary>
+        private static void LoadTables()
+        {
+            const string bundleName = "CSVData.unity3d";
+            if (DorvimexAssetBundleReader.AssetBundles.ContainsKey(bundleName))
+            {
+                return;
+            }
+            DorvimexAssetBundleReader.AssetBundles[bundleName] = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, bundleName));
+            foreach (Type type in typeof(DataWithID<int>).Assembly.GetTypes())
+            {
+                if (type.IsClass && !type.IsAbstract && (type.IsSubclassOf(typeof(DataWithID<int>)) || type.IsSubclassOf(typeof(DataWithID<string>))))
+                {
+                    GameExcelManagerLoader.initialExcelManager(type, "Assets/GameData/CSVData/");
+                }
+            }
+        }
+
         private void On<T>(Func<T, ResponseBase> rule) where T : RequestBase
         {
             m_rules[typeof(T)] = request => rule((T)request);
+        }
+
+        /// <summary>An empty response of the type that answers the request's code.</summary>
+        private ResponseBase NewResponse(RequestBase request)
+        {
+            Type responseType;
+            if (!m_responseTypes.TryGetValue(request.Code, out responseType))
+            {
+                return null;
+            }
+            return responseType.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null
+                ? (ResponseBase)Activator.CreateInstance(responseType, true)
+                : (ResponseBase)FormatterServices.GetUninitializedObject(responseType);
         }
 
         public ResponseBase Handle(RequestBase request)
@@ -73,16 +110,13 @@ namespace StandInServer
                     return rule(request);
                 }
             }
-            Type responseType;
-            if (!m_responseTypes.TryGetValue(request.Code, out responseType))
+            ResponseBase response = NewResponse(request);
+            if (response == null)
             {
                 Console.WriteLine("Server: no response class has code " + request.Code);
                 return null;
             }
-            var response = responseType.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null
-                ? (ResponseBase)Activator.CreateInstance(responseType, true)
-                : (ResponseBase)FormatterServices.GetUninitializedObject(responseType);
-            foreach (FieldInfo field in responseType.GetFields(BindingFlags.Public | BindingFlags.Instance))
+            foreach (FieldInfo field in response.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (field.FieldType == typeof(GameOPResultCode))
                 {
