@@ -12,6 +12,8 @@ public partial class BattleContorller : MonoBehaviour
     public enum GameMode
     {
         SkillTest = 0,
+        Test = SkillTest,
+        NoMode = SkillTest,
         InfinityTest = 1,
         NormalFight = 2,
         PVP = 3,

@@ -30,6 +30,7 @@ public class BattleUnitController : MonoBehaviour
 	{
 		PLAYER = 0x0,
 		ENEMY = 0x1,
+		ALLY = PLAYER,
 	}
 	
     public delegate void KnockDropCallBack(BattleUnitController self);
@@ -2485,7 +2486,7 @@ public class BattleUnitController : MonoBehaviour
         pSkillList.Add (pSkill);
     }
     
-	public virtual void checkPassive(PSkillType checkType, List<BattleUnitController> inputUnits, int specialParam)
+	public virtual void checkPassive(PSkillType checkType, List<BattleUnitController> inputUnits = null, float specialParam = 0)
 	{
 		foreach (PSkillBase pSkill in pSkillList) {
 			pSkill.onCheck (checkType, inputUnits, specialParam);

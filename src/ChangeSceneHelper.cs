@@ -364,7 +364,7 @@ public static class ChangeSceneHelper
         DataPass.SetParameter(SceneLoadingSystem.SceneToLoad, SceneName.Real_NormalFight.ToString());
         // Real-time PVP and arena share this data type and background. Only the mode and the hero
         // list flag differ.
-        DataPass.SetParameter<BattleContorller.GameMode>(SceneLoadingSystem.INGAME_MODE, isRealPVP ? BattleContorller.GameMode.PVP : BattleContorller.GameMode.ArenaFight);
+        DataPass.SetParameter<BattleContorller.GameMode>(SceneLoadingSystem.INGAME_MODE, isRealPVP ? BattleContorller.GameMode.RealPVP : BattleContorller.GameMode.PVP);
 
         GoogleAnalyticsV4.instance.LogScreen(SceneName.SceneLoading.ToString(), DataManager.Instance.GetDimensionDic());
         Application.LoadLevel(SceneName.SceneLoading.ToString());

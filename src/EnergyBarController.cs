@@ -283,7 +283,7 @@ public class EnergyBarController : MonoBehaviour
     public void FeverStart()
     {
         if (!isReadyToFever) return;
-        if (BattleContorller.Instance.EndState != FightResult.NotFinish) return;
+        if (BattleContorller.Instance.EndState != BattleContorller.EndGameState.NONE) return;
         if (BattleContorller.Instance.m_gameMode == BattleContorller.GameMode.RealPVP) return;
 		
 		NewBattleTutorialController.Instance.OnFeverStart ();
@@ -313,7 +313,7 @@ public class EnergyBarController : MonoBehaviour
     {
         if (isFever)
             return;
-        if (BattleContorller.Instance.EndState != FightResult.NotFinish)
+        if (BattleContorller.Instance.EndState != BattleContorller.EndGameState.NONE)
             return; ;
         if (BattleContorller.Instance.m_gameMode != BattleContorller.GameMode.RealPVP)
             return;
@@ -354,7 +354,7 @@ public class EnergyBarController : MonoBehaviour
     void RealFeverStart()
     {
         // If the battle ended during the animation, the overlay is hidden and fever never runs.
-        if (BattleContorller.Instance.EndState != FightResult.NotFinish)
+        if (BattleContorller.Instance.EndState != BattleContorller.EndGameState.NONE)
         {
             FeverUIController.Instance.gameObject.SetActive(false);
             return;

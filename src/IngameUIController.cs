@@ -1055,7 +1055,7 @@ public class IngameUIController : MonoBehaviour
 
     public void onClickTutorial()
     {
-        if (BattleContorller.Instance.EndState == BattleEndState.Playing)
+        if (BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE)
         {
             if (tutorialPicture.activeSelf)
             {

@@ -163,6 +163,7 @@ namespace Dorvimex.Game.Entity
         public enum SkillType
         {
             NormalAttack = 0,//  普通技能    
+            None = NormalAttack,
             GemConnection = 1,// 通关技能
             Ultimate = 2,        //  必杀技 
         }
