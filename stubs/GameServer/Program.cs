@@ -18,9 +18,12 @@ namespace StandInServer
             var server = new GameServer(settings);
             server.Start();
             Console.WriteLine("Game server stand-in listening on 127.0.0.1:" + server.Port);
+            RoomService rooms = RoomService.Start(PhotonServerSettings.ServerPort);
+            Console.WriteLine("Room service stand-in listening on 127.0.0.1:" + rooms.Port);
             var stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
             stop.WaitOne();
+            rooms.Stop();
             server.Stop();
             return 0;
         }
