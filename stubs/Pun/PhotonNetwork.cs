@@ -77,7 +77,7 @@ public static class PhotonNetwork
             { RoomCodes.Props, PunClient.Encode(roomOptions.CustomRoomProperties ?? new Hashtable()) },
             { RoomCodes.LobbyProps, roomOptions.CustomRoomPropertiesForLobby ?? new string[0] },
             { RoomCodes.Lobby, typedLobby == null ? null : typedLobby.Name },
-            { RoomCodes.LobbyType, typedLobby == null ? (byte)0 : (byte)typedLobby.Type },
+            { RoomCodes.LobbyType, typedLobby == null ? (byte)0 : typedLobby.Type },
         });
     }
 
@@ -87,14 +87,14 @@ public static class PhotonNetwork
     }
 
     /// <summary>Joins an open room of the lobby that has the expected properties (and, in a SQL lobby, passes the filter).</summary>
-    public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
+    public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, Enum matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
     {
         return Client.Send(RoomCodes.JoinRandom, new Dictionary<byte, object>
         {
             { RoomCodes.Props, PunClient.Encode(expectedCustomRoomProperties ?? new Hashtable()) },
             { RoomCodes.MaxPlayers, expectedMaxPlayers },
             { RoomCodes.Lobby, typedLobby == null ? null : typedLobby.Name },
-            { RoomCodes.LobbyType, typedLobby == null ? (byte)0 : (byte)typedLobby.Type },
+            { RoomCodes.LobbyType, typedLobby == null ? (byte)0 : typedLobby.Type },
             { RoomCodes.Filter, sqlLobbyFilter },
         });
     }

@@ -1,6 +1,7 @@
 // Stand-in for the Photon Unity Networking plug-in's rooms and players (PhotonPlayer, RoomInfo, Room,
 // RoomOptions, TypedLobby, ...): what a client knows of the rooms of the room service stand-in. Setting
 // properties or a room's flags sends them to the service, which hands them on to the other players.
+using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 
@@ -97,28 +98,18 @@ public class RoomOptions
     public string[] CustomRoomPropertiesForLobby = new string[0];
 }
 
-public enum LobbyType : byte
-{
-    Default = 0,
-    /// <summary>JoinRandomRoom takes a filter over the listed properties, e.g. "C0 &gt;= 10 and C3 = 2".</summary>
-    SqlLobby = 2,
-}
-
+/// <summary>A lobby by name and type (the game's LobbyType: 0 default, 2 SQL, where JoinRandomRoom takes a filter
+/// over the listed properties, e.g. "C0 &gt;= 10 and C3 = 2").</summary>
 public class TypedLobby
 {
     public string Name;
-    public LobbyType Type;
+    internal byte Type;
 
-    public TypedLobby(string name, LobbyType type)
+    public TypedLobby(string name, Enum type)
     {
         Name = name;
-        Type = type;
+        Type = Convert.ToByte(type);
     }
-}
-
-public enum MatchmakingMode : byte
-{
-    RandomMatching = 2,
 }
 
 public enum DisconnectCause
