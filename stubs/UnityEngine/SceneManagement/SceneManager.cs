@@ -9,6 +9,9 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
+
+        // The scene's place in the registration order, as in the engine's build settings.
+        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
@@ -53,7 +56,7 @@ namespace UnityEngine.SceneManagement
             }
             foreach (GameObject go in Engine.Objects.ToArray())
                 if (go && go.transform.parent == null && !go.m_keepOnLoad) go.DestroyNow();
-            s_active = new Scene { name = sceneName };
+            s_active = new Scene { name = sceneName, buildIndex = index };
             Engine.Scenes[index].Value();
         }
 
