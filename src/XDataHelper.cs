@@ -1,7 +1,11 @@
 using System.Collections.Generic;
 using Dorvimex.Core.Data;
+using Dorvimex.Core.DataStructures;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XData;
 using Dorvimex.Game.XOperation;
+using UnityEngine;
 
 /// <summary>
 /// Puts the event (X operation) data the server sends into the client's managers.
@@ -79,5 +83,82 @@ public static class XDataHelper
 		{
 			manager.AddDataByID(row, row.ID);
 		}
+	}
+
+	/// <summary>
+	/// Whether the event's button shows its badge: while the event is open to the player.
+	/// </summary>
+	public static bool getReminderStatus(XOperationBase xop)
+	{
+		if (xop == null)
+		{
+			return false;
+		}
+		PlayerData playerData = DataManager.Instance.GetPlayerData;
+		return xop.getOperationStatus(playerData.synchronizedNowTime, playerData) == XOperationStatus.Working;
+	}
+
+	/// <summary>
+	/// What the player pays for the personal gift package: its payment's cash price.
+	/// </summary>
+	public static int getRealPrice(MilkGiftPackageRecord record)
+	{
+		PaymentExcelEntity payment = DataWithIDManager<PaymentExcelEntity, string>.Instance.GetDataByID(record.paymentid);
+		return payment == null ? 0 : payment.cashPaid;
+	}
+
+	/// <summary>
+	/// The price shown struck through: the payment's original cash price.
+	/// </summary>
+	public static int getFakePrice(MilkGiftPackageRecord record)
+	{
+		PaymentExcelEntity payment = DataWithIDManager<PaymentExcelEntity, string>.Instance.GetDataByID(record.paymentid);
+		return payment == null ? 0 : payment.oriCashPaid;
+	}
+
+	/// <summary>
+	/// Picture, hero rarity and element icons (null unless the item is a hero's soul gem) and
+	/// name of a package item. The category's row of the milk gift name table gives picture and
+	/// name where it has one; otherwise the item's own are used.
+	/// </summary>
+	public static DorvimexTuple<Sprite, Sprite, Sprite, string> getMilkItemSprite(MilkGiftItemRecord item)
+	{
+		var result = new DorvimexTuple<Sprite, Sprite, Sprite, string>(null, null, null, null);
+		ItemExcelEntity itemExcel = ItemExcelManager.Instance.GetDataByID(item.itemId);
+		MilkGiftNameExcelEntity category = DataWithIDManager<MilkGiftNameExcelEntity, string>.Instance.GetDataByID(item.category.ToString());
+		if (itemExcel != null && itemExcel.itemAttributes.ContainsKey(AttributeType.ItemHeroSoulGem))
+		{
+			HeroExcelEntity hero = HeroExcelManager.Instance.GetDataByID(itemExcel.itemAttributes[AttributeType.ItemHeroSoulGem].baseValue);
+			if (hero != null)
+			{
+				result.item2 = ImageLoader.LoadHeroRarityIcon(hero.heroRarity);
+				result.item3 = ImageLoader.LoadHeroAttributeIcon(hero.elementType);
+			}
+		}
+		if (category != null && (itemExcel == null || result.item2 == null))
+		{
+			result.item1 = ImageLoader.LoadOtherPic(category.pic);
+			result.item4 = category.name;
+		}
+		else if (itemExcel != null)
+		{
+			result.item1 = ImageLoader.LoadItemPic(itemExcel.itemPic);
+			result.item4 = itemExcel.getName;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Name and description of a package item's category, from the milk gift name table; empty
+	/// texts for a category without a row.
+	/// </summary>
+	public static DorvimexTuple<string, string> getMilkItemContinue(MilkGiftItemRecord item)
+	{
+		MilkGiftNameExcelEntity category = DataWithIDManager<MilkGiftNameExcelEntity, string>.Instance.GetDataByID(item.category.ToString());
+		if (category == null)
+		{
+			return new DorvimexTuple<string, string>(string.Empty, string.Empty);
+		}
+		return new DorvimexTuple<string, string>(category.name, category.desc);
 	}
 }

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
+using UnityEngine;
 using Xunit;
 
 public class DataTests
@@ -13,7 +15,7 @@ public class DataTests
     {
         // The loader's step for one table, as UnityExcelManagerLoader runs it for each entity type
         // (that loop also meets entity types whose managers are not in the build yet).
-        foreach (var type in new[] { typeof(MonsterExcelEntity), typeof(PlayerLevelExcelEntity), typeof(LevelConstraintExcelEntity), typeof(MonsterTypeExcelEntity) })
+        foreach (var type in new[] { typeof(MonsterExcelEntity), typeof(PlayerLevelExcelEntity), typeof(LevelConstraintExcelEntity), typeof(MonsterTypeExcelEntity), typeof(HeroStarExcelEntity) })
         {
             GameExcelManagerLoader.initialExcelManager(type, "Assets/GameData/CSVData/");
         }
@@ -24,6 +26,20 @@ public class DataTests
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, PlayerLevelExcelManager.Instance.GetList.ConvertAll(l => l.level));
         Assert.Equal(5, DataWithIDManager<LevelConstraintExcelEntity, string>.Instance.GetDataByID("Arena").levelRequire);
         Assert.Equal(500f, MonsterTypeExcelManager.Instance.GetDataByID(1).monsterTypeAttributeBase[AttributeType.Life]);
+        Assert.Equal(23, HeroStarExcelManager.Instance.getStarEntity(2, 3).ID);
+    }
+
+    [Fact]
+    public void TheBundleHoldsATableForEveryEntityTheLoaderGoesThrough()
+    {
+        // The loader fails on an entity type of the build without its table: tools/make-tables
+        // must be run again when entity files come into the build.
+        var missing = typeof(DataWithID<int>).Assembly.GetTypes()
+            .Where(t => t.IsClass && !t.IsAbstract && (t.IsSubclassOf(typeof(DataWithID<int>)) || t.IsSubclassOf(typeof(DataWithID<string>))))
+            .Where(t => t.FullName.Contains("Entity") && !t.Name.StartsWith("SO_"))
+            .Where(t => DorvimexAssetBundleReader.LoadAsset<TextAsset>(t.Name, "Assets/GameData/CSVData/{0}.bytes", "CSVData.unity3d") == null)
+            .Select(t => t.Name).ToList();
+        Assert.Empty(missing);
     }
 
     [Fact]
