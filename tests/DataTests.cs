@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
+using Dorvimex.SevenSouls.Utilities.Localization;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +29,14 @@ public class DataTests
         Assert.Equal(5, DataWithIDManager<LevelConstraintExcelEntity, string>.Instance.GetDataByID("Arena").levelRequire);
         Assert.Equal(500f, MonsterTypeExcelManager.Instance.GetDataByID(1).monsterTypeAttributeBase[AttributeType.Life]);
         Assert.Equal(23, HeroStarExcelManager.Instance.getStarEntity(2, 3).ID);
+
+        // The texts, as the patcher reads them after the tables.
+        var texts = DorvimexAssetBundleReader.LoadAsset<TextAsset>("localization_en", "Assets/GameData/CSVData/{0}.bytes", "CSVData.unity3d");
+        LocalizationConverter.abosrbOneLang("en", new MemoryStream(texts.bytes));
+        Localizer.LanguageName = "en";
+        Localizer.Clear();
+        Localizer.Initialize();
+        Assert.Equal("Golem", Localizer.GetLocalization("MonsterNameCategory", "1003"));
     }
 
     [Fact]
