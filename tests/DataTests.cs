@@ -25,7 +25,7 @@ public class DataTests
         Assert.Equal("Golem", MonsterExcelManager.Instance.GetDataByID(1003).prefab);
         Assert.True(MonsterExcelManager.Instance.GetDataByID(1003).isBoss);
         Assert.Null(MonsterExcelManager.Instance.GetDataByID(9999));
-        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, PlayerLevelExcelManager.Instance.GetList.ConvertAll(l => l.level));
+        Assert.Equal(Enumerable.Range(1, 10), PlayerLevelExcelManager.Instance.GetList.ConvertAll(l => l.level));
         Assert.Equal(5, DataWithIDManager<LevelConstraintExcelEntity, string>.Instance.GetDataByID("Arena").levelRequire);
         Assert.Equal(500f, MonsterTypeExcelManager.Instance.GetDataByID(1).monsterTypeAttributeBase[AttributeType.Life]);
         Assert.Equal(23, HeroStarExcelManager.Instance.getStarEntity(2, 3).ID);
