@@ -1,6 +1,7 @@
 using System;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Factory;
 using Dorvimex.Game.Utilities;
 using UnityEngine.UI;
 
@@ -52,6 +53,60 @@ public static class UI_Utility
 			return PanelName.RecycleShop;
 		}
 		return PanelName.NormalShop;
+	}
+
+	/// <summary>
+	/// Whether the hero's slot could be filled now, combining its item when needed: the operation
+	/// is run on a copy of the player's data (onCopy), so nothing changes.
+	/// </summary>
+	public static GameOPResultCode checkCombineAndEquip(HeroDBEntity hero, int equipPos, bool onCopy)
+	{
+		PlayerData playerData = DataManager.Instance.GetPlayerData;
+		if (onCopy)
+		{
+			playerData = ProtoBuf.Serializer.DeepClone(playerData);
+		}
+		return new HeroCombineAndEquipGOP(hero.heroId, equipPos).execute(playerData);
+	}
+
+	/// <summary>
+	/// How a hero's equipment slot shows: in colour when filled (IsIconNonGrey); otherwise grey,
+	/// with a mark (IsIconGrey) when its item is owned or can be combined, AbleToEquip telling
+	/// whether the hero's level allows it.
+	/// </summary>
+	public static void checkEquipIconStatus(HeroDBEntity hero, int equipPos, out bool IsIconNonGrey, out bool AbleToEquip, out bool IsIconGrey)
+	{
+		ItemDBEntity slotItem = hero.equipItemDict[equipPos];
+		IsIconNonGrey = slotItem.enchantValue >= 0;
+		AbleToEquip = false;
+		IsIconGrey = false;
+		if (IsIconNonGrey)
+		{
+			return;
+		}
+		GameOPResultCode result = checkCombineAndEquip(hero, equipPos, true);
+		AbleToEquip = result.IsGeneralSuccsess();
+		if (AbleToEquip)
+		{
+			IsIconGrey = true;
+		}
+		else if (result == GameOPResultCode.HeroLevelIsNotEnough)
+		{
+			PlayerData copy = ProtoBuf.Serializer.DeepClone(DataManager.Instance.GetPlayerData);
+			IsIconGrey = copy.getItemQuantity(slotItem.itemId) > 0 || new CombineItemGOP(slotItem.itemId, 1).execute(copy).IsGeneralSuccsess();
+		}
+	}
+
+	/// <summary>
+	/// A hero at its table's starting star, for showing a hero the player may not own.
+	/// </summary>
+	public static HeroDBEntity CreateFakeHeroFromExcel(HeroExcelEntity heroExcel)
+	{
+		PlayerData playerData = DataManager.Instance.GetPlayerData;
+		HeroDBEntity hero = DataFactoryBase.Instance.createHero(playerData, playerData.playerDBEntity);
+		hero.heroId = heroExcel.id;
+		hero.star = heroExcel.startingStar;
+		return hero;
 	}
 
 	/// <summary>
