@@ -56,12 +56,16 @@ public class BattleUnitData
 	}
 
 	/// <summary>
-	/// A hero of the player (or of the opponent in PvP), at the life its fight data carries.
+	/// A hero of the player (or of the opponent in PvP), at the life its fight data carries; a
+	/// friend's hero is marked so in the fight data.
 	/// </summary>
-	public BattleUnitData(HeroDBEntity hero, SingleHeroFightData heroFightData, bool isForRealPVP)
+	public BattleUnitData(HeroDBEntity hero, SingleHeroFightData heroFightData, bool isFriend)
 	{
 		heroData = hero;
 		fightData = heroFightData;
+		if (isFriend) {
+			fightData.isFriendCharater = true;
+		}
 		m_id = hero.heroId;
 		HeroExcelEntity excel = hero.heroExcelEntity;
 		m_name = excel.getName;
@@ -70,7 +74,7 @@ public class BattleUnitData
 		abType = excel.heroType;
 		ingamePos = excel.ingamePosition;
 		unitLevel = hero.levelData.level;
-		totalAttr = hero.getHeroAttributes(false, DataManager.Instance.GetPlayerData, isForRealPVP).clone();
+		totalAttr = hero.getHeroAttributes(false, DataManager.Instance.GetPlayerData).clone();
 		m_skillList = hero.getAllSkills(DataManager.Instance.GetPlayerData);
 		foreach (string attackPrefab in excel.attackPrefabs) {
 			attackEffectList.Add(new MonsterAttack(attackPrefab));

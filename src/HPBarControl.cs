@@ -19,7 +19,7 @@ public class HPBarControl : BarControl
 	public void SetElementIcon(ElementType elementType)
 	{
 		if (m_elementIcon != null) {
-			m_elementIcon.sprite = ImageLoader.LoadAttributeTypePic(elementType.ToString() + "Icon");
+			m_elementIcon.sprite = ImageLoader.LoadHeroAttributeIcon(elementType);
 		}
 	}
 

@@ -1,7 +1,12 @@
-using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
+using Dorvimex.Game.Entity;
 
-public class HeroObject : MonoBehaviour
+/// <summary>
+/// A hero's icon (picture, frame, level, stars, element) where a panel shows one hero.
+/// </summary>
+public class HeroObject : RealHeroObject
 {
+	public void setHero(HeroDBEntity hero)
+	{
+		setData(hero);
+	}
 }

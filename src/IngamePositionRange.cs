@@ -1,7 +1,22 @@
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
+using Dorvimex.Game.Utilities;
 
-public class IngamePositionRange : MonoBehaviour
+/// <summary>
+/// Where the heroes of one row (front, middle, rear) stand, from the side's pivot: the row's
+/// heroes are spread evenly from min to max, a single one in the middle.
+/// </summary>
+[System.Serializable]
+public class IngamePositionRange
 {
+	public IngamePosition ingamePosition;
+	public float min;
+	public float max;
+
+	public float getPosition(int index, int count)
+	{
+		if (count <= 1) {
+			return (min + max) * 0.5f;
+		}
+		return min + (max - min) * index / (count - 1);
+	}
 }

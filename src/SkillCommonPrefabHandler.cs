@@ -1,11 +1,14 @@
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
 
+/// <summary>
+/// Prefabs that several skill effects share (the land break).
+/// </summary>
 public class SkillCommonPrefabHandler : MonoBehaviour
 {
 	private static SkillCommonPrefabHandler m_instance;
 	public static SkillCommonPrefabHandler Instance { get { return m_instance; } }
+
+	public GameObject m_landBreakPrefab;
 
 	void Awake()
 	{
