@@ -25,6 +25,31 @@ public class UI_PrefabLoader
 	}
 
 	/// <summary>
+	/// The prefabs whose component has another name than the prefab.
+	/// </summary>
+	private static readonly Dictionary<string, string> s_prefabComponentNames = new Dictionary<string, string>
+	{
+		{ "AwakenItemObject", "AwakenMaterialObject" },
+		{ "CampaignStageBlock", "NewCampaignStageBlock" },
+		{ "CampaignStarAnimation", "CampaignStarAnimation_SItem" },
+		{ "ChatSystem_PopUpPanelGeneral_SItem", "ChatSystem_PopUpPanel_SItem" },
+		{ "ChatSystem_QuickWindow_SItem", "ChatSystem_QuckWindow_SItem" },
+		{ "DailyBonusItem", "SignInItem" },
+		{ "FeedExpItem", "ExpItemObject" },
+		{ "FriendListAcceptSItem", "FriendListSItem" },
+		{ "GachaCard", "GachaCardSItem" },
+		{ "GachaInfo_SItem", "GachaInfoSItem" },
+		{ "GetEquippedEffect", "UnityEngine.Animator" },
+		{ "HeroRaiseUpAnimationText", "UnityEngine.UI.Text" },
+		{ "NormalPVPRecordAtk_SItem", "NormalPVPRecord_SItem" },
+		{ "NormalPVPRecordDef_SItem", "NormalPVPRecord_SItem" },
+		{ "RealPVPFavoriteHeros", "UI_RealPVPFavoriteHeros" },
+		{ "SelectGuildIconItem", "IconPrefab" },
+		{ "ShopTab", "TabButton" },
+		{ "SpecialGacha", "UnityEngine.Animator" },
+	};
+
+	/// <summary>
 	/// The objects loaded for each owner type, until that owner hides.
 	/// </summary>
 	private Dictionary<Type, List<GameObject>> m_loadedObjects = new Dictionary<Type, List<GameObject>>();
@@ -98,12 +123,17 @@ public class UI_PrefabLoader
 	}
 
 	/// <summary>
-	/// Builds the object of a prefab name: the component of the same class name (in the game's
-	/// assembly), with empty GameObject and engine component fields filled.
+	/// Builds the object of a prefab name: the prefab's component (by default the game's class of
+	/// the same name), with empty GameObject and engine component fields filled.
 	/// </summary>
 	public static GameObject Build(string prefabName)
 	{
-		Type componentType = typeof(UI_PrefabLoader).Assembly.GetType(prefabName);
+		string componentName;
+		if (s_prefabComponentNames.TryGetValue(prefabName, out componentName) == false)
+		{
+			componentName = prefabName;
+		}
+		Type componentType = typeof(UI_PrefabLoader).Assembly.GetType(componentName) ?? typeof(GameObject).Assembly.GetType(componentName);
 		if (componentType == null || componentType.IsAbstract || typeof(Component).IsAssignableFrom(componentType) == false)
 		{
 			return newUIObject(prefabName);
