@@ -49,7 +49,7 @@ public class UI_PartialResourcePanel : MultiUIPanelBase
     /// Loading the config first sets itemIds before the panel shows, so it never shows stale
     /// counters.
     /// </summary>
-    public void Show(List<int> _itemIds,bool _isStartFromRight){
+    public void Show(List<int> _itemIds,bool _isStartFromRight = true){
         LoadConfig(CreateConfig(_itemIds,_isStartFromRight));
         base.Show(false);
     }
