@@ -77,7 +77,14 @@ namespace StandInServer
             {
                 if (type.IsClass && !type.IsAbstract && (type.IsSubclassOf(typeof(DataWithID<int>)) || type.IsSubclassOf(typeof(DataWithID<string>))))
                 {
-                    GameExcelManagerLoader.initialExcelManager(type, "Assets/GameData/CSVData/");
+                    try
+                    {
+                        GameExcelManagerLoader.initialExcelManager(type, "Assets/GameData/CSVData/");
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine("Server: table " + type.Name + " not loaded: " + (e.InnerException ?? e).Message);
+                    }
                 }
             }
         }
