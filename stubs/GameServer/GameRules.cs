@@ -103,6 +103,35 @@ namespace StandInServer
             });
             On<XExchangeRequest>(r =>
                 new XExchangeResponse(Run(new XOpExchangeGOP(r.xOperationId, r.exchangeKey, r.exchangeCount)), r.xOperationId, r.exchangeKey, r.exchangeCount));
+            On<SigilDisassembleRequest>(r => new SigilDisassembleResponse(Run(new SigilDisassembleGOP(r.heroId, r.position))));
+            On<PayForRefreshMerchantRequest>(r =>
+            {
+                var gop = new PayForRefreshMerchantGOP(r.merchantId, r.nextRefreshCount);
+                GameOPResultCode result = Run(gop);
+                MerchantDBEntity merchant;
+                Player.merchantDictionary.TryGetValue(r.merchantId, out merchant);
+                return new PayForRefreshMerchantResponse(result, gop.payItem, merchant);
+            });
+            On<FinishMissionRequest>(r =>
+            {
+                var rewards = new List<ItemDBEntity>();
+                var results = new List<GameOPResultCode>();
+                foreach (DorvimexTuple<int, int> mission in r.missionId)
+                {
+                    var gop = new FinishMissionGOP(mission.item1, mission.item2);
+                    results.Add(Run(gop));
+                    rewards.AddRange(gop.gainItemList);
+                }
+                return new FinishMissionResponse(Overall(results), r.missionId, rewards);
+            });
+            On<StartCheckFarQuestRequest>(r => new StartCheckFarQuestResponse(Run(new StartCheckFarQuestGOP(r.fightData)), r.fightData));
+            On<RefreshFarQuestRequest>(r =>
+                new RefreshFarQuestResponse(Run(new RefreshFarQuestGOP(r.rankId)), Player.farQuestEnemyTable, Player.farQuestChestTable,
+                    Player.playerDBEntity.farQuestRefreshQuota, Player.playerDBEntity.farQuestRankId, r.IsSweep));
+            On<XOpAquireDailyRequest>(r =>
+                new XOpAquireDailyResponse(Run(new XOpAquireDailyGOP(r.xOperationId, r.aqurieDays)), r.xOperationId, r.aqurieDays));
+            On<XOpAquirePaymentBonusRequest>(r =>
+                new XOpAquirePaymentBonusResponse(Run(new XOpAquirePaymentBonusGOP(r.xOperationId, r.aqurieDays)), r.xOperationId, r.aqurieDays));
         }
 
         private GameOPResultCode Run(GameOPBase gop)
