@@ -64,7 +64,7 @@ namespace Dorvimex.Game.Entity
                 return string.Empty;
             }
 
-            string displayText = Localizer.GetLocalization(s_ConstraintDisplayCategory, this.constraintType.ToString(), isShowErrorLog: true);
+            string displayText = Localizer.GetLocalization(s_ConstraintDisplayCategory, this.constraintType.ToString(), true);
             displayText = string.Format(displayText, this.constraintParams.ToArray());
 
 
