@@ -838,7 +838,7 @@ public class UI_GachaNewSubPanel : MonoBehaviour
             }
             else
             {
-                showOneButtonName = UI_NewGachaResultPopUpPanel.ShowOneButtonName.BuyAgainButton;
+                showOneButtonName = UI_NewGachaResultPopUpPanel.ShowOneButtonName.BuyManyTimesButton;
             }
 
             ItemDBEntity buyAgainPrice;

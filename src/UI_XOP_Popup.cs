@@ -410,7 +410,7 @@ public class UI_XOP_Popup : MultiUIPopUpPanel,IBlackGroundOnClick {
 		}
 	}
 	public void onClick_Sub_Navigation(UI_XOperationSubPanelBase sub){
-		if( sub.data.clickAction == NavigationType.Invalid){
+		if( sub.data.clickAction == NavigationType.None){
 			//do nothing;
 		}else if( sub.data.clickAction == NavigationType.XOperation){
 			try{
