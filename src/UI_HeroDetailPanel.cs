@@ -281,7 +281,7 @@ public class UI_HeroDetailPanel : MultiUIPanelBase
     /// <param name="updateSkill"></param>
     /// <param name="updateModel"></param>
     /// <param name="updateResource"></param>
-    public void RenewDataCustom(bool updateMain, bool updateAttr, bool updateSkill, bool updateModel, bool updateResource, bool updateSigil)
+    public void RenewDataCustom(bool updateMain, bool updateAttr = false, bool updateSkill = false, bool updateModel = false, bool updateResource = false, bool updateSigil = false)
     {
         // The two ids shown here are replaced again by RefreshEquipmentShowType when the main part
         // refreshes, so the final resource set depends on which flags are passed.

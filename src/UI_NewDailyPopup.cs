@@ -57,7 +57,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
         {
             if (missionExcelEntity.missionType == MissionType.Daily)
             {
-                MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(missionExcelEntity, playerData: playerData);
+                MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(missionExcelEntity, playerData, 0);
                 // The two final missions are shown in their own slots and are never added to the
                 // scrolling grid or missionTable.
                 if (missionExcelEntity.id == GameDefinitions.Instance.FINAL_DAILY_BONUS_NORMAL_ID)
@@ -79,7 +79,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
                 {
                     this.vipFinalMission.init(mission, this.onClick_MissionMain, this.onClick_MissionNavigation);
                 }
-                else if (missionExcelEntity.checkAvalible(playerData, playerData.missionController, playerLevel: 0 ))
+                else if (missionExcelEntity.checkAvalible(playerData, playerData.missionController, xopId: 0 ))
                 {
                     DorvimexTuple<int,int> progress = mission.getCurrentProgress(playerData);
                     scrollMissionList.Add(new DorvimexTuple<MissionRecordDBEntity,bool>(mission, progress.item1 >= progress.item2));
@@ -167,7 +167,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
             {
                 // Fetches the record again through the controller so the item shows current state
                 // rather than the record it was built with.
-                MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(this.missionTable[id].missionRecord.excelData, playerData: playerData);
+                MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(this.missionTable[id].missionRecord.excelData, playerData, 0);
                 this.missionTable[id].resetRecord(mission);
             }
         }
@@ -176,7 +176,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
     public void resetFinalMissions()
     {
         PlayerData playerData = DataManager.Instance.GetPlayerData;
-        MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(normalFinalMission.missionRecord.excelData, playerData: playerData);
+        MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(normalFinalMission.missionRecord.excelData, playerData, 0);
         normalFinalMission.resetRecord(mission);
         // With no progress, the bar keeps its previous fill here.
         if (normalFinalMission.progress != null)
@@ -184,7 +184,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
             float percentage =(float)normalFinalMission.progress.item1 / normalFinalMission.progress.item2;
             imgBar.fillAmount = Mathf.Clamp01(percentage);
         }
-        MissionRecordDBEntity missionVip = playerData.missionController.getOrCreateRecord(vipFinalMission.missionRecord.excelData, playerData: playerData);
+        MissionRecordDBEntity missionVip = playerData.missionController.getOrCreateRecord(vipFinalMission.missionRecord.excelData, playerData, 0);
         vipFinalMission.resetRecord(missionVip);
     }
 
@@ -282,7 +282,8 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
     public void BlackBackground_OnClick()
     {
         // The popup is destroyed rather than hidden, so the next show builds a new instance.
-        this.Hide(destroyGameObject : true);
+        this.Hide(false);
+        Destroy(gameObject);
     }
 
     public void onClick_FinishAllMission()
@@ -316,8 +317,8 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
         // No request is sent when nothing is claimable.
         if (finishMissionIdList.Count > 0)
         {
-            // Claim-all is sent with isOnlyProcessGivingReward set, but a single claim is not.
-            FinishMissionClientRequest request = new FinishMissionClientRequest(finishMissionIdList, onFinishMissionResponse, isOnlyProcessGivingReward:true);
+            // Claim-all is sent with isAllMission set, but a single claim is not.
+            FinishMissionClientRequest request = new FinishMissionClientRequest(finishMissionIdList, onFinishMissionResponse, isAllMission:true);
             request.doGopSendRequest();
         }
     }

@@ -37,6 +37,7 @@ public class UI_PrefabLoader
 		{ "DailyBonusItem", "SignInItem" },
 		{ "FeedExpItem", "ExpItemObject" },
 		{ "FriendListAcceptSItem", "FriendListSItem" },
+		{ "InvitedListSItem", "FriendListSItem" },
 		{ "GachaCard", "GachaCardSItem" },
 		{ "GachaInfo_SItem", "GachaInfoSItem" },
 		{ "GetEquippedEffect", "UnityEngine.Animator" },

@@ -105,7 +105,7 @@ public class UI_SigilDetailArea : MonoBehaviour
         sigilObject.setItem(m_currentSigil);
         sigilNameText.text = m_currentSigil.GetName;
         sigilMainTypeText.text = m_currentSigil.mainTypeExcel.GetString(m_currentSigil.star, m_currentSigil.rank);
-        if (m_currentSigil.prefixExcel.effectAttribute != EHeroAttribute.Undefined)
+        if (m_currentSigil.prefixExcel.effectAttribute != AttributeType.None)
         {
             sigilPrefixText.text = m_currentSigil.prefixExcel.GetString(m_currentSigil.prefixValue);
             sigilPrefixText.gameObject.SetActive(true);

@@ -120,7 +120,7 @@ public class UI_SignInSheetPopUpPanel : MultiUIPopUpPanel, IBlackGroundOnClick {
     }
 
     public void BlackBackground_OnClick() {
-        Hide(isAnimation: true);
+        Hide(true);
     }
 
     #region MonoBehaviour Function

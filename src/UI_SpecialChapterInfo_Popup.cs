@@ -64,7 +64,7 @@ public class UI_SpecialChapterInfo_Popup : MultiUIPopUpPanel,IBlackGroundOnClick
 		 	if(itemEntity != null && itemEntity.excelData != null){
 				var itemObje = UI_PrefabLoader.Load(PrefabName.ItemObject, grid.gameObject, GetType()).GetComponent<ItemObject>();
 				itemObje.setItem(itemEntity);
-				itemObje.setDisplayParameter(showSoul:true, showAmount: true, showLevel: true, showSpAmount: false);
+				itemObje.setDisplayParameter(true, true, true, false);
 				itemObje.setCallback(null, onItemDown, onItemUp);
 			}
 

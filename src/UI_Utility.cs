@@ -16,7 +16,7 @@ public static class UI_Utility
 	/// </summary>
 	public const string RESOURCE_CONTENT_MARK = "{resource}";
 
-	public static void ChangeImageMaterial(Image image, MaterialName materialName)
+	public static void ChangeImageMaterial(this Image image, MaterialName materialName)
 	{
 		if (image == null)
 		{

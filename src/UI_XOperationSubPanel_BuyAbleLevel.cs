@@ -104,7 +104,7 @@ public class UI_XOperationSubPanel_BuyAbleLevel : UI_XOperationSubPanelBase
         // The old slot list and children are cleared before refreshData so it does not reset slots
         // that are about to be destroyed.
         this.sitemList.Clear();
-        DestroyAllChildGameObject(this.sitemGrid.gameObject);
+        MultiUIPanelBase.DestroyAllChildGameObject(this.sitemGrid.gameObject);
         chestList = this.giftExcel.getAllSpecialConsumable();
         // refreshData runs before the slots are created, so each slot gets the current
         // m_giftCanBuy value in initData.

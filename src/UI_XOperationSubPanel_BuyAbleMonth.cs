@@ -22,7 +22,7 @@ public class UI_XOperationSubPanel_BuyAbleMonth : UI_XOperationSubPanelBase
     {
         PlayerData playerData = DataManager.Instance.GetPlayerData;
 
-        DestroyAllChildGameObject(this.monthGrid.gameObject);
+        MultiUIPanelBase.DestroyAllChildGameObject(this.monthGrid.gameObject);
         // A new list is assigned rather than cleared; slots are not added to it, so it stays
         // empty.
         this.sItemList = new List<UI_XOperation_BuyAbleMonth_SItem>();

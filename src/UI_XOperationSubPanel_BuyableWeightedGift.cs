@@ -45,7 +45,7 @@ public class UI_XOperationSubPanel_BuyableWeightedGift : UI_XOperationSubPanelBa
         this.areaServer.gameObject.SetActive(false);
         this.areaPersonal.gameObject.SetActive(false);
 
-        DestroyAllChildGameObject(this.gridGainItems.gameObject);
+        MultiUIPanelBase.DestroyAllChildGameObject(this.gridGainItems.gameObject);
         timer.gameObject.SetActive(false);
 
         // leftPic holds the weighted gift id and must parse as an int, or int.Parse throws.
