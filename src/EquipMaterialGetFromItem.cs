@@ -50,6 +50,18 @@ public class EquipMaterialGetFromItem : ScrollViewSingleItem
     //===
     private Action<EquipMaterialGetFromItem> m_onClickCallback;
 
+    /// <summary>
+    /// Which kind of source the row shows.
+    /// </summary>
+    public enum DisplayType
+    {
+        None,
+        Stage,
+        FarQuest,
+        Merchant,
+        Gacha
+    }
+
     //===
     private DisplayType _displayType = DisplayType.Stage;
     /// <summary>

@@ -2,6 +2,7 @@ using UnityEngine;
 using Dorvimex.Game.Utilities;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.XOperation;
 using System.Collections.Generic;
 
 public class UI_GeneralLevelButton : UI_LevelButtonBase,IReplaceTextByLocalization

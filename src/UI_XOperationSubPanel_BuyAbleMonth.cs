@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using UnityEngine;
 using UnityEngine.UI;

@@ -28,7 +28,7 @@ namespace Dorvimex.Game.IngameData
 		[ProtoMember(350)]
 		public int enemyKillCount = 0;
 
-		public ArenaFightData(PlayerArenaData _enemyData, int _enemyIndex, HeroTeamDBEntity _playerHeroTeam, long _totalDamage)
+		public ArenaFightData(PlayerArenaData _enemyData, int _enemyIndex, HeroTeamDBEntity _playerHeroTeam, long _totalDamage = 0)
 		{
             enemyData = _enemyData;
 			enemyIndex = _enemyIndex;
