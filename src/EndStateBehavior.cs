@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Put on an animator's end state: entering it calls back whoever waits for the animation to end.
+/// Tells its owner when an animation (a pop-up's, a warning's) reaches its end state.
 /// </summary>
 public class EndStateBehavior : StateMachineBehaviour
 {
@@ -11,8 +11,7 @@ public class EndStateBehavior : StateMachineBehaviour
 
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-		if (m_onEnd != null)
-		{
+		if (m_onEnd != null) {
 			m_onEnd();
 		}
 	}

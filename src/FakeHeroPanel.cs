@@ -1,32 +1,34 @@
-using Dorvimex.Game.Entity;
 using UnityEngine;
 using UnityEngine.UI;
+using Dorvimex.Game.Entity;
 
 /// <summary>
-/// One hero slot of the fake-data test screens: the hero it holds (an ally or an enemy), shown by
-/// icon, level and star after each change.
+/// One hero slot of the test scenes that set up a fight by hand: the hero it holds, on which side,
+/// shown by id and name.
 /// </summary>
 public class FakeHeroPanel : MonoBehaviour
 {
-	public bool isAlly;
-	public Image imgHeroIcon;
-	public Text txtLevel;
-	public Text txtStar;
+	public bool isAlly = true;
+	public Text txtHeroId;
+	public Text txtHeroName;
 
 	public HeroDBEntity heroData;
 
-	/// <summary>
-	/// Starts with a hero of no id, which the preparers then step to an allowed one.
-	/// </summary>
 	public void init()
 	{
 		heroData = new HeroDBEntity();
+		heroData.exp = 0;
+		heroData.rank = 1;
+		heroData.star = 1;
 	}
 
 	public void refreshData()
 	{
-		imgHeroIcon.sprite = ImageLoader.LoadHeroIcon("rheroicon_" + heroData.heroId.ToString("000"));
-		txtLevel.text = heroData.levelData.level.ToString();
-		txtStar.text = heroData.star.ToString();
+		if (txtHeroId != null) {
+			txtHeroId.text = heroData.heroId.ToString();
+		}
+		if (txtHeroName != null) {
+			txtHeroName.text = (heroData.heroExcelEntity != null) ? heroData.heroExcelEntity.getName : string.Empty;
+		}
 	}
 }

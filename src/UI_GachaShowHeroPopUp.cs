@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
+using Dorvimex.Core.Data;
 using System;
 using UnityEngine.UI;
 using Spine.Unity;
@@ -174,7 +175,7 @@ public class UI_GachaShowHeroPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
             {
                 SingleBundleVersion currentABVersion = DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions[heroABName];
                 int bundleVersion = currentABVersion.version;
-                int bundleCrc = currentABVersion.crcCode;
+                uint bundleCrc = currentABVersion.crcCode;
 
                 StartCoroutine(DorvimexAssetBundleReader.LoadAssetBundleNew(heroABName, bundleVersion, bundleCrc, true, onLoadABDone));
             }

@@ -79,7 +79,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
                 {
                     this.vipFinalMission.init(mission, this.onClick_MissionMain, this.onClick_MissionNavigation);
                 }
-                else if (missionExcelEntity.checkAvalible(playerData, playerData.missionController, xopId: 0 ))
+                else if (missionExcelEntity.checkAvalible(playerData, playerData.missionController))
                 {
                     DorvimexTuple<int,int> progress = mission.getCurrentProgress(playerData);
                     scrollMissionList.Add(new DorvimexTuple<MissionRecordDBEntity,bool>(mission, progress.item1 >= progress.item2));
@@ -167,7 +167,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
             {
                 // Fetches the record again through the controller so the item shows current state
                 // rather than the record it was built with.
-                MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(this.missionTable[id].missionRecord.excelData, playerData, 0);
+                MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(this.missionTable[id].missionRecord.excelData, playerData: playerData);
                 this.missionTable[id].resetRecord(mission);
             }
         }
@@ -176,7 +176,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
     public void resetFinalMissions()
     {
         PlayerData playerData = DataManager.Instance.GetPlayerData;
-        MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(normalFinalMission.missionRecord.excelData, playerData, 0);
+        MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(normalFinalMission.missionRecord.excelData, playerData: playerData);
         normalFinalMission.resetRecord(mission);
         // With no progress, the bar keeps its previous fill here.
         if (normalFinalMission.progress != null)
@@ -184,7 +184,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
             float percentage =(float)normalFinalMission.progress.item1 / normalFinalMission.progress.item2;
             imgBar.fillAmount = Mathf.Clamp01(percentage);
         }
-        MissionRecordDBEntity missionVip = playerData.missionController.getOrCreateRecord(vipFinalMission.missionRecord.excelData, playerData, 0);
+        MissionRecordDBEntity missionVip = playerData.missionController.getOrCreateRecord(vipFinalMission.missionRecord.excelData, playerData: playerData);
         vipFinalMission.resetRecord(missionVip);
     }
 
@@ -282,7 +282,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
     public void BlackBackground_OnClick()
     {
         // The popup is destroyed rather than hidden, so the next show builds a new instance.
-        this.Hide(false);
+        this.Hide();
         Destroy(gameObject);
     }
 
@@ -318,7 +318,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
         if (finishMissionIdList.Count > 0)
         {
             // Claim-all is sent with isAllMission set, but a single claim is not.
-            FinishMissionClientRequest request = new FinishMissionClientRequest(finishMissionIdList, onFinishMissionResponse, isAllMission:true);
+            FinishMissionClientRequest request = new FinishMissionClientRequest(finishMissionIdList, onFinishMissionResponse, isAllMission: true);
             request.doGopSendRequest();
         }
     }
