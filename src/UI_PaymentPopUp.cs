@@ -291,7 +291,7 @@ public class UI_PaymentPopUp : MultiUIPopUpPanel, IBlackGroundOnClick {
     #region firstPaymenetBonus
     public void OnFirstPaymentButtonClick()
     {
-        FirstPaymentBonus.SetActive(!FirstPaymentBonus.GetActive());
+        FirstPaymentBonus.SetActive(!FirstPaymentBonus.activeSelf);
     }
     #endregion
 }

@@ -1,6 +1,7 @@
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.XOperation;
+using Dorvimex.Game.Utilities;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

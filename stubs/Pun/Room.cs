@@ -87,6 +87,12 @@ public class Room : RoomInfo
         PhotonNetwork.Client.SendProperties(0, propertiesToSet, null, null);
         PhotonNetwork.Client.Callback("OnPhotonCustomRoomPropertiesChanged", propertiesToSet);
     }
+
+    /// <summary>The stand-in sets the values whatever the expected ones; nothing is forwarded to a web service.</summary>
+    public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues, bool webForward)
+    {
+        SetCustomProperties(propertiesToSet);
+    }
 }
 
 public class RoomOptions
