@@ -17,7 +17,7 @@ public class DataTests
     {
         // The loader's step for one table, as UnityExcelManagerLoader runs it for each entity type
         // (that loop also meets entity types whose managers are not in the build yet).
-        foreach (var type in new[] { typeof(MonsterExcelEntity), typeof(PlayerLevelExcelEntity), typeof(LevelConstraintExcelEntity), typeof(MonsterTypeExcelEntity), typeof(HeroStarExcelEntity) })
+        foreach (var type in new[] { typeof(MonsterExcelEntity), typeof(PlayerLevelExcelEntity), typeof(LevelConstraintExcelEntity), typeof(MonsterTypeExcelEntity), typeof(HeroStarExcelEntity), typeof(LanguageExcelEntity) })
         {
             GameExcelManagerLoader.initialExcelManager(type, "Assets/GameData/CSVData/");
         }
@@ -30,8 +30,10 @@ public class DataTests
         Assert.Equal(500f, MonsterTypeExcelManager.Instance.GetDataByID(1).monsterTypeAttributeBase[AttributeType.Life]);
         Assert.Equal(23, HeroStarExcelManager.Instance.getStarEntity(2, 3).ID);
 
-        // The texts, as the patcher reads them after the tables.
-        var texts = DorvimexAssetBundleReader.LoadAsset<TextAsset>("localization_en", "Assets/GameData/CSVData/{0}.bytes", "CSVData.unity3d");
+        // The texts, as the patcher reads them after the tables, under the file name the language
+        // table gives.
+        Assert.Equal("en", LanguageExcelManager.Instance.getLangFileName("en-US"));
+        var texts = DorvimexAssetBundleReader.LoadAsset<TextAsset>("localization_" + LanguageExcelManager.Instance.getLangFileName("en-US"), "Assets/GameData/CSVData/{0}.bytes", "CSVData.unity3d");
         LocalizationConverter.abosrbOneLang("en", new MemoryStream(texts.bytes));
         Localizer.LanguageName = "en";
         Localizer.Clear();
