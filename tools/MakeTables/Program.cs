@@ -3,6 +3,7 @@
 // from the CSV files of its localization/ folder, written by the game's LocalizationConverter.
 // A CSV's first line names the columns (the CSVData column names of the entity); each cell is
 // turned into the member's value by the translator its CSVData attribute names.
+// A table whose entity is not in the build yet keeps the file made before, if there is one.
 // Usage: MakeTables <tables folder> <bundle folder>
 using System;
 using System.Collections;
@@ -21,7 +22,12 @@ static class Program
         string tables = args.Length > 0 ? args[0] : "data/tables";
         string bundle = args.Length > 1 ? args[1] : "data/StreamingAssets/CSVData.unity3d";
         Directory.CreateDirectory(bundle);
-        foreach (string old in Directory.GetFiles(bundle, "*.bytes")) File.Delete(old);
+        // Tables whose source is gone are dropped; the texts are all made again below.
+        foreach (string old in Directory.GetFiles(bundle, "*.bytes"))
+        {
+            string name = Path.GetFileNameWithoutExtension(old);
+            if (name.StartsWith("localization_") || !File.Exists(Path.Combine(tables, name + ".csv"))) File.Delete(old);
+        }
 
         // The same entity types the game's loader goes through.
         var entities = typeof(DataWithID<int>).Assembly.GetTypes()
@@ -39,8 +45,9 @@ static class Program
             {
                 if (file.Rows > 0)
                 {
-                    Console.Error.WriteLine(name + ": no such entity in the game's build; table left out");
-                    failed++;
+                    // The game's loader only reads tables of the entities in its build.
+                    Console.Error.WriteLine(name + ": no such entity in the game's build; "
+                        + (File.Exists(target) ? "the table made before is kept" : "table left out"));
                     continue;
                 }
                 // An empty table is an empty list, which serializes to nothing whatever its type.
