@@ -167,7 +167,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
             {
                 // Fetches the record again through the controller so the item shows current state
                 // rather than the record it was built with.
-                MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(this.missionTable[id].missionRecord.excelData, playerData: playerData);
+                MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(this.missionTable[id].missionRecord.excelData, playerData, 0);
                 this.missionTable[id].resetRecord(mission);
             }
         }
@@ -176,7 +176,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
     public void resetFinalMissions()
     {
         PlayerData playerData = DataManager.Instance.GetPlayerData;
-        MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(normalFinalMission.missionRecord.excelData, playerData: playerData);
+        MissionRecordDBEntity mission = playerData.missionController.getOrCreateRecord(normalFinalMission.missionRecord.excelData, playerData, 0);
         normalFinalMission.resetRecord(mission);
         // With no progress, the bar keeps its previous fill here.
         if (normalFinalMission.progress != null)
@@ -184,7 +184,7 @@ public class UI_NewDailyPopup : MultiUIPopUpPanel, IBlackGroundOnClick
             float percentage =(float)normalFinalMission.progress.item1 / normalFinalMission.progress.item2;
             imgBar.fillAmount = Mathf.Clamp01(percentage);
         }
-        MissionRecordDBEntity missionVip = playerData.missionController.getOrCreateRecord(vipFinalMission.missionRecord.excelData, playerData: playerData);
+        MissionRecordDBEntity missionVip = playerData.missionController.getOrCreateRecord(vipFinalMission.missionRecord.excelData, playerData, 0);
         vipFinalMission.resetRecord(missionVip);
     }
 

@@ -231,7 +231,7 @@ public class UI_RealPvPPersonalRecordPopUp : MultiUIPopUpPanel, IBlackGroundOnCl
             LocalizationText.replaceAllTextUnderGameObject(heroObj);
             UI_RealPVPFavoriteHeros heroCell = heroObj.GetComponent<UI_RealPVPFavoriteHeros>();
             heroCell.heroIcon.sprite = ImageLoader.LoadHeroIcon(heroRankEntity.heroIcon);
-            heroCell.setData(RealPVPLeaderBoardType.PVE, winCountDict[pair.Key], pair.Value);
+            heroCell.setData(list.Count, winCountDict[pair.Key], pair.Value);
             heros.Add(heroCell);
 
             // The count is increased before this check, so at most FAVORITE_HERO_MAX_COUNT cells

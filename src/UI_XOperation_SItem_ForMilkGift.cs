@@ -1,5 +1,6 @@
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
 using System;
 using System.Collections.Generic;
