@@ -130,11 +130,20 @@ namespace StandInServer
                         Console.WriteLine("Server: no request class has code " + code);
                         continue;
                     }
-                    RequestBase request = create(collector.Data);
-                    ResponseBase response = Operations.Handle(request);
-                    if (response != null)
+                    try
                     {
-                        SendResponse(stream, operationId, response);
+                        RequestBase request = create(collector.Data);
+                        ResponseBase response = Operations.Handle(request);
+                        if (response != null)
+                        {
+                            SendResponse(stream, operationId, response);
+                        }
+                    }
+                    catch (Exception e) when (!(e is IOException))
+                    {
+                        // One operation that fails on the server is left unanswered; the
+                        // connection goes on.
+                        Console.WriteLine("Server: operation " + code + " failed: " + e);
                     }
                 }
             }
