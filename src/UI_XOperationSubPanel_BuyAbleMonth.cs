@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,7 +24,7 @@ public class UI_XOperationSubPanel_BuyAbleMonth : UI_XOperationSubPanelBase
     {
         PlayerData playerData = DataManager.Instance.GetPlayerData;
 
-        DestroyAllChildGameObject(this.monthGrid.gameObject);
+        MultiUIPanelBase.DestroyAllChildGameObject(this.monthGrid.gameObject);
         // A new list is assigned rather than cleared; slots are not added to it, so it stays
         // empty.
         this.sItemList = new List<UI_XOperation_BuyAbleMonth_SItem>();
