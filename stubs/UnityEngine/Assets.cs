@@ -1,5 +1,6 @@
 // Stand-in for the game engine's assets (UnityEngine): Resources, TextAsset, Sprite, AudioClip, Material and
-// Shader. Resources.Load reads the files shipped in the program's Resources/ folder: a text
+// Shader. Resources.Load builds a prefab the start program registered (Engine.RegisterPrefab), else reads the
+// files shipped in the program's Resources/ folder: a text
 // asset holds the file's bytes (null when there is no file); missing art, sounds and prefabs are blank
 // placeholders named after the path (a prefab placeholder is an object outside the scene, to Instantiate).
 using System;
@@ -23,6 +24,13 @@ namespace UnityEngine
             string key = systemTypeInstance.FullName + ":" + path;
             Object asset;
             if (s_loaded.TryGetValue(key, out asset) && asset) return asset;
+            GameObject prefab = typeof(Component).IsAssignableFrom(systemTypeInstance) || systemTypeInstance.IsAssignableFrom(typeof(GameObject)) ? Engine.BuildPrefab(path) : null;
+            if (prefab != null)
+            {
+                asset = typeof(Component).IsAssignableFrom(systemTypeInstance) ? (Object)prefab.GetComponent(systemTypeInstance) : prefab;
+                s_loaded[key] = asset;
+                return asset;
+            }
             string dir = Path.Combine(Application.dataPath, "Resources", Path.GetDirectoryName(path) ?? "");
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
             asset = file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset))

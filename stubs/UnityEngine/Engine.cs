@@ -1,7 +1,8 @@
 // Stand-in for the game engine's player loop (UnityEngine); the real engine has no such class. The start program and
 // the tests play the engine's part: RegisterScene gives a builder per scene name, RunFrame runs one frame
 // (pending scene load, Start, FixedUpdate, Update, coroutines, LateUpdate, due destroys, end of frame),
-// Reset destroys everything and sets the clock back for the next test.
+// Reset destroys everything and sets the clock back for the next test. RegisterPrefab gives what a prefab under
+// Resources/ holds (prefabs are not written as files either).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,11 +18,25 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
         internal static readonly List<KeyValuePair<string, Action>> Scenes = new List<KeyValuePair<string, Action>>();
         internal static bool InFrame;
+        static readonly Dictionary<string, Func<GameObject>> s_prefabs = new Dictionary<string, Func<GameObject>>();
+        internal static bool BuildingPrefab;
 
         public static void RegisterScene(string name, Action build)
         {
             Scenes.RemoveAll(s => s.Key == name);
             Scenes.Add(new KeyValuePair<string, Action>(name, build));
+        }
+
+        // Resources.Load(path) builds the prefab with it: the objects it makes stay outside the scene, as an asset's do.
+        public static void RegisterPrefab(string path, Func<GameObject> build) { s_prefabs[path] = build; }
+
+        internal static GameObject BuildPrefab(string path)
+        {
+            Func<GameObject> build;
+            if (!s_prefabs.TryGetValue(path, out build)) return null;
+            BuildingPrefab = true;
+            try { return build(); }
+            finally { BuildingPrefab = false; }
         }
 
         public static void RunFrame(float deltaTime = 1f / 60f)

@@ -16,9 +16,9 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject(string name) : this(name, false, false) { }
+        public GameObject(string name) : this(name, false, Engine.BuildingPrefab) { }
 
-        public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0, false)
+        public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0, Engine.BuildingPrefab)
         {
             foreach (Type type in components)
                 if (!typeof(Transform).IsAssignableFrom(type)) AddComponent(type);
