@@ -47,6 +47,11 @@ public class CameraFollow : MonoBehaviour
 		m_trembleForce = force;
 	}
 
+	public void stopTremble()
+	{
+		m_trembleTime = 0;
+	}
+
 	private void setX(float x)
 	{
 		transform.position = new Vector3(Mathf.Clamp(x, minXAndY.x, maxXAndY.x), transform.position.y, transform.position.z);

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Linq;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
+using Dorvimex.Game.IngameData;
 
 /// <summary>
 /// Evaluates a TutorialCondition by calling the static method whose name matches its enum value

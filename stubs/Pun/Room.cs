@@ -87,6 +87,18 @@ public class Room : RoomInfo
         PhotonNetwork.Client.SendProperties(0, propertiesToSet, null, null);
         PhotonNetwork.Client.Callback("OnPhotonCustomRoomPropertiesChanged", propertiesToSet);
     }
+
+    /// <summary>Sets the values only while the room's values still match expectedValues (when given).</summary>
+    public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues, bool webForward)
+    {
+        if (expectedValues != null)
+            foreach (KeyValuePair<object, object> expected in expectedValues)
+            {
+                object current;
+                if (!CustomProperties.TryGetValue(expected.Key, out current) || !Equals(current, expected.Value)) return;
+            }
+        SetCustomProperties(propertiesToSet);
+    }
 }
 
 public class RoomOptions

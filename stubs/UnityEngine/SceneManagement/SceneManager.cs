@@ -9,6 +9,8 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
+        // The order the scene was registered in.
+        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
@@ -53,7 +55,7 @@ namespace UnityEngine.SceneManagement
             }
             foreach (GameObject go in Engine.Objects.ToArray())
                 if (go && go.transform.parent == null && !go.m_keepOnLoad) go.DestroyNow();
-            s_active = new Scene { name = sceneName };
+            s_active = new Scene { name = sceneName, buildIndex = index };
             Engine.Scenes[index].Value();
         }
 
