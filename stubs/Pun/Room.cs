@@ -88,9 +88,15 @@ public class Room : RoomInfo
         PhotonNetwork.Client.Callback("OnPhotonCustomRoomPropertiesChanged", propertiesToSet);
     }
 
-    /// <summary>The stand-in sets the values whatever the expected ones; nothing is forwarded to a web service.</summary>
+    /// <summary>Sets the values only while the room's values still match expectedValues (when given).</summary>
     public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues, bool webForward)
     {
+        if (expectedValues != null)
+            foreach (KeyValuePair<object, object> expected in expectedValues)
+            {
+                object current;
+                if (!CustomProperties.TryGetValue(expected.Key, out current) || !Equals(current, expected.Value)) return;
+            }
         SetCustomProperties(propertiesToSet);
     }
 }
