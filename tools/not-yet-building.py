@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
-"""Writes NotYetBuilding.props: the files of src/ that don't build yet, found by compiling src/ and
-stubs/ together with ../shared/tools/allerrors and leaving out each file with an error until the
+"""Writes NotYetBuilding.props: the files of src/ that don't build yet, found by compiling src/ against
+the built stubs/ with ../shared/tools/allerrors (then with the real build) and leaving out each file with an error until the
 rest builds. Run from the repository's root after a change; the list only shrinks."""
 import os, re, subprocess, sys, json, tempfile
 
@@ -14,6 +14,7 @@ subprocess.run(["dotnet", "build", "stubs/Stubs.csproj", "-v", "q", "-nologo"], 
 out = subprocess.run(["dotnet", "msbuild", "Game.csproj", "-nologo", "-t:ResolveReferences", "-getItem:ReferencePath"],
                      capture_output=True, text=True, check=True).stdout
 refs = [i["FullPath"] for i in json.loads(out)["Items"]["ReferencePath"] if not i["FullPath"].startswith(root + os.sep)]
+refs.append(os.path.join(root, "stubs", "bin", "Debug", "net48", "Stubs.dll"))  # only what stubs/ makes public
 rf = tempfile.NamedTemporaryFile("w", delete=False, suffix=".txt"); rf.write("\n".join(refs)); rf.close()
 
 def files(top, skip):
@@ -24,7 +25,6 @@ def files(top, skip):
 
 left_out = re.search(r'Include="src/\*\*/\*\.cs" Exclude="([^"]*)"', open("Game.csproj").read()).group(1).split(";")
 src = sorted(f for f in files("src", [p[:-3] for p in left_out if p.endswith("/**")]) if f not in left_out)
-stubs = sorted(files("stubs", ["stubs/GameServer"]))
 out_set = set()
 def write_props():
     with open("NotYetBuilding.props", "w") as f:
@@ -34,13 +34,11 @@ def write_props():
         f.write("  </ItemGroup>\n</Project>\n")
 while True:
     keep = [f for f in src if f not in out_set]
-    res = subprocess.run(["dotnet", tool, rf.name, "latest", *keep, *stubs], capture_output=True, text=True).stdout
+    res = subprocess.run(["dotnet", tool, rf.name, "latest", *keep], capture_output=True, text=True).stdout
     bad = set()
     for line in res.splitlines():
         m = re.match(r"(.*?)\(\d+\): CS\d+:", line)
         if m:
-            if m.group(1).startswith("stubs/"):
-                sys.exit("stubs/ does not build:\n" + line)
             bad.add(m.group(1))
     if not bad:
         # the compiler proper sees only what stubs/ makes public: check with the real build too
