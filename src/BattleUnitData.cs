@@ -114,7 +114,7 @@ public class BattleUnitData
 	/// <summary>
 	/// Sets the monster up for one wave entry: its level, size and on-hit passive, and the stats
 	/// that the monster level, type and count tables give (Life also takes the level's hp
-	/// coefficient).
+	/// coefficient); without a row for the wave's monster count the stats are not scaled by it.
 	/// </summary>
 	public void ApplyWaveEntryData(StageWaveEntry entry)
 	{
@@ -130,13 +130,13 @@ public class BattleUnitData
 		MonsterLevelExcelEntity levelExcel = DataWithIDManager<MonsterLevelExcelEntity, int>.Instance.GetDataByID(entry.realLevel);
 		MonsterTypeExcelEntity typeExcel = DataWithIDManager<MonsterTypeExcelEntity, int>.Instance.GetDataByID(entry.type);
 		MonsterCountExcelEntity countExcel = DataWithIDManager<MonsterCountExcelEntity, int>.Instance.GetDataByID(entry.waveCount);
-		if (levelExcel == null || typeExcel == null || countExcel == null) {
+		if (levelExcel == null || typeExcel == null) {
 			return;
 		}
 		foreach (KeyValuePair<AttributeType, float> baseValue in typeExcel.monsterTypeAttributeBase) {
 			float levelCoef = levelExcel.monsterLevelCoeff * (baseValue.Key == AttributeType.Life ? levelExcel.hpCoeff : 1f);
 			levelCoef = Mathf.Floor(levelCoef * 100) / 100;
-			float countCoef = countExcel.monsterCountCoeff.ContainsKey(baseValue.Key) ? countExcel.monsterCountCoeff[baseValue.Key] : 1f;
+			float countCoef = (countExcel != null && countExcel.monsterCountCoeff.ContainsKey(baseValue.Key)) ? countExcel.monsterCountCoeff[baseValue.Key] : 1f;
 			setAttr(baseValue.Key, Mathf.Floor(levelCoef * baseValue.Value * countCoef));
 		}
 	}
