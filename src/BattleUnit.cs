@@ -17,6 +17,7 @@ public class BattleUnit
 	private float m_energyCounter;
 	private List<BuffBase> m_buffList = new List<BuffBase>();
 	private List<Enhancement> m_enhancementList = new List<Enhancement>();
+	private Dictionary<Enhancement, float> m_enhancementTime = new Dictionary<Enhancement, float>();
 
 	public BuffViewController buffController;
 
@@ -212,8 +213,19 @@ public class BattleUnit
 		return true;
 	}
 
+	/// <summary>
+	/// Counts the buffs down (taking off those that are over), and the enhancements past their
+	/// duration.
+	/// </summary>
 	public void buffUpdate(BattleUnitController reciever)
 	{
+		foreach (Enhancement en in m_enhancementList.ToArray()) {
+			m_enhancementTime[en] = m_enhancementTime[en] + Time.deltaTime;
+			if (m_enhancementTime[en] >= en.duration) {
+				m_enhancementList.Remove(en);
+				m_enhancementTime.Remove(en);
+			}
+		}
 		foreach (BuffBase buff in m_buffList.ToArray()) {
 			buff.onUpdate(reciever, Time.deltaTime);
 			if (buff.IsFinished) {
@@ -254,13 +266,18 @@ public class BattleUnit
 	/// </summary>
 	public bool enhancementAttach(Enhancement en)
 	{
-		m_enhancementList.RemoveAll(e => e.id == en.id);
+		foreach (Enhancement old in m_enhancementList.FindAll(e => e.id == en.id)) {
+			m_enhancementList.Remove(old);
+			m_enhancementTime.Remove(old);
+		}
 		m_enhancementList.Add(en);
+		m_enhancementTime[en] = 0;
 		return true;
 	}
 
 	public void enhancementRemoveAll()
 	{
 		m_enhancementList.Clear();
+		m_enhancementTime.Clear();
 	}
 }

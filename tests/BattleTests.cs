@@ -79,7 +79,8 @@ public class BattleTests
     }
 
     /// <summary>
-    /// A character prefab: body and movement colliders, an animator, its head and middle points.
+    /// A character prefab: body and movement colliders, an animator, its head and middle points and
+    /// its attack range.
     /// </summary>
     static GameObject UnitPrefab()
     {
@@ -97,6 +98,10 @@ public class BattleTests
             unit.m_middlePoint = new GameObject("middle").transform;
             unit.m_middlePoint.SetParent(go.transform);
             Set(unit, "m_movementCollider", Part<BoxCollider2D>("move", go.transform));
+            var atkCheck = new GameObject("atkCheck").transform;
+            atkCheck.SetParent(go.transform);
+            atkCheck.localPosition = new Vector3(3, 0, 0);
+            Set(unit, "m_atkCheck", atkCheck);
             return go;
         });
         return Resources.Load<GameObject>("Unit");
