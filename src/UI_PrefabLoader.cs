@@ -163,7 +163,7 @@ public class UI_PrefabLoader
 	/// </summary>
 	public static void FillFields(Component component)
 	{
-		for (Type t = component.GetType(); t != null && t.Assembly == typeof(UI_PrefabLoader).Assembly; t = t.BaseType)
+		for (Type t = component.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
 		{
 			foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
