@@ -2,6 +2,7 @@ using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
+using Dorvimex.Game.Utilities;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
