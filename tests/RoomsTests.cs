@@ -1,8 +1,10 @@
 using System;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 
 [Collection("Engine")]
 public class RoomsTests
@@ -51,6 +53,10 @@ public class RoomsTests
     [Fact]
     public void TwoClientsMeetInACoopRoomAndAChatMessageReachesTheOther()
     {
+        // The game's params, as the loader fills them from the shipped tables at start; the
+        // definitions are read from them anew (an earlier test may have read them before the load).
+        GameExcelManagerLoader.initialExcelManager(typeof(ParamExcelEntity), "Assets/GameData/CSVData/");
+        typeof(GameDefinitions).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         new GameObject("DontDestroy").AddComponent<DontDestroy>();
         var player = new PlayerData();
         player.playerDBEntity.playerKey = 7;
