@@ -6,9 +6,11 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the loaded asset bundles by name ("CSVData.unity3d", ...) and loads assets from them. A
-/// bundle is read from Application.persistentDataPath, where patched copies go, or else from
-/// Application.streamingAssetsPath, where the bundles shipped with the game are. Version and CRC
-/// are those of the patch list; the local copy is the one read.
+/// bundle is fetched from the data server (Config.DataServerAddress) at the version and CRC of the
+/// patch list; with useCache the fetched copy is kept in Application.persistentDataPath and fetched
+/// again only for another version. When the server has none, the local copy is read: from
+/// persistentDataPath, where patched copies go, or else from Application.streamingAssetsPath,
+/// where the bundles shipped with the game are.
 /// </summary>
 public static class DorvimexAssetBundleReader
 {
@@ -39,11 +41,21 @@ public static class DorvimexAssetBundleReader
 
     /// <summary>
     /// Coroutine: loads the bundle unless it is loaded already, then calls onDone with its name,
-    /// or onFail (when given) if no copy of it is found.
+    /// or onFail (when given) if neither the server nor a local copy has it.
     /// </summary>
     public static IEnumerator LoadAssetBundleNew(string bundleName, int version, uint crc, bool useCache, Action<string> onDone, Action onFail = null)
     {
         yield return null;
+        if (!AssetBundles.ContainsKey(bundleName))
+        {
+            string url = Path.Combine(Config.DataServerAddress, bundleName);
+            WWW www = useCache ? WWW.LoadFromCacheOrDownload(url, version, crc) : new WWW(url);
+            yield return www;
+            if (www.error == null && www.assetBundle != null)
+            {
+                AssetBundles[bundleName] = www.assetBundle;
+            }
+        }
         if (GetOrLoad(bundleName) != null)
         {
             if (onDone != null)

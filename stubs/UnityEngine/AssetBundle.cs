@@ -2,7 +2,9 @@
 // bundle, e.g. "CSVData.unity3d/" holding "<Entity>.bytes" files (subfolders allowed). An asset is found by its
 // path inside the folder, its file name or its file name without extension (any case); a text asset holds the
 // file's bytes, other kinds are blank placeholders. WWW reads a local path, a file:// URL or an http(s) URL at once;
-// its assetBundle is the bundle folder at a local URL.
+// its assetBundle is the bundle folder at a local URL. LoadFromCacheOrDownload keeps a copy of a bundle folder
+// at a local URL in Application.persistentDataPath, with its version beside it ("<bundle>.version"), and copies it
+// again when the version asked differs; the CRC is not checked (a folder has none).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -104,6 +106,24 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !isDone; } }
 
         public AssetBundle assetBundle { get { return m_bundle ?? (m_bundle = m_path != null && error == null ? AssetBundle.LoadFromFile(m_path) : null); } }
+
+        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
+        {
+            string source = url.StartsWith("file://") ? new Uri(url).LocalPath : url;
+            string cached = Path.Combine(Application.persistentDataPath, Path.GetFileName(source.TrimEnd('/', '\\')));
+            string versionFile = cached + ".version";
+            if (File.Exists(versionFile) && File.ReadAllText(versionFile) == version.ToString()) return new WWW(cached);
+            if (!Directory.Exists(source)) return new WWW(source);
+            if (Directory.Exists(cached)) Directory.Delete(cached, true);
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(cached, file.Substring(source.Length).TrimStart('/', '\\'));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            File.WriteAllText(versionFile, version.ToString());
+            return new WWW(cached);
+        }
 
         public void Dispose() { }
     }
