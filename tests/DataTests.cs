@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.SevenSouls.Utilities.Localization;
 using UnityEngine;
 using Xunit;
 
@@ -15,12 +13,22 @@ public class DataTests
     [Fact]
     public void LoaderFillsTheManagersFromTheShippedTables()
     {
-        // The loader's step for one table, as UnityExcelManagerLoader runs it for each entity type
-        // (that loop also meets entity types whose managers are not in the build yet).
-        foreach (var type in new[] { typeof(MonsterExcelEntity), typeof(PlayerLevelExcelEntity), typeof(LevelConstraintExcelEntity), typeof(MonsterTypeExcelEntity), typeof(HeroStarExcelEntity), typeof(LanguageExcelEntity) })
-        {
-            GameExcelManagerLoader.initialExcelManager(type, "Assets/GameData/CSVData/");
-        }
+        // The patcher's table step as the program runs it: UnityExcelManagerLoader over every
+        // entity of the build, then the texts of the player's language, which it needs to go on.
+        Engine.Reset();
+        var loaded = new List<string>();
+        GameExcelManagerLoader.debugExcelTimeFunc = line => loaded.Add(line.Split(' ')[2]);
+        new GameObject("data").AddComponent<DataManager>().clientCacheData.language = "en";
+        var patcher = new GameObject("patcher").AddComponent<DorvimexAssetBundlePatcher_New>();
+        patcher.stateChange(AssetBundlePatcherState_New.ExcelDataLoaded);
+        for (int i = 0; i < 1000 && patcher.patcherState != AssetBundlePatcherState_New.AssetBundleStartLoading; i++) Engine.RunFrame();
+        GameExcelManagerLoader.debugExcelTimeFunc = null;
+        Assert.Equal(AssetBundlePatcherState_New.AssetBundleStartLoading, patcher.patcherState);
+        // Each table entity of the build has its table (else tools/make-tables is to be run again).
+        Assert.Empty(typeof(DataWithID<int>).Assembly.GetTypes()
+            .Where(t => !t.IsAbstract && (t.IsSubclassOf(typeof(DataWithID<int>)) || t.IsSubclassOf(typeof(DataWithID<string>))))
+            .Where(t => t.FullName.Contains("Entity") && !t.Name.StartsWith("SO_"))
+            .Select(t => t.Name).Except(loaded));
 
         Assert.Equal("Golem", MonsterExcelManager.Instance.GetDataByID(1003).prefab);
         Assert.True(MonsterExcelManager.Instance.GetDataByID(1003).isBoss);
@@ -29,29 +37,6 @@ public class DataTests
         Assert.Equal(5, DataWithIDManager<LevelConstraintExcelEntity, string>.Instance.GetDataByID("Arena").levelRequire);
         Assert.Equal(500f, MonsterTypeExcelManager.Instance.GetDataByID(1).monsterTypeAttributeBase[AttributeType.Life]);
         Assert.Equal(23, HeroStarExcelManager.Instance.getStarEntity(2, 3).ID);
-
-        // The texts, as the patcher reads them after the tables, under the file name the language
-        // table gives.
-        Assert.Equal("en", LanguageExcelManager.Instance.getLangFileName("en-US"));
-        var texts = DorvimexAssetBundleReader.LoadAsset<TextAsset>("localization_" + LanguageExcelManager.Instance.getLangFileName("en-US"), "Assets/GameData/CSVData/{0}.bytes", "CSVData.unity3d");
-        LocalizationConverter.abosrbOneLang("en", new MemoryStream(texts.bytes));
-        Localizer.LanguageName = "en";
-        Localizer.Clear();
-        Localizer.Initialize();
-        Assert.Equal("Golem", Localizer.GetLocalization("MonsterNameCategory", "1003"));
-    }
-
-    [Fact]
-    public void TheBundleHoldsATableForEveryEntityTheLoaderGoesThrough()
-    {
-        // The loader fails on an entity type of the build without its table: tools/make-tables
-        // must be run again when entity files come into the build.
-        var missing = typeof(DataWithID<int>).Assembly.GetTypes()
-            .Where(t => t.IsClass && !t.IsAbstract && (t.IsSubclassOf(typeof(DataWithID<int>)) || t.IsSubclassOf(typeof(DataWithID<string>))))
-            .Where(t => t.FullName.Contains("Entity") && !t.Name.StartsWith("SO_"))
-            .Where(t => DorvimexAssetBundleReader.LoadAsset<TextAsset>(t.Name, "Assets/GameData/CSVData/{0}.bytes", "CSVData.unity3d") == null)
-            .Select(t => t.Name).ToList();
-        Assert.Empty(missing);
     }
 
     [Fact]
