@@ -281,9 +281,35 @@ public class OperationsTests : IDisposable
     }
 
     [Fact]
-    public void VipGiftDailyBonusAndRegisterPurchase()
+    public void MerchantVipGiftDailyBonusAndRegisterPurchase()
     {
         var player = pd.playerDBEntity;
+
+        // The shop's slot 0 sells 2 soul gems for 100 gold, once a cycle, from player level 1.
+        Use(MerchantExcelManager.Instance, new MerchantExcelEntity { id = "shop" });
+        var slotRule = new MerchantItemsExcelEntity { id = 11, merchantId = "shop", countOfCycle = 1, playerLevelLimit = 1 };
+        Use(MerchantItemsExcelManager.Instance, slotRule);
+        Assert.Equal(GameOPResultCode.NoMerchachantExcelData, new BuyMerchantItemGOP("market", 0).execute(pd));
+        Assert.Equal(GameOPResultCode.NoMerchantData, new BuyMerchantItemGOP("shop", 0).execute(pd));
+        pd.merchantDictionary["shop"] = new MerchantDBEntity { merchantId = "shop" };
+        pd.merchantDictionary["shop"].itemTable[0] = new MerchantItemDBEntity { merchantItemsId = 11, pos = 0, soldItems = SoulGem + ":2", priceItemId = Gold, priceItemQuantity = 100 };
+        Assert.Equal(GameOPResultCode.NoItemAtPosData, new BuyMerchantItemGOP("shop", 5).execute(pd));
+        Give(Gold, 50);
+        Assert.Equal(GameOPResultCode.NotEnoughGold, new BuyMerchantItemGOP("shop", 0).execute(pd));
+        Give(Gold, 50);
+        var buy = new BuyMerchantItemGOP("shop", 0);
+        Assert.Equal(GameOPResultCode.Success, buy.execute(pd));
+        Assert.Equal(0, Quantity(Gold));
+        Assert.Equal(2, Quantity(SoulGem));
+        Assert.Equal(GameOPResultCode.AlreadySoldOut, new BuyMerchantItemGOP("shop", 0).execute(pd));
+        buy.rollback(pd);
+        Assert.Equal(100, Quantity(Gold));
+        Assert.Equal(0, Quantity(SoulGem));
+        pd.merchantDictionary["shop"].itemTable[0].buyCount = 0;
+        slotRule.playerLevelLimit = 3;
+        Assert.Equal(GameOPResultCode.NotMetLevelConstraint, new BuyMerchantItemGOP("shop", 0).execute(pd));
+        new DeleteItemGOP(Gold, 100).execute(pd);
+
         Assert.Equal(GameOPResultCode.VIPDataError, new BuyVIPGiftGOP(9).check(pd));
         Assert.Equal(GameOPResultCode.YouDoNotReachVIPLevel, new BuyVIPGiftGOP(1).check(pd));
         player.totalPurchaseDiamond = 100;
