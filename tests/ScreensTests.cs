@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,5 +21,82 @@ public class ScreensTests
         Assert.True(TextAlertSystem.Instance.container.activeSelf);
         Engine.RunFrame(0.6f);
         Assert.False(TextAlertSystem.Instance.container.activeSelf);
+    }
+
+    [Fact]
+    public void APopUpOpenedThroughTheManagersStackClosesWhenItGoesBack()
+    {
+        new GameObject("DataManager").AddComponent<DataManager>();
+        var manager = new GameObject("UI").AddComponent<MultiUIManager>();
+        var popUp = (UI_InfoPopup)UI_PrefabLoader.Build(typeof(UI_InfoPopup));
+        popUp.transform.SetParent(new GameObject("PopUps").transform);
+        manager.registerPanel(popUp);
+
+        var config = new UISceneConfig { currentPanel = PanelName.Gift };
+        config.addWidgetConfig(popUp.CreateConfig());
+        manager.switchPanels(config, true);
+        Assert.True(popUp.m_isShow);
+        Assert.True(popUp.container.activeSelf);
+        Assert.Equal(PanelName.Gift, manager.CurrentPanel);
+
+        Assert.True(manager.GoBackPreviousConfig());
+        Assert.False(popUp.m_isShow);
+        Assert.False(popUp.container.activeSelf);
+        Assert.Equal(PanelName.MainPage, manager.CurrentPanel);
+        Assert.False(manager.GoBackPreviousConfig());
+    }
+
+    // A list of numbers, filtered by its tab: "Odd" or "Even".
+    class NumberList : UI_RefreshScrollView_TabPanel<int>
+    {
+        public List<int> numbers = new List<int>();
+        private int m_remainder;
+
+        protected override List<int> getItemDataList() { return numbers.FindAll(n => n % 2 == m_remainder); }
+
+        protected override void setScrollViewItemData()
+        {
+            foreach (var pair in m_itemIndexToItemDataDict)
+            {
+                UI_PrefabLoader.Load("Number" + pair.Value, Grid, GetType());
+            }
+        }
+
+        public override void Item_OnClick(int index, GameObject item) { }
+
+        public override void TabButton_OnClick(string typeName)
+        {
+            m_remainder = typeName == "Odd" ? 1 : 0;
+            RenewData();
+        }
+    }
+
+    [Fact]
+    public void ARefreshScrollViewRefillsItsGridFromItsDataWhenATabIsChosen()
+    {
+        var list = (NumberList)UI_PrefabLoader.Build(typeof(NumberList));
+        list.numbers = new List<int> { 1, 2, 3, 4, 5 };
+        list.TabSwitcherInstance = new GameObject("tabs").AddComponent<TabSwitcher>();
+        foreach (var name in new[] { "Odd", "Even" })
+        {
+            var tab = new GameObject(name).AddComponent<TabButton>();
+            tab.Parameter = name;
+            tab.Tab_Switcher = list.TabSwitcherInstance;
+            list.TabSwitcherInstance.ButtonList.Add(tab);
+        }
+        list.Initialize();
+
+        list.ActiveTabButton(0);
+        Assert.Equal(new[] { "Number1", "Number3", "Number5" }, Children(list.Grid));
+        Assert.True(list.TabSwitcherInstance.ButtonList[0].IsActive);
+
+        list.TabSwitcherInstance.ButtonList[1].Button_OnClick();
+        Assert.Equal(new[] { "Number2", "Number4" }, Children(list.Grid));
+        Assert.False(list.TabSwitcherInstance.ButtonList[0].IsActive);
+    }
+
+    static string[] Children(GameObject grid)
+    {
+        return Enumerable.Range(0, grid.transform.childCount).Select(i => grid.transform.GetChild(i).name).ToArray();
     }
 }
