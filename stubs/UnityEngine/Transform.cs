@@ -36,7 +36,7 @@ namespace UnityEngine
 
         public Vector3 lossyScale { get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
 
-        internal Vector3 TransformPoint(Vector3 p)
+        public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 inParent = m_localPosition + m_localRotation * Vector3.Scale(m_localScale, p);
             return m_parent == null ? inParent : m_parent.TransformPoint(inParent);
