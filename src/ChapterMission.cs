@@ -27,7 +27,7 @@ public class ChapterMission
 		int nowIndex = 0;
 		foreach (CampaignStageExcelEntity stage in stageManager.GetList)
 		{
-			if (stage.episodeId == "Normal" && stage.isExtra == false && playerData.checkStageProgress(stage) == StageProgressState.cleared)
+			if (stage.episodeId == "Normal" && stage.isExtra == false && playerData.campaignQuotaContainer.checkStagePassed(stage.ID, playerData))
 			{
 				nowIndex = Mathf.Max(nowIndex, stageManager.getMissionIndexById(stage.ID));
 			}
