@@ -1,5 +1,4 @@
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Utilities;
 using UnityEngine;
 
 /// <summary>
