@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the operations whose rule the project holds as a GOP class;
 // each runs that rule on the server's copy of the player's data and answers with its result.
+// Payments (receipt checks, DonePayment) are answered unpaid: no store stands behind it.
 using System.Collections.Generic;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
@@ -132,6 +133,11 @@ namespace StandInServer
                 new XOpAquireDailyResponse(Run(new XOpAquireDailyGOP(r.xOperationId, r.aqurieDays)), r.xOperationId, r.aqurieDays));
             On<XOpAquirePaymentBonusRequest>(r =>
                 new XOpAquirePaymentBonusResponse(Run(new XOpAquirePaymentBonusGOP(r.xOperationId, r.aqurieDays)), r.xOperationId, r.aqurieDays));
+
+            // No store stands behind the server: every payment is answered unpaid.
+            On<IosPurchaseVerifyRequest>(r => new IosPurchaseVerifyResponse(IosPurchaseVerifyResultCode.Failed, string.Empty));
+            On<GooglePlayPurchaseVerifyRequest>(r => new GooglePlayPurchaseVerifyResponse(GooglePlayPurchaseVerifyResultCode.Failed, string.Empty));
+            On<DonePaymentRequest>(r => new DonePaymentResponse(GameOPResultCode.PaymentError, new List<ItemDBEntity>(), false, 0, new Dictionary<string, PeriodBonusDBEntity>()));
         }
 
         private GameOPResultCode Run(GameOPBase gop)
