@@ -88,8 +88,17 @@ namespace UnityEngine
 
     public static class Caching
     {
-        // Bundles are read from their files here, never cached: there is nothing to clean.
-        public static bool CleanCache() { return true; }
+        // Removes the bundle copies that WWW.LoadFromCacheOrDownload keeps (each beside its "<bundle>.version").
+        public static bool CleanCache()
+        {
+            foreach (string versionFile in Directory.GetFiles(Application.persistentDataPath, "*.version"))
+            {
+                string cached = versionFile.Substring(0, versionFile.Length - ".version".Length);
+                if (Directory.Exists(cached)) Directory.Delete(cached, true);
+                File.Delete(versionFile);
+            }
+            return true;
+        }
     }
 
     public static class PlayerPrefs
