@@ -8,7 +8,6 @@ using System;
 using UnityEngine.UI;
 using Spine.Unity;
 using Dorvimex.Game;
-using Dorvimex.Core.Data;
 
 /// <summary>
 /// Pop-up for one gacha result: shows the pulled hero's soul gem with its rarity effect and

@@ -3,7 +3,6 @@ using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Core.Data;
 using Dorvimex.Game.XOperation;
 
 using Dorvimex.Game.Entity;

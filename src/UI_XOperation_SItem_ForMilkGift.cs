@@ -2,7 +2,6 @@ using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
-using Dorvimex.Game.Utilities;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
