@@ -24,7 +24,7 @@ public class CoopDisconnectManager : MonoBehaviour
 
     public void onClick_GoToGameHall()
     {
-        // Only GameHall and StartingScene lead anywhere. Any other value leaves the button doing
+        // Only GameHall and StartingSceneNew lead anywhere. Any other value leaves the button doing
         // nothing.
         if (this.nextScene == SceneName.GameHall)
         {

@@ -59,8 +59,8 @@ public class MultiUIManager : MonoBehaviour
         CurrentPanel = configs.currentPanel;
         if (FloatingChatIconController.Instance != null)
         {
-            // The floating chat icon is hidden on Home and Gacha and flagged as in the main panel
-            // on Home and PlayerSetting.
+            // The floating chat icon is hidden on MainPage and Gacha and flagged as in the main panel
+            // on MainPage and PlayerSetting.
             if (CurrentPanel == PanelName.MainPage || CurrentPanel == PanelName.PlayerSetting)
             {
                 FloatingChatIconController.Instance.inMainPanel = true;

@@ -9,7 +9,7 @@ using Dorvimex.Game.Entity;
 
 /// <summary>
 /// Start-screen controller driven by a state machine in Update: Starting, LoadingPanel,
-/// LegameLogin, LoginPanelPrepare, LoginPanel, then CheckingVersion, Logining, LoginDone and Done
+/// EvrevioLogin, LoginPanelPrepare, LoginPanel, then CheckingVersion, Logining, LoginDone and Done
 /// once a login is sent. ERROR_Appear may be set from callbacks and is handled on the next frame.
 /// </summary>
 public class SUI_Manager_New : MultiUIManager

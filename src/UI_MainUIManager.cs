@@ -1379,7 +1379,7 @@ public class UI_MainUIManager : MultiUIManager
             // 丟 FB log
             PaymentExcelEntity payExcelItem = DataWithIDManager<PaymentExcelEntity, string>.Instance.GetDataByID(paymentId);
             FacebookManager.Instance.LogPurchase(payExcelItem, response.gainItems);
-            // Cash and CashToSigilGold purchases show the diamond popup. RegisterPurchase shows a
+            // CashToDiamond and CashToSigilGold purchases show the diamond popup. RegisterPurchase shows a
             // confirm popup that, when closed, hides the register popup and rechecks the main page
             // button. Every other payment type only shows a success alert.
             if (payExcelItem.paymentType == PaymentType.CashToDiamond 
