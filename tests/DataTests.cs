@@ -17,7 +17,7 @@ public class DataTests
         // entity of the build, then the texts of the player's language, which it needs to go on.
         Engine.Reset();
         // The patcher's step after the tables reads the data server: a folder on this machine.
-        Config.DataServerAddressFormat = System.IO.Path.GetTempPath() + "/";
+        Config.DataServerAddressFormat = System.IO.Path.GetTempPath();
         var loaded = new List<string>();
         GameExcelManagerLoader.debugExcelTimeFunc = line => loaded.Add(line.Split(' ')[2]);
         new GameObject("data").AddComponent<DataManager>().clientCacheData.language = "en";
