@@ -1,3 +1,4 @@
+// Stand-in for the Photon Unity Networking plug-in's SceneManagerHelper: the build index of the active scene.
 using UnityEngine.SceneManagement;
 
 /// <summary>
