@@ -402,16 +402,16 @@ public class UI_MainUIManager : MultiUIManager
 
             case PanelName.HeroDetail:
                 {
-					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(hero,
-                                                                                             UI_HeroDetailPanel.ShowType.PlayerControl));
+					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(heroData: hero,
+                                                                                             type: UI_HeroDetailPanel.ShowType.PlayerControl));
                     config.addWidgetConfig(UI_PreviousPagePanel.Instance.CreateConfig());
                 }
                 break;
 
             case PanelName.DisplayHeroDetail:
                 {
-					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(hero,
-                                                                                             UI_HeroDetailPanel.ShowType.Display));
+					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(heroData: hero,
+                                                                                             type: UI_HeroDetailPanel.ShowType.Display));
                     config.addWidgetConfig(UI_PreviousPagePanel.Instance.CreateConfig());
                 }
                 break;
@@ -426,8 +426,8 @@ public class UI_MainUIManager : MultiUIManager
 
             case PanelName.GuildMemberHeroDetail:
                 {
-					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(hero,
-                                                                                             UI_HeroDetailPanel.ShowType.GuildMember));
+					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(heroData: hero,
+                                                                                             type: UI_HeroDetailPanel.ShowType.GuildMember));
                     config.addWidgetConfig(UI_PreviousPagePanel.Instance.CreateConfig());
                 }
                 break;
