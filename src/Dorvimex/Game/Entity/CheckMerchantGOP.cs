@@ -51,7 +51,7 @@ namespace Dorvimex.Game.Entity
             enableStatus = merchantExcelDB.isAutoRefresh(
                 playerData.playerDBEntity);
 
-            // merchantDB is filled before the Disable check so callers can still see the stored
+            // merchantDB is filled before the DisableDueToLevel check so callers can still see the stored
             // record of a disabled merchant.
             if (playerData.merchantDictionary.ContainsKey(merchantId))
             {

@@ -82,7 +82,7 @@ namespace Dorvimex.Game.Entity
     }
 
     /// <summary>
-    /// For Cash the price is read from the payment table and shown as the cash display item; for
+    /// For CashPaid the price is read from the payment table and shown as the cash display item; for
     /// CashPaidCount the required count is shown in its place. Any other type, or a cash id that is
     /// not found, gives an empty item rather than null.
     /// </summary>

@@ -9,7 +9,7 @@ namespace Dorvimex.Game.Entity
     public static GiftExcelManager Instance = new GiftExcelManager ();
 
     /// <summary>
-    /// Only Cash-priced gifts are indexed; if two gifts share a cashPaymentId, the later one
+    /// Only CashPaid-priced gifts are indexed; if two gifts share a cashPaymentId, the later one
     /// replaces the earlier.
     /// </summary>
     public Dictionary <string, GiftExcelEntity> cashPaymentTable = new Dictionary <string, GiftExcelEntity> (); //(cash, GiftEntity)
@@ -45,7 +45,7 @@ namespace Dorvimex.Game.Entity
     }
 
     /// <summary>
-    /// Returns null when no Cash gift uses this payment id.
+    /// Returns null when no CashPaid gift uses this payment id.
     /// </summary>
     public GiftExcelEntity getGiftByCashPaidId (string id)
     {

@@ -8,7 +8,7 @@ namespace Dorvimex.Game.Entity
 
         /// <summary>
         /// Picks a picture from the group's passing entries. An unknown group id, no passing entry,
-        /// or a type other than First or Random falls back to a random pick over the whole table.
+        /// or a type other than Priority or Random falls back to a random pick over the whole table.
         /// </summary>
         public string getPicture(string id, PlayerDBEntity playerDBEntity)
         {

@@ -993,7 +993,7 @@ public class PlayerDBEntity: ICloneable
 
 
 	/// <summary>
-	/// Only Arena, MaxHeroFightPower and TotalFightPower can be written; RealPVPRanking and any
+	/// Only ArenaRanking, MaxHeroFightPower and TotalFightPower can be written; RealPVPRanking and any
 	/// other type are ignored because their value is derived.
 	/// </summary>
 	public void setRankingValue(LeaderBoardType rankType, int afterValue)
