@@ -402,16 +402,16 @@ public class UI_MainUIManager : MultiUIManager
 
             case PanelName.HeroDetail:
                 {
-					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(hero,
-                                                                                             UI_HeroDetailPanel.ShowType.PlayerControl));
+					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(heroData: hero,
+                                                                                             type: UI_HeroDetailPanel.ShowType.PlayerControl));
                     config.addWidgetConfig(UI_PreviousPagePanel.Instance.CreateConfig());
                 }
                 break;
 
             case PanelName.DisplayHeroDetail:
                 {
-					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(hero,
-                                                                                             UI_HeroDetailPanel.ShowType.Display));
+					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(heroData: hero,
+                                                                                             type: UI_HeroDetailPanel.ShowType.Display));
                     config.addWidgetConfig(UI_PreviousPagePanel.Instance.CreateConfig());
                 }
                 break;
@@ -426,8 +426,8 @@ public class UI_MainUIManager : MultiUIManager
 
             case PanelName.GuildMemberHeroDetail:
                 {
-					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(hero,
-                                                                                             UI_HeroDetailPanel.ShowType.GuildMember));
+					config.addWidgetConfig(UI_HeroDetailPanel.Instance.CreateConfig(heroData: hero,
+                                                                                             type: UI_HeroDetailPanel.ShowType.GuildMember));
                     config.addWidgetConfig(UI_PreviousPagePanel.Instance.CreateConfig());
                 }
                 break;
@@ -1379,7 +1379,7 @@ public class UI_MainUIManager : MultiUIManager
             // 丟 FB log
             PaymentExcelEntity payExcelItem = DataWithIDManager<PaymentExcelEntity, string>.Instance.GetDataByID(paymentId);
             FacebookManager.Instance.LogPurchase(payExcelItem, response.gainItems);
-            // Cash and CashToSigilGold purchases show the diamond popup. RegisterPurchase shows a
+            // CashToDiamond and CashToSigilGold purchases show the diamond popup. RegisterPurchase shows a
             // confirm popup that, when closed, hides the register popup and rechecks the main page
             // button. Every other payment type only shows a success alert.
             if (payExcelItem.paymentType == PaymentType.CashToDiamond 
