@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Dorvimex.Game.Utilities;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,22 @@ public class ScreensTests
         Assert.True(TextAlertSystem.Instance.container.activeSelf);
         Engine.RunFrame(0.6f);
         Assert.False(TextAlertSystem.Instance.container.activeSelf);
+    }
+
+    [Fact]
+    public void TextAlertShowsAResultCodesTextFromTheShippedTexts()
+    {
+        // The texts come in with the patcher's table step, as the program loads them.
+        Config.DataServerAddressFormat = System.IO.Path.GetTempPath();
+        new GameObject("data").AddComponent<DataManager>().clientCacheData.language = "en";
+        var patcher = new GameObject("patcher").AddComponent<DorvimexAssetBundlePatcher_New>();
+        patcher.stateChange(AssetBundlePatcherState_New.ExcelDataLoaded);
+        for (int i = 0; i < 1000 && patcher.patcherState != AssetBundlePatcherState_New.AssetBundleStartLoading; i++) Engine.RunFrame();
+
+        TextAlertSystem.Instance.Show(GameOPResultCode.EnergyIsNotEnough, 1f, "5");
+        Assert.Equal("Not enough energy: 5 more needed", TextAlertSystem.Instance.txtMessage.text);
+        TextAlertSystem.Instance.Show(GameOPResultCode.CampaignLevelIsNotEnough, 1f);
+        Assert.Equal("CampaignLevelIsNotEnough", TextAlertSystem.Instance.txtMessage.text);
     }
 
     [Fact]
