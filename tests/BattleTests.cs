@@ -3,6 +3,8 @@ using System.IO;
 using System.Reflection;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Factory;
+using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using UnityEngine;
@@ -37,9 +39,8 @@ public class BattleTests
     }
 
     /// <summary>
-    /// A battle scene's fixed objects as the scene holds them: the battle in a normal fight, the
-    /// prefab and effect handlers with the bar, text and shadow prefabs, the skill table holding
-    /// each hero's gem skill (a hit on the nearest opponent), and the environment buffs.
+    /// A battle scene's fixed objects as the scene holds them: the battle in a normal fight and
+    /// its handlers.
     /// </summary>
     static BattleContorller Scene()
     {
@@ -51,7 +52,16 @@ public class BattleTests
         battle.m_enemyContainer = new GameObject("enemies");
         battleObject.SetActive(true);
         battle.m_gameMode = BattleContorller.GameMode.NormalFight;
+        Handlers();
+        return battle;
+    }
 
+    /// <summary>
+    /// The prefab and effect handlers with the bar, text and shadow prefabs, the skill table
+    /// holding each hero's gem skill (a hit on the nearest opponent), and the environment buffs.
+    /// </summary>
+    static void Handlers()
+    {
         Part<UIHandler>("ui");
         Part<PSkillController>("passives");
         Part<EnvironmentBuffController>("environment");
@@ -75,7 +85,6 @@ public class BattleTests
         });
         foreach (var skill in HeroSkillExcelManager.Instance.GetList)
             skills.skillTable[skill.skillFunctionName] = Resources.Load<GameObject>("Skill").GetComponent<FullOSkill>();
-        return battle;
     }
 
     /// <summary>
@@ -84,13 +93,26 @@ public class BattleTests
     /// </summary>
     static GameObject UnitPrefab()
     {
-        Engine.RegisterPrefab("Unit", () =>
+        Engine.RegisterPrefab("Unit", () => NewUnit("unit"));
+        return Resources.Load<GameObject>("Unit");
+    }
+
+    static GameObject NewUnit(string name)
+    {
         {
-            var go = new GameObject("unit");
+            var go = new GameObject(name);
             go.AddComponent<BoxCollider2D>().size = new Vector2(2, 4);
             go.AddComponent<Rigidbody2D>();
             var animator = go.AddComponent<Animator>();
             animator.runtimeAnimatorController = new RuntimeAnimatorController();
+            animator.runtimeAnimatorController.states.AddRange(new[]
+            {
+                new AnimatorState { name = "Idle", behaviours = new[] { typeof(IdleWalkStateBehavior) } },
+                new AnimatorState { name = "Attack", trigger = "Attack", next = "Idle", behaviours = new[] { typeof(AttackRightStateBehavior) } },
+                new AnimatorState { name = "Skill", trigger = "Skill", next = "Idle", behaviours = new[] { typeof(SkillStateBehavior) } },
+                new AnimatorState { name = "Dead", trigger = "Dead", behaviours = new[] { typeof(DeadRightStateBehavior) } },
+                new AnimatorState { name = "Victory", trigger = "Victory" },
+            });
             var unit = go.AddComponent<BattleUnitAI>();
             unit.m_animator = animator;
             unit.m_topPoint = new GameObject("top").transform;
@@ -103,8 +125,7 @@ public class BattleTests
             atkCheck.localPosition = new Vector3(3, 0, 0);
             Set(unit, "m_atkCheck", atkCheck);
             return go;
-        });
-        return Resources.Load<GameObject>("Unit");
+        }
     }
 
     static BattleUnitData Hero(long life, float atk)
@@ -121,8 +142,6 @@ public class BattleTests
         waveExcel.Copy(DataWithIDManager<StageWaveExcelEntity, int>.Instance.GetDataByID(1));
         waveExcel.SetBaseLevel(level);
         List<StageWaveEntry> wave = waveExcel.stageWaveData;
-        // The shipped wave rows name no monster type ('t'); the monster type table holds one.
-        wave[0].type = 1;
         EnemyDataList.initializeWithWave(wave);
         BattleUnitData data = EnemyDataList.DataTable[wave[0].id];
         data.ApplyWaveEntryData(wave[0]);
@@ -143,47 +162,108 @@ public class BattleTests
     }
 
     /// <summary>
-    /// Gem links played as the board hands them on, and the skill animation as the animator plays
-    /// it, each second, until one side is down or a minute is over.
+    /// A scene object as the engine loads it: the component on an object that wakes once its
+    /// serialized fields hold their objects (engine types filled by the prefab loader, the game's
+    /// components by child objects built the same way, two levels down, or by prefabs for the
+    /// fields naming one).
     /// </summary>
-    static void Fight(List<BattleUnitController> heroes, BattleUnitController monster)
+    static Component Load(System.Type type, Transform parent = null, int depth = 2)
     {
-        for (int second = 0; second < 60 && !monster.IsDead && heroes.Exists(h => !h.IsDead); second++)
-        {
-            foreach (var unit in new List<BattleUnitController>(heroes) { monster })
+        var go = new GameObject(type.Name);
+        go.SetActive(false);
+        if (parent != null) go.transform.SetParent(parent);
+        var component = go.AddComponent(type);
+        UI_PrefabLoader.FillFields(component);
+        // A screen animation plays on showing and on its trigger, then ends.
+        foreach (var animator in go.GetComponentsInChildren<Animator>(true))
+            if (animator.runtimeAnimatorController == null)
             {
-                if (unit.IsDead) continue;
-                unit.PublicCastSkillByType(OSkillTriggerType.GemConnection, 2);
-                var state = unit.m_animator.GetBehaviour<SkillStateBehavior>();
-                state.OnStateEnter(unit.m_animator, new AnimatorStateInfo(), 0);
-                state.OnStateExit(unit.m_animator, new AnimatorStateInfo(), 0);
+                animator.runtimeAnimatorController = new RuntimeAnimatorController();
+                animator.runtimeAnimatorController.states.AddRange(new[]
+                {
+                    new AnimatorState { name = "Show", next = "End" },
+                    new AnimatorState { name = "Enter", trigger = "Enter", next = "End" },
+                    new AnimatorState { name = "End", behaviours = new[] { typeof(EndStateBehavior) } },
+                });
             }
-            for (int frame = 0; frame < 60; frame++) Engine.RunFrame(1f / 60f);
+        for (var t = type; depth > 0 && t.Assembly == type.Assembly; t = t.BaseType)
+            foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if ((field.IsPublic || field.IsDefined(typeof(SerializeField), true)) && !field.IsNotSerialized && typeof(Component).IsAssignableFrom(field.FieldType)
+                    && !field.FieldType.IsAbstract && field.FieldType.Assembly == type.Assembly && !(Object)field.GetValue(component))
+                {
+                    var fieldType = field.FieldType;
+                    if (!field.Name.ToLower().Contains("prefab"))
+                        field.SetValue(component, Load(fieldType, go.transform, depth - 1));
+                    else
+                    {
+                        // A prefab the field refers to stays outside the scene, as an asset does.
+                        Engine.RegisterPrefab(field.Name, () => Load(fieldType, null, depth - 1).gameObject);
+                        field.SetValue(component, Resources.Load<GameObject>(field.Name).GetComponent(fieldType));
+                    }
+                }
+        go.SetActive(true);
+        return component;
+    }
+
+    /// <summary>
+    /// The stage's fight as the team screen hands it to the battle scene, the battle scene's root
+    /// objects, then frames until the battle's end state is over.
+    /// </summary>
+    static BattleContorller PlayStage(bool linkGems)
+    {
+        Engine.Reset();
+        foreach (var type in typeof(MonsterExcelEntity).Assembly.GetTypes())
+            if (!type.IsAbstract && type.Namespace == typeof(MonsterExcelEntity).Namespace && type.Name.EndsWith("ExcelEntity"))
+                GameExcelManagerLoader.initialExcelManager(type, "Assets/GameData/CSVData/");
+        DataFactoryBase.setInstance(new ClientDataFactory());
+        var data = new GameObject("data").AddComponent<DataManager>();
+        data.setPlayerData(new PlayerData());
+        data.loadClientCacheData();
+        var fight = new NormalFightData(CampaignStageExcelManager.Instance.GetList[0].ID) { playerHeroTeam = new HeroTeamDBEntity() };
+        foreach (int id in new[] { 1, 2 })
+        {
+            DataManager.Instance.GetPlayerData.heroDictionary[id] = new HeroDBEntity { heroId = id, rank = 1, star = 1 };
+            fight.playerHeroTeam.heroList.Add(id, new SingleHeroFightData(id, 100, 0));
         }
+        DataPass.SetParameter(SceneLoadingSystem.NORMAL_FIGHT_DATA, fight);
+        DataPass.SetParameter(SceneLoadingSystem.INGAME_COME_FROM_SCENE, SceneName.Temp_FakeData.ToString());
+        DataPass.SetParameter(SceneLoadingSystem.INGAME_MODE, BattleContorller.GameMode.NormalFight);
+
+        Handlers();
+        foreach (var name in new[] { "Hero1", "Hero2", "Slime" })
+        {
+            Engine.RegisterPrefab(name, () => NewUnit(name));
+            GameplayPrefabHandler.Instance.m_preloadPrefabs.Add(Resources.Load<GameObject>(name));
+        }
+        // The screen's banners and effects are hidden until shown.
+        var ui = (IngameUIController)Load(typeof(IngameUIController));
+        foreach (var animator in ui.GetComponentsInChildren<Animator>())
+            if (animator != ui.ingameUIAnimator) animator.gameObject.SetActive(false);
+        foreach (var type in new[] { typeof(BattleStarManager), typeof(BackgroundManager), typeof(RG_Ingame_BattleToGemBridge), typeof(TargetObjectPoolController) })
+            Load(type);
+        var battle = (BattleContorller)Load(typeof(BattleContorller));
+        for (int frame = 0; frame < 20 * 200 && battle.EndState != BattleContorller.EndGameState.END; frame++)
+        {
+            // Each second the board hands each hero a link of two gems (when the player plays it).
+            if (linkGems && frame % 20 == 0 && battle.StartState == BattleContorller.StartGameState.START)
+                foreach (var hero in battle.BattleHeroList) hero.PublicCastSkillByType(OSkillTriggerType.GemConnection, 2);
+            Engine.RunFrame(1f / 20f);
+        }
+        return battle;
     }
 
     [Fact]
-    public void AFightOfTheStagesFirstWaveIsWonByStrongHeroesAndLostByWeakOnes()
+    public void TheStagesFightIsWonByLinkingGemsAndLostWhenItsTimeRunsOut()
     {
-        foreach (bool strong in new[] { true, false })
-        {
-            Engine.Reset();
-            var battle = Scene();
-            var prefab = UnitPrefab();
-            BattleUnitData monsterData = Monster();
-            monsterData.m_skillList.Add(new HeroSkillDBEntity { skillId = 301, level = 1 });
-            var heroes = new List<BattleUnitController>();
-            for (int i = 0; i < 2; i++)
-                heroes.Add(battle.createMinion(BattleUnitController.UnitCamp.PLAYER, prefab, strong ? Hero(5000, 2000) : Hero(30, 1), new Vector3(-3 * i, 0, 0)));
-            var monster = battle.createMinion(BattleUnitController.UnitCamp.ENEMY, prefab, monsterData, new Vector3(6, 0, 0));
-            Engine.RunFrame(1f / 60f);
+        var won = PlayStage(true);
+        Assert.Equal(BattleContorller.EndGameState.END, won.EndState);
+        Assert.NotEmpty(won.BattleHeroList);
+        Assert.Equal(BattleResultState.Win, won.normalFightData.resultState);
 
-            Fight(heroes, monster);
-
-            Assert.Equal(strong, monster.IsDead);
-            Assert.Equal(!strong, heroes.TrueForAll(h => h.IsDead));
-            Assert.Equal(strong, battle.BattleHeroList.Count > 0);
-        }
+        var lost = PlayStage(false);
+        Assert.Equal(BattleContorller.EndGameState.END, lost.EndState);
+        Assert.NotEmpty(lost.BattleEnemyList);
+        Assert.Equal(BattleResultState.TimeUp, lost.normalFightData.resultState);
     }
 
     [Fact]

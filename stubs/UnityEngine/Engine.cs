@@ -1,6 +1,6 @@
 // Stand-in for the game engine's player loop (UnityEngine); the real engine has no such class. The start program and
 // the tests play the engine's part: RegisterScene gives a builder per scene name, RunFrame runs one frame
-// (pending scene load, Start, FixedUpdate, Update, coroutines, LateUpdate, due destroys, end of frame),
+// (pending scene load, Start, FixedUpdate, Update, coroutines, animators, LateUpdate, due destroys, end of frame),
 // Reset destroys everything and sets the clock back for the next test. RegisterPrefab gives what a prefab under
 // Resources/ holds (prefabs are not written as files either).
 using System;
@@ -56,6 +56,8 @@ namespace UnityEngine
                 RunCoroutines(Phase.Fixed);
                 Message("Update");
                 RunCoroutines(Phase.Normal);
+                foreach (Animator animator in Objects.ToArray().SelectMany(go => go.m_components.OfType<Animator>()).ToArray())
+                    if (animator) animator.Step(deltaTime);
                 Message("LateUpdate");
                 foreach (var d in s_destroys.ToArray())
                     if (d.Value <= Time.time)

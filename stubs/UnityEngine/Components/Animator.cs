@@ -1,6 +1,10 @@
 // Stand-in for the game engine's Animator, StateMachineBehaviour, AnimatorStateInfo, RuntimeAnimatorController and
 // AnimationClip (UnityEngine): the animator keeps the state last played and the parameters it was given; nothing is
 // animated. Its state machine behaviours are made on first request, one per type, as its controller would hold them.
+// A controller may list its states (AnimatorState: name, the trigger leading to it, a fixed length, the state after
+// it, its behaviours' types; the first is the default): then the animator enters a state on Play or on its trigger,
+// and the engine steps it each frame after Update, calling the behaviours' OnStateEnter/OnStateUpdate/OnStateExit
+// and moving on after the state's length. An inactive animator starts again from the default state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,9 +21,66 @@ namespace UnityEngine
 
         Dictionary<string, object> Parameters { get { return m_parameters ?? (m_parameters = new Dictionary<string, object>()); } }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { m_state = stateName; }
+        [NonSerialized] AnimatorState m_current;
+        [NonSerialized] float m_stateTime;
 
-        public void SetTrigger(string name) { Parameters[name] = true; }
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            m_state = stateName;
+            Enter(States.FirstOrDefault(s => s.name == stateName));
+        }
+
+        public void SetTrigger(string name)
+        {
+            Parameters[name] = true;
+            AnimatorState state = States.FirstOrDefault(s => s.trigger == name);
+            if (state == null) return;
+            Parameters[name] = false;
+            Enter(state);
+        }
+
+        List<AnimatorState> States { get { return runtimeAnimatorController != null ? runtimeAnimatorController.states : new List<AnimatorState>(); } }
+
+        IEnumerable<StateMachineBehaviour> BehavioursOf(AnimatorState state)
+        {
+            if (m_behaviours == null) m_behaviours = new List<StateMachineBehaviour>();
+            foreach (Type type in state.behaviours)
+            {
+                if (!m_behaviours.Any(b => b.GetType() == type)) m_behaviours.Add((StateMachineBehaviour)Activator.CreateInstance(type, true));
+                yield return m_behaviours.First(b => b.GetType() == type);
+            }
+        }
+
+        void Enter(AnimatorState state)
+        {
+            if (state == null) return;
+            AnimatorState previous = m_current;
+            m_current = state;
+            m_stateTime = 0;
+            m_state = state.name;
+            if (previous != null)
+                foreach (StateMachineBehaviour b in BehavioursOf(previous).ToArray()) b.OnStateExit(this, new AnimatorStateInfo(), 0);
+            foreach (StateMachineBehaviour b in BehavioursOf(state).ToArray()) b.OnStateEnter(this, new AnimatorStateInfo(), 0);
+        }
+
+        internal void Step(float deltaTime)
+        {
+            if (!enabled || !gameObject.activeInHierarchy)
+            {
+                m_current = null;
+                return;
+            }
+            if (m_current == null)
+            {
+                Enter(States.FirstOrDefault());
+                return;
+            }
+            AnimatorState state = m_current;
+            foreach (StateMachineBehaviour b in BehavioursOf(state).ToArray()) b.OnStateUpdate(this, new AnimatorStateInfo(), 0);
+            m_stateTime += deltaTime * speed;
+            if (m_current == state && state.next != null && m_stateTime >= state.length)
+                Enter(States.FirstOrDefault(s => s.name == state.next));
+        }
 
         public void ResetTrigger(string name) { Parameters[name] = false; }
 
@@ -34,6 +95,7 @@ namespace UnityEngine
         {
             m_state = null;
             m_parameters = null;
+            m_current = null;
         }
 
         public T GetBehaviour<T>() where T : StateMachineBehaviour { return GetBehaviours<T>()[0]; }
@@ -60,6 +122,17 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips = new AnimationClip[0];
+        public List<AnimatorState> states = new List<AnimatorState>();
+    }
+
+    // A state of a controller asset (see the top comment).
+    public class AnimatorState
+    {
+        public string name;
+        public string trigger;
+        public float length = 0.5f;
+        public string next;
+        public Type[] behaviours = new Type[0];
     }
 
     public class AnimationClip : Object
