@@ -100,6 +100,7 @@ public class BattleTests
     static GameObject NewUnit(string name)
     {
         {
+            // A Spine character: its attack animation turns its hit box on and off, its skill animation casts.
             var go = new GameObject(name);
             go.AddComponent<BoxCollider2D>().size = new Vector2(2, 4);
             go.AddComponent<Rigidbody2D>();
@@ -108,8 +109,8 @@ public class BattleTests
             animator.runtimeAnimatorController.states.AddRange(new[]
             {
                 new AnimatorState { name = "Idle", behaviours = new[] { typeof(IdleWalkStateBehavior) } },
-                new AnimatorState { name = "Attack", trigger = "Attack", next = "Idle", behaviours = new[] { typeof(AttackRightStateBehavior) } },
-                new AnimatorState { name = "Skill", trigger = "Skill", next = "Idle", behaviours = new[] { typeof(SkillStateBehavior) } },
+                new AnimatorState { name = "Attack", trigger = "Attack", next = "Idle", behaviours = new[] { typeof(AttackRightStateBehavior) }, events = new[] { "AttackOn", "AttackOff" } },
+                new AnimatorState { name = "Skill", trigger = "Skill", next = "Idle", behaviours = new[] { typeof(SkillStateBehavior) }, events = new[] { "SkillCast" } },
                 new AnimatorState { name = "Dead", trigger = "Dead", behaviours = new[] { typeof(DeadRightStateBehavior) } },
                 new AnimatorState { name = "Victory", trigger = "Victory" },
             });
@@ -124,6 +125,12 @@ public class BattleTests
             atkCheck.SetParent(go.transform);
             atkCheck.localPosition = new Vector3(3, 0, 0);
             Set(unit, "m_atkCheck", atkCheck);
+            Set(unit, "m_isSpine", true);
+            go.AddComponent<SpineAnimationEvent>();
+            var hitBox = Part<BoxCollider2D>("hitBox", go.transform);
+            hitBox.size = new Vector2(4, 4);
+            hitBox.offset = new Vector2(2, 2);
+            unit.normalAttackList.Add(hitBox.gameObject.AddComponent<NormalAttack>());
             return go;
         }
     }
@@ -209,7 +216,7 @@ public class BattleTests
     /// The stage's fight as the team screen hands it to the battle scene, the battle scene's root
     /// objects, then frames until the battle's end state is over.
     /// </summary>
-    static BattleContorller PlayStage(bool linkGems)
+    static BattleContorller PlayStage(float heroLife, bool linkGems)
     {
         Engine.Reset();
         foreach (var type in typeof(MonsterExcelEntity).Assembly.GetTypes())
@@ -223,7 +230,7 @@ public class BattleTests
         foreach (int id in new[] { 1, 2 })
         {
             DataManager.Instance.GetPlayerData.heroDictionary[id] = new HeroDBEntity { heroId = id, rank = 1, star = 1 };
-            fight.playerHeroTeam.heroList.Add(id, new SingleHeroFightData(id, 100, 0));
+            fight.playerHeroTeam.heroList.Add(id, new SingleHeroFightData(id, heroLife, 0));
         }
         DataPass.SetParameter(SceneLoadingSystem.NORMAL_FIGHT_DATA, fight);
         DataPass.SetParameter(SceneLoadingSystem.INGAME_COME_FROM_SCENE, SceneName.Temp_FakeData.ToString());
@@ -235,6 +242,9 @@ public class BattleTests
             Engine.RegisterPrefab(name, () => NewUnit(name));
             GameplayPrefabHandler.Instance.m_preloadPrefabs.Add(Resources.Load<GameObject>(name));
         }
+        var bite = Resources.Load<GameObject>("Skill");
+        bite.name = "Bite";
+        GameplayPrefabHandler.Instance.m_preloadPrefabs.Add(bite);
         // The screen's banners and effects are hidden until shown.
         var ui = (IngameUIController)Load(typeof(IngameUIController));
         foreach (var animator in ui.GetComponentsInChildren<Animator>())
@@ -253,17 +263,21 @@ public class BattleTests
     }
 
     [Fact]
-    public void TheStagesFightIsWonByLinkingGemsAndLostWhenItsTimeRunsOut()
+    public void TheStagesFightIsWonByLinkingGemsAndLostByHeroesLeftWithLittleLife()
     {
-        var won = PlayStage(true);
+        // The result screens of the next scene read the fight handed back with its result.
+        NormalFightData handedBack;
+        var won = PlayStage(100, true);
         Assert.Equal(BattleContorller.EndGameState.END, won.EndState);
         Assert.NotEmpty(won.BattleHeroList);
-        Assert.Equal(BattleResultState.Win, won.normalFightData.resultState);
+        Assert.True(DataPass.GetParameter(SceneLoadingSystem.NORMAL_FIGHT_DATA, out handedBack));
+        Assert.Equal(BattleResultState.Win, handedBack.resultState);
 
-        var lost = PlayStage(false);
+        var lost = PlayStage(1, false);
         Assert.Equal(BattleContorller.EndGameState.END, lost.EndState);
-        Assert.NotEmpty(lost.BattleEnemyList);
-        Assert.Equal(BattleResultState.TimeUp, lost.normalFightData.resultState);
+        Assert.Empty(lost.BattleHeroList);
+        Assert.True(DataPass.GetParameter(SceneLoadingSystem.NORMAL_FIGHT_DATA, out handedBack));
+        Assert.Equal(BattleResultState.Lose, handedBack.resultState);
     }
 
     [Fact]

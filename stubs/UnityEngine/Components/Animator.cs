@@ -4,7 +4,9 @@
 // A controller may list its states (AnimatorState: name, the trigger leading to it, a fixed length, the state after
 // it, its behaviours' types; the first is the default): then the animator enters a state on Play or on its trigger,
 // and the engine steps it each frame after Update, calling the behaviours' OnStateEnter/OnStateUpdate/OnStateExit
-// and moving on after the state's length. An inactive animator starts again from the default state.
+// and moving on after the state's length; the state's animation events (function names) are sent, evenly spread
+// over its length, to the behaviours of the animator's object. An inactive animator starts again from the default
+// state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,7 +79,14 @@ namespace UnityEngine
             }
             AnimatorState state = m_current;
             foreach (StateMachineBehaviour b in BehavioursOf(state).ToArray()) b.OnStateUpdate(this, new AnimatorStateInfo(), 0);
+            float before = m_stateTime;
             m_stateTime += deltaTime * speed;
+            for (int i = 0; i < state.events.Length && m_current == state; i++)
+            {
+                float due = state.length * (i + 1) / (state.events.Length + 1);
+                if (before < due && m_stateTime >= due)
+                    foreach (MonoBehaviour mb in gameObject.m_components.OfType<MonoBehaviour>().ToArray()) mb.Send(state.events[i]);
+            }
             if (m_current == state && state.next != null && m_stateTime >= state.length)
                 Enter(States.FirstOrDefault(s => s.name == state.next));
         }
@@ -133,6 +142,7 @@ namespace UnityEngine
         public float length = 0.5f;
         public string next;
         public Type[] behaviours = new Type[0];
+        public string[] events = new string[0];
     }
 
     public class AnimationClip : Object
