@@ -213,8 +213,8 @@ public class BattleTests
     }
 
     /// <summary>
-    /// The stage's fight as the team screen hands it to the battle scene, the battle scene's root
-    /// objects, then frames until the battle's end state is over.
+    /// The chapter's last stage (a wave, then a boss) as the team screen hands it to the battle
+    /// scene, the battle scene's root objects, then frames until the battle's end state is over.
     /// </summary>
     static BattleContorller PlayStage(float heroLife, bool linkGems)
     {
@@ -226,7 +226,7 @@ public class BattleTests
         var data = new GameObject("data").AddComponent<DataManager>();
         data.setPlayerData(new PlayerData());
         data.loadClientCacheData();
-        var fight = new NormalFightData(CampaignStageExcelManager.Instance.GetList[0].ID) { playerHeroTeam = new HeroTeamDBEntity() };
+        var fight = new NormalFightData(CampaignStageExcelManager.Instance.GetList[2].ID) { playerHeroTeam = new HeroTeamDBEntity() };
         foreach (int id in new[] { 1, 2 })
         {
             DataManager.Instance.GetPlayerData.heroDictionary[id] = new HeroDBEntity { heroId = id, rank = 1, star = 1 };
@@ -237,7 +237,7 @@ public class BattleTests
         DataPass.SetParameter(SceneLoadingSystem.INGAME_MODE, BattleContorller.GameMode.NormalFight);
 
         Handlers();
-        foreach (var name in new[] { "Hero1", "Hero2", "Slime" })
+        foreach (var name in new[] { "Hero1", "Hero2", "Slime", "Imp", "Golem" })
         {
             Engine.RegisterPrefab(name, () => NewUnit(name));
             GameplayPrefabHandler.Instance.m_preloadPrefabs.Add(Resources.Load<GameObject>(name));
@@ -245,10 +245,13 @@ public class BattleTests
         var bite = Resources.Load<GameObject>("Skill");
         bite.name = "Bite";
         GameplayPrefabHandler.Instance.m_preloadPrefabs.Add(bite);
-        // The screen's banners and effects are hidden until shown.
+        // The screen's banners, effects and boss bar are hidden until shown.
         var ui = (IngameUIController)Load(typeof(IngameUIController));
         foreach (var animator in ui.GetComponentsInChildren<Animator>())
             if (animator != ui.ingameUIAnimator) animator.gameObject.SetActive(false);
+        ui.bigHpBarObj = (HPBarControl)Load(typeof(BigHPBarController), ui.transform);
+        ui.bigHpBarObj.gameObject.AddComponent<Animator>();
+        ui.bigHpBarObj.gameObject.SetActive(false);
         foreach (var type in new[] { typeof(BattleStarManager), typeof(BackgroundManager), typeof(RG_Ingame_BattleToGemBridge), typeof(TargetObjectPoolController) })
             Load(type);
         var battle = (BattleContorller)Load(typeof(BattleContorller));
@@ -269,6 +272,7 @@ public class BattleTests
         NormalFightData handedBack;
         var won = PlayStage(100, true);
         Assert.Equal(BattleContorller.EndGameState.END, won.EndState);
+        Assert.Equal(won.MaxWaveIncludeBigBoss, won.CurrentWave);
         Assert.NotEmpty(won.BattleHeroList);
         Assert.True(DataPass.GetParameter(SceneLoadingSystem.NORMAL_FIGHT_DATA, out handedBack));
         Assert.Equal(BattleResultState.Win, handedBack.resultState);
