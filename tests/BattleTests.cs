@@ -87,52 +87,50 @@ public class BattleTests
             skills.skillTable[skill.skillFunctionName] = Resources.Load<GameObject>("Skill").GetComponent<FullOSkill>();
     }
 
-    /// <summary>
-    /// A character prefab: body and movement colliders, an animator, its head and middle points and
-    /// its attack range.
-    /// </summary>
     static GameObject UnitPrefab()
     {
         Engine.RegisterPrefab("Unit", () => NewUnit("unit"));
         return Resources.Load<GameObject>("Unit");
     }
 
+    /// <summary>
+    /// A character prefab: body and movement colliders, an animator, its head and middle points,
+    /// its attack range; a Spine character, whose attack animation turns its hit box on and off and
+    /// whose skill animation casts.
+    /// </summary>
     static GameObject NewUnit(string name)
     {
+        var go = new GameObject(name);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(2, 4);
+        go.AddComponent<Rigidbody2D>();
+        var animator = go.AddComponent<Animator>();
+        animator.runtimeAnimatorController = new RuntimeAnimatorController();
+        animator.runtimeAnimatorController.states.AddRange(new[]
         {
-            // A Spine character: its attack animation turns its hit box on and off, its skill animation casts.
-            var go = new GameObject(name);
-            go.AddComponent<BoxCollider2D>().size = new Vector2(2, 4);
-            go.AddComponent<Rigidbody2D>();
-            var animator = go.AddComponent<Animator>();
-            animator.runtimeAnimatorController = new RuntimeAnimatorController();
-            animator.runtimeAnimatorController.states.AddRange(new[]
-            {
-                new AnimatorState { name = "Idle", behaviours = new[] { typeof(IdleWalkStateBehavior) } },
-                new AnimatorState { name = "Attack", trigger = "Attack", next = "Idle", behaviours = new[] { typeof(AttackRightStateBehavior) }, events = new[] { "AttackOn", "AttackOff" } },
-                new AnimatorState { name = "Skill", trigger = "Skill", next = "Idle", behaviours = new[] { typeof(SkillStateBehavior) }, events = new[] { "SkillCast" } },
-                new AnimatorState { name = "Dead", trigger = "Dead", behaviours = new[] { typeof(DeadRightStateBehavior) } },
-                new AnimatorState { name = "Victory", trigger = "Victory" },
-            });
-            var unit = go.AddComponent<BattleUnitAI>();
-            unit.m_animator = animator;
-            unit.m_topPoint = new GameObject("top").transform;
-            unit.m_topPoint.SetParent(go.transform);
-            unit.m_middlePoint = new GameObject("middle").transform;
-            unit.m_middlePoint.SetParent(go.transform);
-            Set(unit, "m_movementCollider", Part<BoxCollider2D>("move", go.transform));
-            var atkCheck = new GameObject("atkCheck").transform;
-            atkCheck.SetParent(go.transform);
-            atkCheck.localPosition = new Vector3(3, 0, 0);
-            Set(unit, "m_atkCheck", atkCheck);
-            Set(unit, "m_isSpine", true);
-            go.AddComponent<SpineAnimationEvent>();
-            var hitBox = Part<BoxCollider2D>("hitBox", go.transform);
-            hitBox.size = new Vector2(4, 4);
-            hitBox.offset = new Vector2(2, 2);
-            unit.normalAttackList.Add(hitBox.gameObject.AddComponent<NormalAttack>());
-            return go;
-        }
+            new AnimatorState { name = "Idle", behaviours = new[] { typeof(IdleWalkStateBehavior) } },
+            new AnimatorState { name = "Attack", trigger = "Attack", next = "Idle", behaviours = new[] { typeof(AttackRightStateBehavior) }, events = new[] { "AttackOn", "AttackOff" } },
+            new AnimatorState { name = "Skill", trigger = "Skill", next = "Idle", behaviours = new[] { typeof(SkillStateBehavior) }, events = new[] { "SkillCast" } },
+            new AnimatorState { name = "Dead", trigger = "Dead", behaviours = new[] { typeof(DeadRightStateBehavior) } },
+            new AnimatorState { name = "Victory", trigger = "Victory" },
+        });
+        var unit = go.AddComponent<BattleUnitAI>();
+        unit.m_animator = animator;
+        unit.m_topPoint = new GameObject("top").transform;
+        unit.m_topPoint.SetParent(go.transform);
+        unit.m_middlePoint = new GameObject("middle").transform;
+        unit.m_middlePoint.SetParent(go.transform);
+        Set(unit, "m_movementCollider", Part<BoxCollider2D>("move", go.transform));
+        var atkCheck = new GameObject("atkCheck").transform;
+        atkCheck.SetParent(go.transform);
+        atkCheck.localPosition = new Vector3(3, 0, 0);
+        Set(unit, "m_atkCheck", atkCheck);
+        Set(unit, "m_isSpine", true);
+        go.AddComponent<SpineAnimationEvent>();
+        var hitBox = Part<BoxCollider2D>("hitBox", go.transform);
+        hitBox.size = new Vector2(4, 4);
+        hitBox.offset = new Vector2(2, 2);
+        unit.normalAttackList.Add(hitBox.gameObject.AddComponent<NormalAttack>());
+        return go;
     }
 
     static BattleUnitData Hero(long life, float atk)
