@@ -9,8 +9,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-
-        // The scene's place in the registration order, as in the engine's build settings.
+        // The order the scene was registered in.
         public int buildIndex { get; internal set; }
     }
 
