@@ -21,9 +21,13 @@ public static class Program
 
 	static readonly Assembly s_game = typeof(UI_PrefabLoader).Assembly;
 
-	public static int Main(string[] args)
+	/// <summary>
+	/// Usage: Start [server address "host:port"]. Ends the process with Run's code (the client's network
+	/// thread would keep it alive).
+	/// </summary>
+	public static void Main(string[] args)
 	{
-		return Run(args.Length > 0 ? args[0] : null);
+		Environment.Exit(Run(args.Length > 0 ? args[0] : null));
 	}
 
 	/// <summary>

@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using Dorvimex.Core.Utilities;
+using Dorvimex.Game.Entity;
+using StandInServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("Engine")]
+public class StartTests : IDisposable
+{
+    readonly ServerSettings m_settings;
+    GameServer m_server;
+
+    public StartTests()
+    {
+        Engine.Reset();
+        m_settings = ServerSettings.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server.settings"));
+        m_settings.Port = 0;
+    }
+
+    public void Dispose()
+    {
+        m_server.Stop();
+        Engine.Reset();
+    }
+
+    int RunFromTheStartScene()
+    {
+        m_server = new GameServer(m_settings);
+        m_server.Start();
+        return global::Program.Run("127.0.0.1:" + m_server.Port);
+    }
+
+    // Waits on the hall's data: the main page reads the player's decoration (no decoration table rows, none in
+    // the player record) and the first stage's unlock conditions (an empty cell comes back null); drop the Skip then.
+    [Fact(Skip = "the game hall's main page waits on the decoration and campaign tables")]
+    public void TheStartSceneLogsInAndTheGameHallShowsThePlayersData()
+    {
+        Assert.Equal(0, RunFromTheStartScene());
+
+        PlayerData player = m_server.Operations.Player;
+        Assert.Equal("GameHall", SceneManager.GetActiveScene().name);
+        Assert.Equal(player.playerDBEntity.nickname, UI_PlayerRoughInfoPanel.Instance.PlayerName.text);
+        Assert.Equal(player.playerDBEntity.levelData.level.ToString(), UI_PlayerRoughInfoPanel.Instance.PlayerLevel.text);
+        Assert.Equal(player.getGoldValue().ToString(), UI_ResourcesPanel.Instance.MoneyAmount.text);
+        Assert.Equal(player.getDiamondValue().ToString(), UI_ResourcesPanel.Instance.DiamondAmount.text);
+    }
+
+    [Fact]
+    public void AVersionTheServerRejectsStopsTheStartSceneAtTheVersionError()
+    {
+        m_settings.Version = new Version(CoreDefinitions.DorvimexCoreVersionNumber.Major + 1, 0);
+
+        Assert.Equal(1, RunFromTheStartScene());
+
+        Assert.Equal("StartingSceneNew", SceneManager.GetActiveScene().name);
+        Assert.Equal(SUI_ErrorType.Version, SUI_Manager_New.Instance.errorType);
+        Assert.True(UI_RealConfirmOnlyPopUp.Instance.m_isShow);
+    }
+}
