@@ -32,7 +32,7 @@ public static class Program
 
 	/// <summary>
 	/// Runs the game from the start scene to the game hall. serverAddress ("host:port"), when given, takes the
-	/// place of the chosen server's address from the server table. Returns 0 when the hall shows the player's
+	/// place of the servers' address from the server table. Returns 0 when the hall shows the player's
 	/// data, 1 when the game took an error path, 2 when the flow stopped.
 	/// </summary>
 	public static int Run(string serverAddress = null)
@@ -67,6 +67,16 @@ public static class Program
 				lastScene = scene;
 			}
 
+			// The tables are loaded and the patcher is about to ask the servers for their status.
+			DorvimexAssetBundlePatcher_New patcher = DorvimexAssetBundlePatcher_New.Instance;
+			if (serverAddress != null && patcher != null && patcher.patcherState == AssetBundlePatcherState_New.AssetBundleStartLoading)
+			{
+				foreach (ServerDataExcelEntity server in ServerDataExcelEntity.Instance.GetList)
+				{
+					server.serverIP = serverAddress;
+				}
+			}
+
 			if (scene == SceneName.StartingSceneNew.ToString() && SUI_Manager_New.Instance != null)
 			{
 				SUI_Manager_New manager = SUI_Manager_New.Instance;
@@ -86,7 +96,7 @@ public static class Program
 
 				if (manager.state == SUI_Manager_State.LoginPanel && clickedStart == false)
 				{
-					clickedStart = playLoginClicks(manager, serverAddress);
+					clickedStart = playLoginClicks(manager);
 				}
 			}
 			else if (scene == SceneName.GameHall.ToString() && UI_MainUIManager.Instance != null)
@@ -112,7 +122,7 @@ public static class Program
 	/// The player's clicks on the login panel, one kind per frame, as the panel's buttons call them. Returns
 	/// true once start game is clicked.
 	/// </summary>
-	static bool playLoginClicks(SUI_Manager_New manager, string serverAddress)
+	static bool playLoginClicks(SUI_Manager_New manager)
 	{
 		if (isShown(UI_RealConfirmOnlyPopUp.Instance))
 		{
@@ -132,10 +142,6 @@ public static class Program
 		if (manager.clientLoginType == SUI_ClientLoginType.RealNone)
 		{
 			loginPanel.NewPlayerUI_OnQuickStart();
-		}
-		if (serverAddress != null)
-		{
-			ServerDataExcelEntity.Instance.GetDataByID(DataManager.Instance.clientCacheData.serverId).serverIP = serverAddress;
 		}
 		Console.WriteLine("login: " + manager.clientLoginType);
 		loginPanel.onClick_StartGame();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Entity;
 using StandInServer;
@@ -13,9 +14,17 @@ public class StartTests : IDisposable
     readonly ServerSettings m_settings;
     GameServer m_server;
 
+    // Config keeps the data server's address from its first read; each run here (and the other tests) reads
+    // it from its own folder.
+    static void ForgetDataServerAddress()
+    {
+        typeof(Config).GetField("m_DataServerAddress", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
     public StartTests()
     {
         Engine.Reset();
+        ForgetDataServerAddress();
         m_settings = ServerSettings.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server.settings"));
         m_settings.Port = 0;
     }
@@ -24,6 +33,7 @@ public class StartTests : IDisposable
     {
         m_server.Stop();
         Engine.Reset();
+        ForgetDataServerAddress();
     }
 
     int RunFromTheStartScene()
