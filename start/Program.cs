@@ -21,14 +21,18 @@ public static class Program
 
 	static readonly Assembly s_game = typeof(UI_PrefabLoader).Assembly;
 
-	public static int Main(string[] args)
+	/// <summary>
+	/// Usage: Start [server address "host:port"]. Ends the process with Run's code (the client's network
+	/// thread would keep it alive).
+	/// </summary>
+	public static void Main(string[] args)
 	{
-		return Run(args.Length > 0 ? args[0] : null);
+		Environment.Exit(Run(args.Length > 0 ? args[0] : null));
 	}
 
 	/// <summary>
 	/// Runs the game from the start scene to the game hall. serverAddress ("host:port"), when given, takes the
-	/// place of the chosen server's address from the server table. Returns 0 when the hall shows the player's
+	/// place of the servers' address from the server table. Returns 0 when the hall shows the player's
 	/// data, 1 when the game took an error path, 2 when the flow stopped.
 	/// </summary>
 	public static int Run(string serverAddress = null)
@@ -63,6 +67,16 @@ public static class Program
 				lastScene = scene;
 			}
 
+			// The tables are loaded and the patcher is about to ask the servers for their status.
+			DorvimexAssetBundlePatcher_New patcher = DorvimexAssetBundlePatcher_New.Instance;
+			if (serverAddress != null && patcher != null && patcher.patcherState == AssetBundlePatcherState_New.AssetBundleStartLoading)
+			{
+				foreach (ServerDataExcelEntity server in ServerDataExcelEntity.Instance.GetList)
+				{
+					server.serverIP = serverAddress;
+				}
+			}
+
 			if (scene == SceneName.StartingSceneNew.ToString() && SUI_Manager_New.Instance != null)
 			{
 				SUI_Manager_New manager = SUI_Manager_New.Instance;
@@ -82,7 +96,7 @@ public static class Program
 
 				if (manager.state == SUI_Manager_State.LoginPanel && clickedStart == false)
 				{
-					clickedStart = playLoginClicks(manager, serverAddress);
+					clickedStart = playLoginClicks(manager);
 				}
 			}
 			else if (scene == SceneName.GameHall.ToString() && UI_MainUIManager.Instance != null)
@@ -108,7 +122,7 @@ public static class Program
 	/// The player's clicks on the login panel, one kind per frame, as the panel's buttons call them. Returns
 	/// true once start game is clicked.
 	/// </summary>
-	static bool playLoginClicks(SUI_Manager_New manager, string serverAddress)
+	static bool playLoginClicks(SUI_Manager_New manager)
 	{
 		if (isShown(UI_RealConfirmOnlyPopUp.Instance))
 		{
@@ -128,10 +142,6 @@ public static class Program
 		if (manager.clientLoginType == SUI_ClientLoginType.RealNone)
 		{
 			loginPanel.NewPlayerUI_OnQuickStart();
-		}
-		if (serverAddress != null)
-		{
-			ServerDataExcelEntity.Instance.GetDataByID(DataManager.Instance.clientCacheData.serverId).serverIP = serverAddress;
 		}
 		Console.WriteLine("login: " + manager.clientLoginType);
 		loginPanel.onClick_StartGame();
