@@ -1,7 +1,7 @@
 // Stand-in for the game engine's player loop (UnityEngine); the real engine has no such class. The start program and
 // the tests play the engine's part: RegisterScene gives a builder per scene name, RunFrame runs one frame
 // (pending scene load, Start, FixedUpdate, Update, coroutines, animators, LateUpdate, due destroys, end of frame),
-// Reset destroys everything and sets the clock back for the next test. RegisterPrefab gives what a prefab under
+// Reset destroys everything, forgets the registered scenes and prefabs and sets the clock back for the next test. RegisterPrefab gives what a prefab under
 // Resources/ holds (prefabs are not written as files either).
 using System;
 using System.Collections;
@@ -79,6 +79,8 @@ namespace UnityEngine
             s_destroys.Clear();
             SceneManager.Clear();
             Time.Clear();
+            Scenes.Clear();
+            s_prefabs.Clear();
         }
 
         static IEnumerable<MonoBehaviour> Behaviours()
