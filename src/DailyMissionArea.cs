@@ -28,9 +28,9 @@ public class DailyMissionArea : MonoBehaviour
 	{
 		// Without a record for the final daily bonus mission, the widget shows the not-active
 		// state.
-		if(DataManager.Instance.GetPlayerData.missionController.recordTable[((int)MissionType.Daily)].ContainsKey(GameDefinitions.Instance.FINAL_DAILY_BONUS_NORMAL_ID))
+		if(DataManager.Instance.GetPlayerData.missionController.recordTable[0].ContainsKey(GameDefinitions.Instance.FINAL_DAILY_BONUS_NORMAL_ID))
 		{
-			MissionRecordDBEntity record = DataManager.Instance.GetPlayerData.missionController.recordTable[((int)MissionType.Daily)][GameDefinitions.Instance.FINAL_DAILY_BONUS_NORMAL_ID];
+			MissionRecordDBEntity record = DataManager.Instance.GetPlayerData.missionController.recordTable[0][GameDefinitions.Instance.FINAL_DAILY_BONUS_NORMAL_ID];
 			if(record.isFinished)
 			{
 				txtContent.text = PanelContentExcelManager.GetContentText("Main_DailyMission_Finished");

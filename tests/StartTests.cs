@@ -43,9 +43,7 @@ public class StartTests : IDisposable
         return global::Program.Run("127.0.0.1:" + m_server.Port);
     }
 
-    // Waits on the hall's data: the main page reads the player's decoration (no decoration table rows, none in
-    // the player record) and the first stage's unlock conditions (an empty cell comes back null); drop the Skip then.
-    [Fact(Skip = "the game hall's main page waits on the decoration and campaign tables")]
+    [Fact]
     public void TheStartSceneLogsInAndTheGameHallShowsThePlayersData()
     {
         Assert.Equal(0, RunFromTheStartScene());
