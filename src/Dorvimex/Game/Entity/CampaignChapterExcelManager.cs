@@ -20,9 +20,8 @@ namespace Dorvimex.Game.Entity
 		protected override bool Init(bool forceInit = false)
 		{
 			bool result =  base.Init(forceInit);
-			// The index is built only once, so a forced re-init does not rebuild it from the
-			// reloaded list.
-			if(chapterTypeTable == null)
+			// The index is built on the first init and again on a forced one, from the reloaded list.
+			if(chapterTypeTable == null || forceInit)
 			{
 				chapterTypeTable = new Dictionary<string, SortedDictionary<int, CampaignChapterExcelEntity>>();
 				foreach(CampaignChapterExcelEntity entity in m_list){
