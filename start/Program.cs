@@ -14,7 +14,7 @@ using Dorvimex.Game.Utilities;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public static class Program
+public static partial class Program
 {
 	// How long the flow may take in real time before the program gives up.
 	const double TIME_LIMIT_SECONDS = 90;
@@ -39,6 +39,12 @@ public static class Program
 	{
 		registerScenes();
 		registerPrefabs();
+		registerCommon();
+		registerCampaign();
+		registerHeroes();
+		registerShop();
+		registerPvP();
+		registerSocial();
 
 		// The data server the patcher reads is a folder beside the program, and the device's language is one
 		// the tables ship (a device keeps the one it has).
@@ -221,6 +227,22 @@ public static class Program
 		}
 	}
 
+	// Each part of the game adds, in its own file, the scenes and prefabs its screens load
+	// (register...) and what the engine's editor would have set on its screens' objects (layout...),
+	// which runs on each component once its fields are filled.
+	static partial void registerCommon();
+	static partial void registerCampaign();
+	static partial void registerHeroes();
+	static partial void registerShop();
+	static partial void registerPvP();
+	static partial void registerSocial();
+	static partial void layoutCommon(Component component);
+	static partial void layoutCampaign(Component component);
+	static partial void layoutHeroes(Component component);
+	static partial void layoutShop(Component component);
+	static partial void layoutPvP(Component component);
+	static partial void layoutSocial(Component component);
+
 	static Type gameType(string name)
 	{
 		Type type = s_game.GetType(name);
@@ -283,6 +305,12 @@ public static class Program
 				}
 			}
 		}
+		layoutCommon(component);
+		layoutCampaign(component);
+		layoutHeroes(component);
+		layoutShop(component);
+		layoutPvP(component);
+		layoutSocial(component);
 		return component;
 	}
 

@@ -59,6 +59,12 @@ namespace StandInServer
             On<LogInRequest>(r => new LogInResponse(GameOPResultCode.Success, Player.memberDBEntity, string.Empty));
             On<GetAllDataRequest>(r => new GetAllDataResponse(Player, r.ignoreDataType, new XWholeDatas(), new Dictionary<PlayerPartialData, HeroDBEntity>()));
             AddGameRules();
+            AddCommonRules();
+            AddCampaignRules();
+            AddHeroRules();
+            AddShopRules();
+            AddPvPRules();
+            AddSocialRules();
         }
 
         /// <summary>
@@ -88,6 +94,14 @@ namespace StandInServer
                 }
             }
         }
+
+        // Each part of the game adds its operations in its own file.
+        partial void AddCommonRules();
+        partial void AddCampaignRules();
+        partial void AddHeroRules();
+        partial void AddShopRules();
+        partial void AddPvPRules();
+        partial void AddSocialRules();
 
         private void On<T>(Func<T, ResponseBase> rule) where T : RequestBase
         {
