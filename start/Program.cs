@@ -41,9 +41,11 @@ public static partial class Program
 		registerPrefabs();
 		registerCommon();
 		registerCampaign();
+		registerStages();
 		registerHeroes();
 		registerShop();
 		registerPvP();
+		registerRooms();
 		registerSocial();
 
 		// The data server the patcher reads is a folder beside the program, and the device's language is one
@@ -232,15 +234,19 @@ public static partial class Program
 	// which runs on each component once its fields are filled.
 	static partial void registerCommon();
 	static partial void registerCampaign();
+	static partial void registerStages();
 	static partial void registerHeroes();
 	static partial void registerShop();
 	static partial void registerPvP();
+	static partial void registerRooms();
 	static partial void registerSocial();
 	static partial void layoutCommon(Component component);
 	static partial void layoutCampaign(Component component);
+	static partial void layoutStages(Component component);
 	static partial void layoutHeroes(Component component);
 	static partial void layoutShop(Component component);
 	static partial void layoutPvP(Component component);
+	static partial void layoutRooms(Component component);
 	static partial void layoutSocial(Component component);
 
 	static Type gameType(string name)
@@ -307,9 +313,11 @@ public static partial class Program
 		}
 		layoutCommon(component);
 		layoutCampaign(component);
+		layoutStages(component);
 		layoutHeroes(component);
 		layoutShop(component);
 		layoutPvP(component);
+		layoutRooms(component);
 		layoutSocial(component);
 		return component;
 	}

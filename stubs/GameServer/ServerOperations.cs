@@ -61,9 +61,11 @@ namespace StandInServer
             AddGameRules();
             AddCommonRules();
             AddCampaignRules();
+            AddStageRules();
             AddHeroRules();
             AddShopRules();
             AddPvPRules();
+            AddRoomRules();
             AddSocialRules();
         }
 
@@ -98,9 +100,11 @@ namespace StandInServer
         // Each part of the game adds its operations in its own file.
         partial void AddCommonRules();
         partial void AddCampaignRules();
+        partial void AddStageRules();
         partial void AddHeroRules();
         partial void AddShopRules();
         partial void AddPvPRules();
+        partial void AddRoomRules();
         partial void AddSocialRules();
 
         private void On<T>(Func<T, ResponseBase> rule) where T : RequestBase
