@@ -50,6 +50,7 @@ public class UI_HeroListPanel : MultiUIPanelBase
         DestroyAllChildGameObject(heroGrid);
         PlayerData playerData = DataManager.Instance.GetPlayerData;
         List<HeroDBEntity> heroList = playerData.heroDictionary.Values.OrderByDescending(hero => hero.fightPower).ToList();
+        DataManager.Instance.orderingHeroForHeroList = heroList.Select(hero => hero.heroExcelEntity).ToList();
         foreach (HeroDBEntity hero in heroList)
         {
             RealHeroObject heroObject = UI_PrefabLoader.Load<RealHeroObject>(heroGrid, GetType());

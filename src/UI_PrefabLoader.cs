@@ -41,6 +41,7 @@ public class UI_PrefabLoader
 		{ "GachaCard", "GachaCardSItem" },
 		{ "GachaInfo_SItem", "GachaInfoSItem" },
 		{ "GetEquippedEffect", "UnityEngine.Animator" },
+		{ "HeroGetFromItem", "EquipMaterialGetFromItem" },
 		{ "HeroRaiseUpAnimationText", "UnityEngine.UI.Text" },
 		{ "NormalPVPRecordAtk_SItem", "NormalPVPRecord_SItem" },
 		{ "NormalPVPRecordDef_SItem", "NormalPVPRecord_SItem" },

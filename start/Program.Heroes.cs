@@ -1,0 +1,68 @@
+// The start program's part for the heroes' screens: what the engine's editor sets on them (the hero
+// detail's tabs and equipment slots, the item list's tabs, the sigil slot machine's grid, the
+// confirm texts the detail panel names).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Dorvimex.Game.Entity;
+using UnityEngine;
+
+public static partial class Program
+{
+	static partial void layoutHeroes(Component component)
+	{
+		UI_HeroDetailPanel detail = component as UI_HeroDetailPanel;
+		if (detail != null)
+		{
+			detail.HeroStarUpContentName = "HeroDetail_StarUpConfirm";
+			detail.HeroRankUpContentName = "HeroDetail_RankUpConfirm";
+			if (detail.skillTabButton == detail.startingTabButton)
+			{
+				detail.skillTabButton = newPart<UI_TabLevelButton>(detail.transform);
+			}
+			var tabs = new[]
+			{
+				tab(detail, UI_HeroDetailPanel.HeroDetailTabTag.DetailAttribute, detail.startingTabButton, detail.attrSubPanel),
+				tab(detail, UI_HeroDetailPanel.HeroDetailTabTag.SkillUp, detail.skillTabButton, detail.skillSubPanel),
+				tab(detail, UI_HeroDetailPanel.HeroDetailTabTag.SigilAttribute, newPart<UI_TabLevelButton>(detail.transform), detail.sigilSubPanel),
+				tab(detail, UI_HeroDetailPanel.HeroDetailTabTag.GerFrom, newPart<UI_TabLevelButton>(detail.transform), detail.getFromPanel),
+			};
+			detail.tabDatas = tabs.ToList();
+		}
+
+		UI_HeroDetailSubPanel_SkillUp skills = component as UI_HeroDetailSubPanel_SkillUp;
+		if (skills != null)
+		{
+			skills.SkillPointIsFullContentName = "HeroSkill_PointIsFull";
+			skills.BuySkillPointContentName = "HeroSkill_BuyPoint";
+			skills.RequireVIPLevelContentName = "HeroSkill_RequireVIPLevel";
+		}
+
+		// One slot per gear of a rank, as the rank table lists them.
+		EquipmentHandler equipment = component as EquipmentHandler;
+		if (equipment != null && equipment.equipList.Count == 0)
+		{
+			int slots = HeroRankExcelManager.Instance.GetList.Max(rank => rank.equipList.Count);
+			for (int i = 0; i < slots; i++)
+			{
+				equipment.equipList.Add(newPart<SingleEquipment>(equipment.transform));
+			}
+		}
+	}
+
+	static UI_HeroDetailPanel.HeroDetailTabData tab(UI_HeroDetailPanel detail, UI_HeroDetailPanel.HeroDetailTabTag tag, UI_TabLevelButton button, MultiUIPanelBase panel)
+	{
+		if (button.onSuccessEvent == null)
+		{
+			button.onSuccessEvent = new UnityEngine.Events.UnityEvent();
+		}
+		button.onSuccessEvent.AddListener(() => detail.ShowSubPanel_OnClick(button));
+		return new UI_HeroDetailPanel.HeroDetailTabData { tag = tag, button = button, panel = panel };
+	}
+
+	/// <summary>A part of its own under the parent, its fields filled as the scene's are.</summary>
+	static T newPart<T>(Transform parent) where T : Component
+	{
+		return (T)build(parent, typeof(T), new Dictionary<Type, Component>());
+	}
+}
