@@ -7,10 +7,14 @@ using UnityEngine;
 public static class ListTool
 {
 	/// <summary>
-	/// Destroys every object of the list and empties it; returns the same list.
+	/// Destroys every object of the list and empties it; returns the same list (a new one for null).
 	/// </summary>
 	public static List<GameObject> resetList(List<GameObject> list)
 	{
+		if (list == null)
+		{
+			return new List<GameObject>();
+		}
 		foreach (var obj in list)
 		{
 			if (obj != null)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 
 /// <summary>
@@ -144,9 +145,38 @@ public class UI_PrefabLoader
 
 	public static Component Build(Type componentType)
 	{
+		// Built inactive, then activated whole, so its objects wake with their fields already set.
 		GameObject obj = newUIObject(componentType.Name);
-		Component component = obj.AddComponent(componentType);
-		FillFields(component);
+		obj.SetActive(false);
+		Component component = Add(obj, componentType, new Dictionary<Type, Component>());
+		obj.SetActive(true);
+		return component;
+	}
+
+	/// <summary>
+	/// Set by the program that plays the engine's part: runs on each component built here once its
+	/// fields are filled (what the engine's editor set on the object).
+	/// </summary>
+	public static Action<Component> Laid;
+
+	/// <summary>
+	/// Adds the component to the object and fills its fields. made holds the objects one scene or
+	/// prefab shares: those of a type reached through its own Instance, and the ones being built up
+	/// the chain (a field of an enclosing object's type is that object).
+	/// </summary>
+	public static Component Add(GameObject obj, Type type, Dictionary<Type, Component> made)
+	{
+		Component component = obj.AddComponent(type);
+		made[type] = component;
+		FillFields(component, made);
+		if (IsSingle(type) == false)
+		{
+			made.Remove(type);
+		}
+		if (Laid != null)
+		{
+			Laid(component);
+		}
 		return component;
 	}
 
@@ -158,10 +188,32 @@ public class UI_PrefabLoader
 	}
 
 	/// <summary>
-	/// Gives each empty serialized field of the component an object of its type: a child object
-	/// for a GameObject or an engine component, an empty array or list for a collection.
+	/// A type of which the scene holds one object, reached through its own Instance.
 	/// </summary>
+	private static bool IsSingle(Type type)
+	{
+		foreach (MemberInfo member in type.GetMember("Instance", MemberTypes.Field | MemberTypes.Property, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly | BindingFlags.IgnoreCase))
+		{
+			Type memberType = member is FieldInfo ? ((FieldInfo)member).FieldType : ((PropertyInfo)member).PropertyType;
+			if (memberType.IsAssignableFrom(type))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
 	public static void FillFields(Component component)
+	{
+		FillFields(component, new Dictionary<Type, Component>());
+	}
+
+	/// <summary>
+	/// Gives each empty serialized field of the component an object of its type: a child object
+	/// for a GameObject, an engine component or a game component (each field its own, but one
+	/// object for a type reached through its own Instance), an empty array or list for a collection.
+	/// </summary>
+	public static void FillFields(Component component, Dictionary<Type, Component> made)
 	{
 		for (Type t = component.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
 		{
@@ -179,15 +231,26 @@ public class UI_PrefabLoader
 				Type fieldType = field.FieldType;
 				if (fieldType == typeof(GameObject))
 				{
-					GameObject child = newUIObject(field.Name);
-					child.transform.SetParent(component.transform);
-					field.SetValue(component, child);
+					field.SetValue(component, newChild(component, field, made).gameObject);
 				}
 				else if (typeof(Component).IsAssignableFrom(fieldType) && fieldType.IsAbstract == false && fieldType.Assembly == typeof(GameObject).Assembly)
 				{
-					GameObject child = newUIObject(field.Name);
-					child.transform.SetParent(component.transform);
-					field.SetValue(component, fieldType == typeof(Transform) || fieldType == typeof(RectTransform) ? child.transform : child.AddComponent(fieldType));
+					field.SetValue(component, newComponent(newChild(component, field, made), fieldType, made));
+				}
+				else if (typeof(Component).IsAssignableFrom(fieldType) && fieldType.IsAbstract == false && fieldType.Assembly == typeof(UI_PrefabLoader).Assembly)
+				{
+					Component shared;
+					if (made.TryGetValue(fieldType, out shared) == false && (IsSingle(fieldType) == false || (shared = live(fieldType)) == null))
+					{
+						GameObject child = newChild(component, field, made);
+						if (IsSingle(fieldType))
+						{
+							child.name = fieldType.Name;
+							child.transform.SetParent(component.transform.root);
+						}
+						shared = Add(child, fieldType, made);
+					}
+					field.SetValue(component, shared);
 				}
 				else if (fieldType.IsArray)
 				{
@@ -198,6 +261,155 @@ public class UI_PrefabLoader
 					field.SetValue(component, Activator.CreateInstance(fieldType));
 				}
 			}
+		}
+	}
+
+	/// <summary>
+	/// The field's own child object, holding the components the game's code gets from it.
+	/// </summary>
+	private static GameObject newChild(Component component, FieldInfo field, Dictionary<Type, Component> made)
+	{
+		GameObject child = newUIObject(field.Name);
+		child.transform.SetParent(component.transform);
+		List<Type> gotten;
+		if (FieldComponents().TryGetValue(field.DeclaringType.FullName + "." + field.Name, out gotten))
+		{
+			foreach (Type type in gotten)
+			{
+				if (child.GetComponent(type) == null && (type.Assembly != typeof(UI_PrefabLoader).Assembly || made.ContainsKey(type) == false))
+				{
+					newComponent(child, type, made);
+				}
+			}
+		}
+		return child;
+	}
+
+	private static Component newComponent(GameObject obj, Type type, Dictionary<Type, Component> made)
+	{
+		if (type.Assembly == typeof(UI_PrefabLoader).Assembly)
+		{
+			return Add(obj, type, made);
+		}
+		Component component = obj.GetComponent(type) ?? obj.AddComponent(type);
+		UnityEngine.UI.ScrollRect scrollRect = component as UnityEngine.UI.ScrollRect;
+		if (scrollRect != null && scrollRect.content == null)
+		{
+			scrollRect.content = (RectTransform)newUIObject("Content").transform;
+			scrollRect.content.SetParent(obj.transform);
+		}
+		return component;
+	}
+
+	/// <summary>
+	/// The object of the type that the scene already holds, if any.
+	/// </summary>
+	private static Component live(Type type)
+	{
+		UnityEngine.Object[] found = UnityEngine.Object.FindObjectsOfType(type);
+		return found.Length > 0 ? (Component)found[0] : null;
+	}
+
+	private static Dictionary<string, List<Type>> s_fieldComponents;
+
+	/// <summary>
+	/// The engine and game components that the game's code gets from the object of a field
+	/// (field.GetComponent&lt;T&gt;(), also through its gameObject or transform, or
+	/// GetComponentInChildren), by "DeclaringType.field"; read once from the game's compiled code.
+	/// </summary>
+	private static Dictionary<string, List<Type>> FieldComponents()
+	{
+		if (s_fieldComponents != null)
+		{
+			return s_fieldComponents;
+		}
+		s_fieldComponents = new Dictionary<string, List<Type>>();
+		var opCodes = new Dictionary<short, OpCode>();
+		foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
+		{
+			OpCode op = (OpCode)f.GetValue(null);
+			opCodes[op.Value] = op;
+		}
+		Module module = typeof(UI_PrefabLoader).Module;
+		const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		foreach (Type type in module.GetTypes())
+		{
+			var methods = new List<MethodBase>(type.GetMethods(all));
+			methods.AddRange(type.GetConstructors(all));
+			foreach (MethodBase method in methods)
+			{
+				MethodBody body = method.GetMethodBody();
+				byte[] il = body != null ? body.GetILAsByteArray() : new byte[0];
+				Type[] typeArgs = type.IsGenericType ? type.GetGenericArguments() : null;
+				Type[] methodArgs = method.IsGenericMethod ? method.GetGenericArguments() : null;
+				FieldInfo last = null;
+				for (int i = 0; i < il.Length;)
+				{
+					OpCode op = opCodes[il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : (short)il[i]];
+					i += op.Size;
+					int token = il.Length - i >= 4 ? BitConverter.ToInt32(il, i) : 0;
+					FieldInfo next = null;
+					try
+					{
+						if (op.OperandType == OperandType.InlineField)
+						{
+							next = module.ResolveField(token, typeArgs, methodArgs);
+						}
+						else if (op.OperandType == OperandType.InlineMethod && last != null)
+						{
+							MethodBase called = module.ResolveMethod(token, typeArgs, methodArgs);
+							if (called.Name == "get_gameObject" || called.Name == "get_transform")
+							{
+								next = last;
+							}
+							else if ((called.Name == "GetComponent" || called.Name == "GetComponentInChildren") && called.IsGenericMethod)
+							{
+								Type gotten = called.GetGenericArguments()[0];
+								string key = last.DeclaringType.FullName + "." + last.Name;
+								if (gotten.IsGenericParameter == false && gotten.IsAbstract == false && typeof(Component).IsAssignableFrom(gotten))
+								{
+									if (s_fieldComponents.ContainsKey(key) == false)
+									{
+										s_fieldComponents[key] = new List<Type>();
+									}
+									if (s_fieldComponents[key].Contains(gotten) == false)
+									{
+										s_fieldComponents[key].Add(gotten);
+									}
+								}
+							}
+						}
+					}
+					catch (ArgumentException)
+					{
+					}
+					last = next;
+					i += operandSize(op, il, i);
+				}
+			}
+		}
+		return s_fieldComponents;
+	}
+
+	private static int operandSize(OpCode op, byte[] il, int at)
+	{
+		switch (op.OperandType)
+		{
+			case OperandType.InlineNone:
+				return 0;
+			case OperandType.ShortInlineBrTarget:
+			case OperandType.ShortInlineI:
+			case OperandType.ShortInlineVar:
+				return 1;
+			case OperandType.InlineVar:
+				return 2;
+			case OperandType.InlineI8:
+			case OperandType.InlineR:
+				return 8;
+			case OperandType.InlineSwitch:
+				return 4 + 4 * BitConverter.ToInt32(il, at);
+			default:
+				return 4;
 		}
 	}
 }

@@ -37,6 +37,7 @@ public static partial class Program
 	/// </summary>
 	public static int Run(string serverAddress = null)
 	{
+		UI_PrefabLoader.Laid = layout;
 		registerScenes();
 		registerPrefabs();
 		registerCommon();
@@ -279,37 +280,24 @@ public static partial class Program
 	}
 
 	/// <summary>
-	/// Adds the component and gives its empty serialized fields what the scene holds: engine objects as the
-	/// prefab loader makes them, and for each of the game's own component types one object in the scene.
+	/// Adds the component and gives its empty serialized fields what the scene holds (UI_PrefabLoader.Add):
+	/// engine objects, and for each field of the game's own component types its own object, one object for
+	/// a type reached through its own Instance.
 	/// </summary>
 	static Component addComponent(GameObject obj, Type type, Dictionary<Type, Component> made)
 	{
-		Component component = obj.AddComponent(type);
-		made[type] = component;
-		if (typeof(MultiUIPopUpPanel).IsAssignableFrom(type) && obj.GetComponent<Canvas>() == null)
+		return UI_PrefabLoader.Add(obj, type, made);
+	}
+
+	/// <summary>
+	/// What the engine's editor set on each component once its fields are filled, for the objects the
+	/// start program builds and the pieces the prefab loader builds.
+	/// </summary>
+	static void layout(Component component)
+	{
+		if (component is MultiUIPopUpPanel && component.GetComponent<Canvas>() == null)
 		{
-			obj.AddComponent<Canvas>();
-		}
-		UI_PrefabLoader.FillFields(component);
-		for (Type t = type; t != null && t.Assembly == s_game; t = t.BaseType)
-		{
-			foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (field.IsInitOnly || field.IsNotSerialized || (field.IsPublic == false && field.IsDefined(typeof(SerializeField), true) == false))
-				{
-					continue;
-				}
-				Type fieldType = field.FieldType;
-				if (fieldType.Assembly != s_game || typeof(Component).IsAssignableFrom(fieldType) == false || fieldType.IsAbstract)
-				{
-					continue;
-				}
-				UnityEngine.Object value = field.GetValue(component) as UnityEngine.Object;
-				if (value == null)
-				{
-					field.SetValue(component, build(rootOf(obj), fieldType, made));
-				}
-			}
+			component.gameObject.AddComponent<Canvas>();
 		}
 		layoutCommon(component);
 		layoutCampaign(component);
@@ -319,17 +307,6 @@ public static partial class Program
 		layoutPvP(component);
 		layoutRooms(component);
 		layoutSocial(component);
-		return component;
-	}
-
-	static Transform rootOf(GameObject obj)
-	{
-		Transform t = obj.transform;
-		while (t.parent != null)
-		{
-			t = t.parent;
-		}
-		return t;
 	}
 
 	#endregion

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the operations whose rule the project holds as a GOP class;
 // each runs that rule on the server's copy of the player's data and answers with its result.
 // Payments (receipt checks, DonePayment) are answered unpaid: no store stands behind it.
+using System;
 using System.Collections.Generic;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
@@ -140,9 +141,21 @@ namespace StandInServer
             On<DonePaymentRequest>(r => new DonePaymentResponse(GameOPResultCode.PaymentError, new List<ItemDBEntity>(), false, 0, new Dictionary<string, PeriodBonusDBEntity>()));
         }
 
+        /// <summary>
+        /// Runs the rule on the server's copy of the player; a rule that throws fails with SystemError (as the
+        /// project's checks answer what throws in them), so its response carries the code.
+        /// </summary>
         private GameOPResultCode Run(GameOPBase gop)
         {
-            return gop.execute(Player);
+            try
+            {
+                return gop.execute(Player);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Server: " + gop.GetType().Name + " failed: " + e.Message);
+                return GameOPResultCode.SystemError;
+            }
         }
 
         private static GameOPResultCode Overall(IEnumerable<GameOPResultCode> results)

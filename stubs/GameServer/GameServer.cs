@@ -141,7 +141,7 @@ namespace StandInServer
                     }
                     catch (Exception e) when (!(e is IOException))
                     {
-                        // One operation that fails on the server is left unanswered; the
+                        // A request that can't be read or answered is left unanswered; the
                         // connection goes on.
                         Console.WriteLine("Server: operation " + code + " failed: " + e);
                     }

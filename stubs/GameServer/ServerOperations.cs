@@ -1,7 +1,7 @@
 // Stand-in for the game's server: its answers. VersionCheck, LogIn, GetServerStatus and GetAllData
 // answer from the settings and the player record; operations for which the project holds a rule
 // (a GOP class) run it on the server's copy of the player's data; any other operation is answered
-// with its response type, its result set to Success.
+// with its response type, its result set to Success; a rule that throws is answered with SystemError.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +11,7 @@ using Dorvimex.Core.Data;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Factory;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XData;
@@ -32,6 +33,8 @@ namespace StandInServer
         {
             m_settings = settings;
             LoadTables();
+            // The rules create the player's records through the data factory, set as the client sets it.
+            DataFactoryBase.setInstance(new ClientDataFactory());
             Player = JsonConvert.DeserializeObject<PlayerData>(File.ReadAllText(settings.PlayerFile));
             foreach (Type type in typeof(ResponseBase).Assembly.GetTypes())
             {
@@ -132,9 +135,25 @@ namespace StandInServer
             {
                 if (m_rules.TryGetValue(request.GetType(), out rule))
                 {
-                    return rule(request);
+                    try
+                    {
+                        return rule(request);
+                    }
+                    catch (Exception e)
+                    {
+                        // A rule that throws is answered with SystemError, as the project's checks answer
+                        // what throws in them, so the client's wait ends.
+                        Console.WriteLine("Server: operation " + request.GetType().Name + " failed: " + e);
+                        return Answer(request, GameOPResultCode.SystemError);
+                    }
                 }
             }
+            return Answer(request, GameOPResultCode.Success);
+        }
+
+        /// <summary>The response type of the request with its result set to the code.</summary>
+        private ResponseBase Answer(RequestBase request, GameOPResultCode result)
+        {
             ResponseBase response = NewResponse(request);
             if (response == null)
             {
@@ -145,7 +164,7 @@ namespace StandInServer
             {
                 if (field.FieldType == typeof(GameOPResultCode))
                 {
-                    field.SetValue(response, GameOPResultCode.Success);
+                    field.SetValue(response, result);
                 }
             }
             return response;

@@ -55,7 +55,7 @@ namespace UnityEngine
 
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
 
-        internal Transform root { get { return m_parent == null ? this : m_parent.root; } }
+        public Transform root { get { return m_parent == null ? this : m_parent.root; } }
 
         public int childCount { get { return m_children.Count; } }
 
