@@ -180,7 +180,7 @@ public static partial class Program
 	{
 		registerScene(SceneName.StartingSceneNew, "SUI_Manager_New", "UI_RealConfirmOnlyPopUp", "SUI_BindAccountToFBPopup", "UI_AccountFreezePopUp", "UI_RegulationPopUp", "SUI_LoginMethodPopup", "UI_BlackBackgroundController");
 		registerScene(SceneName.SceneLoading, "SceneLoadingSystem");
-		registerScene(SceneName.GameHall, "UI_MainUIManager", "UI_BlackBackgroundController");
+		registerScene(SceneName.GameHall, "UI_MainUIManager", "UI_BlackBackgroundController", "TutorialUIManager", "ChatCreat");
 		registerScene(SceneName.Real_NormalFight, "BattleContorller");
 		registerScene(SceneName.TutorialStartingScene, "TutorialStartingSceneController");
 		registerScene(SceneName.CoopDisconnect, "CoopDisconnectManager");
@@ -213,7 +213,7 @@ public static partial class Program
 		{
 			var made = new Dictionary<Type, Component>();
 			GameObject root = new GameObject("DontDestroy");
-			foreach (string name in new[] { "DontDestroy", "DataManager", "DorvimexAssetBundlePatcher_New", "CoroutineRunner", "AssetBundleCacheManager", "AudioManager", "CoopPhotonManager" })
+			foreach (string name in new[] { "DontDestroy", "DataManager", "DorvimexAssetBundlePatcher_New", "CoroutineRunner", "AssetBundleCacheManager", "AudioManager", "CoopPhotonManager", "CoopDelegateManager" })
 			{
 				addComponent(root, gameType(name), made);
 			}
@@ -228,6 +228,31 @@ public static partial class Program
 			Engine.RegisterPrefab("Panel/" + type, () => build(null, type, new Dictionary<Type, Component>()).gameObject);
 			Engine.RegisterPrefab("Popup/" + type, () => build(null, type, new Dictionary<Type, Component>()).gameObject);
 		}
+
+		// The pieces the code loads by "PrefabLoader/<name>", as the prefab loader builds them.
+		foreach (Type piece in s_game.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && t.IsAbstract == false && t.IsGenericTypeDefinition == false))
+		{
+			string name = piece.Name;
+			Engine.RegisterPrefab("PrefabLoader/" + name, () => UI_PrefabLoader.Build(name));
+		}
+	}
+
+	/// <summary>
+	/// A prefab of the path: the component's object with the objects inside it that no field names (those
+	/// reached through their own Instance), built as one prefab.
+	/// </summary>
+	static void registerPrefab(string path, string component, params string[] inside)
+	{
+		Engine.RegisterPrefab(path, () =>
+		{
+			var made = new Dictionary<Type, Component>();
+			Component root = build(null, gameType(component), made);
+			foreach (string other in inside)
+			{
+				build(root.transform, gameType(other), made);
+			}
+			return root.gameObject;
+		});
 	}
 
 	// Each part of the game adds, in its own file, the scenes and prefabs its screens load

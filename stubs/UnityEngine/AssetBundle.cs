@@ -1,10 +1,12 @@
 // Stand-in for the game engine's AssetBundle and WWW (UnityEngine). Bundle format: a plain folder named like the
 // bundle, e.g. "CSVData.unity3d/" holding "<Entity>.bytes" files (subfolders allowed). An asset is found by its
 // path inside the folder, its file name or its file name without extension (any case); a text asset holds the
-// file's bytes, other kinds are blank placeholders. WWW reads a local path, a file:// URL or an http(s) URL at once;
-// its assetBundle is the bundle folder at a local URL. LoadFromCacheOrDownload keeps a copy of a bundle folder
-// at a local URL in Application.persistentDataPath, with its version beside it ("<bundle>.version"), and copies it
-// again when the version asked differs; the CRC is not checked (a folder has none).
+// file's bytes; a prefab entry ("<name>.prefab", an empty file) is built by the prefab registered under its path
+// in the folder or its name (Engine.RegisterPrefab); other kinds are blank placeholders. WWW reads a local path, a
+// file:// URL or an http(s) URL at once; its assetBundle is the bundle folder at a local URL.
+// LoadFromCacheOrDownload keeps a copy of a bundle folder at a local URL in Application.persistentDataPath, with
+// its version beside it ("<bundle>.version"), and copies it again when the version asked differs; the CRC is not
+// checked (a folder has none).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,8 +61,18 @@ namespace UnityEngine
             if (m_assets.TryGetValue(key, out asset)) return asset;
             asset = type.IsAssignableFrom(typeof(TextAsset)) && (type == typeof(TextAsset) || !entry.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase))
                 ? new TextAsset(m_entries[entry]) { name = Path.GetFileNameWithoutExtension(entry) }
-                : Resources.Placeholder(Path.GetFileNameWithoutExtension(entry), type);
+                : Prefab(entry, type) ?? Resources.Placeholder(Path.GetFileNameWithoutExtension(entry), type);
             return m_assets[key] = asset;
+        }
+
+        // A prefab entry is what the start program registered (Engine.RegisterPrefab) under its path in the bundle or its name.
+        static Object Prefab(string entry, Type type)
+        {
+            if (!entry.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase) || !(type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))) return null;
+            GameObject prefab = Engine.BuildPrefab(entry) ?? Engine.BuildPrefab(Path.GetFileNameWithoutExtension(entry));
+            if (prefab == null) return null;
+            prefab.name = Path.GetFileNameWithoutExtension(entry);
+            return typeof(Component).IsAssignableFrom(type) ? (Object)prefab.GetComponent(type) : prefab;
         }
 
         public Object[] LoadAllAssets() { return m_entries.Keys.Select(k => LoadAsset(k)).ToArray(); }
