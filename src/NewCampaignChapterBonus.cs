@@ -17,8 +17,11 @@ public class NewCampaignChapterBonus : MonoBehaviour
 	public GameObject starShineEffect;
 	public float fillTime = 0.5f;
 
+	private CampaignChapterExcelEntity m_chapter;
+
 	public void setData(CampaignChapterExcelEntity chapter)
 	{
+		m_chapter = chapter;
 		PlayerData playerData = DataManager.Instance.GetPlayerData;
 		int star = 0;
 		foreach (StarDBEntity starData in playerData.starContainer.getChapterTable(chapter.episodeId, chapter.chapterId, playerData).Values)
@@ -34,6 +37,26 @@ public class NewCampaignChapterBonus : MonoBehaviour
 			}
 		}
 		setFill(star, totalStar);
+	}
+
+	/// <summary>
+	/// Claims the chapter's star milestones the stars reach; their items show in a pop-up, a claim
+	/// that gives nothing shows the rule's reason.
+	/// </summary>
+	public void onClick_ObtainBonus()
+	{
+		new ObtainChapterBonusInOneChapter_ClientRequest(m_chapter.ID, response =>
+		{
+			if (response.resultCode.IsGeneralSuccsess())
+			{
+				UI_ConfirmOnlyPopUp.Instance.Show("Campaign_ChapterBonusTitle", response.itemList);
+			}
+			else
+			{
+				TextAlertSystem.Instance.Show(response.resultCode, 1.5f);
+			}
+			setData(m_chapter);
+		}).DoGOP_SendRequest();
 	}
 
 	public void starShine()

@@ -24,6 +24,15 @@ public class SweepCampaignStage_ClientRequest : ClientRequestBaseClass<SweepCamp
 
     public void DoGOP_SendRequest()
     {
+        // GameOP
+        var gop = new SweepCampaignStageGOP(m_id, m_isUsingTicket, m_sweepCount);
+        gop.execute(DataManager.Instance.GetPlayerData);
+        if (!gop.result.IsGeneralSuccsess())
+        {
+            showGOP_result(gop);
+            return;
+        }
+
         // Request
         var request = new SweepCampaignRequest(m_id, m_isUsingTicket, m_sweepCount);
 
@@ -37,7 +46,7 @@ public class SweepCampaignStage_ClientRequest : ClientRequestBaseClass<SweepCamp
         {
             // update playerdata
             int gainGold = 0;
-            // This display list is computed but nothing reads it.
+            // The display list (the whole items the sweeps add) is what the caller's callback shows.
             var itemList = response.realItems.getDisplayItemList(DataManager.Instance.GetPlayerData);
             foreach (var item in response.realItems)
             {
@@ -61,6 +70,7 @@ public class SweepCampaignStage_ClientRequest : ClientRequestBaseClass<SweepCamp
                     gop.execute(DataManager.Instance.GetPlayerData);
                 }
             }
+            response.realItems = itemList;
 
             base.receiveServerResponseCallBack(response);
         }

@@ -1,0 +1,52 @@
+// Stand-in for the game's server: the campaign stages' operations beside the fight (sweep, quota refresh,
+// chapter bonus), each running the project's rule on the server's copy of the player and answering
+// with what the client reads.
+using System.Collections.Generic;
+using System.Linq;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Photon.Operations;
+using Dorvimex.Game.Utilities;
+
+namespace StandInServer
+{
+    public partial class ServerOperations
+    {
+        partial void AddStageRules()
+        {
+            On<SweepCampaignRequest>(r =>
+            {
+                GameOPResultCode result = Run(new SweepCampaignStageGOP(r.id, r.isUsingTicket, r.sweepCount));
+                var realItems = new List<DropAndSweepItemList>();
+                if (result.IsGeneralSuccsess())
+                {
+                    // Each sweep is one fight's drops and the sweep's own items, granted as the victory grants them.
+                    CampaignStageExcelEntity stage = CampaignStageExcelManager.Instance.GetDataByID(r.id);
+                    for (int i = 0; i < r.sweepCount; i++)
+                    {
+                        var items = new DropAndSweepItemList { dropItemList = stage.getRandomDropItems(), sweepItemList = stage.getRandomSweepItems() };
+                        foreach (ItemDBEntity item in items.dropItemList.Concat(items.sweepItemList))
+                        {
+                            Run(new GainItemGOP(item.itemId, item.quantity, item.quantityPoint));
+                        }
+                        realItems.Add(items);
+                    }
+                }
+                return new SweepCampaignResponse(result, r.id, realItems, new List<MerchantDBEntity>(), r.isUsingTicket, r.sweepCount,
+                    Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime, null);
+            });
+            On<RefreshCampaignStageQuotaRequest>(r =>
+            {
+                var gop = new RefreshCampaignStageQuotaGOP(r.id, r.targetCount);
+                return new RefreshCampaignStageQuotaResponse(Run(gop), gop.quotaData, gop.paidDiamond);
+            });
+            On<ObtainChapterBonusInOneChapterRequest>(r =>
+            {
+                var gop = new ObtainChapterBonusInOneChapterGOP(r.chapterId);
+                GameOPResultCode result = Run(gop);
+                return new ObtainChapterBonusInOneChapterResponse(result, r.chapterId,
+                    result.IsGeneralSuccsess() ? gop.allBonusRecordInThisTime : new List<ChapterBonusAqurieDBEntity>(),
+                    result.IsGeneralSuccsess() ? gop.itemList : new List<ItemDBEntity>());
+            });
+        }
+    }
+}
