@@ -1,0 +1,174 @@
+// Stand-in for the game's server: the shop's operations (gacha, merchants, gifts, roulette, guardian
+// chest, puzzle bonus). Each runs the project's rule (a GOP class) on the server's copy of the player
+// where the project holds one; a draw, which has none, is made from the gacha, match and item tables.
+using System;
+using System.Collections.Generic;
+using Dorvimex.Game.Factory;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Photon.Operations;
+using Dorvimex.Game.Utilities;
+
+namespace StandInServer
+{
+    public partial class ServerOperations
+    {
+        partial void AddShopRules()
+        {
+            On<BuyGachaRequest>(r => BuyGacha(r));
+            On<GetMerchantDataRequest>(r =>
+            {
+                var detail = new Dictionary<string, GameOPResultCode>();
+                var merchants = new Dictionary<string, MerchantDBEntity>();
+                foreach (string id in r.merchantIdList)
+                {
+                    var check = new CheckMerchantGOP(id, Player.synchronizedNowTime);
+                    detail[id] = Run(check);
+                    if (detail[id] == GameOPResultCode.MerchantNeedRefresh)
+                    {
+                        detail[id] = Run(new CreateOrRefreshMerchantGOP(id, Player.synchronizedNowTime));
+                    }
+                    MerchantDBEntity merchant;
+                    if (Player.merchantDictionary.TryGetValue(id, out merchant))
+                    {
+                        merchants[id] = merchant;
+                    }
+                }
+                return new GetMerchantDataResponse(detail, merchants);
+            });
+            On<BuyVIPGiftRequest>(r =>
+            {
+                GameOPResultCode result = Run(new BuyVIPGiftGOP(r.id));
+                VIPExcelEntity vip = VIPExcelManager.Instance.GetDataByID(r.id);
+                if (!result.IsGeneralSuccsess())
+                {
+                    return new BuyVIPGiftResponse(result, new ItemDBEntity(), new List<ItemDBEntity>());
+                }
+                return new BuyVIPGiftResponse(result, new ItemDBEntity(GameDefinitions.Instance.ITEM_DIAMOND_ID, vip.onSalePrice), vip.itemList);
+            });
+            On<RefreshGuardianChestRequest>(r =>
+            {
+                ChargeGuardianChests();
+                return new RefreshGuardianChestResponse(Player.guardianChestTable);
+            });
+            On<AquireGuardianChestRequest>(r => AquireGuardianChest(r));
+        }
+
+        /// <summary>
+        /// One purchase of a gacha: its price (or the alternative one, or nothing when the draw is
+        /// free), gachaTimes items drawn from its pools (the first-time pool on the first purchase)
+        /// and its draw record counted on.
+        /// </summary>
+        private BuyGachaResponse BuyGacha(BuyGachaRequest r)
+        {
+            // The mode check answers free or paid, first or not, with these four codes.
+            var mode = new CheckGachaModeGOP(r.gachaId, r.xopId);
+            GameOPResultCode modeResult = Run(mode);
+            if (modeResult != GameOPResultCode.GachaFreeNotExistWithAllowType && modeResult != GameOPResultCode.GachaBuyCountAllowTypeError
+                && modeResult != GameOPResultCode.GachaNotExistWithAllowType && modeResult != GameOPResultCode.GachaGachaAvalilableTimeError)
+            {
+                return new BuyGachaResponse(modeResult, new ItemDBEntity(), new List<ItemDBEntity>(), null, new List<ItemDBEntity>());
+            }
+            GachaTimeDBEntity record = mode.gachaDB;
+            GachaExcelEntity gacha = record.excelEntity;
+            bool isFree = mode.allowType == BuyGachaAllowType.IsFree;
+            ItemDBEntity price = r.isUsingAlternativePrice ? gacha.alternativePrice : gacha.gachaPrice;
+            var cost = new ItemDBEntity(price.itemId, isFree ? 0 : price.quantity);
+            if (cost.quantity > 0)
+            {
+                GameOPResultCode paid = Run(new DeleteItemGOP(cost.itemId, cost.quantity, true));
+                if (!paid.IsGeneralSuccsess())
+                {
+                    return new BuyGachaResponse(paid, cost, new List<ItemDBEntity>(), record, new List<ItemDBEntity>());
+                }
+            }
+            var items = new List<ItemDBEntity>();
+            for (int i = 0; i < gacha.gachaTimes; i++)
+            {
+                GachaItemExcelEntity drawn = gacha.getGachaItem(record.isFirstTime && i == 0 ? GachaGetType.First : GachaGetType.Normal, Player);
+                var item = new ItemDBEntity(drawn.itemDBEntity.itemId, drawn.itemDBEntity.quantity);
+                Run(new GainItemGOP(item.itemId, item.quantity));
+                items.Add(item);
+            }
+            if (isFree)
+            {
+                record.freeQuota -= 1;
+                record.freeCooldownTime = Player.synchronizedNowTime;
+            }
+            record.isFirstTime = false;
+            record.gachaCount += 1;
+            record.latestUpdateTime = Player.synchronizedNowTime;
+            return new BuyGachaResponse(GameOPResultCode.Success, cost, items, record, items);
+        }
+    
+
+        /// <summary>
+        /// Each chest group's record, charged by one chest for each recharge time (the group's,
+        /// affected by VIP) passed since its last charge, up to the VIP level's maximum; a new
+        /// record starts full.
+        /// </summary>
+        private void ChargeGuardianChests()
+        {
+            int max = Player.playerDBEntity.VIPLevelData.vipExcelData.guardianChestMaxCount;
+            foreach (GuardianChestGroupExcelEntity group in GuardianChestGroupExcelManager.Instance.GetList)
+            {
+                GuardianChestDBEntity chest;
+                if (!Player.guardianChestTable.TryGetValue(group.groupId, out chest))
+                {
+                    chest = DataFactoryBase.Instance.createGuardianChest(Player, group.groupId);
+                    chest.currentCount = max;
+                    Player.guardianChestTable.Add(group.groupId, chest);
+                }
+                TimeSpan recharge = group.getTimeSpanAffectByVIP(Player);
+                while (chest.currentCount < max && chest.previousChargeTime + recharge <= Player.synchronizedNowTime)
+                {
+                    chest.currentCount += 1;
+                    chest.previousChargeTime += recharge;
+                }
+                if (chest.currentCount >= max)
+                {
+                    chest.previousChargeTime = Player.synchronizedNowTime;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Opens one chest of a group at the step the player has reached: its items, each quantity
+        /// times a ratio drawn from the step's range.
+        /// </summary>
+        private AquireGuardianChestResponse AquireGuardianChest(AquireGuardianChestRequest r)
+        {
+            ChargeGuardianChests();
+            GuardianChestGroupExcelEntity group = GuardianChestGroupExcelManager.Instance.GetDataByID(r.groupId);
+            GuardianChestDBEntity chest;
+            Player.guardianChestTable.TryGetValue(r.groupId, out chest);
+            GuardianChestSubExcelEntity current = null;
+            GuardianChestSubExcelEntity next;
+            if (group != null)
+            {
+                group.getCurrentAndNextSubExcel(Player, out current, out next);
+            }
+            if (chest == null || current == null || current.subId != r.subId)
+            {
+                return new AquireGuardianChestResponse(GameOPResultCode.YouDoNotReachThisMissionYet, r.groupId, r.subId, 0, new List<ItemDBEntity>(), chest);
+            }
+            if (chest.currentCount <= 0)
+            {
+                return new AquireGuardianChestResponse(GameOPResultCode.Fail, r.groupId, r.subId, 0, new List<ItemDBEntity>(), chest);
+            }
+            if (chest.currentCount >= Player.playerDBEntity.VIPLevelData.vipExcelData.guardianChestMaxCount)
+            {
+                chest.previousChargeTime = Player.synchronizedNowTime;
+            }
+            chest.currentCount -= 1;
+            float ratio = current.gainItemRatio.GetRandom();
+            var items = new List<ItemDBEntity>();
+            foreach (ItemDBEntity item in current.gainItemList)
+            {
+                var gained = new ItemDBEntity(item.itemId, (int)Math.Floor(item.quantity * ratio));
+                Run(new GainItemGOP(gained.itemId, gained.quantity));
+                items.Add(gained);
+            }
+            return new AquireGuardianChestResponse(GameOPResultCode.Success, r.groupId, r.subId, 1, items, chest);
+        }
+    }
+}
