@@ -1,4 +1,5 @@
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -30,6 +31,20 @@ public class RankMember : MonoBehaviour
         txtGuild.text = record.guildName ?? string.Empty;
         txtValueName.text = leaderboard.getParam1Name;
         txtValue.text = record.comapreValue.ToString();
+    }
+
+    /// <summary>
+    /// A place of a leaderboard: the player and the value the board ranks on.
+    /// </summary>
+    public void init(int rank, PlayerDBEntity player, LeaderBoardType boardType)
+    {
+        txtRank.text = rank.ToString();
+        imgPlayerIcon.sprite = ImageLoader.LoadPlayerIcon(player.picName);
+        txtName.text = player.nickname;
+        txtLevel.text = player.levelData.level.ToString();
+        txtGuild.text = string.Empty;
+        txtValueName.text = PanelContentExcelManager.GetContentText("Ranking_" + boardType);
+        txtValue.text = player.getRankingValue(boardType).ToString();
     }
 
     public void init()

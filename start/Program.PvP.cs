@@ -15,6 +15,18 @@ public static partial class Program
 			fillSlots(pvp.uiOpponents, pvp.transform, GameDefinitions.Instance.ARENA_OPPONENT_POWER_BONUS_POINT.Count);
 			fillSlots(pvp.uiHeroes, pvp.transform, GameDefinitions.Instance.HEROES_PER_TEAM);
 		}
+		UI_SummitPVPPanel summit = component as UI_SummitPVPPanel;
+		if (summit != null)
+		{
+			// Three teams of the nine heroes; as many opponents as the arena's.
+			fillSlots(summit.heroTeamList, summit.transform, 3);
+			fillSlots(summit.uiOpponents, summit.transform, GameDefinitions.Instance.ARENA_OPPONENT_POWER_BONUS_POINT.Count);
+		}
+		NewToolTip_SummitPVPHeroTeam summitTeam = component as NewToolTip_SummitPVPHeroTeam;
+		if (summitTeam != null)
+		{
+			fillSlots(summitTeam.heroObjects, summitTeam.transform, GameDefinitions.Instance.HEROES_PER_TEAM);
+		}
 	}
 
 	/// <summary>Fills the list with count items of its own, each under the parent.</summary>

@@ -34,6 +34,10 @@ public class PvPJobsTests
 				foreach (var o in pvp.uiOpponents) Console.WriteLine("opp " + o.txtName.text + " " + o.txtExp.text + " " + o.txtPower.text);
 				pvp.uiOpponents[0].btnOnClick_Challenge(); hall.Frames(20);
 				Console.WriteLine("panel " + UI_MainUIManager.Instance.CurrentPanel + " alert " + TextAlertSystem.Instance.txtMessage.text);
+				UI_MainUIManager.Instance.GoBackPreviousConfig(); hall.Frames(5);
+				UI_MainPagePanel.Instance.onClickRanking(); hall.Frames(30);
+				foreach (Transform t in UI_RankingPanel.Instance.rankArea.transform) { var m = t.GetComponent<RankMember>(); Console.WriteLine("rank " + m.txtRank.text + " " + m.txtName.text + " " + m.txtValueName.text + " " + m.txtValue.text); }
+				Console.WriteLine("self " + UI_RankingPanel.Instance.selfData.txtRank.text + " " + UI_RankingPanel.Instance.selfData.txtName.text);
 				foreach (var a in new Action[] { () => UI_MainPagePanel.Instance.FarQuest_OnClick(), () => UI_MainPagePanel.Instance.onClickRaidBoss(), () => UI_MainPagePanel.Instance.onClickSummitPVP(), () => UI_MainPagePanel.Instance.onClickRanking(), () => UI_MainPagePanel.Instance.onClickGuild() })
 				{
 					UI_MainUIManager.Instance.GoBackPreviousConfig(); hall.Frames(5);

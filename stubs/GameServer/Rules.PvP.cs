@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Core.Data;
+using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
@@ -14,6 +15,7 @@ namespace StandInServer
     public partial class ServerOperations
     {
         private readonly List<ArenaRecordDBEntity> m_arenaRecords = new List<ArenaRecordDBEntity>();
+        private readonly List<SummitArenaRecordDBEntity> m_summitRecords = new List<SummitArenaRecordDBEntity>();
 
         partial void AddPvPRules()
         {
@@ -47,6 +49,82 @@ namespace StandInServer
                 new ItemDBEntity(GameDefinitions.Instance.ARENA_BUY_QUOTA_ITEM_ID, Player.playerDBEntity.getNextBuyArenaQuotaPrice())));
             On<ArenaRelaseCooldownRequest>(r => new ArenaRelaseCooldownResponse(Run(new ArenaRelaseCooldownGOP()), GameDefinitions.Instance.ARENA_OPPONENT_REFRESH_PRICE));
             On<ArenaStartFightRequest>(r => new ArenaStartFightResponse(Run(new ArenaFightGOP(r.youHeroTeam)), r.defenderData));
+
+            // Summit arena: the defence team is the nine heroes of most exp, as the hall makes it.
+            On<StartingHyperArenaRequest>(r =>
+            {
+                HeroTeamDBEntity team;
+                if (!Player.getHeroTeam(out team, HeroTeamType.HyperArenaDefense))
+                {
+                    if (Player.heroDictionary.Count < GameDefinitions.Instance.HEROES_PER_TEAM * 3)
+                    {
+                        return new StartingHyperArenaResponse(GameOPResultCode.HyperArenaRequestNineHeroes, Player.playerDBEntity, null, null);
+                    }
+                    team = new HeroTeamDBEntity { heroTeamName = "SummitPVPDefence", heroTeamType = HeroTeamType.HyperArenaDefense };
+                    foreach (HeroDBEntity hero in Player.heroDictionary.Values.OrderByDescending(h => h.exp).Take(GameDefinitions.Instance.HEROES_PER_TEAM * 3))
+                    {
+                        team.heroList.Add(hero.heroId, new SingleHeroFightData(hero.heroId, 100, 0));
+                    }
+                    Player.setHeroTeam(HeroTeamType.HyperArenaDefense, team);
+                }
+                Player.playerDBEntity.isHyperArena = true;
+                return new StartingHyperArenaResponse(GameOPResultCode.Success, Player.playerDBEntity, team, Talent());
+            });
+            On<GetHyperArenaOpponentRequest>(r =>
+            {
+                // The day's talent: level times 10, up to level times 100 held.
+                int level = Player.playerDBEntity.levelData.level;
+                ItemDBEntity talent = Talent();
+                if (Player.synchronizedNowTime - Player.playerDBEntity.hyperArenaRefreshTime > System.TimeSpan.FromDays(1))
+                {
+                    talent.quantity = System.Math.Min(talent.quantity + level * 10, System.Math.Max(talent.quantity, level * 100));
+                    Player.playerDBEntity.hyperArenaRefreshTime = Player.synchronizedNowTime;
+                }
+                List<AIPlayerExcelEntity> rows = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList;
+                var opponents = new List<PlayerArenaData>();
+                for (int i = 0; i < GameDefinitions.Instance.ARENA_OPPONENT_POWER_BONUS_POINT.Count && i < rows.Count; i++)
+                {
+                    opponents.Add(SummitOpponent(-(i + 1)));
+                }
+                return new GetHyperArenaOpponentResponse(Available(r.levelConstraintName), Player.playerDBEntity, opponents, m_summitRecords, talent.quantity);
+            });
+            On<HyperArenaStartFightRequest>(r => new HyperArenaStartFightResponse(Run(new HyperArenaFightGOP(r.youHeroTeam)), SummitOpponent(r.defenderData.playerKey)));
+
+            // Rankings: the player among the AI players, by the board's value.
+            On<GetLeaderBoardRequest>(r =>
+            {
+                List<PlayerDBEntity> players = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList
+                    .Select((row, i) => Opponent(row, -(i + 1), row.heroTeam, row.heroLevel, row.heroStar, row.heroRank).oriPlayerData).ToList();
+                players.Add(Player.playerDBEntity);
+                players = players.OrderByDescending(p => p.getRankingValue(r.leaderBoardType)).ToList();
+                var board = new List<DorvimexTuple<int, PlayerDBEntity>>();
+                for (int rank = System.Math.Max(r.from, 1); rank <= r.to && rank <= players.Count; rank++)
+                {
+                    board.Add(new DorvimexTuple<int, PlayerDBEntity>(rank, players[rank - 1]));
+                }
+                var own = new DorvimexTuple<int, PlayerDBEntity>(players.IndexOf(Player.playerDBEntity) + 1, Player.playerDBEntity);
+                return new GetLeaderBoardResponse(GameOPResultCode.Success, r.leaderBoardType, board, own, r.excelId, new Dictionary<int, DorvimexTuple<int, string>>());
+            });
+        }
+
+        /// <summary>The AI player of the key (-1 the table's first row) with its summit team.</summary>
+        private PlayerArenaData SummitOpponent(int key)
+        {
+            AIPlayerExcelEntity row = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList[-key - 1];
+            PlayerArenaData opponent = Opponent(row, key, row.summitHeroTeam, row.summitHeroLevel, row.summitHeroStar, row.summitHeroRank);
+            opponent.talentQuantity = row.level * 10;
+            return opponent;
+        }
+
+        /// <summary>The player's talent, an empty entry when there is none yet.</summary>
+        private ItemDBEntity Talent()
+        {
+            int id = GameDefinitions.Instance.ITEM_TALENT_ID;
+            if (!Player.itemDictionary.ContainsKey(id))
+            {
+                Player.itemDictionary.Add(id, new ItemDBEntity(id, 0, 0f));
+            }
+            return Player.itemDictionary[id];
         }
 
         private GameOPResultCode Available(string subSystem)
