@@ -138,6 +138,10 @@ namespace StandInServer
                         {
                             SendResponse(stream, operationId, response);
                         }
+                        foreach (EventBase raised in Operations.TakeEvents())
+                        {
+                            Send(stream, Protocol.Event, raised.Code, -operationId, raised.Serialize());
+                        }
                     }
                     catch (Exception e) when (!(e is IOException))
                     {
@@ -165,7 +169,12 @@ namespace StandInServer
 
         private void SendResponse(Stream stream, int operationId, ResponseBase response)
         {
-            string data = response.Serialize();
+            Send(stream, Protocol.OperationResponse, response.Code, operationId, response.Serialize());
+        }
+
+        /// <summary>A response or an event, in parts under the operation's id.</summary>
+        private void Send(Stream stream, byte kind, byte code, int operationId, string data)
+        {
             int partCount = Math.Max(1, (data.Length + PartLength - 1) / PartLength);
             for (int part = 0; part < partCount; part++)
             {
@@ -177,7 +186,7 @@ namespace StandInServer
                     { (byte)PhotonDataPartCollectorKey.Part, part },
                     { (byte)PhotonDataPartCollectorKey.IsLastPart, part == partCount - 1 },
                 };
-                Protocol.Write(stream, Protocol.OperationResponse, response.Code, parameters);
+                Protocol.Write(stream, kind, code, parameters);
             }
         }
     }

@@ -1,0 +1,268 @@
+// Stand-in for the game's server: the social operations (bonuses, mail, friends, invites, chat, settings).
+// Those whose rule the project holds (ChangePlayerPicGOP, GetDailyBonusGOP, LoginSevenDaysGetItemGOP) run it
+// on the server's copy of the player; the others are answered from the request, the player record, the
+// tables and what the server keeps beside the player (social.json: the other players, the friend lists,
+// the news and the gift codes).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Dorvimex.Core.Photon.Operations;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Photon.Operations;
+using Dorvimex.Game.Utilities;
+using Newtonsoft.Json;
+
+namespace StandInServer
+{
+    /// <summary>What the server keeps of the other players and the player's social lists.</summary>
+    public class SocialRecord
+    {
+        public List<PlayerDBEntity> players = new List<PlayerDBEntity>();
+        public List<int> friends = new List<int>();
+        public List<int> askers = new List<int>();
+        public List<int> asked = new List<int>();
+        public List<NewsDBEntity> news = new List<NewsDBEntity>();
+        public List<GiftCodeEntryDBEntity> giftCodes = new List<GiftCodeEntryDBEntity>();
+    }
+
+    public partial class ServerOperations
+    {
+        /// <summary>The other players, the friend lists, the news and the gift codes.</summary>
+        public SocialRecord Social = new SocialRecord();
+
+        private readonly Dictionary<ChatMessageType, QueueOfChatMessage> m_chat = new Dictionary<ChatMessageType, QueueOfChatMessage>();
+        private readonly List<EventBase> m_events = new List<EventBase>();
+
+        /// <summary>The events the last operations raised, handed to the connection once.</summary>
+        public List<EventBase> TakeEvents()
+        {
+            lock (m_events)
+            {
+                List<EventBase> events = new List<EventBase>(m_events);
+                m_events.Clear();
+                return events;
+            }
+        }
+
+        partial void AddSocialRules()
+        {
+            string socialFile = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(m_settings.PlayerFile)), "social.json");
+            if (File.Exists(socialFile))
+            {
+                Social = JsonConvert.DeserializeObject<SocialRecord>(File.ReadAllText(socialFile));
+            }
+
+            On<ChangePlayerPicRequest>(r => new ChangePlayerPicResponse(Run(new ChangePlayerPicGOP(r.picName, r.frameName))));
+            On<GetDailyBonusRequest>(r =>
+            {
+                GameOPResultCode result = Run(new GetDailyBonusGOP(r.year, r.month, r.dailyCount));
+                DailyBonusExcelEntity bonus = DailyBonusExcelManager.Instance.getDataByYMD(r.year, r.month, r.dailyCount);
+                return new GetDailyBonusResponse(result, bonus != null ? bonus.normalItem : null, bonus != null ? bonus.vipItem : null, new List<WeightedGiftDBEntity>());
+            });
+            On<LoginSevenDaysGetItemRequest>(r =>
+            {
+                var gop = new LoginSevenDaysGetItemGOP(r.day, Player.synchronizedNowTime);
+                GameOPResultCode result = Run(gop);
+                if (result.IsGeneralSuccsess())
+                {
+                    Player.playerDBEntity.loginSevenDays.Add(r.day);
+                }
+                return new LoginSevenDaysGetItemResponse(result, gop.gainItem, Player.playerDBEntity.loginSevenDays);
+            });
+
+            On<ReadMailDataRequest>(r =>
+            {
+                var gained = new List<ItemDBEntity>();
+                foreach (int key in r.mailKey)
+                {
+                    MailDBEntity mail;
+                    if (!Player.mailDictionary.TryGetValue(key, out mail))
+                    {
+                        return new ReadMailDataResponse(GameOPResultCode.NoMailFound, new List<ItemDBEntity>());
+                    }
+                    foreach (ItemDBEntity item in mail.giftItems)
+                    {
+                        Run(new GainItemGOP(item));
+                        gained.Add(item);
+                    }
+                    Player.mailDictionary.Remove(key);
+                }
+                return new ReadMailDataResponse(GameOPResultCode.Success, gained);
+            });
+
+            On<ChangeNickNameRequest>(r =>
+            {
+                PlayerDBEntity self = Player.playerDBEntity;
+                string nickname = r.nickname.Trim();
+                GameOPResultCode result = GameOPResultCode.Success;
+                if (nickname == string.Empty)
+                {
+                    result = GameOPResultCode.NewNicknameIsEmpty;
+                }
+                else if (r.changeNewNicknameCount != self.changeNickNameCount + 1)
+                {
+                    result = GameOPResultCode.ChangeNickNameCountNotMatch;
+                }
+                else if (Social.players.Any(p => p.nickname == nickname))
+                {
+                    result = GameOPResultCode.DuplicateNickname;
+                }
+                if (result == GameOPResultCode.Success)
+                {
+                    self.nickname = nickname;
+                    self.changeNickNameCount = r.changeNewNicknameCount;
+                }
+                return new ChangeNickNameResponse(result, new ItemDBEntity(GameDefinitions.Instance.ITEM_DIAMOND_ID, 0, 0f), self.nickname, self.changeNickNameCount);
+            });
+
+            On<AcceptInviterCodeRequest>(r =>
+            {
+                PlayerDBEntity self = Player.playerDBEntity;
+                int inviterKey = GiftCodeGenerator.Instace.getPlayerKeyFromInviteCode(r.inviteCode);
+                PlayerDBEntity inviter = OtherPlayer(inviterKey);
+                InviteGiftExcelEntity gift = InviteGiftExcelManager.Instance.GetDataByID(self.levelData.level);
+                GameOPResultCode result = GameOPResultCode.Success;
+                if (self.inviterKey != null)
+                {
+                    result = GameOPResultCode.YouAlreadyAcceptTheInviteCode;
+                }
+                else if (inviterKey == self.playerKey)
+                {
+                    result = GameOPResultCode.YouCannotInviteYourself;
+                }
+                else if (inviter == null)
+                {
+                    result = GameOPResultCode.InviterPlayerIsNotFound;
+                }
+                if (result != GameOPResultCode.Success)
+                {
+                    return new AcceptInviterCodeResponse(result, null, null, r.inviteCode, 0);
+                }
+                self.inviterKey = inviterKey;
+                inviter.inviterCount++;
+                ItemDBEntity giftItem = gift.initGift.First();
+                Run(new GainItemGOP(giftItem));
+                return new AcceptInviterCodeResponse(result, new PlayerPartialData(inviter), giftItem, r.inviteCode, inviterKey);
+            });
+
+            On<SearchPlayerRequest>(r =>
+            {
+                PlayerDBEntity found = Social.players.FirstOrDefault(p => p.nickname == r.playerName);
+                if (found == null)
+                {
+                    return new SearchPlayerResponse(GameOPResultCode.PlayerNotFound, null, AddFriendState.None, null, null, null);
+                }
+                AddFriendState state = Social.friends.Contains(found.playerKey) ? AddFriendState.Done
+                    : Social.askers.Contains(found.playerKey) ? AddFriendState.AskForAccept
+                    : found.inviterKey == Player.playerDBEntity.playerKey ? AddFriendState.Invite
+                    : AddFriendState.None;
+                return new SearchPlayerResponse(GameOPResultCode.Success, new PlayerPartialData(found), state, null, null, null);
+            });
+            On<GetPlayerListRequest>(r =>
+            {
+                IEnumerable<PlayerDBEntity> list =
+                    r.getPlayerListType == GetPlayerListType.FriendList ? Social.friends.Select(OtherPlayer)
+                    : r.getPlayerListType == GetPlayerListType.AcceptList ? Social.askers.Select(OtherPlayer)
+                    : Social.players.Where(p => p.inviterKey == Player.playerDBEntity.playerKey);
+                return new GetPlayerListResponse(GameOPResultCode.Success, r.getPlayerListType, list.Select(p => new PlayerPartialData(p)).ToList(), null);
+            });
+            On<AddFriendRequest>(r =>
+            {
+                GameOPResultCode result = OtherPlayer(r.playerKey) == null ? GameOPResultCode.PlayerNotFound
+                    : Social.friends.Contains(r.playerKey) ? GameOPResultCode.YouAreAlreadyFriends
+                    : GameOPResultCode.SuccessAddFriend;
+                if (result == GameOPResultCode.SuccessAddFriend && !Social.asked.Contains(r.playerKey))
+                {
+                    Social.asked.Add(r.playerKey);
+                }
+                return new AddFriendResponse(result);
+            });
+            On<AcceptFriendRequest>(r =>
+            {
+                GameOPResultCode result = !Social.askers.Contains(r.playerKey) ? GameOPResultCode.PlayerNotFound
+                    : Social.friends.Count >= Player.playerDBEntity.levelData.playerLevelData.maxFriendAmount ? GameOPResultCode.YouReachMaximumFriendAmount
+                    : GameOPResultCode.Success;
+                if (result == GameOPResultCode.Success)
+                {
+                    Social.askers.Remove(r.playerKey);
+                    Social.friends.Add(r.playerKey);
+                }
+                return new AcceptFriendResponse(result);
+            });
+            On<DeclineFriendRequest>(r =>
+            {
+                foreach (int key in r.playerKey)
+                {
+                    Social.askers.Remove(key);
+                    Social.friends.Remove(key);
+                }
+                return new DeclineFriendResponse(GameOPResultCode.Success);
+            });
+
+            On<JoinChatRoomsRequest>(r => new JoinChatRoomsResponse(GameOPResultCode.Success, m_chat));
+            On<SendChatMessageRequest>(r =>
+            {
+                PlayerDBEntity self = Player.playerDBEntity;
+                ChatMessage message = r.chatMessage;
+                ItemDBEntity cost = new ItemDBEntity(GameDefinitions.Instance.ITEM_DIAMOND_ID, 0, 0f);
+                if (message.chatMessageType == ChatMessageType.ServerWide)
+                {
+                    if (self.serverWideChatTimes >= GameDefinitions.Instance.FREE_SERVER_WIDE_CHAT_COUNT)
+                    {
+                        cost.quantity = GameDefinitions.Instance.SERVER_WIDE_CHAT_DIAMOND_COST;
+                        GameOPResultCode paid = Run(new DeleteItemGOP(cost.itemId, cost.quantity));
+                        if (!paid.IsGeneralSuccsess())
+                        {
+                            return new SendChatMessageResponse(paid, cost, self.serverWideChatTimes);
+                        }
+                    }
+                    self.serverWideChatTimes++;
+                }
+                message.senderKey = self.playerKey;
+                message.messageTime = Player.synchronizedNowTime;
+                if (message.chatMessageType != ChatMessageType.WhisperSend)
+                {
+                    message.targetPlayerData = new PlayerPartialData(self);
+                }
+                QueueOfChatMessage kept;
+                if (!m_chat.TryGetValue(message.chatMessageType, out kept))
+                {
+                    m_chat[message.chatMessageType] = kept = new QueueOfChatMessage();
+                }
+                kept.list.Add(message);
+                lock (m_events)
+                {
+                    m_events.Add(new SendChatMessageEvent(message));
+                }
+                return new SendChatMessageResponse(GameOPResultCode.Success, cost, self.serverWideChatTimes);
+            });
+
+            On<GetNewsRequest>(r => new GetNewsResponse(GameOPResultCode.Success,
+                Social.news.Where(n => n.serverKeyList.Contains(Player.playerDBEntity.serverId)).OrderBy(n => n.sequence).ToList()));
+            On<AcceptGiftCodeRequest>(r =>
+            {
+                GiftCodeEntryDBEntity entry = Social.giftCodes.FirstOrDefault(g => g.code == r.giftCode);
+                if (entry == null)
+                {
+                    return new AcceptGiftCodeResponse(GameOPResultCode.ThisGiftCodeIsNotExist, null, null);
+                }
+                if (entry.takenPlayerKey != null)
+                {
+                    return new AcceptGiftCodeResponse(GameOPResultCode.ThisGiftCodeIsTakenBySomeone, entry.category, entry);
+                }
+                entry.takenPlayerKey = Player.playerDBEntity.playerKey;
+                foreach (ItemDBEntity item in entry.category.itemList)
+                {
+                    Run(new GainItemGOP(item));
+                }
+                return new AcceptGiftCodeResponse(GameOPResultCode.Success, entry.category, entry);
+            });
+        }
+
+        private PlayerDBEntity OtherPlayer(int playerKey)
+        {
+            return Social.players.FirstOrDefault(p => p.playerKey == playerKey);
+        }
+    }
+}
