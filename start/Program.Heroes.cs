@@ -38,6 +38,19 @@ public static partial class Program
 			skills.RequireVIPLevelContentName = "HeroSkill_RequireVIPLevel";
 		}
 
+		// The item list's tabs, by the names its TabButton_OnClick takes.
+		UI_ItemListSubPanel items = component as UI_ItemListSubPanel;
+		if (items != null && items.TabSwitcherInstance.ButtonList.Count == 0)
+		{
+			foreach (string name in new[] { "All", "Equipment", "HeroSoulGem", "Consumable" })
+			{
+				TabButton button = newPart<TabButton>(items.TabSwitcherInstance.transform);
+				button.Parameter = name;
+				button.Tab_Switcher = items.TabSwitcherInstance;
+				items.TabSwitcherInstance.ButtonList.Add(button);
+			}
+		}
+
 		// One slot per gear of a rank, as the rank table lists them.
 		EquipmentHandler equipment = component as EquipmentHandler;
 		if (equipment != null && equipment.equipList.Count == 0)

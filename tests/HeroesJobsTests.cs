@@ -1,33 +1,204 @@
-using System;
 using System.Linq;
 using Dorvimex.Game.Entity;
-using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>
+/// The heroes' jobs from the hall: hero list and detail, star, rank, gear, exp, skills, leader,
+/// decoration, items.
+/// </summary>
 [Collection("Engine")]
 public class HeroesJobsTests
 {
-	readonly ITestOutputHelper output;
-	public HeroesJobsTests(ITestOutputHelper output) { this.output = output; }
+	static UI_HeroDetailPanel openHero(Hall hall, int heroId)
+	{
+		UI_MainPagePanel.Instance.OnClickHeroList();
+		hall.Frames(5);
+		UI_HeroListPanel.Instance.heroGrid.GetComponentsInChildren<RealHeroObject>().First(h => h.hero.heroId == heroId).onClick();
+		hall.Frames(5);
+		return UI_HeroDetailPanel.Instance;
+	}
 
-	void step(string name, Action a) { try { a(); output.WriteLine("ok " + name); } catch (Exception e) { output.WriteLine("FAIL " + name + ": " + string.Join("\n", e.ToString().Split('\n').Take(7))); } }
+	static void confirm(Hall hall)
+	{
+		hall.Frames(2);
+		UI_YesOrNoPopUp.Instance.Confirm_OnClick();
+		hall.Frames(40);
+	}
 
 	[Fact]
-	public void Explore()
+	public void HeroListOpensAHerosDetailAndStepsToTheNextHero()
 	{
 		using (var hall = new Hall())
 		{
-			step("list", () => { UI_MainPagePanel.Instance.OnClickHeroList(); hall.Frames(5); output.WriteLine("heroes " + UI_HeroListPanel.Instance.heroGrid.transform.childCount); });
-			step("detail", () => { UI_HeroListPanel.Instance.heroGrid.transform.GetChild(0).GetComponent<RealHeroObject>().onClick(); hall.Frames(5); output.WriteLine("hero " + UI_HeroDetailPanel.Instance.CurrentHero.heroId + " " + UI_HeroDetailPanel.Instance.Name.text); });
-			step("starErr", () => { var d = UI_HeroDetailPanel.Instance; output.WriteLine("cur " + d.CurrentHero.heroId); d.Evolution_OnClick(); hall.Frames(3); output.WriteLine("alert " + TextAlertSystem.Instance.txtMessage.text + " yesno " + UI_YesOrNoPopUp.Instance.m_isShow); });
-			step("next", () => { UI_HeroDetailPanel.Instance.NextHeroButton_OnClick(); hall.Frames(5); output.WriteLine("hero " + UI_HeroDetailPanel.Instance.CurrentHero.heroId); });
-			step("star", () => { var d = UI_HeroDetailPanel.Instance; while (d.CurrentHero.heroId != 1) d.NextHeroButton_OnClick(); d.Evolution_OnClick(); hall.Frames(2); UI_YesOrNoPopUp.Instance.Confirm_OnClick(); hall.Frames(40); output.WriteLine("star " + hall.ClientPlayer.heroDictionary[1].star + "/" + hall.ServerPlayer.heroDictionary[1].star + " text " + d.StarUpButtonText.text + " alert " + TextAlertSystem.Instance.txtMessage.text); });
-			step("skill", () => { var d = UI_HeroDetailPanel.Instance; d.ShowSubPanel_OnClick(d.skillTabButton); hall.Frames(3); output.WriteLine("skill " + d.skillSubPanel.IsActive); });
-			step("feed", () => { var d = UI_HeroDetailPanel.Instance; d.onClickFeedExp(); hall.Frames(3); var f = UI_FeedExpPopUp.Instance; f.onClickPlusLevel(); hall.Frames(2); f.onClickConfirm(); hall.Frames(40); output.WriteLine("exp " + hall.ClientPlayer.heroDictionary[1].exp + "/" + hall.ServerPlayer.heroDictionary[1].exp); });
-			step("equipAll", () => { var d = UI_HeroDetailPanel.Instance; d.EquipAll_OnClick(); hall.Frames(2); UI_YesOrNoPopUp.Instance.Confirm_OnClick(); hall.Frames(40); output.WriteLine("equip " + hall.ClientPlayer.heroDictionary[1].equipDict.Count + "/" + hall.ServerPlayer.heroDictionary[1].equipDict.Count + " alert " + TextAlertSystem.Instance.txtMessage.text); });
-			step("rank", () => { var d = UI_HeroDetailPanel.Instance; d.RankUp_OnClick(); hall.Frames(2); UI_YesOrNoPopUp.Instance.Confirm_OnClick(); hall.Frames(40); output.WriteLine("rank " + hall.ClientPlayer.heroDictionary[1].rank + "/" + hall.ServerPlayer.heroDictionary[1].rank + " alert " + TextAlertSystem.Instance.txtMessage.text); });
-			step("leader", () => { var d = UI_HeroDetailPanel.Instance; d.onClickSetLeader(); hall.Frames(40); output.WriteLine("leader " + hall.ClientPlayer.playerDBEntity.LeaderHeroId + "/" + hall.ServerPlayer.playerDBEntity.LeaderHeroId + " " + d.leaderText.text); });
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			Assert.Equal(9, UI_HeroListPanel.Instance.heroGrid.GetComponentsInChildren<RealHeroObject>().Length);
+			Assert.Equal("Knight", detail.Name.text);
+			Assert.NotEmpty(detail.attrSubPanel.grid.GetComponentsInChildren<AttributeObject>());
+
+			detail.NextHeroButton_OnClick();
+			hall.Frames(3);
+			Assert.NotEqual(1, detail.CurrentHero.heroId);
+			detail.PreviousHeroButton_OnClick();
+			hall.Frames(3);
+			Assert.Equal(1, detail.CurrentHero.heroId);
+		}
+	}
+
+	[Fact]
+	public void StarUpSpendsSoulGemsOnBothCopies()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			Assert.Equal("Star up", detail.StarUpButtonText.text);
+			detail.Evolution_OnClick();
+			confirm(hall);
+
+			Assert.Equal(2, hall.ClientPlayer.heroDictionary[1].star);
+			Assert.Equal(2, hall.ServerPlayer.heroDictionary[1].star);
+			Assert.Equal(30, hall.ClientPlayer.getItemQuantity(4001));
+			Assert.Equal(30, hall.ServerPlayer.getItemQuantity(4001));
+		}
+	}
+
+	[Fact]
+	public void StarUpWithTooFewSoulGemsShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 2);
+			detail.Evolution_OnClick();
+			hall.Frames(2);
+
+			Assert.False(UI_YesOrNoPopUp.Instance.m_isShow);
+			Assert.Equal("Not enough items", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(1, hall.ServerPlayer.heroDictionary[2].star);
+		}
+	}
+
+	[Fact]
+	public void EquipAllThenRankUp()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.EquipAll_OnClick();
+			confirm(hall);
+			Assert.Equal(6, hall.ServerPlayer.heroDictionary[1].equipDict.Count);
+			Assert.Equal(2, hall.ClientPlayer.getItemQuantity(2001));
+			Assert.Equal(2, hall.ServerPlayer.getItemQuantity(2001));
+
+			detail.RankUp_OnClick();
+			confirm(hall);
+			Assert.Equal(2, hall.ClientPlayer.heroDictionary[1].rank);
+			Assert.Equal(2, hall.ServerPlayer.heroDictionary[1].rank);
+		}
+	}
+
+	[Fact]
+	public void FeedExpRaisesTheHerosLevel()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.onClickFeedExp();
+			hall.Frames(3);
+			UI_FeedExpPopUp.Instance.onClickPlusLevel();
+			hall.Frames(2);
+			UI_FeedExpPopUp.Instance.onClickConfirm();
+			hall.Frames(40);
+
+			Assert.Equal(3, hall.ClientPlayer.heroDictionary[1].levelData.level);
+			Assert.Equal(hall.ClientPlayer.heroDictionary[1].exp, hall.ServerPlayer.heroDictionary[1].exp);
+			Assert.Equal(hall.ClientPlayer.getItemQuantity(5), hall.ServerPlayer.getItemQuantity(5));
+			Assert.True(hall.ServerPlayer.getItemQuantity(5) < 20);
+		}
+	}
+
+	[Fact]
+	public void SkillTabRaisesASkillLevel()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.ShowSubPanel_OnClick(detail.skillTabButton);
+			hall.Frames(3);
+			Assert.True(detail.skillSubPanel.IsActive);
+			HeroDetailPanel_SkillUp_SItem[] skills = detail.skillSubPanel.Grid.GetComponentsInChildren<HeroDetailPanel_SkillUp_SItem>();
+			Assert.Equal(2, skills.Length);
+			skills[0].OnClick_SkillUp();
+			hall.Frames(40);
+
+			Assert.Equal(2, hall.ClientPlayer.heroDictionary[1].skillDict[101].level);
+			Assert.Equal(2, hall.ServerPlayer.heroDictionary[1].skillDict[101].level);
+			Assert.Equal(hall.ClientPlayer.getItemQuantity(1), hall.ServerPlayer.getItemQuantity(1));
+		}
+	}
+
+	[Fact]
+	public void SetLeader()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 3);
+			detail.onClickSetLeader();
+			hall.Frames(40);
+
+			Assert.Equal(3, hall.ClientPlayer.playerDBEntity.LeaderHeroId);
+			Assert.Equal(3, hall.ServerPlayer.playerDBEntity.LeaderHeroId);
+			Assert.Equal("Leader", detail.leaderText.text);
+		}
+	}
+
+	[Fact]
+	public void DecorationChangesTheBackgroundAndThePlayerIcon()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickDecoration();
+			hall.Frames(3);
+			UI_ChangeDecorationPopup popup = UI_ChangeDecorationPopup.Instance;
+			popup.onClick_Tab("Main_BG");
+			hall.Frames(2);
+			popup.decorationGrid.GetComponentsInChildren<Decoration_SItem>().First(d => d.decoration.decorationId == 3).onClick();
+			hall.Frames(40);
+			popup.onClick_Tab("PlayerIcon");
+			hall.Frames(2);
+			popup.decorationGrid.GetComponentsInChildren<Decoration_SItem>().First(d => d.decoration.decorationId == 6).onClick();
+			hall.Frames(40);
+
+			Assert.Equal(3, hall.ClientPlayer.playerDBEntity.decorationBackground);
+			Assert.Equal(3, hall.ServerPlayer.playerDBEntity.decorationBackground);
+			Assert.Equal("shero2", hall.ClientPlayer.playerDBEntity.picName);
+			Assert.Equal("shero2", hall.ServerPlayer.playerDBEntity.picName);
+		}
+	}
+
+	[Fact]
+	public void ItemListSellsAnEquipment()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.OnClickItemList();
+			hall.Frames(5);
+			UI_ItemListSubPanel list = UI_ItemListPanel.Instance.subPanel;
+			list.TabSwitcherInstance.ButtonList[1].Button_OnClick();
+			hall.Frames(3);
+			list.Grid.GetComponentsInChildren<ItemObject>().Single().OnClick();
+			hall.Frames(3);
+			UI_ItemListSubPanel_ItemDetail detail = UI_ItemListPanel.Instance.itemDetalSubPanel;
+			Assert.Equal("8", detail.ItemQuantity.text);
+			detail.SellButton_OnClick();
+			hall.Frames(2);
+			UI_ItemSellPopUp.Instance.onClick_ChangeQuantity(1);
+			Assert.Equal("100", UI_ItemSellPopUp.Instance.txtTotalGold.text);
+			UI_ItemSellPopUp.Instance.onClick_Sell();
+			hall.Frames(40);
+
+			Assert.Equal(6, hall.ClientPlayer.getItemQuantity(2001));
+			Assert.Equal(6, hall.ServerPlayer.getItemQuantity(2001));
+			Assert.Equal(25100, hall.ServerPlayer.getItemQuantity(1));
+			Assert.Equal("6", detail.ItemQuantity.text);
 		}
 	}
 }
