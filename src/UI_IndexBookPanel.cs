@@ -42,6 +42,10 @@ public class UI_IndexBookPanel : UI_RefreshScrollView_TabPanel<UI_IndexBookPanel
     {
         get
         {
+            if (m_instance == null)
+            {
+                m_instance = UI_MainUIManager.Instance.tryGetInstance<UI_IndexBookPanel>();
+            }
             return m_instance;
         }
     }

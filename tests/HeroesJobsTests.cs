@@ -201,4 +201,70 @@ public class HeroesJobsTests
 			Assert.Equal("6", detail.ItemQuantity.text);
 		}
 	}
+
+	[Fact]
+	public void ItemListUsesAPlayerConsumableAndShowsAnEquipmentsDetail()
+	{
+		using (var hall = new Hall())
+		{
+			float energy = hall.ServerPlayer.playerDBEntity.currentEnergy;
+			UI_MainPagePanel.Instance.OnClickItemList();
+			hall.Frames(5);
+			UI_ItemListSubPanel list = UI_ItemListPanel.Instance.subPanel;
+			UI_ItemListSubPanel_ItemDetail detail = UI_ItemListPanel.Instance.itemDetalSubPanel;
+			list.TabSwitcherInstance.ButtonList[3].Button_OnClick();
+			hall.Frames(3);
+			list.Grid.GetComponentsInChildren<ItemObject>().First(i => i.item.itemId == 10).OnClick();
+			hall.Frames(3);
+			Assert.True(detail.UseButton.activeSelf);
+			detail.UseButton_OnClick();
+			hall.Frames(3);
+			UI_ItemUseMultiPopUp.Instance.onClick_Use();
+			hall.Frames(40);
+
+			Assert.Equal(2, hall.ClientPlayer.getItemQuantity(10));
+			Assert.Equal(2, hall.ServerPlayer.getItemQuantity(10));
+			Assert.True(hall.ServerPlayer.playerDBEntity.currentEnergy >= energy + 30);
+
+			list.TabSwitcherInstance.ButtonList[1].Button_OnClick();
+			hall.Frames(3);
+			list.Grid.GetComponentsInChildren<ItemObject>().Single().OnClick();
+			hall.Frames(3);
+			detail.DetailButton_OnClick();
+			hall.Frames(3);
+			Assert.True(UI_ItemDetailPopUp.Instance.m_isShow);
+			Assert.Contains("Iron Sword", UI_ItemDetailPopUp.Instance.txtName.text);
+		}
+	}
+
+	[Fact]
+	public void MainCharactersDialogueAndItsBubbleLeadToTheHeroList()
+	{
+		using (var hall = new Hall())
+		{
+			hall.Frames(3);
+			UI_MainPagePanel main = UI_MainPagePanel.Instance;
+			main.OnCharacterClick();
+			hall.Frames(1);
+			Assert.Equal("Your heroes are waiting.", main.chaBubbleText.text);
+			main.OnBubbleClick();
+			hall.Frames(5);
+			Assert.True(UI_HeroListPanel.Instance.m_isShow);
+		}
+	}
+
+	[Fact]
+	public void IndexBookOpensAndShowsAnEntry()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickIndexBook();
+			hall.Frames(5);
+			Assert.Equal(10, UI_IndexBookPanel.Instance.itemArea.childCount);
+			UI_IndexBookPanel.Instance.onClickItem();
+			hall.Frames(3);
+			Assert.True(UI_EquipmentPopUp.Instance.m_isShow);
+			Assert.Contains("Gold", UI_EquipmentPopUp.Instance.txtName.text);
+		}
+	}
 }
