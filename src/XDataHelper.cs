@@ -48,6 +48,18 @@ public static class XDataHelper
 		{
 			return;
 		}
+		addToManagers(data);
+		if (data.serverGiftRecordTable != null)
+		{
+			DataManager.Instance.serverGiftRecordTable = data.serverGiftRecordTable;
+		}
+	}
+
+	/// <summary>
+	/// Adds each list of the snapshot to its manager; a row replaces the one with its id.
+	/// </summary>
+	public static void addToManagers(XWholeDatas data)
+	{
 		add(XOperationBaseManager.Instance, data.xOperationBaseList);
 		add(DataWithIDManager<XOperation_Ratio, int>.Instance, data.xOprationRatioList);
 		add(XOperation_ItemDropManager.Instance, data.xOperationItemDropList);
@@ -67,10 +79,6 @@ public static class XDataHelper
 		add(XOperation_PuzzleParamManager.Instance, data.xOperation_PuzzleParamList);
 		add(XOperation_WeightedGiftManager.Instance, data.xOperationWeightedGiftActList);
 		add(XOperation_RaidBossManager.Instance, data.xOperationRaidBossList);
-		if (data.serverGiftRecordTable != null)
-		{
-			DataManager.Instance.serverGiftRecordTable = data.serverGiftRecordTable;
-		}
 	}
 
 	static void add<T>(DataWithIDManager<T, int> manager, List<T> list) where T : DataWithID<int>

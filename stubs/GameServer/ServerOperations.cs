@@ -25,6 +25,7 @@ namespace StandInServer
         private readonly ServerSettings m_settings;
         private readonly Dictionary<Type, Func<RequestBase, ResponseBase>> m_rules = new Dictionary<Type, Func<RequestBase, ResponseBase>>();
         private readonly Dictionary<byte, Type> m_responseTypes = new Dictionary<byte, Type>();
+        private readonly XWholeDatas m_events;
 
         /// <summary>The server's copy of the one player's data.</summary>
         public readonly PlayerData Player;
@@ -36,6 +37,8 @@ namespace StandInServer
             // The rules create the player's records through the data factory, set as the client sets it.
             DataFactoryBase.setInstance(new ClientDataFactory());
             Player = JsonConvert.DeserializeObject<PlayerData>(File.ReadAllText(settings.PlayerFile));
+            Player.missionController.reAddAllRecord();
+            m_events = JsonConvert.DeserializeObject<XWholeDatas>(File.ReadAllText(settings.EventsFile));
             foreach (Type type in typeof(ResponseBase).Assembly.GetTypes())
             {
                 if (!type.IsAbstract && !type.IsGenericTypeDefinition && typeof(ResponseBase).IsAssignableFrom(type))
@@ -60,7 +63,19 @@ namespace StandInServer
             });
             On<GetServerStatusRequest>(r => new GetServerStatusResponse(GameOPResultCode.Success, m_settings.Servers));
             On<LogInRequest>(r => new LogInResponse(GameOPResultCode.Success, Player.memberDBEntity, string.Empty));
-            On<GetAllDataRequest>(r => new GetAllDataResponse(Player, r.ignoreDataType, new XWholeDatas(), new Dictionary<PlayerPartialData, HeroDBEntity>()));
+            On<GetAllDataRequest>(r =>
+            {
+                LogIn();
+                XWholeDatas events = Events();
+                events.getAllByNotIgnore(Player.playerDBEntity.serverId, r.ignoreDataType);
+                return new GetAllDataResponse(Player, r.ignoreDataType, events, new Dictionary<PlayerPartialData, HeroDBEntity>());
+            });
+            On<GetXDataRequest>(r =>
+            {
+                XWholeDatas events = Events();
+                events.getAllByInclude(Player.playerDBEntity.serverId, r.includeTypes);
+                return new GetXDataResponse(events);
+            });
             AddGameRules();
             AddCommonRules();
             AddCampaignRules();
@@ -70,6 +85,37 @@ namespace StandInServer
             AddPvPRules();
             AddRoomRules();
             AddSocialRules();
+        }
+
+        /// <summary>
+        /// What the server does for the player at login where the project holds the rule: it gives its clock,
+        /// stocks the merchants whose stock is due (CheckMerchantGOP, CreateOrRefreshMerchantGOP) and opens
+        /// the missions now open to the player.
+        /// </summary>
+        private void LogIn()
+        {
+            Player.serverTime = DateTime.Now;
+            foreach (MerchantExcelEntity merchant in DataWithIDManager<MerchantExcelEntity, string>.Instance.GetList)
+            {
+                if (Run(new CheckMerchantGOP(merchant.id, Player.synchronizedNowTime)) == GameOPResultCode.MerchantNeedRefresh)
+                {
+                    Run(new CreateOrRefreshMerchantGOP(merchant.id, Player.synchronizedNowTime));
+                }
+            }
+            Player.missionController.recheckAllMission(Player);
+        }
+
+        /// <summary>
+        /// The server's events (the events file) put in the event managers, which the rules and
+        /// XWholeDatas read, and an empty snapshot that takes the events from there, with the server's
+        /// gift records.
+        /// </summary>
+        private XWholeDatas Events()
+        {
+            XDataHelper.addToManagers(m_events);
+            var events = new XWholeDatas();
+            events.setServerRecord(m_events.serverGiftRecordTable);
+            return events;
         }
 
         /// <summary>

@@ -10,6 +10,8 @@ namespace StandInServer
     {
         public int Port = 5055;
         public string PlayerFile = "player.json";
+        /// <summary>The server's events (XWholeDatas lists as JSON).</summary>
+        public string EventsFile = "events.json";
         /// <summary>The version the server accepts; null accepts the client's own.</summary>
         public Version Version;
         public Dictionary<int, ServerStatus> Servers = new Dictionary<int, ServerStatus>();
@@ -32,6 +34,7 @@ namespace StandInServer
                 {
                     case "port": settings.Port = int.Parse(value); break;
                     case "player": settings.PlayerFile = Path.Combine(dir, value); break;
+                    case "events": settings.EventsFile = Path.Combine(dir, value); break;
                     case "version": settings.Version = value.Length == 0 ? null : new Version(value); break;
                     case "servers":
                         foreach (string pair in value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
