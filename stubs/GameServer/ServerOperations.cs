@@ -25,7 +25,7 @@ namespace StandInServer
         private readonly ServerSettings m_settings;
         private readonly Dictionary<Type, Func<RequestBase, ResponseBase>> m_rules = new Dictionary<Type, Func<RequestBase, ResponseBase>>();
         private readonly Dictionary<byte, Type> m_responseTypes = new Dictionary<byte, Type>();
-        private readonly XWholeDatas m_events;
+        private readonly XWholeDatas m_xOperations;
 
         /// <summary>The server's copy of the one player's data.</summary>
         public readonly PlayerData Player;
@@ -38,7 +38,7 @@ namespace StandInServer
             DataFactoryBase.setInstance(new ClientDataFactory());
             Player = JsonConvert.DeserializeObject<PlayerData>(File.ReadAllText(settings.PlayerFile));
             Player.missionController.reAddAllRecord();
-            m_events = JsonConvert.DeserializeObject<XWholeDatas>(File.ReadAllText(settings.EventsFile));
+            m_xOperations = JsonConvert.DeserializeObject<XWholeDatas>(File.ReadAllText(settings.EventsFile));
             foreach (Type type in typeof(ResponseBase).Assembly.GetTypes())
             {
                 if (!type.IsAbstract && !type.IsGenericTypeDefinition && typeof(ResponseBase).IsAssignableFrom(type))
@@ -112,9 +112,9 @@ namespace StandInServer
         /// </summary>
         private XWholeDatas Events()
         {
-            XDataHelper.addToManagers(m_events);
+            XDataHelper.addToManagers(m_xOperations);
             var events = new XWholeDatas();
-            events.setServerRecord(m_events.serverGiftRecordTable);
+            events.setServerRecord(m_xOperations.serverGiftRecordTable);
             return events;
         }
 
