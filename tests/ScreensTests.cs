@@ -37,7 +37,7 @@ public class ScreensTests
         TextAlertSystem.Instance.Show(GameOPResultCode.EnergyIsNotEnough, 1f, "5");
         Assert.Equal("Not enough energy: 5 more needed", TextAlertSystem.Instance.txtMessage.text);
         TextAlertSystem.Instance.Show(GameOPResultCode.CampaignLevelIsNotEnough, 1f);
-        Assert.Equal("CampaignLevelIsNotEnough", TextAlertSystem.Instance.txtMessage.text);
+        Assert.Equal("Your level is too low for this stage.", TextAlertSystem.Instance.txtMessage.text);
     }
 
     [Fact]
