@@ -58,6 +58,11 @@ public class UI_NewCampaignPanel : MultiUIPanelBase
         refreshData();
     }
 
+    public override UIWidgetConfig SaveConfig()
+    {
+        return CreateConfig(episodeId, currentChapter, m_hintChapter, m_hintStageId);
+    }
+
     public void refreshData()
     {
         SortedDictionary<int, CampaignChapterExcelEntity> chapters = CampaignChapterExcelManager.Instance.getChaptersInOneEpisode(episodeId);

@@ -51,6 +51,11 @@ public class UI_StageInformationPanel : MultiUIPanelBase
         RenewData();
     }
 
+    public override UIWidgetConfig SaveConfig()
+    {
+        return CreateConfig(m_stage, m_fightData);
+    }
+
     public override void RenewData()
     {
         base.RenewData();

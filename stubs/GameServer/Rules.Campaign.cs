@@ -1,0 +1,90 @@
+// Stand-in for the game's server: the campaign's fights. Entering a stage runs the project's EnterCampaignStageGOP
+// and rolls the stage's drops, which a won fight then gives; the end of a fight (VictoryCampaignStage) is made
+// from the project's pieces: the stage's star and quota records, the victory's energy and items, the player's
+// and the team's experience (PlayerGainExpGOP, HeroGainExpGOP) and the items won (GainItemGOP).
+using System;
+using System.Collections.Generic;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Photon.Operations;
+using Dorvimex.Game.Utilities;
+
+namespace StandInServer
+{
+    public partial class ServerOperations
+    {
+        /// <summary>The drops rolled for the stage entered last, by stage id, given when its fight is won.</summary>
+        private readonly Dictionary<string, List<ItemDBEntity>> m_campaignDrops = new Dictionary<string, List<ItemDBEntity>>();
+
+        partial void AddCampaignRules()
+        {
+            On<EnterCampaignStageRequest>(r =>
+            {
+                GameOPResultCode result = Run(new EnterCampaignStageGOP(r.id, r.heroTeam, false, false, r.isCoop, r.isHostClient));
+                var drops = new List<ItemDBEntity>();
+                if (result.IsGeneralSuccsess())
+                {
+                    drops = CampaignStageExcelManager.Instance.GetDataByID(r.id).getRandomDropItems();
+                    m_campaignDrops[r.id] = drops;
+                }
+                return new EnterCampaignStageResponse(result, r.id, drops, 0, Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime, null);
+            });
+            On<VictoryCampaignStageRequest>(r =>
+            {
+                CampaignStageExcelEntity stage = CampaignStageExcelManager.Instance.GetDataByID(r.id);
+                List<ItemDBEntity> drops;
+                GameOPResultCode result = stage == null ? GameOPResultCode.CampaignNotFound
+                    : m_campaignDrops.TryGetValue(r.id, out drops) ? GameOPResultCode.Success : GameOPResultCode.SystemError;
+                var gained = new List<ItemDBEntity>();
+                if (result.IsGeneralSuccsess() && r.isWin)
+                {
+                    gained = WinCampaignStage(stage, r.star, r.heroTeam, m_campaignDrops[r.id]);
+                }
+                m_campaignDrops.Remove(r.id);
+                return new VictoryCampaignStageResponse(result, r.id, gained, new List<MerchantDBEntity>(),
+                    Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime);
+            });
+        }
+
+        /// <summary>
+        /// A won stage: its stars (kept when more than before), a play of its quota, the victory's energy and
+        /// items, the mission count, the experience of the player and of each hero of the team; then the drops,
+        /// the first clear's items and, at three stars for the first time, the clear bonus. Returns the items
+        /// given.
+        /// </summary>
+        private List<ItemDBEntity> WinCampaignStage(CampaignStageExcelEntity stage, int star, HeroTeamDBEntity team, List<ItemDBEntity> drops)
+        {
+            StarDBEntity starData = Player.starContainer.getData(stage, Player);
+            int oldStar = starData.star;
+            starData.star = Math.Max(oldStar, Math.Min(star, GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE));
+            Player.starContainer.checkCurNormalStageId(stage, starData.star);
+            CampaignQuotaDBEntity quota = Player.campaignQuotaContainer.getData(stage, Player);
+            if (stage.campaignReplayAbleType == CampaignReplayAbleType.ByChapter || stage.campaignReplayAbleType == CampaignReplayAbleType.ByStage)
+            {
+                quota.quota -= 1;
+            }
+            Run(new LoseEnergyGOP(stage.victoryEnergy));
+            Run(new DeleteMultiItemGOP(stage.victoryItem ?? new List<ItemDBEntity>()));
+            Player.missionController.finishStage(stage);
+            Run(new PlayerGainExpGOP(stage.playerExp));
+            foreach (int heroId in team.heroList.Keys)
+            {
+                Run(new HeroGainExpGOP(heroId, stage.heroExp));
+            }
+
+            var gained = new List<ItemDBEntity>(drops);
+            if (oldStar == 0 && stage.stageCompleteItems != null)
+            {
+                gained.AddRange(stage.stageCompleteItems);
+            }
+            if (oldStar < GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE && starData.star == GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE)
+            {
+                gained.AddRange(stage.clearBonusItems);
+            }
+            foreach (ItemDBEntity item in gained)
+            {
+                Run(new GainItemGOP(new ItemDBEntity(item.itemId, item.quantity, item.quantityPoint)));
+            }
+            return gained;
+        }
+    }
+}
