@@ -98,7 +98,7 @@ public class UI_CampaignEpisodePanel : MultiUIPanelBase
 
     private void onClickChapter(SpecialChapterPanel_SItem item)
     {
-        UI_SpecialChapterInfo_Popup.Instance.Show(item.chapter);
+        UI_MainUIManager.Instance.switchPanels(PanelName.Campaign, true, episodeId: item.chapter.episodeId, currentChapter: item.chapter.chapterId);
     }
 
     void Awake()

@@ -1,0 +1,76 @@
+using System.Linq;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The stages' jobs from the hall: sweep, quota refresh, chapter bonus, special and extra stages, the tutorial.
+/// The player starts with the first normal stage and the special stage passed with three stars.
+/// </summary>
+[Collection("Engine")]
+public class StagesJobsTests
+{
+    const int SWEEP_TICKET = 6, HERO_EXP_POTION = 5, GOLD = 1, DIAMOND = 2;
+
+    // The chapter list of the episode panel the hall opened, its first chapter clicked: the stage list.
+    static void openFirstChapter(Hall hall)
+    {
+        hall.Frames(5);
+        UI_CampaignEpisodePanel.Instance.chapterGrid.GetComponentsInChildren<SpecialChapterPanel_SItem>().First().OnClick_WholeButton();
+        hall.Frames(5);
+    }
+
+    static void openStage(Hall hall, int stageId)
+    {
+        UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>().First(b => b.stage.stageId == stageId).onClick();
+        hall.Frames(5);
+    }
+
+    static void both(Hall hall, System.Action<PlayerData> check)
+    {
+        check(hall.ClientPlayer);
+        check(hall.ServerPlayer);
+    }
+
+    [Fact]
+    public void SweepingAPassedStageGivesItsExpAndItemsOnBothSides()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.Campaign_OnClick();
+            openFirstChapter(hall);
+            openStage(hall, 1);
+            UI_StageInformationPanel.Instance.onClick_Sweep(1);
+            hall.Frames(100); System.Console.WriteLine("DBG " + hall.ServerPlayer.getItemQuantity(SWEEP_TICKET) + " " + hall.ClientPlayer.getItemQuantity(SWEEP_TICKET) + " " + UI_StageInformationPanel.Instance.sweepResultGrid.transform.childCount + " " + TextAlertSystem.Instance.txtMessage.text);
+            hall.Until(() => hall.ServerPlayer.getItemQuantity(SWEEP_TICKET) == 2 && UI_StageInformationPanel.Instance.sweepResultGrid.transform.childCount == 1);
+
+            SweepResultGridSItem row = UI_StageInformationPanel.Instance.sweepResultGrid.GetComponentInChildren<SweepResultGridSItem>();
+            Assert.Equal("1", row.WaveCountLabel.text);
+            Assert.Equal(54, row.LowerGrid.GetComponentInChildren<ItemObject>().item.quantity);
+            both(hall, p =>
+            {
+                Assert.Equal(2, p.getItemQuantity(SWEEP_TICKET));
+                Assert.Equal(54, p.getItemQuantity(HERO_EXP_POTION));
+                Assert.Equal(1210, p.playerDBEntity.exp);
+                Assert.Equal(54, (int)p.playerDBEntity.currentEnergy);
+            });
+        }
+    }
+
+    [Fact]
+    public void SweepingAStageNotPassedWithThreeStarsShowsTheRulesAlert()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.Campaign_OnClick();
+            openFirstChapter(hall);
+            openStage(hall, 2);
+            UI_StageInformationPanel.Instance.onClick_Sweep(1);
+            hall.Frames(5);
+
+            Assert.Equal("Three stars are needed to sweep this stage", TextAlertSystem.Instance.txtMessage.text);
+            both(hall, p => Assert.Equal(3, p.getItemQuantity(SWEEP_TICKET)));
+        }
+    }
+}
