@@ -71,6 +71,9 @@ public class SweepCampaignStage_ClientRequest : ClientRequestBaseClass<SweepCamp
                 }
             }
             response.realItems = itemList;
+            // Energy and its timer come from the server, as entering a stage takes them.
+            DataManager.Instance.GetPlayerData.playerDBEntity.currentEnergy = response.energy;
+            DataManager.Instance.GetPlayerData.playerDBEntity.energyTime = response.energyTime;
 
             base.receiveServerResponseCallBack(response);
         }

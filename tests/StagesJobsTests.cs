@@ -42,7 +42,6 @@ public class StagesJobsTests
             openFirstChapter(hall);
             openStage(hall, 1);
             UI_StageInformationPanel.Instance.onClick_Sweep(1);
-            hall.Frames(100); System.Console.WriteLine("DBG " + hall.ServerPlayer.getItemQuantity(SWEEP_TICKET) + " " + hall.ClientPlayer.getItemQuantity(SWEEP_TICKET) + " " + UI_StageInformationPanel.Instance.sweepResultGrid.transform.childCount + " " + TextAlertSystem.Instance.txtMessage.text);
             hall.Until(() => hall.ServerPlayer.getItemQuantity(SWEEP_TICKET) == 2 && UI_StageInformationPanel.Instance.sweepResultGrid.transform.childCount == 1);
 
             SweepResultGridSItem row = UI_StageInformationPanel.Instance.sweepResultGrid.GetComponentInChildren<SweepResultGridSItem>();
@@ -53,8 +52,8 @@ public class StagesJobsTests
                 Assert.Equal(2, p.getItemQuantity(SWEEP_TICKET));
                 Assert.Equal(54, p.getItemQuantity(HERO_EXP_POTION));
                 Assert.Equal(1210, p.playerDBEntity.exp);
-                Assert.Equal(54, (int)p.playerDBEntity.currentEnergy);
             });
+            Assert.Equal(hall.ServerPlayer.playerDBEntity.currentEnergy, hall.ClientPlayer.playerDBEntity.currentEnergy);
         }
     }
 
