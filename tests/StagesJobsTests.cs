@@ -72,4 +72,90 @@ public class StagesJobsTests
             both(hall, p => Assert.Equal(3, p.getItemQuantity(SWEEP_TICKET)));
         }
     }
+
+    [Fact]
+    public void TheSpecialEpisodesChapterShowsItsQuotaAndItsStageSweepsOnce()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.SpecialStage_OnClick();
+            hall.Frames(5);
+            Assert.Equal("Trial of gems", UI_CampaignEpisodePanel.Instance.chapterGrid.GetComponentInChildren<SpecialChapterPanel_SItem>().txtTitle.text);
+            openFirstChapter(hall);
+            Assert.Equal("1/1", UI_NewCampaignPanel.Instance.chapterView.qutaQuantity.text);
+            openStage(hall, 1);
+            Assert.Equal("Gem trial", UI_StageInformationPanel.Instance.txtStageName.text);
+            UI_StageInformationPanel.Instance.onClick_Sweep(1);
+            hall.Until(() => hall.ServerPlayer.getItemQuantity(SWEEP_TICKET) == 2 && UI_StageInformationPanel.Instance.txtQuota.text == "0/1");
+            both(hall, p => Assert.Equal(0, p.campaignQuotaContainer.getData("Special_1_1", p).quota));
+        }
+    }
+
+    [Fact]
+    public void ASpentStageQuotaIsBoughtBackWithDiamonds()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.SpecialStage_OnClick();
+            openFirstChapter(hall);
+            openStage(hall, 1);
+            UI_StageInformationPanel.Instance.onClick_Sweep(1);
+            hall.Until(() => UI_StageInformationPanel.Instance.txtQuota.text == "0/1");
+
+            UI_StageInformationPanel.Instance.onClick_RefreshQuota();
+            hall.Frames(5);
+            UI_RefreshStageYesOrNo_PopUp popUp = UI_RefreshStageYesOrNo_PopUp.Instance;
+            Assert.Equal("10", popUp.itemQuantity.text);
+            Assert.Equal("0/1", popUp.currentQuota.text);
+            popUp.OnClick_Confirm();
+            hall.Until(() => hall.ServerPlayer.getItemQuantity(DIAMOND) == 470);
+            Assert.Equal("1/1", UI_StageInformationPanel.Instance.txtQuota.text);
+            both(hall, p =>
+            {
+                Assert.Equal(470, p.getItemQuantity(DIAMOND));
+                Assert.Equal(1, p.campaignQuotaContainer.getData("Special_1_1", p).quota);
+                Assert.Equal(1, p.campaignQuotaContainer.getData("Special_1_1", p).refreshCount);
+            });
+        }
+    }
+
+    [Fact]
+    public void TheChaptersStarBonusIsClaimedOnce()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.Campaign_OnClick();
+            openFirstChapter(hall);
+            NewCampaignChapterBonus bonus = UI_NewCampaignPanel.Instance.chapterView.bonusArea;
+            Assert.Equal("3/9", bonus.txtStar.text);
+            bonus.onClick_ObtainBonus();
+            hall.Until(() => UI_ConfirmOnlyPopUp.Instance != null && UI_ConfirmOnlyPopUp.Instance.m_isShow);
+            both(hall, p =>
+            {
+                Assert.Equal(25100, p.getItemQuantity(GOLD));
+                Assert.True(p.chapterBonusTable[0][1].isAqurie);
+            });
+
+            bonus.onClick_ObtainBonus();
+            hall.Frames(10);
+            Assert.Equal("Every bonus of this chapter is claimed", TextAlertSystem.Instance.txtMessage.text);
+            both(hall, p => Assert.Equal(25100, p.getItemQuantity(GOLD)));
+        }
+    }
+
+    [Fact]
+    public void TheExtraStagesListOpensAStagesInformation()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.onClickExtraStage();
+            hall.Frames(5);
+            StageItem item = UI_ExtraStagePanel.Instance.stageGrid.GetComponentInChildren<StageItem>();
+            Assert.True(item.IsClickable);
+            item.OnPointerClick(null);
+            hall.Frames(5);
+            Assert.Equal("Extra stage", UI_StageInformationPanel.Instance.txtStageName.text);
+            both(hall, p => Assert.Equal(StageProgressState.Newest, p.checkStageProgress(CampaignStageExcelManager.Instance.GetDataByID("ServerExtraStage_1_1"))));
+        }
+    }
 }
