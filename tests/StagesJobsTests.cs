@@ -1,0 +1,161 @@
+using System.Linq;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The stages' jobs from the hall: sweep, quota refresh, chapter bonus, special and extra stages, the tutorial.
+/// The player starts with the first normal stage and the special stage passed with three stars.
+/// </summary>
+[Collection("Engine")]
+public class StagesJobsTests
+{
+    const int SWEEP_TICKET = 6, HERO_EXP_POTION = 5, GOLD = 1, DIAMOND = 2;
+
+    // The chapter list of the episode panel the hall opened, its first chapter clicked: the stage list.
+    static void openFirstChapter(Hall hall)
+    {
+        hall.Frames(5);
+        UI_CampaignEpisodePanel.Instance.chapterGrid.GetComponentsInChildren<SpecialChapterPanel_SItem>().First().OnClick_WholeButton();
+        hall.Frames(5);
+    }
+
+    static void openStage(Hall hall, int stageId)
+    {
+        UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>().First(b => b.stage.stageId == stageId).onClick();
+        hall.Frames(5);
+    }
+
+    static void both(Hall hall, System.Action<PlayerData> check)
+    {
+        check(hall.ClientPlayer);
+        check(hall.ServerPlayer);
+    }
+
+    [Fact]
+    public void SweepingAPassedStageGivesItsExpAndItemsOnBothSides()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.Campaign_OnClick();
+            openFirstChapter(hall);
+            openStage(hall, 1);
+            UI_StageInformationPanel.Instance.onClick_Sweep(1);
+            hall.Until(() => hall.ServerPlayer.getItemQuantity(SWEEP_TICKET) == 2 && UI_StageInformationPanel.Instance.sweepResultGrid.transform.childCount == 1);
+
+            SweepResultGridSItem row = UI_StageInformationPanel.Instance.sweepResultGrid.GetComponentInChildren<SweepResultGridSItem>();
+            Assert.Equal("1", row.WaveCountLabel.text);
+            Assert.Equal(54, row.LowerGrid.GetComponentInChildren<ItemObject>().item.quantity);
+            both(hall, p =>
+            {
+                Assert.Equal(2, p.getItemQuantity(SWEEP_TICKET));
+                Assert.Equal(54, p.getItemQuantity(HERO_EXP_POTION));
+                Assert.Equal(1210, p.playerDBEntity.exp);
+            });
+            Assert.Equal(hall.ServerPlayer.playerDBEntity.currentEnergy, hall.ClientPlayer.playerDBEntity.currentEnergy);
+        }
+    }
+
+    [Fact]
+    public void SweepingAStageNotPassedWithThreeStarsShowsTheRulesAlert()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.Campaign_OnClick();
+            openFirstChapter(hall);
+            openStage(hall, 2);
+            UI_StageInformationPanel.Instance.onClick_Sweep(1);
+            hall.Frames(5);
+
+            Assert.Equal("Three stars are needed to sweep this stage", TextAlertSystem.Instance.txtMessage.text);
+            both(hall, p => Assert.Equal(3, p.getItemQuantity(SWEEP_TICKET)));
+        }
+    }
+
+    [Fact]
+    public void TheSpecialEpisodesChapterShowsItsQuotaAndItsStageSweepsOnce()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.SpecialStage_OnClick();
+            hall.Frames(5);
+            Assert.Equal("Trial of gems", UI_CampaignEpisodePanel.Instance.chapterGrid.GetComponentInChildren<SpecialChapterPanel_SItem>().txtTitle.text);
+            openFirstChapter(hall);
+            Assert.Equal("1/1", UI_NewCampaignPanel.Instance.chapterView.qutaQuantity.text);
+            openStage(hall, 1);
+            Assert.Equal("Gem trial", UI_StageInformationPanel.Instance.txtStageName.text);
+            UI_StageInformationPanel.Instance.onClick_Sweep(1);
+            hall.Until(() => hall.ServerPlayer.getItemQuantity(SWEEP_TICKET) == 2 && UI_StageInformationPanel.Instance.txtQuota.text == "0/1");
+            both(hall, p => Assert.Equal(0, p.campaignQuotaContainer.getData("Special_1_1", p).quota));
+        }
+    }
+
+    [Fact]
+    public void ASpentStageQuotaIsBoughtBackWithDiamonds()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.SpecialStage_OnClick();
+            openFirstChapter(hall);
+            openStage(hall, 1);
+            UI_StageInformationPanel.Instance.onClick_Sweep(1);
+            hall.Until(() => UI_StageInformationPanel.Instance.txtQuota.text == "0/1");
+
+            UI_StageInformationPanel.Instance.onClick_RefreshQuota();
+            hall.Frames(5);
+            UI_RefreshStageYesOrNo_PopUp popUp = UI_RefreshStageYesOrNo_PopUp.Instance;
+            Assert.Equal("10", popUp.itemQuantity.text);
+            Assert.Equal("0/1", popUp.currentQuota.text);
+            popUp.OnClick_Confirm();
+            hall.Until(() => hall.ServerPlayer.getItemQuantity(DIAMOND) == 470);
+            Assert.Equal("1/1", UI_StageInformationPanel.Instance.txtQuota.text);
+            both(hall, p =>
+            {
+                Assert.Equal(470, p.getItemQuantity(DIAMOND));
+                Assert.Equal(1, p.campaignQuotaContainer.getData("Special_1_1", p).quota);
+                Assert.Equal(1, p.campaignQuotaContainer.getData("Special_1_1", p).refreshCount);
+            });
+        }
+    }
+
+    [Fact]
+    public void TheChaptersStarBonusIsClaimedOnce()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.Campaign_OnClick();
+            openFirstChapter(hall);
+            NewCampaignChapterBonus bonus = UI_NewCampaignPanel.Instance.chapterView.bonusArea;
+            Assert.Equal("3/9", bonus.txtStar.text);
+            bonus.onClick_ObtainBonus();
+            hall.Until(() => UI_ConfirmOnlyPopUp.Instance != null && UI_ConfirmOnlyPopUp.Instance.m_isShow);
+            both(hall, p =>
+            {
+                Assert.Equal(25100, p.getItemQuantity(GOLD));
+                Assert.True(p.chapterBonusTable[0][1].isAqurie);
+            });
+
+            bonus.onClick_ObtainBonus();
+            hall.Frames(10);
+            Assert.Equal("Every bonus of this chapter is claimed", TextAlertSystem.Instance.txtMessage.text);
+            both(hall, p => Assert.Equal(25100, p.getItemQuantity(GOLD)));
+        }
+    }
+
+    [Fact]
+    public void TheExtraStagesListOpensAStagesInformation()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.onClickExtraStage();
+            hall.Frames(5);
+            StageItem item = UI_ExtraStagePanel.Instance.stageGrid.GetComponentInChildren<StageItem>();
+            Assert.True(item.IsClickable);
+            item.OnPointerClick(null);
+            hall.Frames(5);
+            Assert.Equal("Extra stage", UI_StageInformationPanel.Instance.txtStageName.text);
+            both(hall, p => Assert.Equal(StageProgressState.Newest, p.checkStageProgress(CampaignStageExcelManager.Instance.GetDataByID("ServerExtraStage_1_1"))));
+        }
+    }
+}
