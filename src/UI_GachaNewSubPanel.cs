@@ -625,7 +625,7 @@ public class UI_GachaNewSubPanel : MonoBehaviour
                 string showContent = PanelContentExcelManager.GetContentText("BuyConfirmContent");
                 string costItemName = DataWithIDManager<ItemExcelEntity, int>.Instance.GetDataByID(price.itemId).getName;
                 showContent = string.Format(showContent, costItemName + "x" + price.quantity,one.getName);
-                UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesOrNo, confirmBuy, cancelBuy, showContent, string.Empty);
+                UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.DirectYesOrNo, confirmBuy, cancelBuy, showContent, string.Empty);
             }
             else
             {

@@ -523,7 +523,7 @@ public class UI_ShopPanel : MultiUIPanelBase
 			contentText = UI_Utility.ReplaceStringWithResourceContent(contentText, textContentStr);
 			// The argument is the number of refreshes left, e.g. limit 5 with 2 used shows 3.
 			contentText = string.Format(contentText, maxRefreshCount - selectByType.refreshCount);
-			UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesOrNo, refreshConfirmAction, refreshCancelAction, contentText, string.Empty);
+			UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.DirectYesOrNo, refreshConfirmAction, refreshCancelAction, contentText, string.Empty);
 		}
 	}
 

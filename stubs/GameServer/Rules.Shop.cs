@@ -75,10 +75,10 @@ namespace StandInServer
             var cost = new ItemDBEntity(price.itemId, isFree ? 0 : price.quantity);
             if (cost.quantity > 0)
             {
-                GameOPResultCode paid = Run(new DeleteItemGOP(cost.itemId, cost.quantity, true));
-                if (!paid.IsGeneralSuccsess())
+                // A price the player can't pay is answered as the client's callback reads it.
+                if (!Run(new DeleteItemGOP(cost.itemId, cost.quantity, true)).IsGeneralSuccsess())
                 {
-                    return new BuyGachaResponse(paid, cost, new List<ItemDBEntity>(), record, new List<ItemDBEntity>());
+                    return new BuyGachaResponse(GameOPResultCode.NoSufficentItems, cost, new List<ItemDBEntity>(), record, new List<ItemDBEntity>());
                 }
             }
             var items = new List<ItemDBEntity>();

@@ -1,0 +1,104 @@
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The shop's jobs from the hall: gacha, shops, payments, guardian chest, Midas hand.
+/// </summary>
+[Collection("Engine")]
+public class ShopJobsTests
+{
+	const int DIAMOND = 2;
+	const int GOLD = 1;
+
+	static int Diamonds(PlayerData player) { return player.getItemQuantity(DIAMOND); }
+
+	[Fact]
+	public void OneDrawFromTheDiamondSummonShowsTheResultAndBothCopiesPayForIt()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.Gacha_OnClick();
+			hall.Until(() => UI_GachaNewPanel.Instance.normalPanels.Count == 1);
+			UI_GachaNewPanel.Instance.normalPanels[0].OnClick_BuyOne();
+			hall.Frames(2);
+			Assert.StartsWith("Buy Diamond Summon for ", UI_YesOrNoPopUp.Instance.Content.text);
+			Assert.EndsWith("x100?", UI_YesOrNoPopUp.Instance.Content.text);
+			UI_YesOrNoPopUp.Instance.Confirm_OnClick();
+			hall.Until(() => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
+
+			Assert.Equal("100", UI_NewGachaResultPopUpPanel.Instance.ResourceCost.text);
+			Assert.Equal(380, Diamonds(hall.ClientPlayer));
+			Assert.Equal(380, Diamonds(hall.ServerPlayer));
+			Assert.Equal(1, hall.ServerPlayer.heroDictionary.Count);
+			Assert.False(hall.ClientPlayer.gachaDictionary["diamond_1"][0].isFirstTime);
+			Assert.Equal(1, hall.ServerPlayer.gachaDictionary["diamond_1"][0].gachaCount);
+		}
+	}
+
+	[Fact]
+	public void SeveralDrawsPayTheSeveralDrawPriceAndThenADrawWithTooFewDiamondsOffersThePayments()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.Gacha_OnClick();
+			hall.Until(() => UI_GachaNewPanel.Instance.normalPanels.Count == 1);
+			UI_GachaNewSubPanel subPanel = UI_GachaNewPanel.Instance.normalPanels[0];
+			UI_MutipleBuyChestPopUp.Instance.Show(subPanel, GachaExcelManager.Instance.GetDataByID("diamond_1"), GachaExcelManager.Instance.GetDataByID("diamond_5"), false);
+			UI_MutipleBuyChestPopUp.Instance.OnManyButtonClick();
+			hall.Until(() => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
+			Assert.Equal(30, Diamonds(hall.ClientPlayer));
+			Assert.Equal(30, Diamonds(hall.ServerPlayer));
+			Assert.Equal(1, hall.ServerPlayer.gachaDictionary["diamond_5"][0].gachaCount);
+			UI_NewGachaResultPopUpPanel.Instance.Confirm_OnClick();
+
+			// 100 diamonds for one draw, 30 held: the server refuses and the screen offers the payments.
+			subPanel.buyGacha(GachaExcelManager.Instance.GetDataByID("diamond_1"));
+			hall.Until(() => UI_YesOrNoPopUp.Instance.m_isShow);
+			Assert.Equal("Not enough diamonds. Go to the payment page?", UI_YesOrNoPopUp.Instance.Content.text);
+			Assert.Equal(30, Diamonds(hall.ClientPlayer));
+			Assert.Equal(30, Diamonds(hall.ServerPlayer));
+		}
+	}
+
+	[Fact]
+	public void TheGuardianChestOpensAtTheStepReachedAndBothCopiesGainItsGold()
+	{
+		using (var hall = new Hall())
+		{
+			int gold = hall.ServerPlayer.getItemQuantity(GOLD);
+			UI_MainPagePanel.Instance.onClickGuardianChest();
+			hall.Until(() => UI_GuardianChestPopup.Instance != null && UI_GuardianChestPopup.Instance.m_isShow);
+			Assert.Equal(1, UI_GuardianChestPopup.Instance.chestGrid.transform.childCount);
+			Assert.Equal(3, hall.ClientPlayer.guardianChestTable[1].currentCount);
+
+			UI_GuardianChestPopup.Instance.chestGrid.transform.GetChild(0).GetComponent<ItemObject>().OnClick();
+			hall.Until(() => hall.ClientPlayer.guardianChestTable[1].currentCount == 2);
+			Assert.Equal(gold + 1000, hall.ClientPlayer.getItemQuantity(GOLD));
+			Assert.Equal(gold + 1000, hall.ServerPlayer.getItemQuantity(GOLD));
+			Assert.Equal(2, hall.ServerPlayer.guardianChestTable[1].currentCount);
+		}
+	}
+
+	[Fact]
+	public void TheMidasHandTurnsDiamondsIntoGoldInBothCopies()
+	{
+		using (var hall = new Hall())
+		{
+			int gold = hall.ServerPlayer.getItemQuantity(GOLD);
+			UI_ResourcesPanel.Instance.onClickPlusMoneyButton();
+			hall.Frames(2);
+			Assert.Equal("3/3", UI_MidasHandPopUp.Instance.txtUseLeft.text);
+			UI_MidasHandPopUp.Instance.onClick_Use();
+			hall.Until(() => hall.ServerPlayer.playerDBEntity.midasHandCount == 1);
+
+			Assert.Equal("2/3", UI_MidasHandPopUp.Instance.txtUseLeft.text);
+			int value = hall.ClientPlayer.playerDBEntity.levelData.playerLevelData.midasHandValue;
+			Assert.Equal(gold + value, hall.ClientPlayer.getItemQuantity(GOLD));
+			Assert.Equal(gold + value, hall.ServerPlayer.getItemQuantity(GOLD));
+			Assert.Equal(470, Diamonds(hall.ClientPlayer));
+			Assert.Equal(470, Diamonds(hall.ServerPlayer));
+		}
+	}
+}
