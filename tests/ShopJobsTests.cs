@@ -101,4 +101,31 @@ public class ShopJobsTests
 			Assert.Equal(470, Diamonds(hall.ServerPlayer));
 		}
 	}
+
+	[Fact]
+	public void APaymentIsAnsweredUnpaidAndTheVIPGiftAboveThePlayersLevelIsRefused()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.OnPaymentButtonClick();
+			hall.Frames(5);
+			Transform items = UI_PaymentPopUp_OnSale.Instance.PaymentScrollView.content;
+			Assert.Equal(1, items.childCount);
+			UI_PaymentPopUp_OnSale.Instance.paymentSItem_OnClick(0, items.GetChild(0).gameObject);
+			hall.Frames(30);
+			Assert.Equal("PaymentDeclined", TextAlertSystem.Instance.txtMessage.text);
+			UI_PaymentPopUp.Instance.Hide(true);
+
+			UI_MainPagePanel.Instance.OnFirstPaymentButtonClick();
+			hall.Frames(5);
+			Assert.Equal("VIP 1 gift", UI_VIPPopUp.Instance.Title.text);
+			Assert.Equal("VIP level too low", UI_VIPPopUp.Instance.NotExcuteButtonContent.text);
+			UI_VIPPopUp.Instance.OnPaymentButtonClick();
+			hall.Frames(30);
+			Assert.Equal("Your VIP level is too low for this gift", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(480, Diamonds(hall.ClientPlayer));
+			Assert.Equal(480, Diamonds(hall.ServerPlayer));
+			Assert.Empty(hall.ServerPlayer.vipGiftTable);
+		}
+	}
 }
