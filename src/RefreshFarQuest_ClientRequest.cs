@@ -32,10 +32,17 @@ public class RefreshFarQuest_ClientRequest : ClientRequestBaseClass<RefreshFarQu
 		if (response.result.IsGeneralSuccsess())
 		{
 			PlayerData playerData = DataManager.Instance.GetPlayerData;
+			// The quest starts again at its first stage as the server's rule did; a sweep then
+			// clears it with the new chests.
+			new RefreshFarQuestGOP(rankId).execute(playerData);
 			playerData.farQuestEnemyTable = response.farQuestEnemyTable;
 			playerData.farQuestChestTable = response.farQuestChestTable;
 			playerData.playerDBEntity.farQuestRefreshQuota = response.refreshQuota;
 			playerData.playerDBEntity.farQuestRankId = response.farQuestRankId;
+			if (isSweep)
+			{
+				new SweepFarQuestGOP(rankId, true).execute(playerData);
+			}
 		}
 	}
 }

@@ -2,6 +2,8 @@
 // screens: the slots and list items their editor would hold, counted from the code's constants and tables.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 
@@ -21,6 +23,26 @@ public static partial class Program
 			// Three teams of the nine heroes; as many opponents as the arena's.
 			fillSlots(summit.heroTeamList, summit.transform, 3);
 			fillSlots(summit.uiOpponents, summit.transform, GameDefinitions.Instance.ARENA_OPPONENT_POWER_BONUS_POINT.Count);
+		}
+		UI_NewFarQuestPanel farQuest = component as UI_NewFarQuestPanel;
+		if (farQuest != null)
+		{
+			// An enemy and a chest for each wave count of the level table; the reset container fades in.
+			for (int i = farQuest.enemyParent.childCount; i < FarQuestLevelExcelManager.Instance.GetList.Count; i++)
+			{
+				build(farQuest.enemyParent, typeof(FarQuestEnemyItem), new Dictionary<Type, Component>());
+				build(farQuest.boxParent, typeof(FarQuestBoxItem), new Dictionary<Type, Component>());
+			}
+			GameObject container = (GameObject)typeof(UI_NewFarQuestPanel).GetField("container", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(farQuest);
+			container.AddComponent<CanvasGroup>();
+			container.AddComponent<Animator>();
+		}
+		FarQuestRankBtn rankButton = component as FarQuestRankBtn;
+		if (rankButton != null)
+		{
+			// The backgrounds of a swept, an open and a locked rank (blank art); the button.
+			typeof(FarQuestRankBtn).GetField("bgImage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(rankButton, new[] { new Sprite(), new Sprite(), new Sprite() });
+			rankButton.gameObject.AddComponent<UnityEngine.UI.Button>();
 		}
 		NewToolTip_SummitPVPHeroTeam summitTeam = component as NewToolTip_SummitPVPHeroTeam;
 		if (summitTeam != null)

@@ -38,6 +38,17 @@ public class PvPJobsTests
 				UI_MainPagePanel.Instance.onClickRanking(); hall.Frames(30);
 				foreach (Transform t in UI_RankingPanel.Instance.rankArea.transform) { var m = t.GetComponent<RankMember>(); Console.WriteLine("rank " + m.txtRank.text + " " + m.txtName.text + " " + m.txtValueName.text + " " + m.txtValue.text); }
 				Console.WriteLine("self " + UI_RankingPanel.Instance.selfData.txtRank.text + " " + UI_RankingPanel.Instance.selfData.txtName.text);
+				UI_MainUIManager.Instance.GoBackPreviousConfig(); hall.Frames(5);
+				UI_MainPagePanel.Instance.FarQuest_OnClick(); hall.Frames(10);
+				var fq = UI_NewFarQuestPanel.Instance;
+				//fq.onClick_ResetFarQuest(); hall.Frames(5);
+				fq.OnShowCheck(1, "1"); hall.Frames(5);
+				UI_FarQuestRankPopup.Instance.OnSweepClick(); hall.Frames(20);
+				Console.WriteLine("sweep alert " + TextAlertSystem.Instance.txtMessage.text);
+				fq.OnShowCheck(1, "1"); hall.Frames(5);
+				UI_FarQuestRankPopup.Instance.OnResetClick(); hall.Frames(30);
+				Console.WriteLine("reset alert " + TextAlertSystem.Instance.txtMessage.text + " c " + hall.ClientPlayer.playerDBEntity.farQuestProgress + "/" + hall.ClientPlayer.playerDBEntity.farQuestChestProgress + " q" + hall.ClientPlayer.playerDBEntity.farQuestRefreshQuota + " e" + hall.ClientPlayer.farQuestEnemyTable.Count + " s " + hall.ServerPlayer.playerDBEntity.farQuestProgress + "/" + hall.ServerPlayer.playerDBEntity.farQuestChestProgress + " q" + hall.ServerPlayer.playerDBEntity.farQuestRefreshQuota);
+				foreach (Transform t in fq.enemyParent) Console.WriteLine("enemy " + t.GetComponent<FarQuestEnemyItem>());
 				foreach (var a in new Action[] { () => UI_MainPagePanel.Instance.FarQuest_OnClick(), () => UI_MainPagePanel.Instance.onClickRaidBoss(), () => UI_MainPagePanel.Instance.onClickSummitPVP(), () => UI_MainPagePanel.Instance.onClickRanking(), () => UI_MainPagePanel.Instance.onClickGuild() })
 				{
 					UI_MainUIManager.Instance.GoBackPreviousConfig(); hall.Frames(5);

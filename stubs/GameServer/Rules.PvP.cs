@@ -9,6 +9,7 @@ using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
+using Dorvimex.Core.Libraries;
 
 namespace StandInServer
 {
@@ -89,6 +90,64 @@ namespace StandInServer
                 return new GetHyperArenaOpponentResponse(Available(r.levelConstraintName), Player.playerDBEntity, opponents, m_summitRecords, talent.quantity);
             });
             On<HyperArenaStartFightRequest>(r => new HyperArenaStartFightResponse(Run(new HyperArenaFightGOP(r.youHeroTeam)), SummitOpponent(r.defenderData.playerKey)));
+
+            // Far quest: a new quest has an enemy and a chest for each wave count of the level
+            // table, the chest's items by the project's own draw; a sweep is checked before the
+            // quest is started again.
+            On<RefreshFarQuestRequest>(r =>
+            {
+                var sweep = new SweepFarQuestGOP(r.rankId, true);
+                GameOPResultCode result = r.IsSweep ? sweep.check(Player) : GameOPResultCode.Success;
+                if (result.IsGeneralSuccsess())
+                {
+                    result = Run(new RefreshFarQuestGOP(r.rankId));
+                }
+                if (result.IsGeneralSuccsess())
+                {
+                    Player.playerDBEntity.farQuestRankId = r.rankId;
+                    Player.farQuestEnemyTable = new SortedDictionary<int, FarQuestEnemyDBEntity>();
+                    Player.farQuestChestTable = new SortedDictionary<int, FarQuestChestDBEntity>();
+                    foreach (FarQuestLevelExcelEntity level in FarQuestLevelExcelManager.Instance.GetList)
+                    {
+                        Player.farQuestEnemyTable[level.waveCount] = new FarQuestEnemyDBEntity
+                        {
+                            enemyWaveCount = level.waveCount,
+                            enemyId = level.possibleStageList[RandomGenerator.Instance.Next(level.possibleStageList.Count)],
+                            createTime = Player.synchronizedNowTime,
+                        };
+                        Player.farQuestChestTable[level.waveCount] = new FarQuestChestDBEntity
+                        {
+                            playerKey = Player.playerDBEntity.playerKey,
+                            waveCount = level.waveCount,
+                            rankId = r.rankId,
+                            chestItemList = level.getRandomItems(r.rankId),
+                        };
+                    }
+                    if (r.IsSweep)
+                    {
+                        result = Run(sweep);
+                    }
+                }
+                return new RefreshFarQuestResponse(result, Player.farQuestEnemyTable, Player.farQuestChestTable,
+                    Player.playerDBEntity.farQuestRefreshQuota, Player.playerDBEntity.farQuestRankId, r.IsSweep);
+            });
+            On<OpenFarQuestChestRequest>(r =>
+            {
+                // The chest waiting is the one at the chest progress, once the quest has passed it.
+                PlayerDBEntity player = Player.playerDBEntity;
+                FarQuestChestDBEntity chest;
+                if (r.farQuestChestProgress != player.farQuestChestProgress || player.farQuestProgress <= player.farQuestChestProgress
+                    || !Player.farQuestChestTable.TryGetValue(r.farQuestChestProgress, out chest))
+                {
+                    return new OpenFarQuestChestResponse(GameOPResultCode.FarQuestIsNotReach, player.farQuestChestProgress, new List<ItemDBEntity>());
+                }
+                foreach (ItemDBEntity item in chest.chestItemList)
+                {
+                    Run(new GainItemGOP(item));
+                }
+                player.farQuestChestProgress += 1;
+                return new OpenFarQuestChestResponse(GameOPResultCode.Success, player.farQuestChestProgress, chest.chestItemList);
+            });
 
             // Rankings: the player among the AI players, by the board's value.
             On<GetLeaderBoardRequest>(r =>
