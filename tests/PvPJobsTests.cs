@@ -49,6 +49,13 @@ public class PvPJobsTests
 				UI_FarQuestRankPopup.Instance.OnResetClick(); hall.Frames(30);
 				Console.WriteLine("reset alert " + TextAlertSystem.Instance.txtMessage.text + " c " + hall.ClientPlayer.playerDBEntity.farQuestProgress + "/" + hall.ClientPlayer.playerDBEntity.farQuestChestProgress + " q" + hall.ClientPlayer.playerDBEntity.farQuestRefreshQuota + " e" + hall.ClientPlayer.farQuestEnemyTable.Count + " s " + hall.ServerPlayer.playerDBEntity.farQuestProgress + "/" + hall.ServerPlayer.playerDBEntity.farQuestChestProgress + " q" + hall.ServerPlayer.playerDBEntity.farQuestRefreshQuota);
 				foreach (Transform t in fq.enemyParent) Console.WriteLine("enemy " + t.GetComponent<FarQuestEnemyItem>());
+				UI_MainUIManager.Instance.GoBackPreviousConfig(); hall.Frames(5);
+				UI_MainPagePanel.Instance.onClickGuild(); hall.Frames(10);
+				var g = UI_GuildCreateOrJoinPanel.Instance;
+				g.inputGuildKey.text = "7"; g.onClickJoin(); hall.Frames(20);
+				Console.WriteLine("join alert " + TextAlertSystem.Instance.txtMessage.text);
+				g.inputGuildName.text = "Knights"; g.onClickCreate(); hall.Frames(20);
+				Console.WriteLine("guild panel " + UI_MainUIManager.Instance.CurrentPanel + " " + UI_Guild_NewPanel.Instance.txtGuildName.text + " members " + UI_Guild_NewPanel.Instance.memberArea.transform.childCount + " c " + hall.ClientPlayer.guildContainer.selfData.guildPosition + " s " + hall.ServerPlayer.guildContainer.selfData.guildPosition);
 				foreach (var a in new Action[] { () => UI_MainPagePanel.Instance.FarQuest_OnClick(), () => UI_MainPagePanel.Instance.onClickRaidBoss(), () => UI_MainPagePanel.Instance.onClickSummitPVP(), () => UI_MainPagePanel.Instance.onClickRanking(), () => UI_MainPagePanel.Instance.onClickGuild() })
 				{
 					UI_MainUIManager.Instance.GoBackPreviousConfig(); hall.Frames(5);

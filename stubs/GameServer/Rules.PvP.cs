@@ -16,6 +16,7 @@ namespace StandInServer
     public partial class ServerOperations
     {
         private readonly List<ArenaRecordDBEntity> m_arenaRecords = new List<ArenaRecordDBEntity>();
+        private readonly List<GuildDBEntity> m_guilds = new List<GuildDBEntity>();
         private readonly List<SummitArenaRecordDBEntity> m_summitRecords = new List<SummitArenaRecordDBEntity>();
 
         partial void AddPvPRules()
@@ -149,6 +150,59 @@ namespace StandInServer
                 return new OpenFarQuestChestResponse(GameOPResultCode.Success, player.farQuestChestProgress, chest.chestItemList);
             });
 
+            // Guilds: the server's guilds are those its players created.
+            On<CreateGuildRequest>(r =>
+            {
+                if (string.IsNullOrEmpty(r.guildName))
+                {
+                    return new CreateGuildResponse(GameOPResultCode.InvalidInput, new GuildContainer());
+                }
+                if (Player.guildContainer.getGuildKey() > 0)
+                {
+                    return new CreateGuildResponse(GameOPResultCode.NotAllowThisActionByGuildPosition, new GuildContainer());
+                }
+                var guild = new GuildDBEntity
+                {
+                    guildKey = m_guilds.Count + 1,
+                    serverId = Player.playerDBEntity.serverId,
+                    guildName = r.guildName,
+                    guildPicFrontName = r.guildPicFrontName,
+                    guildJoinType = r.guildJoinType,
+                    minimumLevel = r.minimumLevel,
+                    guildLevel = 1,
+                };
+                m_guilds.Add(guild);
+                return new CreateGuildResponse(GameOPResultCode.Success, JoinGuild(guild, GuildPositionType.Master));
+            });
+            On<RequestForJoinGuildRequest>(r =>
+            {
+                GuildDBEntity guild = m_guilds.Find(g => g.guildKey == r.targetGuildKey);
+                GameOPResultCode result = GameOPResultCode.Success;
+                if (guild == null)
+                {
+                    result = GameOPResultCode.GuildNotFound;
+                }
+                else if (Player.guildContainer.getGuildKey() > 0)
+                {
+                    result = GameOPResultCode.NotAllowThisActionByGuildPosition;
+                }
+                else if (guild.guildJoinType == GuildJoinType.NotAllowAnyone)
+                {
+                    result = GameOPResultCode.ThisGuildIsNotAllowToJoin;
+                }
+                else if (Player.playerDBEntity.levelData.level < guild.minimumLevel)
+                {
+                    result = GameOPResultCode.LevelIsNotEnoughToJoinGuild;
+                }
+                if (!result.IsGeneralSuccsess())
+                {
+                    return new RequestForJoinGuildResponse(result, new GuildContainer());
+                }
+                bool await = guild.guildJoinType == GuildJoinType.AgreementRequire;
+                return new RequestForJoinGuildResponse(await ? GameOPResultCode.SuccessButAwaitForJoinGuild : GameOPResultCode.Success,
+                    JoinGuild(guild, await ? GuildPositionType.AwaitForJoin : GuildPositionType.Member));
+            });
+
             // Rankings: the player among the AI players, by the board's value.
             On<GetLeaderBoardRequest>(r =>
             {
@@ -184,6 +238,28 @@ namespace StandInServer
                 Player.itemDictionary.Add(id, new ItemDBEntity(id, 0, 0f));
             }
             return Player.itemDictionary[id];
+        }
+
+        /// <summary>The player in the guild at the position; the guild's data as the player sees it.</summary>
+        private GuildContainer JoinGuild(GuildDBEntity guild, GuildPositionType position)
+        {
+            var self = new GuildMemberDBEntity { playerKey = Player.playerDBEntity.playerKey, guildKey = guild.guildKey, guildPosition = position };
+            if (position >= GuildPositionType.Member)
+            {
+                guild.currentMembers += 1;
+            }
+            var member = new PlayerPartialData(Player.playerDBEntity);
+            member.fillData(guild);
+            member.fillData(self);
+            Player.guildContainer = new GuildContainer
+            {
+                dataTypeSet = new HashSet<GuildDataType> { GuildDataType.selfData, GuildDataType.guildData, GuildDataType.guildMaster, GuildDataType.guildMemberList },
+                selfData = self,
+                guildData = guild,
+                guildMaster = position == GuildPositionType.Master ? Player.playerDBEntity : null,
+                guildMemberList = new List<PlayerPartialData> { member },
+            };
+            return Player.guildContainer;
         }
 
         private GameOPResultCode Available(string subSystem)
