@@ -1,71 +1,151 @@
-using System;
-using System.IO;
+using System.Linq;
+using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// The arena, summit arena, rankings, raid boss, far quest and guild jobs, played from the hall's
+/// handlers against the server stand-in.
+/// </summary>
 [Collection("Engine")]
 public class PvPJobsTests
 {
-	[Fact]
-	public void Explore()
+	static string alert(GameOPResultCode code)
 	{
-		var w = new StreamWriter("/tmp/pvpx/out.txt") { AutoFlush = true };
-		var oldOut = Console.Out; var oldErr = Console.Error;
-		Console.SetOut(w); Console.SetError(w);
-		try
+		return code.getDisplayString(new string[0]);
+	}
+
+	static int diamonds(PlayerData player)
+	{
+		return player.getItemQuantity(GameDefinitions.Instance.ITEM_DIAMOND_ID);
+	}
+
+	[Fact]
+	public void ArenaShowsTheAIPlayersAsOpponentsAndBuysQuota()
+	{
+		using (var hall = new Hall())
 		{
-			using (var hall = new Hall())
-			{
-				Console.WriteLine("=== PvP");
-				UI_MainPagePanel.Instance.PvP_OnClick();
-				hall.Frames(30);
-				Console.WriteLine("panel " + UI_MainUIManager.Instance.CurrentPanel);
-				var pvp = UI_PvPPanel.Instance;
-				foreach (var o in pvp.uiOpponents) Console.WriteLine("opp " + o.txtName.text + " " + o.txtExp.text + " " + o.txtPower.text);
-				Console.WriteLine("quota " + hall.ClientPlayer.playerDBEntity.arenaQuota + " " + hall.ServerPlayer.playerDBEntity.arenaQuota + " " + pvp.txtRamainTimes.text);
-				pvp.btnOnClick_BuyQuota(); hall.Frames(20);
-				Console.WriteLine("quota " + hall.ClientPlayer.playerDBEntity.arenaQuota + " " + hall.ServerPlayer.playerDBEntity.arenaQuota + " " + pvp.txtRamainTimes.text + " alert " + TextAlertSystem.Instance.txtMessage.text);
-				pvp.btnOnClick_ReleaseCooldown(); hall.Frames(20);
-				Console.WriteLine("alert " + TextAlertSystem.Instance.txtMessage.text);
-				pvp.btnOnClick_RefreshOpponent(); hall.Frames(20);
-				foreach (var o in pvp.uiOpponents) Console.WriteLine("opp " + o.txtName.text + " " + o.txtExp.text + " " + o.txtPower.text);
-				pvp.btnOnClick_RefreshOpponent(); hall.Frames(20);
-				foreach (var o in pvp.uiOpponents) Console.WriteLine("opp " + o.txtName.text + " " + o.txtExp.text + " " + o.txtPower.text);
-				pvp.uiOpponents[0].btnOnClick_Challenge(); hall.Frames(20);
-				Console.WriteLine("panel " + UI_MainUIManager.Instance.CurrentPanel + " alert " + TextAlertSystem.Instance.txtMessage.text);
-				UI_MainUIManager.Instance.GoBackPreviousConfig(); hall.Frames(5);
-				UI_MainPagePanel.Instance.onClickRanking(); hall.Frames(30);
-				foreach (Transform t in UI_RankingPanel.Instance.rankArea.transform) { var m = t.GetComponent<RankMember>(); Console.WriteLine("rank " + m.txtRank.text + " " + m.txtName.text + " " + m.txtValueName.text + " " + m.txtValue.text); }
-				Console.WriteLine("self " + UI_RankingPanel.Instance.selfData.txtRank.text + " " + UI_RankingPanel.Instance.selfData.txtName.text);
-				UI_MainUIManager.Instance.GoBackPreviousConfig(); hall.Frames(5);
-				UI_MainPagePanel.Instance.FarQuest_OnClick(); hall.Frames(10);
-				var fq = UI_NewFarQuestPanel.Instance;
-				//fq.onClick_ResetFarQuest(); hall.Frames(5);
-				fq.OnShowCheck(1, "1"); hall.Frames(5);
-				UI_FarQuestRankPopup.Instance.OnSweepClick(); hall.Frames(20);
-				Console.WriteLine("sweep alert " + TextAlertSystem.Instance.txtMessage.text);
-				fq.OnShowCheck(1, "1"); hall.Frames(5);
-				UI_FarQuestRankPopup.Instance.OnResetClick(); hall.Frames(30);
-				Console.WriteLine("reset alert " + TextAlertSystem.Instance.txtMessage.text + " c " + hall.ClientPlayer.playerDBEntity.farQuestProgress + "/" + hall.ClientPlayer.playerDBEntity.farQuestChestProgress + " q" + hall.ClientPlayer.playerDBEntity.farQuestRefreshQuota + " e" + hall.ClientPlayer.farQuestEnemyTable.Count + " s " + hall.ServerPlayer.playerDBEntity.farQuestProgress + "/" + hall.ServerPlayer.playerDBEntity.farQuestChestProgress + " q" + hall.ServerPlayer.playerDBEntity.farQuestRefreshQuota);
-				foreach (Transform t in fq.enemyParent) Console.WriteLine("enemy " + t.GetComponent<FarQuestEnemyItem>());
-				UI_MainUIManager.Instance.GoBackPreviousConfig(); hall.Frames(5);
-				UI_MainPagePanel.Instance.onClickGuild(); hall.Frames(10);
-				var g = UI_GuildCreateOrJoinPanel.Instance;
-				g.inputGuildKey.text = "7"; g.onClickJoin(); hall.Frames(20);
-				Console.WriteLine("join alert " + TextAlertSystem.Instance.txtMessage.text);
-				g.inputGuildName.text = "Knights"; g.onClickCreate(); hall.Frames(20);
-				Console.WriteLine("guild panel " + UI_MainUIManager.Instance.CurrentPanel + " " + UI_Guild_NewPanel.Instance.txtGuildName.text + " members " + UI_Guild_NewPanel.Instance.memberArea.transform.childCount + " c " + hall.ClientPlayer.guildContainer.selfData.guildPosition + " s " + hall.ServerPlayer.guildContainer.selfData.guildPosition);
-				foreach (var a in new Action[] { () => UI_MainPagePanel.Instance.FarQuest_OnClick(), () => UI_MainPagePanel.Instance.onClickRaidBoss(), () => UI_MainPagePanel.Instance.onClickSummitPVP(), () => UI_MainPagePanel.Instance.onClickRanking(), () => UI_MainPagePanel.Instance.onClickGuild() })
-				{
-					UI_MainUIManager.Instance.GoBackPreviousConfig(); hall.Frames(5);
-					Console.WriteLine("=== next");
-					try { a(); } catch (Exception e) { Console.WriteLine("THROW " + e); }
-					hall.Frames(30);
-					Console.WriteLine("panel " + UI_MainUIManager.Instance.CurrentPanel + " alert " + TextAlertSystem.Instance.txtMessage.text);
-				}
-			}
+			UI_MainPagePanel.Instance.PvP_OnClick();
+			hall.Until(() => UI_PvPPanel.Instance != null && UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
+			UI_PvPPanel pvp = UI_PvPPanel.Instance;
+			var ai = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList;
+			Assert.Equal(ai.Take(3).Select(a => a.playerNickName), pvp.uiOpponents.Select(o => o.txtName.text));
+
+			int before = diamonds(hall.ClientPlayer);
+			pvp.btnOnClick_BuyQuota();
+			hall.Until(() => pvp.txtRamainTimes.text == "5");
+			Assert.Equal(5, hall.ServerPlayer.playerDBEntity.arenaQuota);
+			Assert.Equal(5, hall.ClientPlayer.playerDBEntity.arenaQuota);
+			Assert.Equal(before - GameDefinitions.Instance.ARENA_BUY_QUOTA_PRICE[0], diamonds(hall.ClientPlayer));
+			Assert.Equal(diamonds(hall.ClientPlayer), diamonds(hall.ServerPlayer));
+
+			// Not on cooldown: the release is refused with the rule's code, nothing is paid.
+			pvp.btnOnClick_ReleaseCooldown();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == alert(GameOPResultCode.ArenaFightIsNotOnCooldown));
+			Assert.Equal(diamonds(hall.ClientPlayer), diamonds(hall.ServerPlayer));
+
+			pvp.btnOnClick_RefreshOpponent();
+			hall.Until(() => pvp.uiOpponents[0].txtName.text == ai[3].playerNickName);
+
+			pvp.btnOnClick_LeaderBoard();
+			hall.Until(() => UI_RankingPanel.Instance != null && UI_RankingPanel.Instance.rankArea.transform.childCount == ai.Count + 1);
 		}
-		finally { Console.SetOut(oldOut); Console.SetError(oldErr); w.Close(); }
+	}
+
+	[Fact]
+	public void RankingsPlaceThePlayerAmongTheAIPlayers()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickRanking();
+			hall.Until(() => UI_RankingPanel.Instance != null && UI_RankingPanel.Instance.rankArea.transform.childCount > 0);
+			RankMember first = UI_RankingPanel.Instance.rankArea.transform.GetChild(0).GetComponent<RankMember>();
+			AIPlayerExcelEntity top = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList.OrderByDescending(a => a.arenaExp).First();
+			Assert.Equal(top.playerNickName, first.txtName.text);
+			Assert.Equal(top.arenaExp.ToString(), first.txtValue.text);
+			Assert.Equal(hall.ClientPlayer.playerDBEntity.nickname, UI_RankingPanel.Instance.selfData.txtName.text);
+		}
+	}
+
+	[Fact]
+	public void SummitArenaAsksForNineHeroes()
+	{
+		using (var hall = new Hall())
+		{
+			Assert.True(hall.ClientPlayer.heroDictionary.Count < 9);
+			UI_MainPagePanel.Instance.onClickSummitPVP();
+			hall.Frames(2);
+			Assert.Equal(alert(GameOPResultCode.HyperArenaRequestNineHeroes), TextAlertSystem.Instance.txtMessage.text);
+			HeroTeamDBEntity team;
+			Assert.False(hall.ClientPlayer.getHeroTeam(out team, HeroTeamType.HyperArenaDefense));
+			Assert.False(hall.ServerPlayer.getHeroTeam(out team, HeroTeamType.HyperArenaDefense));
+		}
+	}
+
+	[Fact]
+	public void FarQuestStartsARankAgainAndRefusesASweepOfAnUnfinishedRank()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.FarQuest_OnClick();
+			hall.Until(() => UI_NewFarQuestPanel.Instance != null);
+			UI_NewFarQuestPanel farQuest = UI_NewFarQuestPanel.Instance;
+
+			farQuest.OnShowCheck(1, "1");
+			UI_FarQuestRankPopup.Instance.OnSweepClick();
+			Assert.Equal(alert(GameOPResultCode.FarQuestSweepNotAllow), TextAlertSystem.Instance.txtMessage.text);
+
+			int quota = hall.ClientPlayer.playerDBEntity.farQuestRefreshQuota;
+			farQuest.OnShowCheck(1, "1");
+			UI_FarQuestRankPopup.Instance.OnResetClick();
+			hall.Until(() => hall.ClientPlayer.farQuestEnemyTable.Count > 0);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.True(player.playerDBEntity.isFarQuestEnable);
+				Assert.Equal(1, player.playerDBEntity.farQuestProgress);
+				Assert.Equal(1, player.playerDBEntity.farQuestChestProgress);
+				Assert.Equal(quota - 1, player.playerDBEntity.farQuestRefreshQuota);
+				Assert.Equal(FarQuestLevelExcelManager.Instance.GetList.Count, player.farQuestChestTable.Count);
+			}
+			Assert.Equal((quota - 1).ToString(), farQuest.txtResetCount.text);
+			Assert.True(farQuest.progressHint.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void RaidBossIsRefusedWhileNoneRuns()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickRaidBoss();
+			Assert.Equal(alert(GameOPResultCode.XOperationIsNotWorking), TextAlertSystem.Instance.txtMessage.text);
+			Assert.False(UI_RaidBossListPopUp.Instance.m_isShow);
+		}
+	}
+
+	[Fact]
+	public void GuildIsCreatedAfterAJoinOfAGuildThatIsNotThere()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickGuild();
+			hall.Until(() => UI_GuildCreateOrJoinPanel.Instance != null && UI_GuildCreateOrJoinPanel.Instance.m_isShow);
+			UI_GuildCreateOrJoinPanel panel = UI_GuildCreateOrJoinPanel.Instance;
+
+			panel.inputGuildKey.text = "7";
+			panel.onClickJoin();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == alert(GameOPResultCode.GuildNotFound));
+
+			panel.inputGuildName.text = "Knights";
+			panel.onClickCreate();
+			hall.Until(() => UI_MainUIManager.Instance.CurrentPanel == PanelName.Guild_New);
+			Assert.Equal("Knights", UI_Guild_NewPanel.Instance.txtGuildName.text);
+			Assert.Equal(1, UI_Guild_NewPanel.Instance.memberArea.transform.childCount);
+			Assert.Equal(GuildPositionType.Master, hall.ClientPlayer.guildContainer.selfData.guildPosition);
+			Assert.Equal(GuildPositionType.Master, hall.ServerPlayer.guildContainer.selfData.guildPosition);
+			Assert.Equal("Knights", hall.ServerPlayer.guildContainer.getGuildName());
+		}
 	}
 }
