@@ -1,8 +1,11 @@
+using System.Collections.Generic;
+using Dorvimex.Game.Entity;
 using UnityEngine.UI;
 
 /// <summary>
-/// The co-op room the player has made or joined, by its name; CoopPhotonManager takes it off the
-/// room's events when the connection fails.
+/// The co-op room the player has made or joined: its name (the code others join it by), its stage and
+/// its players, followed through CoopPhotonManager's callbacks until the panel hides (leaving the
+/// room) or CoopPhotonManager takes it off them when the connection or the join fails.
 /// </summary>
 public class UI_CoopRoomPanel : MultiUIPanelBase
 {
@@ -20,6 +23,8 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
     }
 
     public Text txtRoomName;
+    public Text txtStageName;
+    public List<Text> txtPlayerNames = new List<Text>();
 
     private string m_roomName;
     private RoomOptions m_roomOptions;
@@ -35,6 +40,40 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
         m_roomName = config.GetParamter<string>(0);
         m_roomOptions = config.GetParamter<RoomOptions>(1);
         txtRoomName.text = m_roomName;
+        CoopPhotonManager.Instance.onJoinedRoomCallback += OnJoinRoom_Callback;
+        CoopPhotonManager.Instance.onOtherJoinedRoomCallback += OnPlayersChange_Callback;
+        CoopPhotonManager.Instance.onOtherLeftRoomCallback += OnPlayersChange_Callback;
+    }
+
+    public override void Hide(bool playAnimation = true)
+    {
+        if (m_isShow)
+        {
+            UnregistCallbacks();
+            CoopPhotonManager.Instance.LeaveRoom();
+        }
+        base.Hide(playAnimation);
+    }
+
+    private void OnJoinRoom_Callback()
+    {
+        m_roomName = PhotonNetwork.room.Name;
+        txtRoomName.text = m_roomName;
+        string stageId = (string)PhotonNetwork.room.CustomProperties[DorvimexRoomOptions.RoomPropInLobbyName.StageData.ToString()];
+        txtStageName.text = CampaignStageExcelManager.Instance.GetDataByID(stageId).getName;
+        OnPlayersChange_Callback(PhotonNetwork.player);
+    }
+
+    /// <summary>
+    /// One name per player of the room, in the order they came in.
+    /// </summary>
+    private void OnPlayersChange_Callback(PhotonPlayer player)
+    {
+        PhotonPlayer[] players = CoopPhotonManager.Instance.GetPlayersInRoom();
+        for (int i = 0; i < txtPlayerNames.Count; i++)
+        {
+            txtPlayerNames[i].text = i < players.Length ? players[i].NickName : string.Empty;
+        }
     }
 
     /// <summary>
@@ -42,6 +81,9 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
     /// </summary>
     public void UnregistCallbacks()
     {
+        CoopPhotonManager.Instance.onJoinedRoomCallback -= OnJoinRoom_Callback;
+        CoopPhotonManager.Instance.onOtherJoinedRoomCallback -= OnPlayersChange_Callback;
+        CoopPhotonManager.Instance.onOtherLeftRoomCallback -= OnPlayersChange_Callback;
         m_roomName = null;
         m_roomOptions = null;
     }

@@ -1,5 +1,6 @@
 /// <summary>
-/// Tells the player the server did not answer in time; confirming takes the loading page down.
+/// Tells the player the server did not answer in time; confirming takes the loading page down and
+/// goes to the scene that reconnects (TimeOutDisconnect).
 /// </summary>
 public class UI_LoadingTimeOutPopUp : MultiUIPopUpPanel
 {
@@ -20,6 +21,7 @@ public class UI_LoadingTimeOutPopUp : MultiUIPopUpPanel
     {
         Hide(true);
         UI_LoadingPage.Instance.hide();
+        ChangeSceneHelper.goToTimeOutScene();
     }
 
     void Awake()

@@ -1,0 +1,51 @@
+// Stand-in for the game's server: the realtime PvP operations, which the project holds no rule for.
+// Their answers are made from the request, the server's player record and the rank table, as the
+// client reads them (UI_RealPvPPanel, UI_RealPVPSeasonUpdatePopup).
+using System.Collections.Generic;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Photon.Operations;
+using Dorvimex.Game.Utilities;
+
+namespace StandInServer
+{
+    public partial class ServerOperations
+    {
+        partial void AddRoomRules()
+        {
+            // A last season's level of -2 means no season bonus waits (the client writes -2 once it
+            // has one); otherwise the bonus of that level's rank row is given and the season's
+            // record is reset as the client resets its copy.
+            On<RealPVPGetSeasonBonusRequest>(r =>
+            {
+                PlayerDBEntity player = Player.playerDBEntity;
+                int lastLevel = player.lastSeasonRealPVPLevel;
+                if (lastLevel == -2)
+                {
+                    return new RealPVPGetSeasonBonusResponse(GameOPResultCode.SuccessButNoOldData, lastLevel, new List<ItemDBEntity>());
+                }
+                RealPVPRankExcelEntity row = RealPVPRankExcelManager.Instance.getRealPVPRankExcelEntity(lastLevel);
+                List<ItemDBEntity> bonus = row == null ? new List<ItemDBEntity>() : row.seasonBonus;
+                foreach (ItemDBEntity item in bonus)
+                {
+                    Run(new GainItemGOP(item.itemId, item.quantity));
+                }
+                RealPVPRankLevelData reset = RealPVPRankExcelManager.Instance.getResetSessionRealPVPRankLevelData(lastLevel);
+                player.lastSeasonRealPVPLevel = -2;
+                player.realPVPLevel = reset.level;
+                player.realPVPExp = reset.currentExp;
+                player.realPVPFightCount = 0;
+                player.realPVPWinCount = 0;
+                player.realPVPWinSTRK = 0;
+                player.realPVPHighestLevel = -1;
+                return new RealPVPGetSeasonBonusResponse(GameOPResultCode.Success, lastLevel, bonus);
+            });
+            // A fight needs another player as the defender; the answer carries the player's rating.
+            On<RealPVPStartFightRequest>(r =>
+            {
+                PlayerDBEntity player = Player.playerDBEntity;
+                GameOPResultCode result = r.defenderPlayerKey == player.playerKey ? GameOPResultCode.DefenderIsNotExist : GameOPResultCode.Success;
+                return new RealPVPStartFightResponse(result, player.realPVPELO);
+            });
+        }
+    }
+}
