@@ -28,6 +28,7 @@ public class RoomsJobsTests
 		{
 			PhotonServerSettings.ServerPort = m_service.Port;
 			m_guest.Objects.Add(new GameObject("guest"));
+			if (CoopDelegateManager.Instance == null) { DontDestroy.Instance.gameObject.AddComponent<PhotonView>(); DontDestroy.Instance.gameObject.AddComponent<CoopDelegateManager>(); } // TEMP
 		}
 
 		/// <summary>Acts for the second player, who connects with the given properties when not connected yet.</summary>
@@ -38,7 +39,7 @@ public class RoomsJobsTests
 			PhotonNetwork.player.SetCustomProperties(properties);
 			if (PhotonNetwork.connected == false)
 			{
-				PhotonNetwork.ConnectUsingSettings("1.0");
+				PhotonNetwork.ConnectUsingSettings(CoopPhotonManager.Instance.Version + "." + SceneManagerHelper.ActiveSceneBuildIndex);
 				PhotonNetwork.Client = m_hall;
 				Hall.Until(() => { PhotonNetwork.Client = m_guest; bool ready = PhotonNetwork.connectedAndReady; PhotonNetwork.Client = m_hall; return ready; });
 				PhotonNetwork.Client = m_guest;
@@ -75,6 +76,7 @@ public class RoomsJobsTests
 			// No room waits in the player's rating range: the player's own room is made and waited in.
 			panel.btnOnClick_StartFight();
 			hall.Until(() => PhotonNetwork.inRoom);
+			Assert.True(panel.waitingPopUp.activeSelf);
 			Assert.True(panel.waitingPopUp.activeSelf);
 
 			HeroTeamDBEntity team;
