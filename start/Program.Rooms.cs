@@ -10,6 +10,11 @@ public static partial class Program
 {
 	static partial void layoutRooms(Component component)
 	{
+		// The co-op manager gets the room's messages (its chat RPC) through a view beside it.
+		if (component is CoopDelegateManager && component.GetComponent<PhotonView>() == null)
+		{
+			component.gameObject.AddComponent<PhotonView>();
+		}
 		// The realtime PvP team's hero slots, one per hero of a team.
 		UI_RealPvPPanel realPvP = component as UI_RealPvPPanel;
 		if (realPvP != null)

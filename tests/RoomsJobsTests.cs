@@ -28,7 +28,6 @@ public class RoomsJobsTests
 		{
 			PhotonServerSettings.ServerPort = m_service.Port;
 			m_guest.Objects.Add(new GameObject("guest"));
-			if (CoopDelegateManager.Instance == null) { DontDestroy.Instance.gameObject.AddComponent<PhotonView>(); DontDestroy.Instance.gameObject.AddComponent<CoopDelegateManager>(); } // TEMP
 		}
 
 		/// <summary>Acts for the second player, who connects with the given properties when not connected yet.</summary>
