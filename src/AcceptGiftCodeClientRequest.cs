@@ -29,8 +29,7 @@ public class AcceptGiftCodeClientRequest : ClientRequestBaseClass<AcceptGiftCode
 
 	protected override void receiveServerResponseCallBack(AcceptGiftCodeResponse response)
 	{
-		// The base handler is never called here, so the callback passed to the constructor is
-		// handed to sendRequest but not invoked from this override.
+		// On success the category's items are gained; the base handler then runs on either result.
 		if ( response.result.IsGeneralSuccsess() )
 		{
 			for ( int i = 0; i < response.category.itemList.Count; ++i )
@@ -39,10 +38,7 @@ public class AcceptGiftCodeClientRequest : ClientRequestBaseClass<AcceptGiftCode
 				gainItemAction.execute( DataManager.Instance.GetPlayerData);
 			}
 		}
-		else
-		{
-			return;
-		}
+		base.receiveServerResponseCallBack(response);
 	}
 
 	public void afterResponse(DonePaymentResponse response)

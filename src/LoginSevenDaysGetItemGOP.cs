@@ -41,7 +41,7 @@ public class LoginSevenDaysGetItemGOP : GameOPBase
 
         if (playerData.playerDBEntity.loginSevenDays.Contains(day))
         {
-            return result = GameOPResultCode.AlreadyGetItem;
+            return result = GameOPResultCode.LoginSevenDaysAlreadyGot;
 
         }
 

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Changes the player's nickname: the new name goes to the server with the player's next change
-/// count, and the answer takes the price and sets the name.
+/// count (ChangeNicknameClientRequest), and the answer takes the price and sets the name.
 /// </summary>
 public class UI_ChangeNamePopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 {
@@ -24,46 +24,34 @@ public class UI_ChangeNamePopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
     public InputField inputName;
 
-    private class ChangeNickName_ClientRequest : ClientRequestBaseClass<ChangeNickNameResponse>
-    {
-        public void DoSendRequest(string nickname, int count)
-        {
-            sendRequest(new ChangeNickNameRequest(nickname, count), null, true);
-        }
-
-        protected override void receiveServerResponseCallBack(ChangeNickNameResponse response)
-        {
-            if (response.result.IsGeneralSuccsess())
-            {
-                PlayerData playerData = DataManager.Instance.GetPlayerData;
-                if (response.costItem != null && response.costItem.quantity > 0)
-                {
-                    new DeleteItemGOP(response.costItem.itemId, response.costItem.quantity, true).execute(playerData);
-                }
-                playerData.playerDBEntity.nickname = response.newNickName;
-                playerData.playerDBEntity.changeNickNameCount = response.count;
-                Instance.Hide(true);
-                UI_PlayerRoughInfoPanel.Instance.RenewData();
-            }
-            else
-            {
-                TextAlertSystem.Instance.Show(response.result, 1.5f);
-            }
-            base.receiveServerResponseCallBack(response);
-        }
-    }
-
     /// <summary>
-    /// An empty name is not sent.
+    /// The name goes to the server as typed (trimmed); an empty one is answered with the server's
+    /// code, shown as an alert.
     /// </summary>
     public void onClick_Confirm()
     {
-        string nickname = inputName.text.Trim();
-        if (nickname == string.Empty)
+        new ChangeNicknameClientRequest(inputName.text.Trim(), onChangeNickName).doGopSendRequest();
+    }
+
+    private void onChangeNickName(ChangeNickNameResponse response)
+    {
+        if (response.result.IsGeneralSuccsess())
         {
-            return;
+            PlayerData playerData = DataManager.Instance.GetPlayerData;
+            if (response.costItem.quantity > 0)
+            {
+                new DeleteItemGOP(response.costItem.itemId, response.costItem.quantity, true).execute(playerData);
+            }
+            playerData.playerDBEntity.nickname = response.newNickName;
+            playerData.playerDBEntity.changeNickNameCount = response.count;
+            Hide(true);
+            UI_PlayerRoughInfoPanel.Instance.RenewData();
+            UI_PlayerSettingPanel.Instance.RenewData();
         }
-        new ChangeNickName_ClientRequest().DoSendRequest(nickname, DataManager.Instance.GetPlayerData.playerDBEntity.changeNickNameCount + 1);
+        else
+        {
+            TextAlertSystem.Instance.Show(response.result, 1.5f);
+        }
     }
 
     public void BlackBackground_OnClick()

@@ -365,7 +365,6 @@ public class UI_MainUIManager : MultiUIManager
     /// Builds the widget list for a panel and then switches to it. hero, stage, fightData,
     /// roomName, roomOptions, currentChapter and episodeId are read only by the cases that need
     /// them. HintCampaign reads the stage without a null check, so it needs a non-null stage.
-    /// PlayerSetting opens its content as a popup rather than a widget.
     /// </summary>
     public void switchPanels(PanelName panel, bool storeToStack = false, HeroDBEntity hero = null, ItemDBEntity item = null,
                              CampaignStageExcelEntity stage = null, FightDataBase fightData = null, string roomName = null,
@@ -644,7 +643,7 @@ public class UI_MainUIManager : MultiUIManager
 
             case PanelName.PlayerSetting:
                 {
-                    config.addPopUpConfig(UI_SystemSettingPanel.Instance.CreateConfig());
+                    config.addWidgetConfig(UI_PlayerSettingPanel.Instance.CreateConfig());
                 }
                 break;
 

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
+using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Photon.Operations;
 
 /// <summary>
 /// The achievements, one row per group of missions with the group's progress; rows whose reward
-/// waits come first, then those in progress, then those done.
+/// waits come first, then those in progress, then those done. Clicking a row claims its mission.
 /// </summary>
 public class UI_NewAchievementPopup : MultiUIPopUpPanel, IBlackGroundOnClick
 {
@@ -48,8 +50,24 @@ public class UI_NewAchievementPopup : MultiUIPopUpPanel, IBlackGroundOnClick
         foreach (NewAchievementSItem.SItemDataForSort data in dataList.OrderBy(data => data.getSortingValue()).ThenBy(data => data.groupId))
         {
             NewAchievementSItem item = UI_PrefabLoader.Load<NewAchievementSItem>(achievementGrid, GetType());
-            item.init(data);
+            item.init(data, onClick_Claim);
         }
+    }
+
+    /// <summary>
+    /// Claims the row's mission; the server's answer gives its rewards and the list is made again.
+    /// </summary>
+    public void onClick_Claim(NewAchievementSItem item)
+    {
+        MissionRecordDBEntity record = item.data.finalRecord;
+        new FinishMissionClientRequest(new List<DorvimexTuple<int, int>> { new DorvimexTuple<int, int>(record.missionId, record.xopId) }, onFinishMissionResponse).doGopSendRequest();
+    }
+
+    private void onFinishMissionResponse(FinishMissionResponse response)
+    {
+        UI_ConfirmOnlyPopUp.Instance.Show(string.Empty, response.rewardList, null);
+        UI_MainUIManager.Instance.RenewResourcesPanelAction();
+        RenewData();
     }
 
     protected override void OnHide()

@@ -258,6 +258,16 @@ namespace StandInServer
                 }
                 return new AcceptGiftCodeResponse(GameOPResultCode.Success, entry.category, entry);
             });
+            On<GetLegacyCodeRequest>(r =>
+            {
+                // The account's code to log in from another device: made once, then kept on the player.
+                PlayerDBEntity self = Player.playerDBEntity;
+                if (string.IsNullOrEmpty(self.legacyCode) || self.legacyCode == "EMPTY")
+                {
+                    self.legacyCode = GiftCodeGenerator.Instace.getGiftCodes(0, 1, 8)[0];
+                }
+                return new GetLegacyCodeResponse(GameOPResultCode.Success, self.legacyCode);
+            });
         }
 
         private PlayerDBEntity OtherPlayer(int playerKey)

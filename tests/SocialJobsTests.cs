@@ -1,0 +1,267 @@
+using System.Linq;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The social jobs from the hall: missions, bonuses, mail, friends, chat and settings, each played through
+/// its screens' handlers and checked on the screen and in both copies of the player.
+/// </summary>
+[Collection("Engine")]
+public class SocialJobsTests
+{
+	static int Diamonds(PlayerData player) { return player.getDiamondValue(); }
+
+	static int Gold(PlayerData player) { return player.getGoldValue(); }
+
+	static T[] Items<T>(GameObject parent) where T : Component
+	{
+		return parent.GetComponentsInChildren<T>(true);
+	}
+
+	[Fact]
+	public void AFinishedAchievementIsClaimedForItsReward()
+	{
+		using (var hall = new Hall())
+		{
+			int diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.OnClickAchievement();
+			hall.Frames(5);
+			NewAchievementSItem item = Items<NewAchievementSItem>(UI_NewAchievementPopup.Instance.achievementGrid).Single(i => i.data.groupId == 5);
+			Assert.True(item.areaAbleFinish.activeSelf);
+
+			item.Onclick();
+			hall.Until(() => hall.ClientPlayer.missionController.isFinished(5, 0));
+			Assert.True(hall.ServerPlayer.missionController.isFinished(5, 0));
+			Assert.Equal(diamonds + 30, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds + 30, Diamonds(hall.ClientPlayer));
+		}
+	}
+
+	[Fact]
+	public void ADailyMissionThenTheFinalDailyBonusAreClaimed()
+	{
+		using (var hall = new Hall())
+		{
+			int diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.OnClickDailyBonus();
+			hall.Frames(10);
+			UI_NewDailyPopup popup = UI_NewDailyPopup.Instance;
+			Assert.Equal(new[] { 6, 2 }, popup.missionTable.Keys.OrderByDescending(k => k).ToArray());
+			Assert.True(popup.normalFinalMission.areaNotFinish.activeSelf);
+
+			popup.onClick_MissionMain(popup.missionTable[6]);
+			hall.Until(() => popup.normalFinalMission.areaAbleFinish.activeSelf);
+			popup.onClick_MissionMain(popup.normalFinalMission);
+			hall.Until(() => popup.normalFinalMission.areaFinish.activeSelf);
+			Assert.True(hall.ServerPlayer.missionController.isFinished(3, 0));
+			Assert.Equal(diamonds + 20, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds + 20, Diamonds(hall.ClientPlayer));
+		}
+	}
+
+	[Fact]
+	public void TheSignInSheetSignsTodayIn()
+	{
+		using (var hall = new Hall())
+		{
+			int gold = Gold(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickSignIn();
+			hall.Until(() => hall.ClientPlayer.playerDBEntity.isNormalDailyBonusGot);
+			hall.Frames(5);
+			Assert.Equal(28, Items<SignInItem>(UI_SignInSheetPopUpPanel.Instance.itemArea.gameObject).Length);
+			Assert.True(hall.ServerPlayer.playerDBEntity.isNormalDailyBonusGot);
+			Assert.Equal(gold + 100, Gold(hall.ServerPlayer));
+			Assert.Equal(gold + 100, Gold(hall.ClientPlayer));
+			Assert.Equal("1", UI_SignInSheetPopUpPanel.Instance.getBonusCount.text);
+		}
+	}
+
+	[Fact]
+	public void TheFirstDayOfTheSevenDayLoginIsClaimed()
+	{
+		using (var hall = new Hall())
+		{
+			int gold = Gold(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.OnLoginSevenDaysButtonClick();
+			hall.Frames(5);
+			UI_LoginSevenDaysEventPopUp popup = UI_LoginSevenDaysEventPopUp.Instance;
+			Assert.Equal(7, popup.loginSevenDaysItemList.Count);
+			Assert.True(popup.loginSevenDaysItemList[1].CanGet.activeSelf);
+
+			popup.loginSevenDaysItemList[1].OnClick();
+			hall.Until(() => popup.loginSevenDaysItemList[1].AlreadyGot.activeSelf);
+			Assert.Equal(new[] { 1 }, hall.ServerPlayer.playerDBEntity.loginSevenDays);
+			Assert.Equal(new[] { 1 }, hall.ClientPlayer.playerDBEntity.loginSevenDays);
+			Assert.Equal(gold + 200, Gold(hall.ServerPlayer));
+			Assert.Equal(gold + 200, Gold(hall.ClientPlayer));
+		}
+	}
+
+	[Fact]
+	public void AMailsGiftsAreTakenAndTheMailIsGone()
+	{
+		using (var hall = new Hall())
+		{
+			int diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickMail();
+			hall.Frames(5);
+			UI_MailPopUp popup = UI_MailPopUp.Instance;
+			MailListItem mail = Items<MailListItem>(popup.mailGrid).Single();
+			mail.onClick();
+			Assert.Equal("Welcome", popup.txtTitle.text);
+
+			popup.onClick_Take();
+			hall.Until(() => hall.ClientPlayer.mailDictionary.Count == 0);
+			hall.Frames(5);
+			Assert.Empty(hall.ServerPlayer.mailDictionary);
+			Assert.Empty(Items<MailListItem>(popup.mailGrid));
+			Assert.Equal(diamonds + 50, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds + 50, Diamonds(hall.ClientPlayer));
+		}
+	}
+
+	[Fact]
+	public void AFriendsInvitationIsAcceptedAndAnotherPlayerFoundAndAsked()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickFriend();
+			hall.Frames(5);
+			UI_FriendListPopUp popup = UI_FriendListPopUp.Instance;
+			popup.onClickTab("AcceptList");
+			hall.Frames(10);
+			FriendListSItem asker = Items<FriendListSItem>(popup.friendListArea).Single();
+			Assert.Equal("Cinder", asker.playerName.text);
+
+			asker.onClickAccept();
+			hall.Frames(10);
+			popup.onClickTab("FriendList");
+			hall.Frames(10);
+			Assert.Equal(new[] { "Bramble", "Cinder" }, Items<FriendListSItem>(popup.friendListArea).Select(i => i.playerName.text).OrderBy(n => n));
+			Assert.Equal("2/20", popup.currentFriend.text);
+
+			popup.searchName.text = "Dune";
+			popup.onClickSearchButton();
+			hall.Until(() => UI_FriendDetailPopUp.Instance.m_isShow);
+			Assert.Equal("Dune", UI_FriendDetailPopUp.Instance.txtName.text);
+			UI_FriendDetailPopUp.Instance.onClick_AddFriend();
+			hall.Frames(10);
+			Assert.Equal(new[] { 4 }, hall.Server.Operations.Social.asked);
+		}
+	}
+
+	[Fact]
+	public void AServerWideMessageComesBackIntoTheChatAndTheHallsPreview()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.ChatSystem_OnClick();
+			hall.Frames(10);
+			UI_ChatSystemPopUp chat = UI_ChatSystemPopUp.Instance;
+			chat.TabButton_OnClick("World");
+			chat.serverInputField.text = "Hello";
+			chat.SendButton_OnClick();
+			hall.Until(() => Items<ChatSystem_PopUpPanel_SItem>(chat.Grid).Length == 1);
+			hall.Frames(5);
+			Assert.Equal("Hello", Items<ChatSystem_PopUpPanel_SItem>(chat.Grid).Single().chatMessage.messageContent);
+			Assert.Equal("Hello", Items<ChatSystem_QuckWindow_SItem>(UI_MainPagePanel.Instance.chatQuickWindow).Single().content.text);
+			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.serverWideChatTimes);
+			Assert.Equal(1, hall.ClientPlayer.playerDBEntity.serverWideChatTimes);
+		}
+	}
+
+	[Fact]
+	public void AChatMessageTooLongOrANicknameLeftEmptyEndsInTheirAlerts()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.ChatSystem_OnClick();
+			hall.Frames(10);
+			UI_ChatSystemPopUp.Instance.TabButton_OnClick("World");
+			UI_ChatSystemPopUp.Instance.serverInputField.text = new string('a', 35);
+			UI_ChatSystemPopUp.Instance.SendButton_OnClick();
+			Assert.Equal(GameOPResultCode.SendMessageTooLong.getDisplayString(), TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(0, hall.ClientPlayer.playerDBEntity.serverWideChatTimes);
+
+			UI_MainPagePanel.Instance.onClickSystemSetting();
+			hall.Frames(5);
+			UI_PlayerSettingPanel.Instance.OnClick_ChangeNickName();
+			UI_ChangeNamePopUp.Instance.inputName.text = " ";
+			UI_ChangeNamePopUp.Instance.onClick_Confirm();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == GameOPResultCode.NewNicknameIsEmpty.getDisplayString());
+			Assert.Equal("Aster", hall.ClientPlayer.playerDBEntity.nickname);
+			Assert.Equal("Aster", hall.ServerPlayer.playerDBEntity.nickname);
+		}
+	}
+
+	[Fact]
+	public void TheChannelOptionsTurnTheServerWideChannelOff()
+	{
+		using (var hall = new Hall())
+		{
+			PlayerPrefs.SetInt("ChatChannelShown_ServerWide", 1);
+			UI_MainPagePanel.Instance.onClickSetting();
+			hall.Frames(5);
+			UI_ChannelOptionPopUp.Instance.serverWideSwitch.OnClick();
+			Assert.False(UI_ChannelOptionPopUp.Instance.serverWideSwitch.status);
+			Assert.True(UI_ChannelOptionPopUp.Instance.guildSwitch.status);
+			Assert.Equal(0, PlayerPrefs.GetInt("ChatChannelShown_ServerWide", 1));
+			PlayerPrefs.SetInt("ChatChannelShown_ServerWide", 1);
+		}
+	}
+
+	[Fact]
+	public void ThePlayerSettingsChangeTheNicknameAndThePicture()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickSystemSetting();
+			hall.Frames(5);
+			UI_PlayerSettingPanel settings = UI_PlayerSettingPanel.Instance;
+			Assert.True(settings.m_isShow);
+			Assert.Equal("Aster", settings.txtPlayerName.text);
+
+			settings.OnClick_ChangeNickName();
+			UI_ChangeNamePopUp.Instance.inputName.text = "Rowan";
+			UI_ChangeNamePopUp.Instance.onClick_Confirm();
+			hall.Until(() => settings.txtPlayerName.text == "Rowan");
+			Assert.Equal("Rowan", hall.ServerPlayer.playerDBEntity.nickname);
+			Assert.Equal("Rowan", hall.ClientPlayer.playerDBEntity.nickname);
+			Assert.Equal("Rowan", UI_PlayerRoughInfoPanel.Instance.PlayerName.text);
+
+			settings.OnClick_ChangePlayerPic();
+			settings.callbackSelectImage(new IconStruct("shero2", "heroRank_01"));
+			hall.Frames(10);
+			Assert.Equal("shero2", hall.ServerPlayer.playerDBEntity.picName);
+			Assert.Equal("shero2", hall.ClientPlayer.playerDBEntity.picName);
+		}
+	}
+
+	[Fact]
+	public void TheSystemSettingsRedeemAGiftCodeAndGiveTheLegacyCode()
+	{
+		using (var hall = new Hall())
+		{
+			int diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickSystemSetting();
+			hall.Frames(5);
+			UI_PlayerSettingPanel.Instance.OnClick_SystemSetting();
+			UI_SystemSettingPanel system = UI_SystemSettingPanel.Instance;
+			Assert.Equal("English", system.txtLanguage.text);
+			Assert.Equal("English", Items<LanguageObject>(system.languageGrid).Single().txtButtonText.text);
+
+			system.inputGiftCode.text = "WELCOME";
+			system.onClick_GiftCode();
+			hall.Until(() => Diamonds(hall.ClientPlayer) == diamonds + 30);
+			Assert.Equal(diamonds + 30, Diamonds(hall.ServerPlayer));
+
+			system.inputEmail.text = "aster@example.com";
+			system.onClick_LegacyCode();
+			hall.Until(() => system.txtLegacyCode.text == hall.ServerPlayer.playerDBEntity.legacyCode);
+			Assert.Equal(hall.ServerPlayer.playerDBEntity.legacyCode, hall.ClientPlayer.playerDBEntity.legacyCode);
+		}
+	}
+}
