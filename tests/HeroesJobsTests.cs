@@ -267,4 +267,27 @@ public class HeroesJobsTests
 			Assert.Contains("Gold", UI_EquipmentPopUp.Instance.txtName.text);
 		}
 	}
+
+	[Fact]
+	public void DefaultTeamTakesHeroesUpToATeamsSize()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.OnClickHeroList();
+			hall.Frames(5);
+			UI_HeroListPanel.Instance.onClickDefaultTeam();
+			hall.Frames(5);
+			RealHeroObject[] heroes = UI_HeroListPanel.Instance.heroGrid.GetComponentsInChildren<RealHeroObject>();
+			foreach (int heroId in new[] { 4, 5, 6, 7 })
+			{
+				heroes.First(h => h.hero.heroId == heroId).onClick();
+				hall.Frames(20);
+			}
+
+			Assert.StartsWith("The team does not have the right number", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(new[] { 4, 5, 6 }, heroes.Where(h => h.isSelect).Select(h => h.hero.heroId).OrderBy(id => id));
+			Assert.Equal("4,5,6", hall.ClientPlayer.heroTeamTable[HeroTeamType.PresetTeam][0].heroIdListString);
+			Assert.Equal("4,5,6", hall.ServerPlayer.heroTeamTable[HeroTeamType.PresetTeam][0].heroIdListString);
+		}
+	}
 }
