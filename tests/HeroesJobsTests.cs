@@ -290,4 +290,25 @@ public class HeroesJobsTests
 			Assert.Equal("4,5,6", hall.ServerPlayer.heroTeamTable[HeroTeamType.PresetTeam][0].heroIdListString);
 		}
 	}
+
+	[Fact]
+	public void AwakenUnlocksTheFirstTier()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.onClickAwaken();
+			hall.Frames(5);
+			HeroTierObject tier = UI_HeroAwakenPanel.Instance.HeroTierInfo;
+			Assert.True(tier.AwakenButton.activeSelf);
+			Assert.Equal("Awaken", tier.buttonText.text);
+			tier.onClickAwakenButton();
+			hall.Frames(60);
+
+			Assert.Equal(1, hall.ClientPlayer.heroDictionary[1].awakenTier);
+			Assert.Equal(1, hall.ServerPlayer.heroDictionary[1].awakenTier);
+			Assert.Equal(24000, hall.ServerPlayer.getItemQuantity(1));
+			Assert.Equal(24000, hall.ClientPlayer.getItemQuantity(1));
+		}
+	}
 }
