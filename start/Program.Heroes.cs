@@ -51,6 +51,13 @@ public static partial class Program
 			}
 		}
 
+		// The slot machine's reels: a grid whose cell height the reel scrolls by.
+		SlotObject slot = component as SlotObject;
+		if (slot != null && slot.SlotContainer.GetComponent<UnityEngine.UI.GridLayoutGroup>() == null)
+		{
+			slot.SlotContainer.AddComponent<UnityEngine.UI.GridLayoutGroup>().cellSize = new Vector2(100, 100);
+		}
+
 		// One slot per gear of a rank, as the rank table lists them.
 		EquipmentHandler equipment = component as EquipmentHandler;
 		if (equipment != null && equipment.equipList.Count == 0)

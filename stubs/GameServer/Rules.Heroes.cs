@@ -3,6 +3,7 @@
 // the player; set leader, set team and generate sigil have none, and are answered from the request,
 // the player record and the tables.
 using System.Collections.Generic;
+using System.Linq;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
@@ -45,6 +46,56 @@ namespace StandInServer
                 }
                 Player.setHeroTeam(r.heroTeam.heroTeamType, r.heroTeam, r.heroTeam.heroTeamIndex);
                 return new SetHeroTeamResponse(GameOPResultCode.Success, r.heroTeam);
+            });
+            On<HeroEnchantEquipRequest>(r => new HeroEnchantEquipResponse(Run(new HeroEnchantEquipGOP(r.heroId, r.equipPos, r.materialList)), r.heroId, r.equipPos));
+            On<ConfirmEnchantRequest>(r => new ConfirmEnchantResponse(Run(new ConfirmEnchantGOP(r.heroId, r.enchantId, r.isApply)), r.isApply));
+
+            // The slot machine's rule takes the tickets; the sigils are drawn from the drop group's
+            // tables as the sigil's own constructor draws them.
+            On<GenerateRandomSigilRequest>(r =>
+            {
+                var gop = new UseSigilSlotMachineTicketGOP(r.count, r.usingCatTicketItemId, r.usingPosTicketItemId);
+                GameOPResultCode result = Run(gop);
+                var sigils = new List<SigilDBEntity>();
+                if (result.IsGeneralSuccsess())
+                {
+                    SigilDropGroupExcelEntity group = SigilDropGroupExcelManager.Instance.GetDataByID(GameDefinitions.Instance.SIGIL_SLOT_MACHINE_GROUP_ID);
+                    for (int i = 0; i < r.count; i++)
+                    {
+                        int star = SigilDropStarExcelManager.Instance.GetStarByGroupID(group.starGroup);
+                        var sigil = new SigilDBEntity(Player.playerDBEntity.playerKey, star, gop.availableCat, gop.availablePos, group.avaiablePrefix);
+                        sigil.sigilKey = Player.sigilList.Count == 0 ? 1 : Player.sigilList.Max(s => s.sigilKey) + 1;
+                        Player.sigilList.Add(sigil);
+                        sigils.Add(sigil);
+                    }
+                }
+                return new GenerateRandomSigilResponse(result, sigils);
+            });
+            // The sigil's own rank-up: its chance, then its price in sigil gold by star.
+            On<SigilRankUpRequest>(r =>
+            {
+                SigilDBEntity sigil = Player.sigilList.Find(s => s.sigilKey == r.sigilKey);
+                if (sigil == null)
+                {
+                    return new SigilRankUpResponse(GameOPResultCode.ParamInvaild, null);
+                }
+                if (sigil.nextRankExcel == null)
+                {
+                    return new SigilRankUpResponse(GameOPResultCode.SigilReachMaxRank, sigil);
+                }
+                var pay = new DeleteItemGOP(GameDefinitions.Instance.ITEM_SIGIL_GOLD_ID, sigil.nextRankExcel.requireList[sigil.star - 1], true);
+                GameOPResultCode result = pay.checkDeletable(Player);
+                if (!result.IsGeneralSuccsess())
+                {
+                    return new SigilRankUpResponse(result, sigil);
+                }
+                result = sigil.CheckIsAbleToRankUp();
+                Run(pay);
+                if (result == GameOPResultCode.Success)
+                {
+                    sigil.RankUp();
+                }
+                return new SigilRankUpResponse(result, sigil);
             });
         }
     }

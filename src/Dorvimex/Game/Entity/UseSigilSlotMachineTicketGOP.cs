@@ -86,7 +86,7 @@ namespace Dorvimex.Game.Entity
 		{
 			// Runs once per instance; a second call returns the stored result without charging
 			// again.
-			if(this.result == GameOPResultCode.NotDefinedGOPResult)
+			if(this.result == GameOPResultCode.NotExcute)
 			{
 				this.result = check(playerData);
 
@@ -152,7 +152,7 @@ namespace Dorvimex.Game.Entity
 
 		public override GameOPResultCode rollback (PlayerData playerData)
 		{
-			return this.result = GameOPResultCode.NotDefinedGOPResult;
+			return this.result = GameOPResultCode.NotExcute;
 		}
 		#endregion
 	}
