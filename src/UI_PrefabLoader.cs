@@ -53,6 +53,14 @@ public class UI_PrefabLoader
 	};
 
 	/// <summary>
+	/// Prefabs that hold a second component of the game beside the one they are named by.
+	/// </summary>
+	private static readonly Dictionary<string, string> s_prefabSecondComponentNames = new Dictionary<string, string>
+	{
+		{ "SlotItem", "FilterButton" },
+	};
+
+	/// <summary>
 	/// The objects loaded for each owner type, until that owner hides.
 	/// </summary>
 	private Dictionary<Type, List<GameObject>> m_loadedObjects = new Dictionary<Type, List<GameObject>>();
@@ -141,7 +149,13 @@ public class UI_PrefabLoader
 		{
 			return newUIObject(prefabName);
 		}
-		return Build(componentType).gameObject;
+		GameObject built = Build(componentType).gameObject;
+		string secondName;
+		if (s_prefabSecondComponentNames.TryGetValue(prefabName, out secondName))
+		{
+			FillFields(built.AddComponent(typeof(UI_PrefabLoader).Assembly.GetType(secondName)));
+		}
+		return built;
 	}
 
 	public static Component Build(Type componentType)

@@ -38,17 +38,16 @@ public static partial class Program
 			skills.RequireVIPLevelContentName = "HeroSkill_RequireVIPLevel";
 		}
 
-		// The item list's tabs, by the names its TabButton_OnClick takes.
+		// The item list's and the sigil list's tabs, by the names their TabButton_OnClick takes.
 		UI_ItemListSubPanel items = component as UI_ItemListSubPanel;
-		if (items != null && items.TabSwitcherInstance.ButtonList.Count == 0)
+		if (items != null)
 		{
-			foreach (string name in new[] { "All", "Equipment", "HeroSoulGem", "Consumable" })
-			{
-				TabButton button = newPart<TabButton>(items.TabSwitcherInstance.transform);
-				button.Parameter = name;
-				button.Tab_Switcher = items.TabSwitcherInstance;
-				items.TabSwitcherInstance.ButtonList.Add(button);
-			}
+			tabs(items.TabSwitcherInstance, "All", "Equipment", "HeroSoulGem", "Consumable");
+		}
+		UI_SigilListSubPanel sigils = component as UI_SigilListSubPanel;
+		if (sigils != null)
+		{
+			tabs(sigils.TabSwitcherInstance, Enum.GetNames(typeof(SigilListTabType)).Where(name => name != SigilListTabType.None.ToString()).ToArray());
 		}
 
 		// The slot machine's reels: a grid whose cell height the reel scrolls by.
@@ -67,6 +66,21 @@ public static partial class Program
 			{
 				equipment.equipList.Add(newPart<SingleEquipment>(equipment.transform));
 			}
+		}
+	}
+
+	static void tabs(TabSwitcher switcher, params string[] names)
+	{
+		if (switcher.ButtonList.Count > 0)
+		{
+			return;
+		}
+		foreach (string name in names)
+		{
+			TabButton button = newPart<TabButton>(switcher.transform);
+			button.Parameter = name;
+			button.Tab_Switcher = switcher;
+			switcher.ButtonList.Add(button);
 		}
 	}
 

@@ -311,4 +311,41 @@ public class HeroesJobsTests
 			Assert.Equal(24000, hall.ClientPlayer.getItemQuantity(1));
 		}
 	}
+
+	[Fact]
+	public void SlotMachineDrawsASigilThatRanksUpAndSells()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClick_SigilSlotMachine();
+			hall.Frames(5);
+			UI_SigilSlotMachinePopUp.Instance.OnStartButtonClick();
+			hall.Frames(40);
+			Assert.Single(hall.ClientPlayer.sigilList);
+			Assert.Single(hall.ServerPlayer.sigilList);
+			Assert.Equal(9, hall.ClientPlayer.getItemQuantity(12));
+			Assert.Equal(9, hall.ServerPlayer.getItemQuantity(12));
+			UI_SigilSlotMachinePopUp.Instance.Hide(false);
+			hall.Frames(3);
+
+			UI_MainPagePanel.Instance.OnClickSigilList();
+			hall.Frames(5);
+			UI_SigilListPanel.Instance.sigilSubPanel.Grid.GetComponentsInChildren<SigilObject>().Single().OnClick();
+			hall.Frames(3);
+			UI_SigilDetailArea area = UI_SigilListPanel.Instance.sigilDetalSubPanel.sigilDetailArea;
+			Assert.Contains("Sharp", area.sigilNameText.text);
+			area.OnRankUpButtonClick();
+			hall.Frames(40);
+			Assert.Equal(1, hall.ClientPlayer.sigilList[0].rank);
+			Assert.Equal(1, hall.ServerPlayer.sigilList[0].rank);
+			Assert.Equal(hall.ServerPlayer.getItemQuantity(11), hall.ClientPlayer.getItemQuantity(11));
+			Assert.True(hall.ServerPlayer.getItemQuantity(11) < 5000);
+
+			area.OnSellButtonClick();
+			confirm(hall);
+			Assert.Empty(hall.ClientPlayer.sigilList);
+			Assert.Empty(hall.ServerPlayer.sigilList);
+			Assert.Equal(hall.ServerPlayer.getItemQuantity(11), hall.ClientPlayer.getItemQuantity(11));
+		}
+	}
 }
