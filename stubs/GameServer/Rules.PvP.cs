@@ -9,12 +9,14 @@ using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
+using Dorvimex.Core.Libraries;
 
 namespace StandInServer
 {
     public partial class ServerOperations
     {
         private readonly List<ArenaRecordDBEntity> m_arenaRecords = new List<ArenaRecordDBEntity>();
+        private readonly List<GuildDBEntity> m_guilds = new List<GuildDBEntity>();
         private readonly List<SummitArenaRecordDBEntity> m_summitRecords = new List<SummitArenaRecordDBEntity>();
 
         partial void AddPvPRules()
@@ -90,6 +92,117 @@ namespace StandInServer
             });
             On<HyperArenaStartFightRequest>(r => new HyperArenaStartFightResponse(Run(new HyperArenaFightGOP(r.youHeroTeam)), SummitOpponent(r.defenderData.playerKey)));
 
+            // Far quest: a new quest has an enemy and a chest for each wave count of the level
+            // table, the chest's items by the project's own draw; a sweep is checked before the
+            // quest is started again.
+            On<RefreshFarQuestRequest>(r =>
+            {
+                var sweep = new SweepFarQuestGOP(r.rankId, true);
+                GameOPResultCode result = r.IsSweep ? sweep.check(Player) : GameOPResultCode.Success;
+                if (result.IsGeneralSuccsess())
+                {
+                    result = Run(new RefreshFarQuestGOP(r.rankId));
+                }
+                if (result.IsGeneralSuccsess())
+                {
+                    Player.playerDBEntity.farQuestRankId = r.rankId;
+                    Player.farQuestEnemyTable = new SortedDictionary<int, FarQuestEnemyDBEntity>();
+                    Player.farQuestChestTable = new SortedDictionary<int, FarQuestChestDBEntity>();
+                    foreach (FarQuestLevelExcelEntity level in FarQuestLevelExcelManager.Instance.GetList)
+                    {
+                        Player.farQuestEnemyTable[level.waveCount] = new FarQuestEnemyDBEntity
+                        {
+                            enemyWaveCount = level.waveCount,
+                            enemyId = level.possibleStageList[RandomGenerator.Instance.Next(level.possibleStageList.Count)],
+                            createTime = Player.synchronizedNowTime,
+                        };
+                        Player.farQuestChestTable[level.waveCount] = new FarQuestChestDBEntity
+                        {
+                            playerKey = Player.playerDBEntity.playerKey,
+                            waveCount = level.waveCount,
+                            rankId = r.rankId,
+                            chestItemList = level.getRandomItems(r.rankId),
+                        };
+                    }
+                    if (r.IsSweep)
+                    {
+                        result = Run(sweep);
+                    }
+                }
+                return new RefreshFarQuestResponse(result, Player.farQuestEnemyTable, Player.farQuestChestTable,
+                    Player.playerDBEntity.farQuestRefreshQuota, Player.playerDBEntity.farQuestRankId, r.IsSweep);
+            });
+            On<OpenFarQuestChestRequest>(r =>
+            {
+                // The chest waiting is the one at the chest progress, once the quest has passed it.
+                PlayerDBEntity player = Player.playerDBEntity;
+                FarQuestChestDBEntity chest;
+                if (r.farQuestChestProgress != player.farQuestChestProgress || player.farQuestProgress <= player.farQuestChestProgress
+                    || !Player.farQuestChestTable.TryGetValue(r.farQuestChestProgress, out chest))
+                {
+                    return new OpenFarQuestChestResponse(GameOPResultCode.FarQuestIsNotReach, player.farQuestChestProgress, new List<ItemDBEntity>());
+                }
+                foreach (ItemDBEntity item in chest.chestItemList)
+                {
+                    Run(new GainItemGOP(item));
+                }
+                player.farQuestChestProgress += 1;
+                return new OpenFarQuestChestResponse(GameOPResultCode.Success, player.farQuestChestProgress, chest.chestItemList);
+            });
+
+            // Guilds: the server's guilds are those its players created.
+            On<CreateGuildRequest>(r =>
+            {
+                if (string.IsNullOrEmpty(r.guildName))
+                {
+                    return new CreateGuildResponse(GameOPResultCode.InvalidInput, new GuildContainer());
+                }
+                if (Player.guildContainer.getGuildKey() > 0)
+                {
+                    return new CreateGuildResponse(GameOPResultCode.NotAllowThisActionByGuildPosition, new GuildContainer());
+                }
+                var guild = new GuildDBEntity
+                {
+                    guildKey = m_guilds.Count + 1,
+                    serverId = Player.playerDBEntity.serverId,
+                    guildName = r.guildName,
+                    guildPicFrontName = r.guildPicFrontName,
+                    guildJoinType = r.guildJoinType,
+                    minimumLevel = r.minimumLevel,
+                    guildLevel = 1,
+                };
+                m_guilds.Add(guild);
+                return new CreateGuildResponse(GameOPResultCode.Success, JoinGuild(guild, GuildPositionType.Master));
+            });
+            On<RequestForJoinGuildRequest>(r =>
+            {
+                GuildDBEntity guild = m_guilds.Find(g => g.guildKey == r.targetGuildKey);
+                GameOPResultCode result = GameOPResultCode.Success;
+                if (guild == null)
+                {
+                    result = GameOPResultCode.GuildNotFound;
+                }
+                else if (Player.guildContainer.getGuildKey() > 0)
+                {
+                    result = GameOPResultCode.NotAllowThisActionByGuildPosition;
+                }
+                else if (guild.guildJoinType == GuildJoinType.NotAllowAnyone)
+                {
+                    result = GameOPResultCode.ThisGuildIsNotAllowToJoin;
+                }
+                else if (Player.playerDBEntity.levelData.level < guild.minimumLevel)
+                {
+                    result = GameOPResultCode.LevelIsNotEnoughToJoinGuild;
+                }
+                if (!result.IsGeneralSuccsess())
+                {
+                    return new RequestForJoinGuildResponse(result, new GuildContainer());
+                }
+                bool await = guild.guildJoinType == GuildJoinType.AgreementRequire;
+                return new RequestForJoinGuildResponse(await ? GameOPResultCode.SuccessButAwaitForJoinGuild : GameOPResultCode.Success,
+                    JoinGuild(guild, await ? GuildPositionType.AwaitForJoin : GuildPositionType.Member));
+            });
+
             // Rankings: the player among the AI players, by the board's value.
             On<GetLeaderBoardRequest>(r =>
             {
@@ -125,6 +238,28 @@ namespace StandInServer
                 Player.itemDictionary.Add(id, new ItemDBEntity(id, 0, 0f));
             }
             return Player.itemDictionary[id];
+        }
+
+        /// <summary>The player in the guild at the position; the guild's data as the player sees it.</summary>
+        private GuildContainer JoinGuild(GuildDBEntity guild, GuildPositionType position)
+        {
+            var self = new GuildMemberDBEntity { playerKey = Player.playerDBEntity.playerKey, guildKey = guild.guildKey, guildPosition = position };
+            if (position >= GuildPositionType.Member)
+            {
+                guild.currentMembers += 1;
+            }
+            var member = new PlayerPartialData(Player.playerDBEntity);
+            member.fillData(guild);
+            member.fillData(self);
+            Player.guildContainer = new GuildContainer
+            {
+                dataTypeSet = new HashSet<GuildDataType> { GuildDataType.selfData, GuildDataType.guildData, GuildDataType.guildMaster, GuildDataType.guildMemberList },
+                selfData = self,
+                guildData = guild,
+                guildMaster = position == GuildPositionType.Master ? Player.playerDBEntity : null,
+                guildMemberList = new List<PlayerPartialData> { member },
+            };
+            return Player.guildContainer;
         }
 
         private GameOPResultCode Available(string subSystem)
