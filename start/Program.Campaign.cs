@@ -210,6 +210,30 @@ public static partial class Program
 
 		// The gem board: a sprite per gem colour, its slot and gem prefabs with their images, the effect,
 		// cancel area and combo texts; a slot holds no gem until the board gives it one.
+		// The pause panel's star rules of the stage, an image and a text for each.
+		IngameUIController fightScreen = component as IngameUIController;
+		if (fightScreen != null && fightScreen.starImageList.Count == 0)
+		{
+			for (int i = 0; i < GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE; i++)
+			{
+				fightScreen.starImageList.Add(child(fightScreen.starContentObj, "Star" + i).gameObject.AddComponent<Image>());
+				fightScreen.starTextList.Add(child(fightScreen.starContentObj, "StarRule" + i).gameObject.AddComponent<Text>());
+			}
+		}
+
+		// The won fight's pop-up: its stars' animation, at whose end (BattleResultAfterStar) the drops show.
+		UI_NewBattleResultWin win = component as UI_NewBattleResultWin;
+		if (win != null && win.container.GetComponentsInChildren<Animator>(true).All(a => a.runtimeAnimatorController == null))
+		{
+			Animator stars = child(win.container, "Stars").gameObject.AddComponent<Animator>();
+			stars.runtimeAnimatorController = new RuntimeAnimatorController();
+			stars.runtimeAnimatorController.states.AddRange(new[]
+			{
+				new AnimatorState { name = "Stars", next = "AfterStar" },
+				new AnimatorState { name = "AfterStar", behaviours = new[] { typeof(BattleResultAfterStar) } },
+			});
+		}
+
 		// A stage's block: a slot per star a stage gives.
 		NewCampaignStageBlock block = component as NewCampaignStageBlock;
 		if (block != null && block.imgSlot.Length == 0)

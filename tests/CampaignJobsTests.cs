@@ -1,7 +1,5 @@
 using System.Linq;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.IngameData;
-using Dorvimex.Game.Utilities;
 using UnityEngine;
 using Xunit;
 
@@ -12,28 +10,31 @@ public class CampaignJobsTests
     /// From the hall to the first stage's team screen, as a player clicks: the campaign, its chapter, the
     /// stage, its fight button.
     /// </summary>
-    static void OpenTeam(Hall hall, int stage = 0)
+    static void OpenTeam(Hall hall)
     {
         UI_MainPagePanel.Instance.Campaign_OnClick();
         hall.Frames(5);
         UI_CampaignEpisodePanel.Instance.chapterGrid.GetComponentInChildren<SpecialChapterPanel_SItem>().OnClick_WholeButton();
         hall.Frames(5);
-        UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>()[stage].onClick();
+        UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>()[0].onClick();
         hall.Frames(5);
         UI_StageInformationPanel.Instance.onClick_Fight();
         hall.Frames(5);
     }
 
     /// <summary>
-    /// Enters the fight and plays it until the hall is back: linking each gem the board holds when
-    /// linkGems, else leaving the heroes to the monsters until the time is up.
+    /// Enters the fight and, once it runs, links a gem of the board each half second until the fight ends
+    /// (or, with retire, leaves it through the pause's quit); then frames until the hall is back.
     /// </summary>
-    static BattleContorller Fight(Hall hall, bool linkGems)
+    static void Fight(Hall hall, bool retire)
     {
         UI_TeamArrangePanel.Instance.onClick_GO_or_GO();
         hall.Until(() => BattleContorller.Instance != null && BattleContorller.Instance.StartState == BattleContorller.StartGameState.START);
-        BattleContorller battle = BattleContorller.Instance;
-        for (int frame = 0; linkGems && frame < 60 * 180 && battle.EndState == BattleContorller.EndGameState.NONE; frame++)
+        if (retire)
+        {
+            BattleContorller.Instance.pauseToQuitBattle();
+        }
+        for (int frame = 0; BattleContorller.Instance != null && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE; frame++)
         {
             ReGemGridSlot slot = ReGemController.Instance.gemGrid.realGridSlots.Cast<ReGemGridSlot>()
                 .FirstOrDefault(s => s.finalGem != null && s.finalGem.currentState == RG_GemState.Idle);
@@ -43,33 +44,82 @@ public class CampaignJobsTests
                 ReGemController.Instance.ReGemGridSlot_OnPointerUp(slot);
             }
             hall.Frames(1);
+            Assert.True(frame < 60 * 180);
         }
-        hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 400);
-        hall.Frames(10);
-        return battle;
+        hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 60);
+        hall.Frames(120);
     }
 
     [Fact]
-    public void AWonStageShowsItsRewardsAndOpensTheNextStageOnBothSides()
+    public void AStageWonByLinkingGemsShowsItsRewardsAndOpensTheNextStageOnBothSides()
     {
-        var log = new System.IO.StreamWriter("/tmp/camp.log") { AutoFlush = true };
-        System.Console.SetOut(log); System.Console.SetError(log);
         using (var hall = new Hall())
         {
             int gold = hall.ClientPlayer.getItemQuantity(1);
             int exp = hall.ClientPlayer.playerDBEntity.exp;
             OpenTeam(hall);
-            Fight(hall, true);
+            Fight(hall, false);
 
-            Assert.True(UI_NewBattleResultWin.Instance.m_isShow);
-            Assert.True(UI_NewCampaignPanel.Instance.m_isShow);
+            UI_NewBattleResultWin result = UI_NewBattleResultWin.Instance;
+            Assert.True(result.m_isShow);
+            int stars = int.Parse(result.txtStar.text);
+            Assert.InRange(stars, 1, 3);
+            Assert.All(result.heroGrid.GetComponentsInChildren<HeroResultObject>(), hero => Assert.EndsWith("20", hero.m_exp.text));
+            var fd = (Dorvimex.Game.IngameData.NormalFightData)typeof(UI_NewBattleResultWin).GetField("m_fightData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(result);
+            Assert.Equal(new[] { 1, 2001 }, UI_NewBattleResultWin.Instance.itemGrid.GetComponentsInChildren<ItemObject>().Select(i => i.item.itemId).OrderBy(i => i));
+            NewCampaignStageBlock block = UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>()[0];
+            Assert.Equal(stars, block.imgSlot.Count(i => i.gameObject.activeSelf));
             foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
             {
-                Assert.True(player.campaignQuotaContainer.checkStagePassed("Normal_1_1", player));
-                Assert.True(new CheckCampaignStageGOP("Normal_1_2", false, false, false).execute(player).IsGeneralSuccsess());
+                Assert.Equal(stars, player.starContainer.getData("Normal_1_1", player).star);
+                Assert.True(new CheckCampaignStageGOP("Normal_1_2", false, false, false).execute(player) >= 0);
                 Assert.Equal(exp + 10, player.playerDBEntity.exp);
                 Assert.Equal(gold + 100, player.getItemQuantity(1));
+                Assert.Equal(20, player.heroDictionary[1].exp);
             }
+
+            result.onClick_Close();
+            UI_PreviousPagePanel.Instance.PreviousButton_OnClick();
+            hall.Frames(5);
+            Assert.True(UI_CampaignEpisodePanel.Instance.m_isShow);
+        }
+    }
+
+    [Fact]
+    public void AFightLeftFromThePauseShowsTheLoseScreenAndCostsOnlyTheEnteringEnergy()
+    {
+        using (var hall = new Hall())
+        {
+            OpenTeam(hall);
+            Fight(hall, true);
+
+            Assert.True(UI_BattleResultLose.Instance.m_isShow);
+            Assert.Equal("Campaign", UI_BattleResultLose.Instance.txtMode.text);
+            foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+            {
+                // The stored energy filled up to the level's maximum since its time, then the stage took its entering energy.
+                Assert.Equal(player.playerDBEntity.levelData.playerLevelData.maximumEnergy - 6, (int)player.playerDBEntity.currentEnergy);
+                Assert.False(player.campaignQuotaContainer.checkStagePassed("Normal_1_1", player));
+            }
+        }
+    }
+
+    [Fact]
+    public void ATeamShortOfAHeroIsStoppedWithTheCodesAlert()
+    {
+        using (var hall = new Hall())
+        {
+            float energy = hall.ClientPlayer.playerDBEntity.currentEnergy;
+            OpenTeam(hall);
+            UI_TeamArrangePanel team = UI_TeamArrangePanel.Instance;
+            team.onClick_LowerHero(team.currentTeamItemParentList[0].GetComponentInChildren<TeamArrangePanel_SItem>());
+            team.onClick_GO_or_GO();
+            hall.Frames(5);
+
+            Assert.Equal("The team does not have the right number of heroes", TextAlertSystem.Instance.txtMessage.text);
+            Assert.True(team.m_isShow);
+            Assert.Equal((int)energy, (int)hall.ClientPlayer.playerDBEntity.currentEnergy);
+            Assert.Equal((int)energy, (int)hall.ServerPlayer.playerDBEntity.currentEnergy);
         }
     }
 }
