@@ -529,7 +529,11 @@ public class SUI_Manager_New : MultiUIManager
 
         state = SUI_Manager_State.Done;
 
-        if (nextScene == SceneName.GameHall)
+        if (nextScene == SceneName.GameHall && DataManager.Instance.isShowFirstTutorial)
+        {
+            ChangeSceneHelper.gotoTutorial();
+        }
+        else if (nextScene == SceneName.GameHall)
         {
             ChangeSceneHelper.gotoUIGameHall();
         }

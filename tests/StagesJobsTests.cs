@@ -158,4 +158,48 @@ public class StagesJobsTests
             both(hall, p => Assert.Equal(StageProgressState.Newest, p.checkStageProgress(CampaignStageExcelManager.Instance.GetDataByID("ServerExtraStage_1_1"))));
         }
     }
+
+    // The start screen's clicks up to the start of the game, and the server's address, as the start program gives them.
+    static void logIn(Hall hall, string sceneAfter, int limit = 3000)
+    {
+        hall.Until(() =>
+        {
+            SUI_Manager_New manager = SUI_Manager_New.Instance;
+            DorvimexAssetBundlePatcher_New patcher = DorvimexAssetBundlePatcher_New.Instance;
+            if (patcher != null && patcher.patcherState == AssetBundlePatcherState_New.AssetBundleStartLoading)
+            {
+                ServerDataExcelEntity.Instance.GetList.ForEach(server => server.serverIP = "127.0.0.1:" + hall.Server.Port);
+            }
+            if (manager != null && UI_RealConfirmOnlyPopUp.Instance != null && UI_RealConfirmOnlyPopUp.Instance.m_isShow)
+            {
+                UI_RealConfirmOnlyPopUp.Instance.Confirm_OnClick();
+            }
+            else if (manager != null && manager.state == SUI_Manager_State.LoginPanel)
+            {
+                SUI_MainLoginPanel.Instance.onClick_StartGame();
+            }
+            return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == sceneAfter;
+        }, limit);
+    }
+
+    [Fact]
+    public void ANewPlayerPlaysTheTutorialFightThenComesToTheHall()
+    {
+        using (var hall = new Hall())
+        {
+            hall.ServerPlayer.playerDBEntity.tutorialDisplayFlag = 0;
+            ChangeSceneHelper.gotoStartingScene();
+            logIn(hall, SceneName.Real_NormalFight.ToString(), 600);
+            hall.Frames(5);
+
+            Assert.Equal(SceneName.TutorialStartingScene.ToString(), BattleContorller.Instance.comeFromScene);
+            Assert.Equal("Normal_1_1", BattleContorller.Instance.normalFightData.id);
+            Assert.Equal(14, hall.ServerPlayer.playerDBEntity.tutorialDisplayFlag);
+
+            BattleContorller.Instance.onClicked_FinishGame(true);
+            logIn(hall, SceneName.GameHall.ToString());
+            hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done);
+            both(hall, p => Assert.False(p.playerDBEntity.getTutorialDisplayFlagSingle((int)TutorialDisplayFlags.FIRST_TUTORIAL)));
+        }
+    }
 }

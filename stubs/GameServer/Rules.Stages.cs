@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the campaign stages' operations beside the fight (sweep, quota refresh,
-// chapter bonus), each running the project's rule on the server's copy of the player and answering
-// with what the client reads.
+// chapter bonus), each running the project's rule on the server's copy of the player and answering with
+// what the client reads; and the tutorial display flag the client sends.
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
@@ -13,6 +13,12 @@ namespace StandInServer
     {
         partial void AddStageRules()
         {
+            // No rule in the project: the account keeps the tutorial display flag the client sends.
+            On<ChangeTutorialFlagRequest>(r =>
+            {
+                Player.playerDBEntity.tutorialDisplayFlag = r.value;
+                return new ChangeTutorialFlagResponse(GameOPResultCode.Success);
+            });
             On<SweepCampaignRequest>(r =>
             {
                 GameOPResultCode result = Run(new SweepCampaignStageGOP(r.id, r.isUsingTicket, r.sweepCount));
