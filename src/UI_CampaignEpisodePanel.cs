@@ -101,6 +101,11 @@ public class UI_CampaignEpisodePanel : MultiUIPanelBase
         UI_MainUIManager.Instance.switchPanels(PanelName.Campaign, true, episodeId: item.chapter.episodeId, currentChapter: item.chapter.chapterId);
     }
 
+    public override UIWidgetConfig SaveConfig()
+    {
+        return CreateConfig(m_episodeId, m_stageType);
+    }
+
     void Awake()
     {
         m_instance = this;

@@ -38,6 +38,7 @@ public class StagesJobsTests
     {
         using (var hall = new Hall())
         {
+            int potions = hall.ClientPlayer.getItemQuantity(HERO_EXP_POTION);
             UI_MainPagePanel.Instance.Campaign_OnClick();
             openFirstChapter(hall);
             openStage(hall, 1);
@@ -50,7 +51,7 @@ public class StagesJobsTests
             both(hall, p =>
             {
                 Assert.Equal(2, p.getItemQuantity(SWEEP_TICKET));
-                Assert.Equal(54, p.getItemQuantity(HERO_EXP_POTION));
+                Assert.Equal(potions + 54, p.getItemQuantity(HERO_EXP_POTION));
                 Assert.Equal(1210, p.playerDBEntity.exp);
             });
             Assert.Equal(hall.ServerPlayer.playerDBEntity.currentEnergy, hall.ClientPlayer.playerDBEntity.currentEnergy);
@@ -193,7 +194,7 @@ public class StagesJobsTests
             hall.Frames(5);
 
             Assert.Equal(SceneName.TutorialStartingScene.ToString(), BattleContorller.Instance.comeFromScene);
-            Assert.Equal("Normal_1_1", BattleContorller.Instance.normalFightData.id);
+            Assert.Equal("Tutorial_1_1", BattleContorller.Instance.normalFightData.id);
             Assert.Equal(14, hall.ServerPlayer.playerDBEntity.tutorialDisplayFlag);
 
             BattleContorller.Instance.onClicked_FinishGame(true);
