@@ -203,4 +203,22 @@ public class StagesJobsTests
             both(hall, p => Assert.False(p.playerDBEntity.getTutorialDisplayFlagSingle((int)TutorialDisplayFlags.FIRST_TUTORIAL)));
         }
     }
+
+    [Fact]
+    public void TheTutorialMissionsRewardIsTakenOnBothSides()
+    {
+        using (var hall = new Hall())
+        {
+            int diamonds = hall.ClientPlayer.getItemQuantity(DIAMOND);
+            Assert.True(UI_MainPagePanel.Instance.tutorialMissionButton.activeSelf);
+            UI_MainPagePanel.Instance.onClick_TutorailMission();
+            hall.Until(() => UI_TutorialMissionPopup.Instance != null && UI_TutorialMissionPopup.Instance.m_isShow);
+            XOperation_Mission_SItem mission = UI_TutorialMissionPopup.Instance.missionPanel.missionGrid.GetComponentInChildren<XOperation_Mission_SItem>();
+            Assert.Equal(7, mission.missionExcel.id);
+
+            mission.onClick_X_GetRewardButton();
+            hall.Until(() => hall.ClientPlayer.getItemQuantity(DIAMOND) == diamonds + 30);
+            both(hall, p => Assert.Equal(diamonds + 30, p.getItemQuantity(DIAMOND)));
+        }
+    }
 }
