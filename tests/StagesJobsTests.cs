@@ -38,6 +38,7 @@ public class StagesJobsTests
     {
         using (var hall = new Hall())
         {
+            int potions = hall.ClientPlayer.getItemQuantity(HERO_EXP_POTION);
             UI_MainPagePanel.Instance.Campaign_OnClick();
             openFirstChapter(hall);
             openStage(hall, 1);
@@ -50,7 +51,7 @@ public class StagesJobsTests
             both(hall, p =>
             {
                 Assert.Equal(2, p.getItemQuantity(SWEEP_TICKET));
-                Assert.Equal(54, p.getItemQuantity(HERO_EXP_POTION));
+                Assert.Equal(potions + 54, p.getItemQuantity(HERO_EXP_POTION));
                 Assert.Equal(1210, p.playerDBEntity.exp);
             });
             Assert.Equal(hall.ServerPlayer.playerDBEntity.currentEnergy, hall.ClientPlayer.playerDBEntity.currentEnergy);
@@ -156,6 +157,68 @@ public class StagesJobsTests
             hall.Frames(5);
             Assert.Equal("Extra stage", UI_StageInformationPanel.Instance.txtStageName.text);
             both(hall, p => Assert.Equal(StageProgressState.Newest, p.checkStageProgress(CampaignStageExcelManager.Instance.GetDataByID("ServerExtraStage_1_1"))));
+        }
+    }
+
+    // The start screen's clicks up to the start of the game, and the server's address, as the start program gives them.
+    static void logIn(Hall hall, string sceneAfter, int limit = 3000)
+    {
+        hall.Until(() =>
+        {
+            SUI_Manager_New manager = SUI_Manager_New.Instance;
+            DorvimexAssetBundlePatcher_New patcher = DorvimexAssetBundlePatcher_New.Instance;
+            if (patcher != null && patcher.patcherState == AssetBundlePatcherState_New.AssetBundleStartLoading)
+            {
+                ServerDataExcelEntity.Instance.GetList.ForEach(server => server.serverIP = "127.0.0.1:" + hall.Server.Port);
+            }
+            if (manager != null && UI_RealConfirmOnlyPopUp.Instance != null && UI_RealConfirmOnlyPopUp.Instance.m_isShow)
+            {
+                UI_RealConfirmOnlyPopUp.Instance.Confirm_OnClick();
+            }
+            else if (manager != null && manager.state == SUI_Manager_State.LoginPanel)
+            {
+                SUI_MainLoginPanel.Instance.onClick_StartGame();
+            }
+            return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == sceneAfter;
+        }, limit);
+    }
+
+    [Fact]
+    public void ANewPlayerPlaysTheTutorialFightThenComesToTheHall()
+    {
+        using (var hall = new Hall())
+        {
+            hall.ServerPlayer.playerDBEntity.tutorialDisplayFlag = 0;
+            ChangeSceneHelper.gotoStartingScene();
+            logIn(hall, SceneName.Real_NormalFight.ToString(), 600);
+            hall.Frames(5);
+
+            Assert.Equal(SceneName.TutorialStartingScene.ToString(), BattleContorller.Instance.comeFromScene);
+            Assert.Equal("Tutorial_1_1", BattleContorller.Instance.normalFightData.id);
+            Assert.Equal(14, hall.ServerPlayer.playerDBEntity.tutorialDisplayFlag);
+
+            BattleContorller.Instance.onClicked_FinishGame(true);
+            logIn(hall, SceneName.GameHall.ToString());
+            hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done);
+            both(hall, p => Assert.False(p.playerDBEntity.getTutorialDisplayFlagSingle((int)TutorialDisplayFlags.FIRST_TUTORIAL)));
+        }
+    }
+
+    [Fact]
+    public void TheTutorialMissionsRewardIsTakenOnBothSides()
+    {
+        using (var hall = new Hall())
+        {
+            int diamonds = hall.ClientPlayer.getItemQuantity(DIAMOND);
+            Assert.True(UI_MainPagePanel.Instance.tutorialMissionButton.activeSelf);
+            UI_MainPagePanel.Instance.onClick_TutorailMission();
+            hall.Until(() => UI_TutorialMissionPopup.Instance != null && UI_TutorialMissionPopup.Instance.m_isShow);
+            XOperation_Mission_SItem mission = UI_TutorialMissionPopup.Instance.missionPanel.missionGrid.GetComponentInChildren<XOperation_Mission_SItem>();
+            Assert.Equal(7, mission.missionExcel.id);
+
+            mission.onClick_X_GetRewardButton();
+            hall.Until(() => hall.ClientPlayer.getItemQuantity(DIAMOND) == diamonds + 30);
+            both(hall, p => Assert.Equal(diamonds + 30, p.getItemQuantity(DIAMOND)));
         }
     }
 }
