@@ -128,4 +128,40 @@ public class ShopJobsTests
 			Assert.Empty(hall.ServerPlayer.vipGiftTable);
 		}
 	}
+
+	[Fact]
+	public void TheShopSellsAnItemAndRefreshesForItsPriceAndTheBlackMarketOpens()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.Shop_OnClick();
+			hall.Frames(5);
+			Transform grid = UI_ShopPanel.Instance.Grid.transform;
+			Assert.Equal(3, grid.childCount);
+			ItemDBEntity soul = hall.ClientPlayer.merchantDictionary["basic"].itemTable[0].soldItemList[0];
+			grid.GetChild(0).GetComponent<ShopPanel_SItem>().onClick();
+			hall.Frames(2);
+			UI_ShopBuyItemPopPanel.Instance.ConfirmBuyItem_OnClick();
+			hall.Until(() => hall.ClientPlayer.getItemQuantity(soul.itemId) == soul.quantity);
+			Assert.Equal(soul.quantity, hall.ServerPlayer.getItemQuantity(soul.itemId));
+			Assert.Equal(430, Diamonds(hall.ClientPlayer));
+			Assert.Equal(430, Diamonds(hall.ServerPlayer));
+
+			UI_ShopPanel.Instance.RefreshShop_OnClick();
+			hall.Frames(2);
+			Assert.StartsWith("Refresh the shop for 10", UI_YesOrNoPopUp.Instance.Content.text);
+			UI_YesOrNoPopUp.Instance.Confirm_OnClick();
+			hall.Until(() => hall.ServerPlayer.merchantDictionary["basic"].refreshCount == 1);
+			Assert.Equal(420, Diamonds(hall.ClientPlayer));
+			Assert.Equal(420, Diamonds(hall.ServerPlayer));
+			Assert.Equal(1, hall.ClientPlayer.merchantDictionary["basic"].refreshCount);
+			Assert.Equal(1, hall.ServerPlayer.merchantDictionary["basic"].refreshCount);
+
+			UI_MainUIManager.Instance.GoBackPreviousConfig();
+			UI_MainPagePanel.Instance.BlackShop_OnClick();
+			hall.Frames(5);
+			Assert.Equal("Black Market", UI_ShopPanel.Instance.ShopTitle.text);
+			Assert.Equal(2, UI_ShopPanel.Instance.Grid.transform.childCount);
+		}
+	}
 }
