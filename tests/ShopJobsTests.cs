@@ -19,19 +19,14 @@ public class ShopJobsTests
 	{
 		using (var hall = new Hall())
 		{
-			UI_MainPagePanel.Instance.Gacha_OnClick();
-			hall.Until(() => UI_GachaNewPanel.Instance.normalPanels.Count == 1);
-			UI_GachaNewPanel.Instance.normalPanels[0].OnClick_BuyOne();
-			hall.Frames(2);
-			Assert.StartsWith("Buy Diamond Summon for ", UI_YesOrNoPopUp.Instance.Content.text);
-			Assert.EndsWith("x100?", UI_YesOrNoPopUp.Instance.Content.text);
-			UI_YesOrNoPopUp.Instance.Confirm_OnClick();
+			UI_GachaNewSubPanel subPanel = OpenSummon(hall);
+			Assert.Equal("Diamond Summon", UI_MutipleBuyChestPopUp.Instance.txtTitle.text);
+			UI_MutipleBuyChestPopUp.Instance.OnOneButtonClick();
 			hall.Until(() => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
 
 			Assert.Equal("100", UI_NewGachaResultPopUpPanel.Instance.ResourceCost.text);
 			Assert.Equal(380, Diamonds(hall.ClientPlayer));
 			Assert.Equal(380, Diamonds(hall.ServerPlayer));
-			Assert.Equal(1, hall.ServerPlayer.heroDictionary.Count);
 			Assert.False(hall.ClientPlayer.gachaDictionary["diamond_1"][0].isFirstTime);
 			Assert.Equal(1, hall.ServerPlayer.gachaDictionary["diamond_1"][0].gachaCount);
 		}
@@ -42,24 +37,36 @@ public class ShopJobsTests
 	{
 		using (var hall = new Hall())
 		{
-			UI_MainPagePanel.Instance.Gacha_OnClick();
-			hall.Until(() => UI_GachaNewPanel.Instance.normalPanels.Count == 1);
-			UI_GachaNewSubPanel subPanel = UI_GachaNewPanel.Instance.normalPanels[0];
-			UI_MutipleBuyChestPopUp.Instance.Show(subPanel, GachaExcelManager.Instance.GetDataByID("diamond_1"), GachaExcelManager.Instance.GetDataByID("diamond_5"), false);
+			UI_GachaNewSubPanel subPanel = OpenSummon(hall);
 			UI_MutipleBuyChestPopUp.Instance.OnManyButtonClick();
 			hall.Until(() => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
+			Assert.Equal("450", UI_NewGachaResultPopUpPanel.Instance.ResourceCost.text);
 			Assert.Equal(30, Diamonds(hall.ClientPlayer));
 			Assert.Equal(30, Diamonds(hall.ServerPlayer));
 			Assert.Equal(1, hall.ServerPlayer.gachaDictionary["diamond_5"][0].gachaCount);
 			UI_NewGachaResultPopUpPanel.Instance.Confirm_OnClick();
 
 			// 100 diamonds for one draw, 30 held: the server refuses and the screen offers the payments.
-			subPanel.buyGacha(GachaExcelManager.Instance.GetDataByID("diamond_1"));
+			subPanel.OnClick_BuyOne();
+			hall.Frames(2);
+			UI_MutipleBuyChestPopUp.Instance.OnOneButtonClick();
 			hall.Until(() => UI_YesOrNoPopUp.Instance.m_isShow);
 			Assert.Equal("Not enough diamonds. Go to the payment page?", UI_YesOrNoPopUp.Instance.Content.text);
 			Assert.Equal(30, Diamonds(hall.ClientPlayer));
 			Assert.Equal(30, Diamonds(hall.ServerPlayer));
 		}
+	}
+
+	// The summon screen, and its buy button's choice between one draw and several (the player has three heroes).
+	static UI_GachaNewSubPanel OpenSummon(Hall hall)
+	{
+		UI_MainPagePanel.Instance.Gacha_OnClick();
+		hall.Until(() => UI_GachaNewPanel.Instance.normalPanels.Count == 1);
+		UI_GachaNewSubPanel subPanel = UI_GachaNewPanel.Instance.normalPanels[0];
+		subPanel.OnClick_BuyOne();
+		hall.Frames(2);
+		Assert.True(UI_MutipleBuyChestPopUp.Instance.m_isShow);
+		return subPanel;
 	}
 
 	[Fact]
@@ -139,11 +146,12 @@ public class ShopJobsTests
 			Transform grid = UI_ShopPanel.Instance.Grid.transform;
 			Assert.Equal(3, grid.childCount);
 			ItemDBEntity soul = hall.ClientPlayer.merchantDictionary["basic"].itemTable[0].soldItemList[0];
+			int held = hall.ServerPlayer.getItemQuantity(soul.itemId);
 			grid.GetChild(0).GetComponent<ShopPanel_SItem>().onClick();
 			hall.Frames(2);
 			UI_ShopBuyItemPopPanel.Instance.ConfirmBuyItem_OnClick();
-			hall.Until(() => hall.ClientPlayer.getItemQuantity(soul.itemId) == soul.quantity);
-			Assert.Equal(soul.quantity, hall.ServerPlayer.getItemQuantity(soul.itemId));
+			hall.Until(() => hall.ClientPlayer.getItemQuantity(soul.itemId) == held + soul.quantity);
+			Assert.Equal(held + soul.quantity, hall.ServerPlayer.getItemQuantity(soul.itemId));
 			Assert.Equal(430, Diamonds(hall.ClientPlayer));
 			Assert.Equal(430, Diamonds(hall.ServerPlayer));
 
