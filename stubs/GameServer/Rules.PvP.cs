@@ -9,6 +9,7 @@ using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
+using Dorvimex.Game.XOperation;
 using Dorvimex.Core.Libraries;
 
 namespace StandInServer
@@ -16,6 +17,7 @@ namespace StandInServer
     public partial class ServerOperations
     {
         private readonly List<ArenaRecordDBEntity> m_arenaRecords = new List<ArenaRecordDBEntity>();
+        private readonly List<RaidBossDBEntity> m_raidBosses = new List<RaidBossDBEntity>();
         private readonly List<GuildDBEntity> m_guilds = new List<GuildDBEntity>();
         private readonly List<SummitArenaRecordDBEntity> m_summitRecords = new List<SummitArenaRecordDBEntity>();
 
@@ -148,6 +150,40 @@ namespace StandInServer
                 }
                 player.farQuestChestProgress += 1;
                 return new OpenFarQuestChestResponse(GameOPResultCode.Success, player.farQuestChestProgress, chest.chestItemList);
+            });
+
+            // Raid boss: each running raid boss event meets the player once, its boss encountered
+            // at the first list; a boss out of time escapes.
+            On<GetRaidBossListRequest>(r =>
+            {
+                System.DateTime now = Player.synchronizedNowTime;
+                foreach (XOperationBase op in XOperationBaseManager.Instance.GetAllByType(XOpeartionType.RaidBoss, Player.playerDBEntity.serverId))
+                {
+                    if (op.isEnable && op.workingTimeJudger.isAvalibleInTime(now) && !m_raidBosses.Exists(b => b.xOp_key == op.key))
+                    {
+                        var boss = new RaidBossDBEntity(op.key, Player.playerDBEntity.playerKey, Player.playerDBEntity.nickname) { bossKey = m_raidBosses.Count + 1 };
+                        boss.Encount();
+                        m_raidBosses.Add(boss);
+                    }
+                }
+                foreach (RaidBossDBEntity boss in m_raidBosses)
+                {
+                    if (boss.state == RaidBossDBEntity.RaidBossState.Encounting && boss.IsEscape(now))
+                    {
+                        boss.Escape();
+                    }
+                }
+                return new GetRaidBossListResponse(GameOPResultCode.Success, m_raidBosses);
+            });
+            On<GetRaidBossRewardRequest>(r =>
+            {
+                RaidBossDBEntity boss = m_raidBosses.Find(b => b.bossKey == r.raidBossKey);
+                if (boss == null)
+                {
+                    return new GetRaidBossRewardResponse(GameOPResultCode.RaidBossRecordNotExist, new List<ItemDBEntity>());
+                }
+                var gop = new GetRaidBossRewardGOP(boss);
+                return new GetRaidBossRewardResponse(Run(gop), gop.fullRewardList);
             });
 
             // Guilds: the server's guilds are those its players created.
