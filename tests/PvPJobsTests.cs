@@ -74,7 +74,7 @@ public class PvPJobsTests
 	{
 		using (var hall = new Hall())
 		{
-			Assert.True(hall.ClientPlayer.heroDictionary.Count < 9);
+			Assert.True(hall.ClientPlayer.heroDictionary.Count < 9, "heroes " + hall.ClientPlayer.heroDictionary.Count + " s" + hall.ServerPlayer.heroDictionary.Count + " " + new System.Diagnostics.StackTrace() + string.Join(",", hall.ClientPlayer.heroDictionary.Keys));
 			UI_MainPagePanel.Instance.onClickSummitPVP();
 			hall.Frames(2);
 			Assert.Equal(alert(GameOPResultCode.HyperArenaRequestNineHeroes), TextAlertSystem.Instance.txtMessage.text);
