@@ -34,10 +34,11 @@ public class PvPJobsTests
 			Assert.Equal(ai.Take(3).Select(a => a.playerNickName), pvp.uiOpponents.Select(o => o.txtName.text));
 
 			int before = diamonds(hall.ClientPlayer);
+			int quota = hall.ClientPlayer.playerDBEntity.arenaQuota + hall.ClientPlayer.playerDBEntity.VIPLevelData.vipExcelData.arenaCount;
 			pvp.btnOnClick_BuyQuota();
-			hall.Until(() => pvp.txtRamainTimes.text == "5");
-			Assert.Equal(5, hall.ServerPlayer.playerDBEntity.arenaQuota);
-			Assert.Equal(5, hall.ClientPlayer.playerDBEntity.arenaQuota);
+			hall.Until(() => pvp.txtRamainTimes.text == quota.ToString());
+			Assert.Equal(quota, hall.ServerPlayer.playerDBEntity.arenaQuota);
+			Assert.Equal(quota, hall.ClientPlayer.playerDBEntity.arenaQuota);
 			Assert.Equal(before - GameDefinitions.Instance.ARENA_BUY_QUOTA_PRICE[0], diamonds(hall.ClientPlayer));
 			Assert.Equal(diamonds(hall.ClientPlayer), diamonds(hall.ServerPlayer));
 
@@ -70,17 +71,26 @@ public class PvPJobsTests
 	}
 
 	[Fact]
-	public void SummitArenaAsksForNineHeroes()
+	public void SummitArenaStartsWithTheNineHeroesOfMostExpAndShowsItsOpponents()
 	{
 		using (var hall = new Hall())
 		{
-			Assert.True(hall.ClientPlayer.heroDictionary.Count < 9, "heroes " + hall.ClientPlayer.heroDictionary.Count + " s" + hall.ServerPlayer.heroDictionary.Count + " " + new System.Diagnostics.StackTrace() + string.Join(",", hall.ClientPlayer.heroDictionary.Keys));
 			UI_MainPagePanel.Instance.onClickSummitPVP();
-			hall.Frames(2);
-			Assert.Equal(alert(GameOPResultCode.HyperArenaRequestNineHeroes), TextAlertSystem.Instance.txtMessage.text);
-			HeroTeamDBEntity team;
-			Assert.False(hall.ClientPlayer.getHeroTeam(out team, HeroTeamType.HyperArenaDefense));
-			Assert.False(hall.ServerPlayer.getHeroTeam(out team, HeroTeamType.HyperArenaDefense));
+			hall.Until(() => UI_SummitPVPPanel.Instance != null && UI_SummitPVPPanel.Instance.uiOpponents[0].data != null);
+			UI_SummitPVPPanel summit = UI_SummitPVPPanel.Instance;
+			var ai = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList;
+			Assert.Equal(ai.Take(3).Select(a => a.playerNickName), summit.uiOpponents.Select(o => o.txtName.text));
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				HeroTeamDBEntity team;
+				Assert.True(player.getHeroTeam(out team, HeroTeamType.HyperArenaDefense));
+				Assert.Equal(9, team.heroCount());
+				Assert.True(player.playerDBEntity.isHyperArena);
+			}
+			int talent = hall.ServerPlayer.getItemQuantity(GameDefinitions.Instance.ITEM_TALENT_ID);
+			Assert.Equal(hall.ServerPlayer.playerDBEntity.levelData.level * 10, talent);
+			Assert.Equal(talent, hall.ClientPlayer.getItemQuantity(GameDefinitions.Instance.ITEM_TALENT_ID));
+			Assert.Equal(talent.ToString(), summit.talentQuantity.text);
 		}
 	}
 

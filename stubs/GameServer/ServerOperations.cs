@@ -88,13 +88,14 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// What the server does for the player at login where the project holds the rule: it gives its clock,
-        /// stocks the merchants whose stock is due (CheckMerchantGOP, CreateOrRefreshMerchantGOP) and opens
+        /// What the server does for the player at login where the project holds the rule: it gives its clock, runs the
+        /// day's refresh (CheckPlayerFunctionsTimeGOP), stocks the merchants whose stock is due (CheckMerchantGOP, CreateOrRefreshMerchantGOP) and opens
         /// the missions now open to the player.
         /// </summary>
         private void LogIn()
         {
             Player.serverTime = DateTime.Now;
+            Run(new CheckPlayerFunctionsTimeGOP());
             foreach (MerchantExcelEntity merchant in DataWithIDManager<MerchantExcelEntity, string>.Instance.GetList)
             {
                 if (Run(new CheckMerchantGOP(merchant.id, Player.synchronizedNowTime)) == GameOPResultCode.MerchantNeedRefresh)
