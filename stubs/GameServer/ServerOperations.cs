@@ -88,9 +88,9 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// What the server does for the player at login where the project holds the rule: it gives its clock, runs the
-        /// day's refresh (CheckPlayerFunctionsTimeGOP), stocks the merchants whose stock is due (CheckMerchantGOP, CreateOrRefreshMerchantGOP) and opens
-        /// the missions now open to the player.
+        /// What the server does for the player at login where the project holds the rule: it gives its clock,
+        /// runs the day's refresh (CheckPlayerFunctionsTimeGOP), stocks the merchants whose stock is due
+        /// (CheckMerchantGOP, CreateOrRefreshMerchantGOP) and opens the missions now open to the player.
         /// </summary>
         private void LogIn()
         {
