@@ -125,13 +125,16 @@ public class PvPJobsTests
 	}
 
 	[Fact]
-	public void RaidBossIsRefusedWhileNoneRuns()
+	public void RaidBossListsTheBossOfTheRunningEvent()
 	{
 		using (var hall = new Hall())
 		{
 			UI_MainPagePanel.Instance.onClickRaidBoss();
-			Assert.Equal(alert(GameOPResultCode.XOperationIsNotWorking), TextAlertSystem.Instance.txtMessage.text);
-			Assert.False(UI_RaidBossListPopUp.Instance.m_isShow);
+			hall.Until(() => UI_RaidBossListPopUp.Instance.bossGrid.transform.childCount > 0);
+			RaidBoss_SItem item = UI_RaidBossListPopUp.Instance.bossGrid.transform.GetChild(0).GetComponent<RaidBoss_SItem>();
+			item.OnShowDetailButtonClick();
+			hall.Frames(2);
+			Assert.True(UI_RaidBossDetailPopUp.Instance.m_isShow);
 		}
 	}
 
