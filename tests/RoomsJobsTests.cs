@@ -35,7 +35,10 @@ public class RoomsJobsTests
 		{
 			PhotonNetwork.Client = m_guest;
 			PhotonNetwork.player.NickName = "Guest";
-			PhotonNetwork.player.SetCustomProperties(properties);
+			if (properties != null)
+			{
+				PhotonNetwork.player.SetCustomProperties(properties);
+			}
 			if (PhotonNetwork.connected == false)
 			{
 				PhotonNetwork.ConnectUsingSettings(CoopPhotonManager.Instance.Version + "." + SceneManagerHelper.ActiveSceneBuildIndex);
@@ -66,11 +69,23 @@ public class RoomsJobsTests
 		using (var rooms = new Rooms())
 		{
 			Hall hall = rooms.Hall;
+			// A season ended at the second rank: its bonus comes with the panel and the season's record starts anew.
+			hall.ServerPlayer.playerDBEntity.lastSeasonRealPVPLevel = 1;
+			int diamonds = hall.ServerPlayer.getItemQuantity(2);
 			UI_MainPagePanel.Instance.OnClickRealPVP();
 			hall.Frames(10);
 			UI_RealPvPPanel panel = UI_RealPvPPanel.Instance;
 			Assert.True(panel.m_isShow);
+			Assert.True(UI_RealPVPSeasonUpdatePopup.Instance.m_isShow);
+			Assert.Equal("Silver", UI_RealPVPSeasonUpdatePopup.Instance.lastRealPVPRank.rankName.text);
+			UI_RealPVPSeasonUpdatePopup.Instance.getSeasonBonus();
 			Assert.Equal("Bronze", panel.nowRealPVPRank.rankName.text);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(diamonds + 20, player.getItemQuantity(2));
+				Assert.Equal(-2, player.playerDBEntity.lastSeasonRealPVPLevel);
+				Assert.Equal(1, player.playerDBEntity.realPVPExp);
+			}
 
 			// No room waits in the player's rating range: the player's own room is made and waited in.
 			panel.btnOnClick_StartFight();
@@ -88,8 +103,15 @@ public class RoomsJobsTests
 			rooms.AsGuest(new Hashtable { { "isReady", true } }, () => { });
 
 			hall.Until(() => SceneManager.GetActiveScene().name == SceneName.Real_NormalFight.ToString());
-			Assert.Equal(hall.ServerPlayer.playerDBEntity.realPVPLevel, hall.ClientPlayer.playerDBEntity.realPVPLevel);
-			Assert.Equal(-2, hall.ClientPlayer.playerDBEntity.lastSeasonRealPVPLevel);
+
+			// The connection to the room service ends during the fight: the disconnect scene tells so.
+			PhotonNetwork.Disconnect();
+			hall.Until(() => UnityEngine.Object.FindObjectsOfType<CoopDisconnectManager>().Length == 1);
+			hall.Frames(2);
+			CoopDisconnectManager disconnect = UnityEngine.Object.FindObjectsOfType<CoopDisconnectManager>()[0];
+			Assert.Equal("You left the room", disconnect.txtReason.text);
+			disconnect.onClick_GoToGameHall();
+			hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done);
 		}
 	}
 
