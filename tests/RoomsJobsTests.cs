@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
@@ -55,7 +57,6 @@ public class RoomsJobsTests
 			foreach (PunClient client in new[] { m_guest, m_hall })
 			{
 				PhotonNetwork.Client = client;
-				PhotonNetwork.Disconnect();
 			}
 			PhotonNetwork.Client = new PunClient();
 			m_service.Stop();
@@ -73,10 +74,9 @@ public class RoomsJobsTests
 			hall.ServerPlayer.playerDBEntity.lastSeasonRealPVPLevel = 1;
 			int diamonds = hall.ServerPlayer.getItemQuantity(2);
 			UI_MainPagePanel.Instance.OnClickRealPVP();
-			hall.Frames(10);
+			hall.Until(() => UI_RealPVPSeasonUpdatePopup.Instance.m_isShow);
 			UI_RealPvPPanel panel = UI_RealPvPPanel.Instance;
 			Assert.True(panel.m_isShow);
-			Assert.True(UI_RealPVPSeasonUpdatePopup.Instance.m_isShow);
 			Assert.Equal("Silver", UI_RealPVPSeasonUpdatePopup.Instance.lastRealPVPRank.rankName.text);
 			UI_RealPVPSeasonUpdatePopup.Instance.getSeasonBonus();
 			Assert.Equal("Bronze", panel.nowRealPVPRank.rankName.text);
@@ -143,6 +143,31 @@ public class RoomsJobsTests
 			hall.Until(() => panel.txtPlayerNames[1].text == "Guest");
 			Assert.Equal(hall.ClientPlayer.playerDBEntity.nickname, panel.txtPlayerNames[0].text);
 			Assert.Equal(player.playerDBEntity.nickname, panel.txtPlayerNames[0].text);
+		}
+	}
+
+	[Fact]
+	public void ARoomServiceThatNeverAnswersTimesOutToTheSceneThatLogsInAgain()
+	{
+		var silent = new TcpListener(IPAddress.Loopback, 0);
+		silent.Start();
+		try
+		{
+			using (var hall = new Hall())
+			{
+				PhotonServerSettings.ServerPort = ((IPEndPoint)silent.LocalEndpoint).Port;
+				UI_MainPagePanel.Instance.OnCoopButtonClick();
+				hall.Until(() => UI_LoadingTimeOutPopUp.Instance.m_isShow);
+				UI_LoadingTimeOutPopUp.Instance.Confirm_OnClick();
+				Assert.Equal(SceneName.TimeOutDisconnect.ToString(), SceneManager.GetActiveScene().name);
+				hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done);
+				Assert.Equal(hall.ServerPlayer.playerDBEntity.nickname, hall.ClientPlayer.playerDBEntity.nickname);
+			}
+		}
+		finally
+		{
+			silent.Stop();
+			PhotonNetwork.Client = new PunClient();
 		}
 	}
 }
