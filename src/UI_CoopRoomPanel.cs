@@ -1,11 +1,18 @@
 using System.Collections.Generic;
+using System.Linq;
+using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.IngameData;
+using Dorvimex.Game.Photon.Operations;
+using Dorvimex.Game.Utilities;
+using ExitGames.Client.Photon;
 using UnityEngine.UI;
 
 /// <summary>
 /// The co-op room the player has made or joined: its name (the code others join it by), its stage and
 /// its players, followed through CoopPhotonManager's callbacks until the panel hides (leaving the
-/// room) or CoopPhotonManager takes it off them when the connection or the join fails.
+/// room) or CoopPhotonManager takes it off them when the connection or the join fails. Once every
+/// player of the room is ready, each enters the room's stage with the heroes the players brought.
 /// </summary>
 public class UI_CoopRoomPanel : MultiUIPanelBase
 {
@@ -43,6 +50,7 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
         CoopPhotonManager.Instance.onJoinedRoomCallback += OnJoinRoom_Callback;
         CoopPhotonManager.Instance.onOtherJoinedRoomCallback += OnPlayersChange_Callback;
         CoopPhotonManager.Instance.onOtherLeftRoomCallback += OnPlayersChange_Callback;
+        CoopPhotonManager.Instance.onPlayerPropertiesChange += OnPlayerPropertiesChange_Callback;
     }
 
     public override void Hide(bool playAnimation = true)
@@ -57,6 +65,11 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
 
     private void OnJoinRoom_Callback()
     {
+        // The room's maker comes first in the players' order (those who join have 99999).
+        if (PhotonNetwork.isMasterClient)
+        {
+            PhotonNetwork.player.SetCustomProperties(new Hashtable { { "o", 0 } });
+        }
         m_roomName = PhotonNetwork.room.Name;
         txtRoomName.text = m_roomName;
         string stageId = (string)PhotonNetwork.room.CustomProperties[DorvimexRoomOptions.RoomPropInLobbyName.StageData.ToString()];
@@ -76,6 +89,40 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
         }
     }
 
+    public void onClick_Ready()
+    {
+        PhotonNetwork.player.SetCustomProperties(new Hashtable { { "isReady", true } });
+    }
+
+    private void OnPlayerPropertiesChange_Callback()
+    {
+        PhotonPlayer[] players = CoopPhotonManager.Instance.GetPlayersInRoom();
+        if (players.Length >= GameDefinitions.Instance.MINIMUM_COOP_PLAYER && players.All(p => (bool)p.CustomProperties["isReady"]))
+        {
+            CoopPhotonManager.Instance.onPlayerPropertiesChange -= OnPlayerPropertiesChange_Callback;
+            enterFight(players);
+        }
+    }
+
+    /// <summary>
+    /// The fight holds the players' heroes; the player's own team is the hero it brought.
+    /// </summary>
+    private void enterFight(PhotonPlayer[] players)
+    {
+        string stageId = (string)PhotonNetwork.room.CustomProperties[DorvimexRoomOptions.RoomPropInLobbyName.StageData.ToString()];
+        List<HeroDBEntity> heroes = players.Select(p => OperationBase.Deserialize<HeroDBEntity>((string)p.CustomProperties["HeroData"])).ToList();
+        CoopFightData fightData = new CoopFightData(stageId, heroes, PhotonNetwork.isMasterClient);
+        fightData.playerHeroTeam.heroIdListString = DataManager.Instance.GetPlayerData.playerDBEntity.LeaderHeroId.ToString();
+        EnterCampaignStage_ClientRequest request = new EnterCampaignStage_ClientRequest(fightData, response =>
+        {
+            if (response.resultCode.IsGeneralSuccsess())
+            {
+                UI_MainUIManager.Instance.SwitchToInGameScene(fightData);
+            }
+        });
+        request.DoGOP_SendRequest();
+    }
+
     /// <summary>
     /// The panel no longer follows its room.
     /// </summary>
@@ -84,6 +131,7 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
         CoopPhotonManager.Instance.onJoinedRoomCallback -= OnJoinRoom_Callback;
         CoopPhotonManager.Instance.onOtherJoinedRoomCallback -= OnPlayersChange_Callback;
         CoopPhotonManager.Instance.onOtherLeftRoomCallback -= OnPlayersChange_Callback;
+        CoopPhotonManager.Instance.onPlayerPropertiesChange -= OnPlayerPropertiesChange_Callback;
         m_roomName = null;
         m_roomOptions = null;
     }
@@ -95,6 +143,7 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
 
     void OnDestroy()
     {
+        UnregistCallbacks();
         m_instance = null;
     }
 }

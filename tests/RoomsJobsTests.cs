@@ -138,11 +138,17 @@ public class RoomsJobsTests
 			Assert.Equal(PhotonNetwork.room.Name, code);
 
 			PlayerData player = hall.ServerPlayer;
-			var properties = new Hashtable { { "HeroData", OperationBase.Serialize(player.heroDictionary.Values.First()) }, { "pk", 2 }, { "o", 99999 } };
+			var properties = new Hashtable { { "HeroData", OperationBase.Serialize(player.heroDictionary.Values.First()) }, { "isReady", false }, { "isInBattle", false }, { "pk", 2 }, { "o", 99999 } };
 			rooms.AsGuest(properties, () => PhotonNetwork.JoinRoom(code));
 			hall.Until(() => panel.txtPlayerNames[1].text == "Guest");
 			Assert.Equal(hall.ClientPlayer.playerDBEntity.nickname, panel.txtPlayerNames[0].text);
 			Assert.Equal(player.playerDBEntity.nickname, panel.txtPlayerNames[0].text);
+
+			// Once both are ready, the room's stage is entered with the heroes they brought.
+			rooms.AsGuest(new Hashtable { { "isReady", true } }, () => { });
+			panel.onClick_Ready();
+			hall.Until(() => SceneManager.GetActiveScene().name == SceneName.Real_NormalFight.ToString());
+			Assert.Equal(hall.ServerPlayer.playerDBEntity.currentEnergy, hall.ClientPlayer.playerDBEntity.currentEnergy);
 		}
 	}
 
