@@ -127,7 +127,7 @@ public class RoomsJobsTests
 
 			list.inputRoomName.text = "0000000";
 			list.onClick_Join();
-			Assert.Equal(GameOPResultCode.CoopRoomNotFound.getDisplayString(), TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("That co-op room was not found.", TextAlertSystem.Instance.txtMessage.text);
 
 			list.onClick_CreateRoom();
 			hall.Frames(2);
