@@ -70,8 +70,10 @@ public class RoomsJobsTests
 		using (var rooms = new Rooms())
 		{
 			Hall hall = rooms.Hall;
-			// A season ended at the second rank: its bonus comes with the panel and the season's record starts anew.
+			// A season ended at the second rank: its bonus comes with the panel and the season's record starts
+			// anew, after the player's first entry has started its record.
 			hall.ServerPlayer.playerDBEntity.lastSeasonRealPVPLevel = 1;
+			hall.ServerPlayer.playerDBEntity.realPVPExp = hall.ClientPlayer.playerDBEntity.realPVPExp = -1;
 			int diamonds = hall.ServerPlayer.getItemQuantity(2);
 			UI_MainPagePanel.Instance.OnClickRealPVP();
 			hall.Until(() => UI_RealPVPSeasonUpdatePopup.Instance.m_isShow);

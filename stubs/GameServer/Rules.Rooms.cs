@@ -39,6 +39,24 @@ namespace StandInServer
                 player.realPVPHighestLevel = -1;
                 return new RealPVPGetSeasonBonusResponse(GameOPResultCode.Success, lastLevel, bonus);
             });
+            // A player's first entry starts its record at the lowest rank, with the arena's defense team
+            // as its realtime PvP team (when it has one); the client takes both as given.
+            On<StartingRealPVPRequest>(r =>
+            {
+                PlayerDBEntity player = Player.playerDBEntity;
+                HeroTeamDBEntity team;
+                if (player.realPVPExp < 0)
+                {
+                    player.realPVPLevel = 0;
+                    player.realPVPExp = RealPVPRankExcelManager.Instance.GetList[0].exp;
+                    if (Player.getHeroTeam(out team, HeroTeamType.ArenaDefense))
+                    {
+                        Player.setHeroTeam(HeroTeamType.RealPVP, team, 0);
+                    }
+                }
+                Player.getHeroTeam(out team, HeroTeamType.RealPVP);
+                return new StartingRealPVPResponse(GameOPResultCode.Success, player, team ?? new HeroTeamDBEntity());
+            });
             // A fight needs another player as the defender; the answer carries the player's rating.
             On<RealPVPStartFightRequest>(r =>
             {
