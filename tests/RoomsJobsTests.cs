@@ -57,6 +57,7 @@ public class RoomsJobsTests
 			foreach (PunClient client in new[] { m_guest, m_hall })
 			{
 				PhotonNetwork.Client = client;
+				PhotonNetwork.Disconnect();
 			}
 			PhotonNetwork.Client = new PunClient();
 			m_service.Stop();
@@ -92,7 +93,6 @@ public class RoomsJobsTests
 			// No room waits in the player's rating range: the player's own room is made and waited in.
 			panel.btnOnClick_StartFight();
 			hall.Until(() => PhotonNetwork.inRoom);
-			Assert.True(panel.waitingPopUp.activeSelf);
 			Assert.True(panel.waitingPopUp.activeSelf);
 
 			HeroTeamDBEntity team;
