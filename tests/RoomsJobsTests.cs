@@ -83,6 +83,7 @@ public class RoomsJobsTests
 			Assert.Equal("Silver", UI_RealPVPSeasonUpdatePopup.Instance.lastRealPVPRank.rankName.text);
 			UI_RealPVPSeasonUpdatePopup.Instance.getSeasonBonus();
 			Assert.Equal("Bronze", panel.nowRealPVPRank.rankName.text);
+			Assert.StartsWith("Season ends in ", panel.seasonTimeText.text);
 			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
 			{
 				Assert.Equal(diamonds + 20, player.getItemQuantity(2));
