@@ -50,6 +50,18 @@ public static partial class Program
 			tabs(sigils.TabSwitcherInstance, Enum.GetNames(typeof(SigilListTabType)).Where(name => name != SigilListTabType.None.ToString()).ToArray());
 		}
 
+		// One sigil slot per position of the position table.
+		SigilHandler sigilSlots = component as SigilHandler;
+		if (sigilSlots != null && sigilSlots.sigilList.Count == 0)
+		{
+			foreach (SigilPositionExcelEntity position in SigilPositionExcelManager.Instance.GetList)
+			{
+				SingleSigil single = newPart<SingleSigil>(sigilSlots.transform);
+				single.sigilPos = position.id;
+				sigilSlots.sigilList.Add(single);
+			}
+		}
+
 		// The slot machine's reels: a grid whose cell height the reel scrolls by.
 		SlotObject slot = component as SlotObject;
 		if (slot != null && slot.SlotContainer.GetComponent<UnityEngine.UI.GridLayoutGroup>() == null)

@@ -348,4 +348,35 @@ public class HeroesJobsTests
 			Assert.Equal(hall.ServerPlayer.getItemQuantity(11), hall.ClientPlayer.getItemQuantity(11));
 		}
 	}
+
+	[Fact]
+	public void SigilEquipsOnAHeroAndDisassemblesOff()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClick_SigilSlotMachine();
+			hall.Frames(5);
+			UI_SigilSlotMachinePopUp.Instance.OnStartButtonClick();
+			hall.Frames(40);
+			UI_SigilSlotMachinePopUp.Instance.Hide(false);
+			string position = hall.ClientPlayer.sigilList[0].position;
+
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.Sigil_OnClick(detail.m_sigilHandler.sigilList.First(s => s.sigilPos == position));
+			hall.Frames(3);
+			UI_SigilEquipPopUp popup = UI_SigilEquipPopUp.Instance;
+			popup.sigilGrid.GetComponentsInChildren<SigilObject>().Single().OnClick();
+			hall.Frames(2);
+			popup.selectingSigilArea.OnEquipButtonClick();
+			hall.Frames(40);
+			Assert.Equal(1, hall.ClientPlayer.sigilList[0].heroKey);
+			Assert.Equal(1, hall.ServerPlayer.sigilList[0].heroKey);
+
+			popup.currentSigilArea.OnDisassembleButtonClick();
+			hall.Frames(40);
+			Assert.Null(hall.ClientPlayer.sigilList[0].heroKey);
+			Assert.Null(hall.ServerPlayer.sigilList[0].heroKey);
+			Assert.Equal(hall.ServerPlayer.getItemQuantity(11), hall.ClientPlayer.getItemQuantity(11));
+		}
+	}
 }
