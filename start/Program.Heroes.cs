@@ -44,6 +44,11 @@ public static partial class Program
 		{
 			tabs(items.TabSwitcherInstance, "All", "Equipment", "HeroSoulGem", "Consumable");
 		}
+		UI_ScrapCombinePanel scraps = component as UI_ScrapCombinePanel;
+		if (scraps != null)
+		{
+			tabs(scraps.TabSwitcherInstance, Enum.GetNames(typeof(ScrapCombineSortCategory)));
+		}
 		UI_SigilListSubPanel sigils = component as UI_SigilListSubPanel;
 		if (sigils != null)
 		{

@@ -379,4 +379,26 @@ public class HeroesJobsTests
 			Assert.Equal(hall.ServerPlayer.getItemQuantity(11), hall.ClientPlayer.getItemQuantity(11));
 		}
 	}
+
+	[Fact]
+	public void ScrapCombineMakesAnEquipmentFromItsScraps()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.OnClickScrapCombine();
+			hall.Frames(5);
+			UI_ScrapCombinePanel panel = UI_ScrapCombinePanel.Instance;
+			panel.TabSwitcherInstance.ButtonList[1].Button_OnClick();
+			hall.Frames(2);
+			panel.Grid.GetComponentsInChildren<ItemObject>().Single(i => i.item.itemId == 2101).OnClick();
+			hall.Frames(40);
+
+			Assert.Equal(9, hall.ClientPlayer.getItemQuantity(2001));
+			Assert.Equal(9, hall.ServerPlayer.getItemQuantity(2001));
+			Assert.Equal(7, hall.ClientPlayer.getItemQuantity(2101));
+			Assert.Equal(7, hall.ServerPlayer.getItemQuantity(2101));
+			Assert.Equal(24900, hall.ServerPlayer.getItemQuantity(1));
+			Assert.Equal(24900, hall.ClientPlayer.getItemQuantity(1));
+		}
+	}
 }
