@@ -132,16 +132,16 @@ public class SocialJobsTests
 			hall.Frames(5);
 			UI_FriendListPopUp popup = UI_FriendListPopUp.Instance;
 			popup.onClickTab("AcceptList");
-			hall.Frames(10);
+			hall.Until(() => popup.currentFriend.text == "1/20");
 			FriendListSItem asker = Items<FriendListSItem>(popup.friendListArea).Single();
 			Assert.Equal("Cinder", asker.playerName.text);
 
 			asker.onClickAccept();
-			hall.Frames(10);
+			hall.Until(() => popup.currentFriend.text == "0/20");
 			popup.onClickTab("FriendList");
-			hall.Frames(10);
+			hall.Until(() => popup.currentFriend.text == "2/20");
 			Assert.Equal(new[] { "Bramble", "Cinder" }, Items<FriendListSItem>(popup.friendListArea).Select(i => i.playerName.text).OrderBy(n => n));
-			Assert.Equal("2/20", popup.currentFriend.text);
+			Assert.Equal(new[] { 2, 3 }, hall.Server.Operations.Social.friends);
 
 			popup.searchName.text = "Dune";
 			popup.onClickSearchButton();
@@ -164,8 +164,7 @@ public class SocialJobsTests
 			chat.TabButton_OnClick("World");
 			chat.serverInputField.text = "Hello";
 			chat.SendButton_OnClick();
-			hall.Until(() => Items<ChatSystem_PopUpPanel_SItem>(chat.Grid).Length == 1);
-			hall.Frames(5);
+			hall.Until(() => Items<ChatSystem_QuckWindow_SItem>(UI_MainPagePanel.Instance.chatQuickWindow).Length == 1);
 			Assert.Equal("Hello", Items<ChatSystem_PopUpPanel_SItem>(chat.Grid).Single().chatMessage.messageContent);
 			Assert.Equal("Hello", Items<ChatSystem_QuckWindow_SItem>(UI_MainPagePanel.Instance.chatQuickWindow).Single().content.text);
 			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.serverWideChatTimes);
