@@ -263,4 +263,32 @@ public class SocialJobsTests
 			Assert.Equal(hall.ServerPlayer.playerDBEntity.legacyCode, hall.ClientPlayer.playerDBEntity.legacyCode);
 		}
 	}
+	[Fact]
+	public void TheEventsExchangeGoldForDiamondsAndGiveTheFirstDaysGift()
+	{
+		using (var hall = new Hall())
+		{
+			int gold = Gold(hall.ServerPlayer), diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickActivity();
+			hall.Until(() => UI_XOP_Popup.Instance.m_isShow);
+			UI_XOP_Popup popup = UI_XOP_Popup.Instance;
+			Assert.Equal(new[] { "Gold for diamonds", "Daily gifts", "Diamond bonus" }, Items<UI_XOperation_SItem>(popup.gridXOPButtons.gameObject).Select(i => i.data.strName));
+			Assert.Equal("Gold for diamonds", popup.txtXOPTitle.text);
+
+			Items<XOperationExchange_SItem>(popup.subPanelScript.gameObject).Single().onClick_Exchange();
+			UI_YesOrNoPopUp.Instance.Confirm_OnClick();
+			hall.Until(() => Diamonds(hall.ClientPlayer) == diamonds + 10);
+			Assert.Equal(gold - 1000, Gold(hall.ClientPlayer));
+			Assert.Equal(gold - 1000, Gold(hall.ServerPlayer));
+			Assert.Equal(diamonds + 10, Diamonds(hall.ServerPlayer));
+
+			Items<UI_XOperation_SItem>(popup.gridXOPButtons.gameObject).Single(i => i.data.key == 102).OnClickSItem();
+			SignInItem firstDay = Items<SignInItem>(popup.subPanelScript.gameObject).Single(i => i.id == 1);
+			firstDay.onClick_Item(firstDay.itemObj);
+			hall.Until(() => hall.ClientPlayer.dailyRecordTable.ContainsKey(102) && hall.ClientPlayer.dailyRecordTable[102].currentDays == 1);
+			Assert.Equal(1, hall.ServerPlayer.dailyRecordTable[102].currentDays);
+			Assert.Equal(gold - 900, Gold(hall.ServerPlayer));
+			Assert.Equal(gold - 900, Gold(hall.ClientPlayer));
+		}
+	}
 }
