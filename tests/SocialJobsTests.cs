@@ -69,13 +69,12 @@ public class SocialJobsTests
 		{
 			int gold = Gold(hall.ServerPlayer);
 			UI_MainPagePanel.Instance.onClickSignIn();
-			hall.Until(() => hall.ClientPlayer.playerDBEntity.isNormalDailyBonusGot);
-			hall.Frames(5);
+			hall.Until(() => UI_SignInSheetPopUpPanel.Instance.getBonusCount.text == "1");
 			Assert.Equal(28, Items<SignInItem>(UI_SignInSheetPopUpPanel.Instance.itemArea.gameObject).Length);
 			Assert.True(hall.ServerPlayer.playerDBEntity.isNormalDailyBonusGot);
 			Assert.Equal(gold + 100, Gold(hall.ServerPlayer));
 			Assert.Equal(gold + 100, Gold(hall.ClientPlayer));
-			Assert.Equal("1", UI_SignInSheetPopUpPanel.Instance.getBonusCount.text);
+			Assert.True(hall.ClientPlayer.playerDBEntity.isNormalDailyBonusGot);
 		}
 	}
 
