@@ -290,4 +290,29 @@ public class SocialJobsTests
 			Assert.Equal(gold - 900, Gold(hall.ClientPlayer));
 		}
 	}
+	[Fact]
+	public void TheInvitesListTheInvitedAndTakeAnInvitersCode()
+	{
+		using (var hall = new Hall())
+		{
+			int diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickFriend();
+			hall.Frames(5);
+			UI_FriendListPopUp.Instance.onClickTab("InviteList");
+			GameObject invited = UI_FriendListPopUp.Instance.inviteArea.GetComponent<InviteArea>().invitedListArea;
+			hall.Until(() => Items<FriendListSItem>(invited).Length == 1);
+			Assert.Equal("Dune", Items<FriendListSItem>(invited).Single().playerName.text);
+
+			UI_FriendListPopUp.Instance.onClickInviteButton();
+			UI_InvitePResentPopUp invite = UI_InvitePResentPopUp.Instance;
+			Assert.Equal(GiftCodeGenerator.Instace.getInviteCode(1), invite.txtInviteCode.text);
+			invite.inputInviterCode.text = GiftCodeGenerator.Instace.getInviteCode(2);
+			invite.onClick_AcceptInviterCode();
+			hall.Until(() => hall.ClientPlayer.playerDBEntity.inviterKey == 2);
+			Assert.Equal(2, hall.ServerPlayer.playerDBEntity.inviterKey);
+			Assert.False(invite.inviterArea.activeSelf);
+			Assert.Equal(diamonds + 50, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds + 50, Diamonds(hall.ClientPlayer));
+		}
+	}
 }

@@ -1,0 +1,19 @@
+// The start program's part for the social screens: what the engine's editor leaves on their objects.
+using UnityEngine;
+
+public static partial class Program
+{
+	static partial void registerSocial()
+	{
+	}
+
+	static partial void layoutSocial(Component component)
+	{
+		// The friend pop-up's invite page is an object holding the list of the players it invited.
+		UI_FriendListPopUp friends = component as UI_FriendListPopUp;
+		if (friends != null && friends.inviteArea.GetComponent<InviteArea>() == null)
+		{
+			UI_PrefabLoader.FillFields(friends.inviteArea.AddComponent<InviteArea>());
+		}
+	}
+}
