@@ -1,7 +1,8 @@
 /// <summary>
-/// The daily missions and achievements pop-up.
+/// The daily missions and achievements pop-up: the mission pop-up, titled by the show type it is
+/// shown with (Show(MissionShowType)).
 /// </summary>
-public class UI_DailyAndAchievementPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
+public class UI_DailyAndAchievementPopUp : UI_MissionPopup, IBlackGroundOnClick
 {
     private static UI_DailyAndAchievementPopUp m_instance;
     public static UI_DailyAndAchievementPopUp Instance

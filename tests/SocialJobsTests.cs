@@ -315,4 +315,15 @@ public class SocialJobsTests
 			Assert.Equal(diamonds + 50, Diamonds(hall.ClientPlayer));
 		}
 	}
+	[Fact]
+	public void TheNewsOfThePlayersServerShowWhenTheHallOpens()
+	{
+		PlayerPrefs.SetString("NewsShownDate", string.Empty);
+		using (var hall = new Hall())
+		{
+			hall.Until(() => UI_NewsPopUp.Instance.m_isShow);
+			Assert.Equal("1/1", UI_NewsPopUp.Instance.txtPage.text);
+			Assert.Equal(hall.ClientPlayer.synchronizedNowTime.ToString("yyyy-MM-dd"), PlayerPrefs.GetString("NewsShownDate", string.Empty));
+		}
+	}
 }
