@@ -126,7 +126,8 @@ public class FriendListSItem : MonoBehaviour {
 	{
 		List<int> temp = new List<int>();
 		temp.Add(this.invitedPlayerKey);
-		DeclineFriendClientRequest request = new DeclineFriendClientRequest (null, temp, clickDeclineAccepListCallback);
+		// On the friend list the same button removes the friend, and that list is read again.
+		DeclineFriendClientRequest request = new DeclineFriendClientRequest (null, temp, currentPage == CurrentPage.FriendList ? (System.Action<DeclineFriendResponse>)clickDeclineFriendCallback : clickDeclineAccepListCallback);
 		request.doGopSendRequest();
 	}
 

@@ -123,7 +123,7 @@ public class SocialJobsTests
 	}
 
 	[Fact]
-	public void AFriendsInvitationIsAcceptedAndAnotherPlayerFoundAndAsked()
+	public void AFriendsRequestIsAcceptedAFriendRemovedAndAnotherPlayerFoundAndAsked()
 	{
 		using (var hall = new Hall())
 		{
@@ -141,6 +141,9 @@ public class SocialJobsTests
 			hall.Until(() => popup.currentFriend.text == "2/20");
 			Assert.Equal(new[] { "Bramble", "Cinder" }, Items<FriendListSItem>(popup.friendListArea).Select(i => i.playerName.text).OrderBy(n => n));
 			Assert.Equal(new[] { 2, 3 }, hall.Server.Operations.Social.friends);
+			Items<FriendListSItem>(popup.friendListArea).Single(i => i.playerName.text == "Bramble").onClickDeclineAccept();
+			hall.Until(() => popup.currentFriend.text == "1/20");
+			Assert.Equal(new[] { 3 }, hall.Server.Operations.Social.friends);
 
 			popup.searchName.text = "Dune";
 			popup.onClickSearchButton();
