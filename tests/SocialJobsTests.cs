@@ -149,6 +149,7 @@ public class SocialJobsTests
 			popup.onClickSearchButton();
 			hall.Until(() => UI_FriendDetailPopUp.Instance.m_isShow);
 			Assert.Equal("Dune", UI_FriendDetailPopUp.Instance.txtName.text);
+			Assert.True(UI_FriendDetailPopUp.Instance.imgLeaderHero.gameObject.activeSelf);
 			UI_FriendDetailPopUp.Instance.onClick_AddFriend();
 			hall.Frames(10);
 			Assert.Equal(new[] { 4 }, hall.Server.Operations.Social.asked);

@@ -1,8 +1,8 @@
 // Stand-in for the game's server: the social operations (bonuses, mail, friends, invites, chat, settings).
 // Those whose rule the project holds (ChangePlayerPicGOP, GetDailyBonusGOP, LoginSevenDaysGetItemGOP) run it
 // on the server's copy of the player; the others are answered from the request, the player record, the
-// tables and what the server keeps beside the player (social.json: the other players, the friend lists,
-// the news and the gift codes).
+// tables and what the server keeps beside the player (social.json: the other players and their leader heroes,
+// the friend lists, the news and the gift codes).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +19,7 @@ namespace StandInServer
     public class SocialRecord
     {
         public List<PlayerDBEntity> players = new List<PlayerDBEntity>();
+        public Dictionary<int, HeroDBEntity> leaders = new Dictionary<int, HeroDBEntity>();
         public List<int> friends = new List<int>();
         public List<int> askers = new List<int>();
         public List<int> asked = new List<int>();
@@ -157,7 +158,10 @@ namespace StandInServer
                     : Social.askers.Contains(found.playerKey) ? AddFriendState.AskForAccept
                     : found.inviterKey == Player.playerDBEntity.playerKey ? AddFriendState.Invite
                     : AddFriendState.None;
-                return new SearchPlayerResponse(GameOPResultCode.Success, new PlayerPartialData(found), state, null, null, null);
+                // The other players are in no arena: no arena data comes with them.
+                HeroDBEntity leader;
+                Social.leaders.TryGetValue(found.playerKey, out leader);
+                return new SearchPlayerResponse(GameOPResultCode.Success, new PlayerPartialData(found), state, leader, null, null);
             });
             On<GetPlayerListRequest>(r =>
             {
