@@ -69,13 +69,12 @@ public class SocialJobsTests
 		{
 			int gold = Gold(hall.ServerPlayer);
 			UI_MainPagePanel.Instance.onClickSignIn();
-			hall.Until(() => hall.ClientPlayer.playerDBEntity.isNormalDailyBonusGot);
-			hall.Frames(5);
+			hall.Until(() => UI_SignInSheetPopUpPanel.Instance.getBonusCount.text == "1");
 			Assert.Equal(28, Items<SignInItem>(UI_SignInSheetPopUpPanel.Instance.itemArea.gameObject).Length);
 			Assert.True(hall.ServerPlayer.playerDBEntity.isNormalDailyBonusGot);
 			Assert.Equal(gold + 100, Gold(hall.ServerPlayer));
 			Assert.Equal(gold + 100, Gold(hall.ClientPlayer));
-			Assert.Equal("1", UI_SignInSheetPopUpPanel.Instance.getBonusCount.text);
+			Assert.True(hall.ClientPlayer.playerDBEntity.isNormalDailyBonusGot);
 		}
 	}
 
@@ -124,7 +123,7 @@ public class SocialJobsTests
 	}
 
 	[Fact]
-	public void AFriendsInvitationIsAcceptedAndAnotherPlayerFoundAndAsked()
+	public void AFriendsRequestIsAcceptedAFriendRemovedAndAnotherPlayerFoundAndAsked()
 	{
 		using (var hall = new Hall())
 		{
@@ -132,21 +131,25 @@ public class SocialJobsTests
 			hall.Frames(5);
 			UI_FriendListPopUp popup = UI_FriendListPopUp.Instance;
 			popup.onClickTab("AcceptList");
-			hall.Frames(10);
+			hall.Until(() => popup.currentFriend.text == "1/20");
 			FriendListSItem asker = Items<FriendListSItem>(popup.friendListArea).Single();
 			Assert.Equal("Cinder", asker.playerName.text);
 
 			asker.onClickAccept();
-			hall.Frames(10);
+			hall.Until(() => popup.currentFriend.text == "0/20");
 			popup.onClickTab("FriendList");
-			hall.Frames(10);
+			hall.Until(() => popup.currentFriend.text == "2/20");
 			Assert.Equal(new[] { "Bramble", "Cinder" }, Items<FriendListSItem>(popup.friendListArea).Select(i => i.playerName.text).OrderBy(n => n));
-			Assert.Equal("2/20", popup.currentFriend.text);
+			Assert.Equal(new[] { 2, 3 }, hall.Server.Operations.Social.friends);
+			Items<FriendListSItem>(popup.friendListArea).Single(i => i.playerName.text == "Bramble").onClickDeclineAccept();
+			hall.Until(() => popup.currentFriend.text == "1/20");
+			Assert.Equal(new[] { 3 }, hall.Server.Operations.Social.friends);
 
 			popup.searchName.text = "Dune";
 			popup.onClickSearchButton();
 			hall.Until(() => UI_FriendDetailPopUp.Instance.m_isShow);
 			Assert.Equal("Dune", UI_FriendDetailPopUp.Instance.txtName.text);
+			Assert.True(UI_FriendDetailPopUp.Instance.imgLeaderHero.gameObject.activeSelf);
 			UI_FriendDetailPopUp.Instance.onClick_AddFriend();
 			hall.Frames(10);
 			Assert.Equal(new[] { 4 }, hall.Server.Operations.Social.asked);
@@ -164,8 +167,7 @@ public class SocialJobsTests
 			chat.TabButton_OnClick("World");
 			chat.serverInputField.text = "Hello";
 			chat.SendButton_OnClick();
-			hall.Until(() => Items<ChatSystem_PopUpPanel_SItem>(chat.Grid).Length == 1);
-			hall.Frames(5);
+			hall.Until(() => Items<ChatSystem_QuckWindow_SItem>(UI_MainPagePanel.Instance.chatQuickWindow).Length == 1);
 			Assert.Equal("Hello", Items<ChatSystem_PopUpPanel_SItem>(chat.Grid).Single().chatMessage.messageContent);
 			Assert.Equal("Hello", Items<ChatSystem_QuckWindow_SItem>(UI_MainPagePanel.Instance.chatQuickWindow).Single().content.text);
 			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.serverWideChatTimes);
@@ -262,6 +264,70 @@ public class SocialJobsTests
 			system.onClick_LegacyCode();
 			hall.Until(() => system.txtLegacyCode.text == hall.ServerPlayer.playerDBEntity.legacyCode);
 			Assert.Equal(hall.ServerPlayer.playerDBEntity.legacyCode, hall.ClientPlayer.playerDBEntity.legacyCode);
+		}
+	}
+	[Fact]
+	public void TheEventsExchangeGoldForDiamondsAndGiveTheFirstDaysGift()
+	{
+		using (var hall = new Hall())
+		{
+			int gold = Gold(hall.ServerPlayer), diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickActivity();
+			hall.Until(() => UI_XOP_Popup.Instance.m_isShow);
+			UI_XOP_Popup popup = UI_XOP_Popup.Instance;
+			Assert.Equal(new[] { "Gold for diamonds", "Daily gifts", "Diamond bonus" }, Items<UI_XOperation_SItem>(popup.gridXOPButtons.gameObject).Select(i => i.data.strName));
+			Assert.Equal("Gold for diamonds", popup.txtXOPTitle.text);
+
+			Items<XOperationExchange_SItem>(popup.subPanelScript.gameObject).Single().onClick_Exchange();
+			UI_YesOrNoPopUp.Instance.Confirm_OnClick();
+			hall.Until(() => Diamonds(hall.ClientPlayer) == diamonds + 10);
+			Assert.Equal(gold - 1000, Gold(hall.ClientPlayer));
+			Assert.Equal(gold - 1000, Gold(hall.ServerPlayer));
+			Assert.Equal(diamonds + 10, Diamonds(hall.ServerPlayer));
+
+			Items<UI_XOperation_SItem>(popup.gridXOPButtons.gameObject).Single(i => i.data.key == 102).OnClickSItem();
+			SignInItem firstDay = Items<SignInItem>(popup.subPanelScript.gameObject).Single(i => i.id == 1);
+			firstDay.onClick_Item(firstDay.itemObj);
+			hall.Until(() => hall.ClientPlayer.dailyRecordTable.ContainsKey(102) && hall.ClientPlayer.dailyRecordTable[102].currentDays == 1);
+			Assert.Equal(1, hall.ServerPlayer.dailyRecordTable[102].currentDays);
+			Assert.Equal(gold - 900, Gold(hall.ServerPlayer));
+			Assert.Equal(gold - 900, Gold(hall.ClientPlayer));
+		}
+	}
+	[Fact]
+	public void TheInvitesListTheInvitedAndTakeAnInvitersCode()
+	{
+		using (var hall = new Hall())
+		{
+			int diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickFriend();
+			hall.Frames(5);
+			UI_FriendListPopUp.Instance.onClickTab("InviteList");
+			GameObject invited = UI_FriendListPopUp.Instance.inviteArea.GetComponent<InviteArea>().invitedListArea;
+			hall.Until(() => Items<FriendListSItem>(invited).Length == 1);
+			Assert.Equal("Dune", Items<FriendListSItem>(invited).Single().playerName.text);
+
+			UI_FriendListPopUp.Instance.onClickInviteButton();
+			UI_InvitePResentPopUp invite = UI_InvitePResentPopUp.Instance;
+			Assert.Equal(GiftCodeGenerator.Instace.getInviteCode(1), invite.txtInviteCode.text);
+			invite.inputInviterCode.text = GiftCodeGenerator.Instace.getInviteCode(2);
+			invite.onClick_AcceptInviterCode();
+			hall.Until(() => hall.ClientPlayer.playerDBEntity.inviterKey == 2);
+			Assert.Equal(2, hall.ServerPlayer.playerDBEntity.inviterKey);
+			Assert.False(invite.inviterArea.activeSelf);
+			Assert.Equal(diamonds + 50, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds + 50, Diamonds(hall.ClientPlayer));
+		}
+	}
+	[Fact]
+	public void TheNewsOfThePlayersServerShowWhenTheHallOpens()
+	{
+		PlayerPrefs.SetString("NewsShownDate", string.Empty);
+		using (var hall = new Hall())
+		{
+			hall.Until(() => UI_NewsPopUp.Instance.m_isShow);
+			Assert.Equal("1/1", UI_NewsPopUp.Instance.txtPage.text);
+			Assert.Equal(hall.ClientPlayer.synchronizedNowTime.ToString("yyyy-MM-dd"), PlayerPrefs.GetString("NewsShownDate", string.Empty));
 		}
 	}
 }
