@@ -1,6 +1,6 @@
 // The start program's part for the heroes' screens: what the engine's editor sets on them (the hero
-// detail's tabs and equipment slots, the item list's tabs, the sigil slot machine's grid, the
-// confirm texts the detail panel names).
+// detail's tabs, gear and sigil slots, the item, scrap and sigil lists' tabs, the slot machine's
+// reel grids, the text keys the detail panel and its skill tab name).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,14 +20,14 @@ public static partial class Program
 			{
 				detail.skillTabButton = newPart<UI_TabLevelButton>(detail.transform);
 			}
-			var tabs = new[]
+			var tabList = new[]
 			{
 				tab(detail, UI_HeroDetailPanel.HeroDetailTabTag.DetailAttribute, detail.startingTabButton, detail.attrSubPanel),
 				tab(detail, UI_HeroDetailPanel.HeroDetailTabTag.SkillUp, detail.skillTabButton, detail.skillSubPanel),
 				tab(detail, UI_HeroDetailPanel.HeroDetailTabTag.SigilAttribute, newPart<UI_TabLevelButton>(detail.transform), detail.sigilSubPanel),
 				tab(detail, UI_HeroDetailPanel.HeroDetailTabTag.GerFrom, newPart<UI_TabLevelButton>(detail.transform), detail.getFromPanel),
 			};
-			detail.tabDatas = tabs.ToList();
+			detail.tabDatas = tabList.ToList();
 		}
 
 		UI_HeroDetailSubPanel_SkillUp skills = component as UI_HeroDetailSubPanel_SkillUp;
@@ -38,7 +38,7 @@ public static partial class Program
 			skills.RequireVIPLevelContentName = "HeroSkill_RequireVIPLevel";
 		}
 
-		// The item list's and the sigil list's tabs, by the names their TabButton_OnClick takes.
+		// The item, scrap and sigil lists' tabs, by the names their TabButton_OnClick takes.
 		UI_ItemListSubPanel items = component as UI_ItemListSubPanel;
 		if (items != null)
 		{
