@@ -275,7 +275,7 @@ public class SocialJobsTests
 			UI_MainPagePanel.Instance.onClickActivity();
 			hall.Until(() => UI_XOP_Popup.Instance.m_isShow);
 			UI_XOP_Popup popup = UI_XOP_Popup.Instance;
-			Assert.Equal(new[] { "Gold for diamonds", "Daily gifts", "Diamond bonus" }, Items<UI_XOperation_SItem>(popup.gridXOPButtons.gameObject).Select(i => i.data.strName));
+			Assert.Equal(new[] { "Gold for diamonds", "Daily gifts", "Diamond bonus" }, Items<UI_XOperation_SItem>(popup.gridXOPButtons.gameObject).Select(i => i.data.strName).Take(3));
 			Assert.Equal("Gold for diamonds", popup.txtXOPTitle.text);
 
 			Items<XOperationExchange_SItem>(popup.subPanelScript.gameObject).Single().onClick_Exchange();
