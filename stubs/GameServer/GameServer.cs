@@ -1,6 +1,7 @@
 // Stand-in for the game's server: listens on 127.0.0.1, joins the parts of each request that the
 // client sends (parameters 200 to 203) with the project's DataPartCollector, rebuilds the request
-// with its own class, and sends the answer back split into parts of at most PartLength characters.
+// with its own class, and sends the answer back split into parts of at most PartLength characters,
+// then the events the operation raised (the chat message it sends back).
 using System;
 using System.Collections.Generic;
 using System.IO;
