@@ -223,12 +223,24 @@ namespace StandInServer
                     }
                     self.serverWideChatTimes++;
                 }
-                message.senderKey = self.playerKey;
-                message.messageTime = Player.synchronizedNowTime;
-                if (message.chatMessageType != ChatMessageType.WhisperSend)
+                if (message.chatMessageType == ChatMessageType.WhisperSend)
+                {
+                    // A whisper names its receiver by key, or by nickname (key -1).
+                    PlayerDBEntity receiver = Social.players.FirstOrDefault(p => p.playerKey == message.recieverkey
+                        || (message.recieverkey == -1 && message.targetPlayerData != null && p.nickname == message.targetPlayerData.nickName));
+                    if (receiver == null)
+                    {
+                        return new SendChatMessageResponse(GameOPResultCode.PlayerNotFound, cost, self.serverWideChatTimes);
+                    }
+                    message.recieverkey = receiver.playerKey;
+                    message.targetPlayerData = new PlayerPartialData(receiver);
+                }
+                else
                 {
                     message.targetPlayerData = new PlayerPartialData(self);
                 }
+                message.senderKey = self.playerKey;
+                message.messageTime = Player.synchronizedNowTime;
                 QueueOfChatMessage kept;
                 if (!m_chat.TryGetValue(message.chatMessageType, out kept))
                 {
