@@ -10,7 +10,7 @@ using Xunit;
 [Collection("Engine")]
 public class AssetsTests
 {
-    public AssetsTests() { Engine.Reset(); }
+    public AssetsTests() { Engine.Reset(); Hall.ForgetDataServerAddress(); }
 
     [Fact]
     public void PatcherReadsTheServedVersionListLoadsTheListedBundlesAndStopsAtTheMissingOne()
