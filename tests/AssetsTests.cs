@@ -18,6 +18,7 @@ public class AssetsTests
         // The version list and the hero bundle are served from a folder on this machine; the
         // other listed bundle is nowhere.
         string root = Path.Combine(Path.GetTempPath(), "assets-test-" + Guid.NewGuid().ToString("N"));
+        Hall.ForgetDataServerAddress();
         Config.DataServerAddressFormat = root + "/Version_{0}/{1}/";
         string server = Config.DataServerAddress;
         string hero = "AssetsTestHero.unity3d", missing = "AssetsTestMissing.unity3d";

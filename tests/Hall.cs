@@ -24,7 +24,13 @@ public sealed class Hall : IDisposable
 		settings.Port = 0;
 		Server = new GameServer(settings);
 		Server.Start();
-		Assert.Equal(0, global::Program.Run("127.0.0.1:" + Server.Port));
+		int code = global::Program.Run("127.0.0.1:" + Server.Port);
+		if (code != 0)
+		{
+			// No using block disposes a hall that didn't start.
+			Dispose();
+		}
+		Assert.Equal(0, code);
 	}
 
 	/// <summary>The server's copy of the player.</summary>

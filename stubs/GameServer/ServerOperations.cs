@@ -89,12 +89,14 @@ namespace StandInServer
 
         /// <summary>
         /// What the server does for the player at login where the project holds the rule: it gives its clock,
+        /// runs the time-bound resets (CheckPlayerFunctionsTimeGOP, as the client runs them on the data it gets),
         /// stocks the merchants whose stock is due (CheckMerchantGOP, CreateOrRefreshMerchantGOP) and opens
         /// the missions now open to the player.
         /// </summary>
         private void LogIn()
         {
             Player.serverTime = DateTime.Now;
+            Run(new CheckPlayerFunctionsTimeGOP());
             foreach (MerchantExcelEntity merchant in DataWithIDManager<MerchantExcelEntity, string>.Instance.GetList)
             {
                 if (Run(new CheckMerchantGOP(merchant.id, Player.synchronizedNowTime)) == GameOPResultCode.MerchantNeedRefresh)
