@@ -89,9 +89,8 @@ namespace StandInServer
 
         /// <summary>
         /// What the server does for the player at login where the project holds the rule: it gives its clock,
-        /// runs the time-bound resets (CheckPlayerFunctionsTimeGOP, as the client runs them on the data it gets),
-        /// stocks the merchants whose stock is due (CheckMerchantGOP, CreateOrRefreshMerchantGOP) and opens
-        /// the missions now open to the player.
+        /// runs the day's refresh (CheckPlayerFunctionsTimeGOP), stocks the merchants whose stock is due
+        /// (CheckMerchantGOP, CreateOrRefreshMerchantGOP) and opens the missions now open to the player.
         /// </summary>
         private void LogIn()
         {
