@@ -34,8 +34,8 @@ public class ScreensTests
         patcher.stateChange(AssetBundlePatcherState_New.ExcelDataLoaded);
         for (int i = 0; i < 1000 && patcher.patcherState != AssetBundlePatcherState_New.AssetBundleStartLoading; i++) Engine.RunFrame();
 
-        TextAlertSystem.Instance.Show(GameOPResultCode.EnergyIsNotEnough, 1f, "5");
-        Assert.Equal("Not enough energy: 5 more needed", TextAlertSystem.Instance.txtMessage.text);
+        TextAlertSystem.Instance.Show(GameOPResultCode.SubSystem_PlayerLevelIsNotEnough, 1f, "The arena", "8");
+        Assert.Equal("The arena opens at player level 8.", TextAlertSystem.Instance.txtMessage.text);
         TextAlertSystem.Instance.Show(GameOPResultCode.CampaignLevelIsNotEnough, 1f);
         Assert.Equal("Your level is too low for this stage.", TextAlertSystem.Instance.txtMessage.text);
     }
