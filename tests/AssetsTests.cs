@@ -10,7 +10,7 @@ using Xunit;
 [Collection("Engine")]
 public class AssetsTests
 {
-    public AssetsTests() { Engine.Reset(); Hall.ForgetDataServerAddress(); }
+    public AssetsTests() { Engine.Reset(); }
 
     [Fact]
     public void PatcherReadsTheServedVersionListLoadsTheListedBundlesAndStopsAtTheMissingOne()
@@ -18,6 +18,7 @@ public class AssetsTests
         // The version list and the hero bundle are served from a folder on this machine; the
         // other listed bundle is nowhere.
         string root = Path.Combine(Path.GetTempPath(), "assets-test-" + Guid.NewGuid().ToString("N"));
+        Hall.ForgetDataServerAddress();
         Config.DataServerAddressFormat = root + "/Version_{0}/{1}/";
         string server = Config.DataServerAddress;
         string hero = "AssetsTestHero.unity3d", missing = "AssetsTestMissing.unity3d";

@@ -27,6 +27,7 @@ public sealed class Hall : IDisposable
 		int code = global::Program.Run("127.0.0.1:" + Server.Port);
 		if (code != 0)
 		{
+			// No using block disposes a hall that didn't start.
 			Dispose();
 		}
 		Assert.Equal(0, code);
