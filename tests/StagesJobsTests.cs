@@ -145,17 +145,22 @@ public class StagesJobsTests
     }
 
     [Fact]
-    public void TheExtraStagesListOpensAStagesInformation()
+    public void TheExtraStagesListOpensAStagesInformationAndItsTutorialStepShowsOnce()
     {
         using (var hall = new Hall())
         {
             UI_MainPagePanel.Instance.onClickExtraStage();
             hall.Frames(5);
+            // The hall's tutorial step for the screen shows its text while the player is on it, once.
+            Assert.True(TutorialUIManager.Instance.IsTutorial);
+            Assert.Equal("Extra stages open for a time: pick one to see what it gives", TutorialSmallTextController.Instance.contentText.text);
             StageItem item = UI_ExtraStagePanel.Instance.stageGrid.GetComponentInChildren<StageItem>();
             Assert.True(item.IsClickable);
             item.OnPointerClick(null);
-            hall.Frames(5);
+            hall.Until(() => hall.ServerPlayer.hasFlag("TUTORIAL_EXTRA_STAGE"));
             Assert.Equal("Extra stage", UI_StageInformationPanel.Instance.txtStageName.text);
+            Assert.False(TutorialUIManager.Instance.IsTutorial);
+            both(hall, p => Assert.True(p.hasFlag("TUTORIAL_EXTRA_STAGE")));
             both(hall, p => Assert.Equal(StageProgressState.Newest, p.checkStageProgress(CampaignStageExcelManager.Instance.GetDataByID("ServerExtraStage_1_1"))));
         }
     }

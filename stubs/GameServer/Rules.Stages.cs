@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the campaign stages' operations beside the fight (sweep, quota refresh,
 // chapter bonus), each running the project's rule on the server's copy of the player and answering with
-// what the client reads; and the tutorial display flag the client sends.
+// what the client reads; and the tutorial's flags.
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
@@ -13,6 +13,8 @@ namespace StandInServer
     {
         partial void AddStageRules()
         {
+            // A tutorial step's flag, with the gifts its rule gives for it.
+            On<SetPlayerFlagRequest>(r => new SetPlayerFlagResponse(Run(new CheckTutorialWhenSetPlayerFlag_GOP(r.flagId))));
             // No rule in the project: the account keeps the tutorial display flag the client sends.
             On<ChangeTutorialFlagRequest>(r =>
             {
