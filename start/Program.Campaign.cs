@@ -98,10 +98,9 @@ public static partial class Program
 		}
 		foreach (string attack in DataWithIDManager<MonsterExcelEntity, int>.Instance.GetList.SelectMany(m => m.monsterAttackList).Select(a => a.prefabName).Distinct())
 		{
-			GameObject skill = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Fight/Skill"));
-			skill.name = attack;
-			skill.SetActive(false);
-			prefabs.m_preloadPrefabs.Add(skill);
+			string name = attack;
+			Engine.RegisterPrefab("Fight/Attack/" + name, () => new GameObject(name).AddComponent<FullOSkill>().gameObject);
+			prefabs.m_preloadPrefabs.Add(Resources.Load<GameObject>("Fight/Attack/" + name));
 		}
 		OSkillController skills = (OSkillController)made[typeof(OSkillController)];
 		foreach (HeroSkillExcelEntity skill in HeroSkillExcelManager.Instance.GetList)
@@ -252,6 +251,15 @@ public static partial class Program
 				bridge.gemToCharacter_PrefabList.Add(new RE_GemToCharPool { prefab = Resources.Load<GameObject>("Fight/RE_GemToChar").GetComponent<RE_GemToChar>(), parentTransform = bridge.transform });
 			}
 			bridge.gemToCharacterUltimate_Prefab = new RE_GemToCharPool { prefab = bridge.gemToCharacter_PrefabList[0].prefab, parentTransform = bridge.transform };
+		}
+
+		// The lines drawn between the linked gems.
+		ReGemLineController lines = component as ReGemLineController;
+		if (lines != null && lines.gemLinePool.prefab == null)
+		{
+			Engine.RegisterPrefab("Fight/ReGemLine", () => build(null, typeof(ReGemLine), new Dictionary<Type, Component>()).gameObject);
+			lines.gemLinePool.prefab = Resources.Load<GameObject>("Fight/ReGemLine").GetComponent<ReGemLine>();
+			lines.gemLinePool.parentTransform = lines.transform;
 		}
 
 		// The fight's icons of the team's heroes, one per hero a team holds.

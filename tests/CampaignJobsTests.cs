@@ -1,6 +1,5 @@
 using System.Linq;
 using Dorvimex.Game.Entity;
-using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
@@ -36,13 +35,7 @@ public class CampaignJobsTests
         }
         for (int frame = 0; BattleContorller.Instance != null && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE; frame++)
         {
-            ReGemGridSlot slot = ReGemController.Instance.gemGrid.realGridSlots.Cast<ReGemGridSlot>()
-                .FirstOrDefault(s => s.finalGem != null && s.finalGem.currentState == RG_GemState.Idle);
-            if (frame % 30 == 0 && slot != null)
-            {
-                ReGemController.Instance.ReGemGridSlot_OnPointerDown(slot);
-                ReGemController.Instance.ReGemGridSlot_OnPointerUp(slot);
-            }
+            if (frame % 30 == 0) BattleTests.LinkAGem();
             hall.Frames(1);
             Assert.True(frame < 60 * 180);
         }

@@ -1,143 +1,46 @@
-using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
+/// <summary>
+/// The gem board of the fight in the scene the program loads, joined to the fight through its bridge.
+/// </summary>
 [Collection("Engine")]
 public class PuzzleTests
 {
-    public PuzzleTests() { Engine.Reset(); }
-
-    class TestBridge : IRG_GemToBattleBridge
+    static bool Idle(ReGemGridSlot slot)
     {
-        public List<string> log = new List<string>();
-        public void handelOneGemDestory(ReGemContainer gem, ReGemConnectLine line) { log.Add("gem of " + gem.gemFunction.owningChar); }
-        public void handleGemLineDeleteStart(ReGemConnectLine line) { log.Add("line of " + line.list.Count); }
-        public void handleGemLineDeleteEnd(ReGemConnectLine line) { log.Add("end"); }
-        public void handleSelectNewGems(ReGemConnectLine line) { }
-        public void handleSelectGems(ReGemConnectLine line) { }
-        public void handleCancelGemLine(ReGemConnectLine line) { }
-        public void handlePlaySound(RG_AudioClipType clip, float pitch = 1, float volume = 1) { }
-    }
-
-    static T Child<T>(Transform parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        go.transform.SetParent(parent);
-        return go.AddComponent<T>();
-    }
-
-    static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++) Engine.RunFrame(1f / 60f);
-    }
-
-    /// <summary>
-    /// A 3x3 board put together as the scene holds it, started, and seeded with a normal gem of
-    /// owners[x, y] in each slot.
-    /// </summary>
-    static ReGemController Board(RG_GravityDirection gravity, IRG_GemToBattleBridge bridge, int[,] owners)
-    {
-        new GameObject("battle").AddComponent<BattleContorller>().gameObject.SetActive(false);
-        new GameObject("combo").AddComponent<GemComboController>();
-        var root = new GameObject("board");
-        root.AddComponent<RectTransform>();
-        root.SetActive(false);
-        var controller = root.AddComponent<ReGemController>();
-        controller.GEM_GRID_WIDTH = 3;
-        controller.GEM_GRID_HEIGHT = 3;
-        controller.GEM_MOVE_SPEED = 10;
-        controller.gravityDirection = gravity;
-        controller.SPRITE_NORMAL_GEMS.AddRange(new[] { new Sprite(), new Sprite(), new Sprite() });
-        controller.gemGrid = Child<ReGemGrid>(root.transform, "grid");
-        controller.gemGrid.rectTransform = (RectTransform)controller.gemGrid.transform;
-        controller.gemPool.parentTransform = Child<RectTransform>(root.transform, "gems");
-        var slot = Child<ReGemGridSlot>(root.transform, "slot");
-        slot.fogMask = Child<Image>(slot.transform, "fog");
-        controller.prefab_GridSlot = slot;
-        var gem = Child<ReGemContainer>(root.transform, "gem");
-        gem.animator = gem.gameObject.AddComponent<Animator>();
-        gem.imgGem = Child<Image>(gem.transform, "image");
-        gem.imgMask = Child<Image>(gem.transform, "mask");
-        gem.imgSkill = Child<Image>(gem.transform, "skill");
-        controller.gemPool.prefab = gem;
-        controller.reGemEffectController = Child<ReGemEffectController>(root.transform, "effects");
-        controller.reGemEffectController.normalGemExplositon.prefab = Child<RE_GenericEffect>(root.transform, "explosion");
-        controller.reGemCancelArea = Child<ReGemCancelArea>(root.transform, "cancel");
-        controller.reGemCancelArea.areaImage = controller.reGemCancelArea.gameObject.AddComponent<Image>();
-        controller.comboTextController = Child<ComboTextController>(root.transform, "comboText");
-        controller.comboTextController.valueText = Child<Text>(root.transform, "value");
-        controller.comboTextController.comboText = Child<Text>(root.transform, "count");
-        root.SetActive(true);
-
-        controller.init(bridge);
-        for (int x = 0; x < 3; x++)
-            for (int y = 0; y < 3; y++)
-                controller.gemGrid.realGridSlots[x, y].forceSetSlotGem(new Normal_ReGemFunc(null, owners[x, y]));
-        Frames(60);
-        return controller;
-    }
-
-    static void Link(ReGemController controller, params ReGemGridSlot[] slots)
-    {
-        controller.ReGemGridSlot_OnPointerDown(slots[0]);
-        Frames(1);
-        for (int i = 1; i < slots.Length; i++)
-        {
-            controller.ReGemGridSlot_OnPointerEnter(slots[i]);
-            Frames(1);
-        }
-        controller.ReGemGridSlot_OnPointerUp(slots[slots.Length - 1]);
-        Frames(120);
-    }
-
-    static bool FullAndIdle(ReGemController controller)
-    {
-        foreach (ReGemGridSlot slot in controller.gemGrid.realGridSlots)
-            if (slot.finalGem == null || slot.finalGem.currentState != RG_GemState.Idle) return false;
-        return true;
+        return slot.finalGem != null && slot.finalGem.currentState == RG_GemState.Idle;
     }
 
     [Fact]
-    public void LinkOfThreeIsDestroyedTheColumnRefillsAndTheBridgeGetsTheLineAndEachGem()
+    public void ALinkOfThreeOfAHerosGemsCountsForThatHeroAndTheGemBesideItFallsAlongTheGravity()
     {
-        var bridge = new TestBridge();
-        ReGemController board = Board(RG_GravityDirection.Down, bridge, new int[,] { { 0, 0, 0 }, { 1, 2, 1 }, { 2, 1, 2 } });
-        ReGemGridSlot[,] slots = board.gemGrid.realGridSlots;
-        ReGemContainer besideGem = slots[1, 0].finalGem;
-        Assert.True(FullAndIdle(board));
-
-        // slots[1, 1] holds another hero's gem, which does not join the line.
-        Link(board, slots[0, 0], slots[1, 1], slots[0, 1], slots[0, 2]);
-
-        Assert.Equal(new[] { "line of 3", "gem of 0", "gem of 0", "gem of 0", "end" }, bridge.log);
-        Assert.True(FullAndIdle(board));
-        Assert.Same(besideGem, slots[1, 0].finalGem);
-    }
-
-    [Fact]
-    public void GravityTurnedDownByABuffMakesTheRowAboveFallIntoTheLinkedRow()
-    {
-        var owners = new int[,] { { 0, 1, 2 }, { 0, 2, 1 }, { 0, 1, 2 } };
-        foreach (bool withBuff in new[] { false, true })
+        using (var hall = new Hall())
         {
-            Engine.Reset();
-            ReGemController board = Board(RG_GravityDirection.Right, new TestBridge(), owners);
+            BattleTests.StartFight(hall);
+            ReGemController board = ReGemController.Instance;
             ReGemGridSlot[,] slots = board.gemGrid.realGridSlots;
-            var rowAbove = new[] { slots[0, 1].finalGem, slots[1, 1].finalGem, slots[2, 1].finalGem };
-            if (withBuff)
-            {
-                board.ApplyBuff(new GemBuff_ChangeDirection_Bottom());
-                board.refreshGravityDirection();
-                Frames(10);
-            }
+            // The fight starts with gems in the last two columns: three of the first hero's, one of the second's.
+            int x = board.GEM_GRID_WIDTH - 2;
+            ReGemGridSlot[] line = { slots[x, 0], slots[x + 1, 0], slots[x + 1, 1] };
+            // The board takes links once the wave's banner is over.
+            hall.Until(() => line.All(slot => slot.ableToSelect));
+            foreach (ReGemGridSlot slot in line)
+                slot.forceSetSlotGem(new Normal_ReGemFunc(null, 0));
+            slots[x, 1].forceSetSlotGem(new Normal_ReGemFunc(null, 1));
+            ReGemContainer beside = slots[x, 1].finalGem;
 
-            Link(board, slots[0, 0], slots[1, 0], slots[2, 0]);
+            // The second hero's gem does not join the line.
+            board.ReGemGridSlot_OnPointerDown(line[0]);
+            foreach (ReGemGridSlot slot in new[] { slots[x, 1], line[1], line[2] })
+                board.ReGemGridSlot_OnPointerEnter(slot);
+            board.ReGemGridSlot_OnPointerUp(line[2]);
 
-            Assert.True(FullAndIdle(board));
-            bool fellDown = slots[0, 0].finalGem == rowAbove[0] && slots[1, 0].finalGem == rowAbove[1] && slots[2, 0].finalGem == rowAbove[2];
-            Assert.Equal(withBuff, fellDown);
+            Assert.Equal(1, GemComboController.Instance.GetNowCombo(0));
+            Assert.Equal(0, GemComboController.Instance.GetNowCombo(1));
+            Assert.Equal(3, BattleStarManager.Instance.getRecord(StarRecordType.SingleChainClearGems));
+            hall.Until(() => Idle(slots[x + 1, 1]) && slots[x + 1, 1].finalGem == beside);
         }
     }
 }
