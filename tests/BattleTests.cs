@@ -13,12 +13,12 @@ public class BattleTests
 {
     /// <summary>
     /// The chapter's last stage (a wave, then a boss) as the team screen hands it to the fight with the
-    /// player's heroes; frames until the fight runs.
+    /// player's campaign team; frames until the fight runs.
     /// </summary>
     internal static BattleContorller StartFight(Hall hall)
     {
         var fight = new NormalFightData("Normal_1_3") { playerHeroTeam = new HeroTeamDBEntity() };
-        foreach (int id in hall.ClientPlayer.heroDictionary.Keys)
+        foreach (int id in hall.ClientPlayer.heroTeamTable[HeroTeamType.CampaignNormal][0].heroList.Keys)
             fight.playerHeroTeam.heroList.Add(id, new SingleHeroFightData(id));
         UI_MainUIManager.Instance.SwitchToInGameScene(fight);
         hall.Until(() => BattleContorller.Instance != null && BattleContorller.Instance.StartState == BattleContorller.StartGameState.START);

@@ -6,8 +6,8 @@ using Xunit;
 public class CampaignJobsTests
 {
     /// <summary>
-    /// From the hall to the first stage's team screen, as a player clicks: the campaign, its chapter, the
-    /// stage, its fight button.
+    /// From the hall to the team screen of the chapter's second stage (the first one passed, the next one not),
+    /// as a player clicks: the campaign, its chapter, the stage, its fight button.
     /// </summary>
     static void OpenTeam(Hall hall)
     {
@@ -15,19 +15,21 @@ public class CampaignJobsTests
         hall.Frames(5);
         UI_CampaignEpisodePanel.Instance.chapterGrid.GetComponentInChildren<SpecialChapterPanel_SItem>().OnClick_WholeButton();
         hall.Frames(5);
-        UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>()[0].onClick();
+        UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>()[1].onClick();
         hall.Frames(5);
         UI_StageInformationPanel.Instance.onClick_Fight();
         hall.Frames(5);
     }
 
     /// <summary>
-    /// Enters the fight and, once it runs, links a gem of the board each half second until the fight ends
+    /// Enters the fight (the team's go button, then going without a friend's hero) and, once it runs, links a gem of the board each half second until the fight ends
     /// (or, with retire, leaves it through the pause's quit); then frames until the hall is back.
     /// </summary>
     static void Fight(Hall hall, bool retire)
     {
-        UI_TeamArrangePanel.Instance.onClick_GO_or_GO();
+        UI_TeamArrangePanel.Instance.onClickGetLeaderListButton();
+        hall.Frames(5);
+        UI_SelectFriendPopUp.Instance.onClickEnterWithoutFriend();
         hall.Until(() => BattleContorller.Instance != null && BattleContorller.Instance.StartState == BattleContorller.StartGameState.START);
         if (retire)
         {
@@ -57,18 +59,18 @@ public class CampaignJobsTests
             Assert.True(result.m_isShow);
             int stars = int.Parse(result.txtStar.text);
             Assert.InRange(stars, 1, 3);
-            Assert.All(result.heroGrid.GetComponentsInChildren<HeroResultObject>(), hero => Assert.EndsWith("20", hero.m_exp.text));
+            Assert.All(result.heroGrid.GetComponentsInChildren<HeroResultObject>(), hero => Assert.EndsWith("40", hero.m_exp.text));
             var fd = (Dorvimex.Game.IngameData.NormalFightData)typeof(UI_NewBattleResultWin).GetField("m_fightData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(result);
             Assert.Equal(new[] { 1, 2001 }, UI_NewBattleResultWin.Instance.itemGrid.GetComponentsInChildren<ItemObject>().Select(i => i.item.itemId).OrderBy(i => i));
-            NewCampaignStageBlock block = UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>()[0];
+            NewCampaignStageBlock block = UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>()[1];
             Assert.Equal(stars, block.imgSlot.Count(i => i.gameObject.activeSelf));
             foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
             {
-                Assert.Equal(stars, player.starContainer.getData("Normal_1_1", player).star);
-                Assert.True(new CheckCampaignStageGOP("Normal_1_2", false, false, false).execute(player) >= 0);
-                Assert.Equal(exp + 10, player.playerDBEntity.exp);
+                Assert.Equal(stars, player.starContainer.getData("Normal_1_2", player).star);
+                Assert.True(new CheckCampaignStageGOP("Normal_1_3", false, false, false).execute(player) >= 0);
+                Assert.Equal(exp + 20, player.playerDBEntity.exp);
                 Assert.Equal(gold + 100, player.getItemQuantity(1));
-                Assert.Equal(20, player.heroDictionary[1].exp);
+                Assert.Equal(40, player.heroDictionary[1].exp);
             }
 
             result.onClick_Close();
@@ -92,7 +94,7 @@ public class CampaignJobsTests
             {
                 // The stored energy filled up to the level's maximum since its time, then the stage took its entering energy.
                 Assert.Equal(player.playerDBEntity.levelData.playerLevelData.maximumEnergy - 6, (int)player.playerDBEntity.currentEnergy);
-                Assert.False(player.campaignQuotaContainer.checkStagePassed("Normal_1_1", player));
+                Assert.False(player.campaignQuotaContainer.checkStagePassed("Normal_1_2", player));
             }
         }
     }
@@ -102,17 +104,18 @@ public class CampaignJobsTests
     {
         using (var hall = new Hall())
         {
-            float energy = hall.ClientPlayer.playerDBEntity.currentEnergy;
+            float clientEnergy = hall.ClientPlayer.playerDBEntity.currentEnergy;
+            float serverEnergy = hall.ServerPlayer.playerDBEntity.currentEnergy;
             OpenTeam(hall);
             UI_TeamArrangePanel team = UI_TeamArrangePanel.Instance;
             team.onClick_LowerHero(team.currentTeamItemParentList[0].GetComponentInChildren<TeamArrangePanel_SItem>());
-            team.onClick_GO_or_GO();
+            team.onClickGetLeaderListButton();
             hall.Frames(5);
 
             Assert.Equal("The team does not have the right number of heroes", TextAlertSystem.Instance.txtMessage.text);
             Assert.True(team.m_isShow);
-            Assert.Equal((int)energy, (int)hall.ClientPlayer.playerDBEntity.currentEnergy);
-            Assert.Equal((int)energy, (int)hall.ServerPlayer.playerDBEntity.currentEnergy);
+            Assert.Equal((int)clientEnergy, (int)hall.ClientPlayer.playerDBEntity.currentEnergy);
+            Assert.Equal((int)serverEnergy, (int)hall.ServerPlayer.playerDBEntity.currentEnergy);
         }
     }
 }
