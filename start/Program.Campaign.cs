@@ -1,5 +1,6 @@
 // The start program's part for the campaign: the fight scene (Real_NormalFight) with the managers its fight reads,
-// the unit and skill prefabs the tables name, and the gem board; the team slots of the team screen.
+// the unit and skill prefabs the tables name (their bundles ship as blank placeholders), and the gem board; the
+// team slots of the team screen, the stage blocks' stars, the result's star animation.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +32,6 @@ public static partial class Program
 		Engine.RegisterPrefab("Fight/BuffText", () => fightText<BuffTextControl>("BuffText"));
 		Engine.RegisterPrefab("Fight/DamageText", () => fightText<DamageTextController>("DamageText"));
 		Engine.RegisterPrefab("Fight/Shadow", () => new GameObject("Shadow").AddComponent<ShadowController>().gameObject);
-		Engine.RegisterPrefab("Fight/Skill", () => new GameObject("Skill").AddComponent<FullOSkill>().gameObject);
 	}
 
 	static void buildFight()
@@ -81,8 +81,8 @@ public static partial class Program
 			}
 		}
 
-		// The prefabs the fight makes its bars, texts and units from; each character and attack the tables
-		// name, each skill of the skill table.
+		// The prefabs the fight makes its bars, texts and attacks from; the characters and skills the tables
+		// name come from their bundles (blank placeholders), whose prefab entries are built here.
 		GameplayPrefabHandler prefabs = (GameplayPrefabHandler)made[typeof(GameplayPrefabHandler)];
 		prefabs.m_hpBarPreFab = Resources.Load<GameObject>("Fight/HpBar");
 		prefabs.m_buffTextPrefab = Resources.Load<GameObject>("Fight/BuffText");
@@ -93,19 +93,17 @@ public static partial class Program
 		foreach (string unit in units.Where(u => string.IsNullOrEmpty(u) == false).Distinct())
 		{
 			string name = unit;
-			Engine.RegisterPrefab("Fight/Unit/" + name, () => unitPrefab(name));
-			prefabs.m_preloadPrefabs.Add(Resources.Load<GameObject>("Fight/Unit/" + name));
+			Engine.RegisterPrefab("Assets/Media/Ingame/Character/" + name + "/_Character_.prefab", () => unitPrefab(name));
+		}
+		foreach (string skill in HeroSkillExcelManager.Instance.GetList.Where(k => k.isPassive == false).Select(k => k.skillFunctionName).Distinct())
+		{
+			Engine.RegisterPrefab("Assets/Media/Ingame/OSkill/" + skill + "/00_" + skill + ".prefab", () => new GameObject("Skill").AddComponent<FullOSkill>().gameObject);
 		}
 		foreach (string attack in DataWithIDManager<MonsterExcelEntity, int>.Instance.GetList.SelectMany(m => m.monsterAttackList).Select(a => a.prefabName).Distinct())
 		{
 			string name = attack;
 			Engine.RegisterPrefab("Fight/Attack/" + name, () => new GameObject(name).AddComponent<FullOSkill>().gameObject);
 			prefabs.m_preloadPrefabs.Add(Resources.Load<GameObject>("Fight/Attack/" + name));
-		}
-		OSkillController skills = (OSkillController)made[typeof(OSkillController)];
-		foreach (HeroSkillExcelEntity skill in HeroSkillExcelManager.Instance.GetList)
-		{
-			skills.skillTable[skill.skillFunctionName] = Resources.Load<GameObject>("Fight/Skill").GetComponent<FullOSkill>();
 		}
 		root.SetActive(true);
 	}
