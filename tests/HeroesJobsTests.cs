@@ -290,4 +290,115 @@ public class HeroesJobsTests
 			Assert.Equal("4,5,6", hall.ServerPlayer.heroTeamTable[HeroTeamType.PresetTeam][0].heroIdListString);
 		}
 	}
+
+	[Fact]
+	public void AwakenUnlocksTheFirstTier()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.onClickAwaken();
+			hall.Frames(5);
+			HeroTierObject tier = UI_HeroAwakenPanel.Instance.HeroTierInfo;
+			Assert.True(tier.AwakenButton.activeSelf);
+			Assert.Equal("Awaken", tier.buttonText.text);
+			tier.onClickAwakenButton();
+			hall.Frames(60);
+
+			Assert.Equal(1, hall.ClientPlayer.heroDictionary[1].awakenTier);
+			Assert.Equal(1, hall.ServerPlayer.heroDictionary[1].awakenTier);
+			Assert.Equal(24000, hall.ServerPlayer.getItemQuantity(1));
+			Assert.Equal(24000, hall.ClientPlayer.getItemQuantity(1));
+		}
+	}
+
+	[Fact]
+	public void SlotMachineDrawsASigilThatRanksUpAndSells()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClick_SigilSlotMachine();
+			hall.Frames(5);
+			UI_SigilSlotMachinePopUp.Instance.OnStartButtonClick();
+			hall.Frames(40);
+			Assert.Single(hall.ClientPlayer.sigilList);
+			Assert.Single(hall.ServerPlayer.sigilList);
+			Assert.Equal(9, hall.ClientPlayer.getItemQuantity(12));
+			Assert.Equal(9, hall.ServerPlayer.getItemQuantity(12));
+			UI_SigilSlotMachinePopUp.Instance.Hide(false);
+			hall.Frames(3);
+
+			UI_MainPagePanel.Instance.OnClickSigilList();
+			hall.Frames(5);
+			UI_SigilListPanel.Instance.sigilSubPanel.Grid.GetComponentsInChildren<SigilObject>().Single().OnClick();
+			hall.Frames(3);
+			UI_SigilDetailArea area = UI_SigilListPanel.Instance.sigilDetalSubPanel.sigilDetailArea;
+			Assert.Contains("Sharp", area.sigilNameText.text);
+			area.OnRankUpButtonClick();
+			hall.Frames(40);
+			Assert.Equal(1, hall.ClientPlayer.sigilList[0].rank);
+			Assert.Equal(1, hall.ServerPlayer.sigilList[0].rank);
+			Assert.Equal(hall.ServerPlayer.getItemQuantity(11), hall.ClientPlayer.getItemQuantity(11));
+			Assert.True(hall.ServerPlayer.getItemQuantity(11) < 5000);
+
+			area.OnSellButtonClick();
+			confirm(hall);
+			Assert.Empty(hall.ClientPlayer.sigilList);
+			Assert.Empty(hall.ServerPlayer.sigilList);
+			Assert.Equal(hall.ServerPlayer.getItemQuantity(11), hall.ClientPlayer.getItemQuantity(11));
+		}
+	}
+
+	[Fact]
+	public void SigilEquipsOnAHeroAndDisassemblesOff()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClick_SigilSlotMachine();
+			hall.Frames(5);
+			UI_SigilSlotMachinePopUp.Instance.OnStartButtonClick();
+			hall.Frames(40);
+			UI_SigilSlotMachinePopUp.Instance.Hide(false);
+			string position = hall.ClientPlayer.sigilList[0].position;
+
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.Sigil_OnClick(detail.m_sigilHandler.sigilList.First(s => s.sigilPos == position));
+			hall.Frames(3);
+			UI_SigilEquipPopUp popup = UI_SigilEquipPopUp.Instance;
+			popup.sigilGrid.GetComponentsInChildren<SigilObject>().Single().OnClick();
+			hall.Frames(2);
+			popup.selectingSigilArea.OnEquipButtonClick();
+			hall.Frames(40);
+			Assert.Equal(1, hall.ClientPlayer.sigilList[0].heroKey);
+			Assert.Equal(1, hall.ServerPlayer.sigilList[0].heroKey);
+
+			popup.currentSigilArea.OnDisassembleButtonClick();
+			hall.Frames(40);
+			Assert.Null(hall.ClientPlayer.sigilList[0].heroKey);
+			Assert.Null(hall.ServerPlayer.sigilList[0].heroKey);
+			Assert.Equal(hall.ServerPlayer.getItemQuantity(11), hall.ClientPlayer.getItemQuantity(11));
+		}
+	}
+
+	[Fact]
+	public void ScrapCombineMakesAnEquipmentFromItsScraps()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.OnClickScrapCombine();
+			hall.Frames(5);
+			UI_ScrapCombinePanel panel = UI_ScrapCombinePanel.Instance;
+			panel.TabSwitcherInstance.ButtonList[1].Button_OnClick();
+			hall.Frames(2);
+			panel.Grid.GetComponentsInChildren<ItemObject>().Single(i => i.item.itemId == 2101).OnClick();
+			hall.Frames(40);
+
+			Assert.Equal(9, hall.ClientPlayer.getItemQuantity(2001));
+			Assert.Equal(9, hall.ServerPlayer.getItemQuantity(2001));
+			Assert.Equal(7, hall.ClientPlayer.getItemQuantity(2101));
+			Assert.Equal(7, hall.ServerPlayer.getItemQuantity(2101));
+			Assert.Equal(24900, hall.ServerPlayer.getItemQuantity(1));
+			Assert.Equal(24900, hall.ClientPlayer.getItemQuantity(1));
+		}
+	}
 }
