@@ -172,4 +172,36 @@ public class ShopJobsTests
 			Assert.Equal(2, UI_ShopPanel.Instance.Grid.transform.childCount);
 		}
 	}
+
+	[Fact]
+	public void TheRouletteSpinsOnceForItsPriceAndItsWheelIsResetForItsOwn()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickRoulette();
+			hall.Until(() => UI_RoulettePanel.Instance != null && UI_RoulettePanel.Instance.m_isShow);
+			hall.Frames(2);
+			Assert.Equal(1, UI_RoulettePanel.Instance.rouletteGrid.transform.childCount);
+			Assert.Equal(4, UI_RoulettePanel.Instance.itemGrid.transform.childCount);
+			Assert.Equal(20, UI_RoulettePanel.Instance.spinPrice.item.quantity);
+
+			UI_RoulettePanel.Instance.onClick_BuyOne();
+			hall.Until(() => UI_GetItemPopUp.Instance != null && UI_GetItemPopUp.Instance.m_isShow);
+			hall.Frames(2);
+			Assert.Equal(3, UI_RoulettePanel.Instance.itemGrid.transform.childCount);
+			Assert.Equal(40, UI_RoulettePanel.Instance.spinPrice.item.quantity);
+			Assert.Equal(1, hall.ClientPlayer.rouletteDictionary["roulette_1"][0].drawCounter);
+			Assert.Equal(1, hall.ServerPlayer.rouletteDictionary["roulette_1"][0].drawCounter);
+			int diamonds = Diamonds(hall.ServerPlayer);
+			Assert.Equal(diamonds, Diamonds(hall.ClientPlayer));
+			Assert.Equal(hall.ServerPlayer.getItemQuantity(GOLD), hall.ClientPlayer.getItemQuantity(GOLD));
+			UI_GetItemPopUp.Instance.Hide(true);
+
+			UI_RoulettePanel.Instance.onClick_Reset();
+			hall.Until(() => hall.ServerPlayer.rouletteDictionary["roulette_1"][0].resetCounter == 1);
+			hall.Until(() => UI_RoulettePanel.Instance.itemGrid.transform.childCount == 4);
+			Assert.Equal(diamonds - 10, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds - 10, Diamonds(hall.ClientPlayer));
+		}
+	}
 }

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using Dorvimex.Game.Factory;
+using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
@@ -51,6 +52,18 @@ namespace StandInServer
                 return new RefreshGuardianChestResponse(Player.guardianChestTable);
             });
             On<AquireGuardianChestRequest>(r => AquireGuardianChest(r));
+            On<BuyOneRouletteRequest>(r => BuyOneRoulette(r));
+            On<RefreshSingleRouletteRequest>(r =>
+            {
+                var gop = new RefreshSingleRouletteGOP(r.rouletteId, r.xopId, r.isManualRefresh);
+                GameOPResultCode result = Run(gop);
+                ItemDBEntity paid = new ItemDBEntity();
+                if (result.IsGeneralSuccsess() && r.isManualRefresh)
+                {
+                    paid = gop.excel.getResetItem(gop.dbData.resetCounter - 1);
+                }
+                return new RefreshSingleRouletteResponse(result, r.rouletteId, r.xopId, gop.dbData, paid);
+            });
         }
 
         /// <summary>
@@ -169,6 +182,49 @@ namespace StandInServer
                 items.Add(gained);
             }
             return new AquireGuardianChestResponse(GameOPResultCode.Success, r.groupId, r.subId, 1, items, chest);
+        }
+    
+
+        /// <summary>
+        /// One spin of a roulette: its rule takes the price, then one of the wheel's items not yet
+        /// drawn is drawn by the items' chances (a wheel drawn empty starts over) and kept on the
+        /// record.
+        /// </summary>
+        private BuyOneRouletteResponse BuyOneRoulette(BuyOneRouletteRequest r)
+        {
+            var gop = new BuyOneRouletteGOP(r.routeletteId, r.xopId, r.isPayAlternative);
+            GameOPResultCode result = Run(gop);
+            RouletteDBEntity record = gop.check.dbData;
+            if (!result.IsGeneralSuccsess())
+            {
+                return new BuyOneRouletteResponse(result, new ItemDBEntity(), new ItemDBEntity(), false, 0, record);
+            }
+            RouletteExcelEntity excel = gop.check.excel;
+            List<RouletteDBEntity.RouletteDBEntityEntry> drawn = record.itemEntry;
+            List<GachaItemExcelEntity> left = excel.roulettePool.getAllItems().FindAll(i => !drawn.Exists(e => e.matchId == i.sequentialId));
+            if (left.Count == 0)
+            {
+                drawn.Clear();
+                left = excel.roulettePool.getAllItems();
+            }
+            float total = 0;
+            left.ForEach(i => total += i.itemChance);
+            float roll = (float)RandomGenerator.Instance.NextDouble() * total;
+            GachaItemExcelEntity won = left[left.Count - 1];
+            foreach (GachaItemExcelEntity item in left)
+            {
+                roll -= item.itemChance;
+                if (roll < 0)
+                {
+                    won = item;
+                    break;
+                }
+            }
+            drawn.Add(new RouletteDBEntity.RouletteDBEntityEntry { matchId = won.sequentialId, itemExcelId = won.itemId });
+            record.itemEntry = drawn;
+            var gain = new ItemDBEntity(won.itemId, won.itemQuantity);
+            Run(new GainItemGOP(gain.itemId, gain.quantity));
+            return new BuyOneRouletteResponse(GameOPResultCode.Success, gop.deleteItemObject, gain, false, excel.roulettePoolId, record);
         }
     }
 }

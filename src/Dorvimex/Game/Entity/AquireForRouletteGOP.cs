@@ -13,6 +13,11 @@ namespace Dorvimex.Game.Entity
     public class AquireForRouletteGOP : GameOPBase
     {
         public List<DorvimexTuple<int, RouletteExcelEntity, XOperationBase>> avalibleRoulettes = new List<DorvimexTuple<int, RouletteExcelEntity, XOperationBase>>();
+        // The list is built while result is Fail, as rollback leaves it.
+        public AquireForRouletteGOP()
+        {
+            result = GameOPResultCode.Fail;
+        }
 
         public override string levelConstriantName
         {

@@ -49,8 +49,8 @@ namespace Dorvimex.Game.Entity
 		public Dictionary<int, GachaEntryPool> groupTable = new Dictionary<int, GachaEntryPool>();
 
 		/// <summary>
-		/// dataTable is not cleared here, so a forced re-init appends the rows again and duplicates
-		/// every entry.
+		/// Rebuilds dataTable from the rows after each successful init; the pools built from it
+		/// are built again on request.
 		/// </summary>
 		protected override bool Init(bool forceInit = false)
 		{
@@ -58,6 +58,8 @@ namespace Dorvimex.Game.Entity
 			
 			if(result == true)
 			{
+				dataTable.Clear();
+				groupTable.Clear();
 				foreach(GachaMatchExcelEntity data in m_list)
 				{
 					if(!dataTable.ContainsKey(data.gachaFuncId))
