@@ -204,4 +204,27 @@ public class ShopJobsTests
 			Assert.Equal(diamonds - 10, Diamonds(hall.ClientPlayer));
 		}
 	}
+
+	[Fact]
+	public void TheEventsGiftIsBoughtOnceForDiamondsAndASecondPurchaseIsRefused()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickGift();
+			hall.Until(() => UI_XOP_Popup.Instance != null && UI_XOP_Popup.Instance.m_isShow);
+			Assert.Equal(1, UI_XOP_Popup.Instance.gridXOPButtons.transform.childCount);
+			var gift = (UI_XOperationSubPanel_BuyAbleGift)UI_XOP_Popup.Instance.subPanelScript;
+			gift.onClick_BuyGift();
+			hall.Until(() => UI_ConfirmOnlyPopUp.Instance != null && UI_ConfirmOnlyPopUp.Instance.m_isShow);
+			Assert.Equal(450, Diamonds(hall.ClientPlayer));
+			Assert.Equal(450, Diamonds(hall.ServerPlayer));
+			Assert.Equal(30000, hall.ClientPlayer.getItemQuantity(GOLD));
+			Assert.Equal(30000, hall.ServerPlayer.getItemQuantity(GOLD));
+
+			gift.onClick_BuyGift();
+			hall.Frames(30);
+			Assert.Equal("You have bought all of this gift.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(450, Diamonds(hall.ServerPlayer));
+		}
+	}
 }

@@ -8,6 +8,7 @@ using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
+using Dorvimex.Game.XOperation;
 
 namespace StandInServer
 {
@@ -53,6 +54,12 @@ namespace StandInServer
             });
             On<AquireGuardianChestRequest>(r => AquireGuardianChest(r));
             On<BuyOneRouletteRequest>(r => BuyOneRoulette(r));
+            On<XOpCheckGiftRequest>(r =>
+            {
+                var gop = new XOpBuyGiftGOP(r.xOperationId, r.giftKey, m_xOperations.serverGiftRecordTable, true);
+                return new XOpCheckGiftResponse(gop.check(Player), r.xOperationId, r.giftKey, gop.personRecord, gop.serverRecord, Player.periodBonusTable);
+            });
+            On<XOpBuyGiftRequest>(r => BuyGift(r));
             On<RefreshSingleRouletteRequest>(r =>
             {
                 var gop = new RefreshSingleRouletteGOP(r.rouletteId, r.xopId, r.isManualRefresh);
@@ -225,6 +232,33 @@ namespace StandInServer
             var gain = new ItemDBEntity(won.itemId, won.itemQuantity);
             Run(new GainItemGOP(gain.itemId, gain.quantity));
             return new BuyOneRouletteResponse(GameOPResultCode.Success, gop.deleteItemObject, gain, false, excel.roulettePoolId, record);
+        }
+    
+
+        /// <summary>
+        /// Buys a gift of the table (by its id) from the event that offers it: the gift rule takes
+        /// its price and counts the purchase, and the gift's items are given.
+        /// </summary>
+        private XOpBuyGiftResponse BuyGift(XOpBuyGiftRequest r)
+        {
+            XOperation_Gift offer = XOperation_GiftManager.Instance.GetList.Find(g => g.giftId == r.giftId);
+            if (offer == null)
+            {
+                return new XOpBuyGiftResponse(GameOPResultCode.XOperationNotFound, r.giftId, new ItemDBEntity(), new List<ItemDBEntity>(), null, null, Player.periodBonusTable);
+            }
+            var gop = new XOpBuyGiftGOP(offer.xOp_key, offer.key, m_xOperations.serverGiftRecordTable, true);
+            GameOPResultCode result = Run(gop);
+            if (!result.IsGeneralSuccsess())
+            {
+                return new XOpBuyGiftResponse(result, r.giftId, new ItemDBEntity(), new List<ItemDBEntity>(), gop.personRecord, gop.serverRecord, Player.periodBonusTable);
+            }
+            m_xOperations.serverGiftRecordTable[r.giftId] = gop.serverRecord;
+            foreach (ItemDBEntity item in gop.giftExcel.gainItemList)
+            {
+                Run(new GainItemGOP(item.itemId, item.quantity));
+            }
+            ItemDBEntity paid = gop.giftExcel.priceType == GiftPaymentType.ItemPaid ? gop.giftExcel.itemPrice : new ItemDBEntity();
+            return new XOpBuyGiftResponse(result, r.giftId, paid, gop.giftExcel.gainItemList, gop.personRecord, gop.serverRecord, Player.periodBonusTable);
         }
     }
 }
