@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
@@ -35,7 +37,10 @@ public class RoomsJobsTests
 		{
 			PhotonNetwork.Client = m_guest;
 			PhotonNetwork.player.NickName = "Guest";
-			PhotonNetwork.player.SetCustomProperties(properties);
+			if (properties != null)
+			{
+				PhotonNetwork.player.SetCustomProperties(properties);
+			}
 			if (PhotonNetwork.connected == false)
 			{
 				PhotonNetwork.ConnectUsingSettings(CoopPhotonManager.Instance.Version + "." + SceneManagerHelper.ActiveSceneBuildIndex);
@@ -66,16 +71,29 @@ public class RoomsJobsTests
 		using (var rooms = new Rooms())
 		{
 			Hall hall = rooms.Hall;
+			// A season ended at the second rank: its bonus comes with the panel and the season's record starts
+			// anew, after the player's first entry has started its record.
+			hall.ServerPlayer.playerDBEntity.lastSeasonRealPVPLevel = 1;
+			hall.ServerPlayer.playerDBEntity.realPVPExp = hall.ClientPlayer.playerDBEntity.realPVPExp = -1;
+			int diamonds = hall.ServerPlayer.getItemQuantity(2);
 			UI_MainPagePanel.Instance.OnClickRealPVP();
-			hall.Frames(10);
+			hall.Until(() => UI_RealPVPSeasonUpdatePopup.Instance.m_isShow);
 			UI_RealPvPPanel panel = UI_RealPvPPanel.Instance;
 			Assert.True(panel.m_isShow);
+			Assert.Equal("Silver", UI_RealPVPSeasonUpdatePopup.Instance.lastRealPVPRank.rankName.text);
+			UI_RealPVPSeasonUpdatePopup.Instance.getSeasonBonus();
 			Assert.Equal("Bronze", panel.nowRealPVPRank.rankName.text);
+			Assert.StartsWith("Season ends in ", panel.seasonTimeText.text);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(diamonds + 20, player.getItemQuantity(2));
+				Assert.Equal(-2, player.playerDBEntity.lastSeasonRealPVPLevel);
+				Assert.Equal(1, player.playerDBEntity.realPVPExp);
+			}
 
 			// No room waits in the player's rating range: the player's own room is made and waited in.
 			panel.btnOnClick_StartFight();
 			hall.Until(() => PhotonNetwork.inRoom);
-			Assert.True(panel.waitingPopUp.activeSelf);
 			Assert.True(panel.waitingPopUp.activeSelf);
 
 			HeroTeamDBEntity team;
@@ -88,8 +106,15 @@ public class RoomsJobsTests
 			rooms.AsGuest(new Hashtable { { "isReady", true } }, () => { });
 
 			hall.Until(() => SceneManager.GetActiveScene().name == SceneName.Real_NormalFight.ToString());
-			Assert.Equal(hall.ServerPlayer.playerDBEntity.realPVPLevel, hall.ClientPlayer.playerDBEntity.realPVPLevel);
-			Assert.Equal(-2, hall.ClientPlayer.playerDBEntity.lastSeasonRealPVPLevel);
+
+			// The connection to the room service ends during the fight: the disconnect scene tells so.
+			PhotonNetwork.Disconnect();
+			hall.Until(() => UnityEngine.Object.FindObjectsOfType<CoopDisconnectManager>().Length == 1);
+			hall.Frames(2);
+			CoopDisconnectManager disconnect = UnityEngine.Object.FindObjectsOfType<CoopDisconnectManager>()[0];
+			Assert.Equal("You left the room", disconnect.txtReason.text);
+			disconnect.onClick_GoToGameHall();
+			hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done);
 		}
 	}
 
@@ -105,7 +130,7 @@ public class RoomsJobsTests
 
 			list.inputRoomName.text = "0000000";
 			list.onClick_Join();
-			Assert.Equal(GameOPResultCode.CoopRoomNotFound.getDisplayString(), TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("That co-op room was not found.", TextAlertSystem.Instance.txtMessage.text);
 
 			list.onClick_CreateRoom();
 			hall.Frames(2);
@@ -116,11 +141,42 @@ public class RoomsJobsTests
 			Assert.Equal(PhotonNetwork.room.Name, code);
 
 			PlayerData player = hall.ServerPlayer;
-			var properties = new Hashtable { { "HeroData", OperationBase.Serialize(player.heroDictionary.Values.First()) }, { "pk", 2 }, { "o", 99999 } };
+			var properties = new Hashtable { { "HeroData", OperationBase.Serialize(player.heroDictionary.Values.First()) }, { "isReady", false }, { "isInBattle", false }, { "pk", 2 }, { "o", 99999 } };
 			rooms.AsGuest(properties, () => PhotonNetwork.JoinRoom(code));
 			hall.Until(() => panel.txtPlayerNames[1].text == "Guest");
 			Assert.Equal(hall.ClientPlayer.playerDBEntity.nickname, panel.txtPlayerNames[0].text);
 			Assert.Equal(player.playerDBEntity.nickname, panel.txtPlayerNames[0].text);
+
+			// Once both are ready, the room's stage is entered with the heroes they brought.
+			rooms.AsGuest(new Hashtable { { "isReady", true } }, () => { });
+			panel.onClick_Ready();
+			hall.Until(() => SceneManager.GetActiveScene().name == SceneName.Real_NormalFight.ToString());
+			Assert.Equal(hall.ServerPlayer.playerDBEntity.currentEnergy, hall.ClientPlayer.playerDBEntity.currentEnergy);
+		}
+	}
+
+	[Fact]
+	public void ARoomServiceThatNeverAnswersTimesOutToTheSceneThatLogsInAgain()
+	{
+		var silent = new TcpListener(IPAddress.Loopback, 0);
+		silent.Start();
+		try
+		{
+			using (var hall = new Hall())
+			{
+				PhotonServerSettings.ServerPort = ((IPEndPoint)silent.LocalEndpoint).Port;
+				UI_MainPagePanel.Instance.OnCoopButtonClick();
+				hall.Until(() => UI_LoadingTimeOutPopUp.Instance.m_isShow);
+				UI_LoadingTimeOutPopUp.Instance.Confirm_OnClick();
+				Assert.Equal(SceneName.TimeOutDisconnect.ToString(), SceneManager.GetActiveScene().name);
+				hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done);
+				Assert.Equal(hall.ServerPlayer.playerDBEntity.nickname, hall.ClientPlayer.playerDBEntity.nickname);
+			}
+		}
+		finally
+		{
+			silent.Stop();
+			PhotonNetwork.Client = new PunClient();
 		}
 	}
 }
