@@ -286,6 +286,10 @@ public class UI_MainUIManager : MultiUIManager
                         // through fresh copies, and then listed in a confirm popup. The display
                         // list is built before the items are applied.
                         ArenaFinishFightResponse response = DataManager.Instance.finishArenaResponse;
+                        if(response != null)
+                        {
+                            DataManager.Instance.recieveArenaResponse(response);
+                        }
                         if(response != null && response.dropItems != null)
                         {
                             List<ItemDBEntity> itemList = UtilitiesFunctions.getDisplayItemList(response.dropItems, DataManager.Instance.GetPlayerData);

@@ -17,6 +17,20 @@ public static partial class Program
 			fillSlots(pvp.uiOpponents, pvp.transform, GameDefinitions.Instance.ARENA_OPPONENT_POWER_BONUS_POINT.Count);
 			fillSlots(pvp.uiHeroes, pvp.transform, GameDefinitions.Instance.HEROES_PER_TEAM);
 		}
+		IngameUIController ingameUI = component as IngameUIController;
+		if (ingameUI != null && ingameUI.m_wave != null && ingameUI.m_wave.transform.parent == ingameUI.transform)
+		{
+			// The wave counter sits in its own area, which the arena's fight hides.
+			GameObject waveArea = new GameObject("WaveArea");
+			waveArea.AddComponent<RectTransform>();
+			waveArea.transform.SetParent(ingameUI.transform);
+			ingameUI.m_wave.transform.SetParent(waveArea.transform);
+		}
+		if (component is BattleContorller)
+		{
+			// The arena's fight casts the opponents' skills by itself.
+			build(component.transform, typeof(PVPAutoSkillController), new Dictionary<Type, Component>());
+		}
 		UI_SummitPVPPanel summit = component as UI_SummitPVPPanel;
 		if (summit != null)
 		{

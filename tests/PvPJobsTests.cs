@@ -56,6 +56,41 @@ public class PvPJobsTests
 	}
 
 	[Fact]
+	public void AnArenaFightWithThreeHeroesPlaysToItsResultAndIsRecorded()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.PvP_OnClick();
+			hall.Until(() => UI_PvPPanel.Instance != null && UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
+			int quota = hall.ClientPlayer.playerDBEntity.arenaQuota;
+			int exp = hall.ClientPlayer.playerDBEntity.arenaExp;
+			UI_PvPPanel.Instance.uiOpponents[0].btnOnClick_Challenge();
+			hall.Until(() => UI_TeamArrangePanel.Instance != null && UI_TeamArrangePanel.Instance.heroGrid.transform.childCount >= 3);
+			foreach (TeamArrangePanel_SItem hero in UI_TeamArrangePanel.Instance.heroGrid.GetComponentsInChildren<TeamArrangePanel_SItem>().Take(3))
+			{
+				UI_TeamArrangePanel.Instance.onClick_UpperHero(hero);
+			}
+			UI_TeamArrangePanel.Instance.onClick_GO_or_GO();
+			hall.Until(() => BattleContorller.Instance != null);
+			// The arena's fight plays itself, each side's skills cast by the fight, to its result.
+			hall.Until(() => BattleContorller.Instance == null && UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 400);
+			hall.Frames(10);
+			// The player's level-one heroes lose to the AI player's: the loss costs the quota and the
+			// streak, and is recorded.
+			Assert.True(UI_BattleResultLose.Instance.m_isShow);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(quota - 1, player.playerDBEntity.arenaQuota);
+				Assert.Equal(exp, player.playerDBEntity.arenaExp);
+				Assert.Equal(0, player.playerDBEntity.arenaWinSTRK);
+			}
+			hall.Until(() => UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
+			UI_PvPPanel.Instance.btnOnClick_FightRecord();
+			hall.Until(() => UI_NormalPVPRecordPopup.Instance.itemGrid.transform.childCount == 1);
+		}
+	}
+
+	[Fact]
 	public void RankingsPlaceThePlayerAmongTheAIPlayers()
 	{
 		using (var hall = new Hall())

@@ -7,6 +7,7 @@ using System.Linq;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
@@ -53,6 +54,50 @@ namespace StandInServer
                 new ItemDBEntity(GameDefinitions.Instance.ARENA_BUY_QUOTA_ITEM_ID, Player.playerDBEntity.getNextBuyArenaQuotaPrice())));
             On<ArenaRelaseCooldownRequest>(r => new ArenaRelaseCooldownResponse(Run(new ArenaRelaseCooldownGOP()), GameDefinitions.Instance.ARENA_OPPONENT_REFRESH_PRICE));
             On<ArenaStartFightRequest>(r => new ArenaStartFightResponse(Run(new ArenaFightGOP(r.youHeroTeam)), r.defenderData));
+            On<ArenaFinishFightRequest>(r =>
+            {
+                // A win gains the points the opponent's place gives and lengthens the streak; a
+                // new rank gives its entering bonus. The fight is kept as a record of both sides.
+                ArenaFightData fight = r.arenaFightData;
+                PlayerDBEntity player = Player.playerDBEntity;
+                int before = player.arenaExp;
+                int level = player.arenaLevelData.level;
+                var drops = new List<ItemDBEntity>();
+                if (fight.isAttackerWin)
+                {
+                    player.arenaExp += player.getNextArenaGainPoint(fight.enemyIndex, true);
+                    player.arenaWinSTRK += 1;
+                    player.arenaAttackWinCount += 1;
+                    if (player.arenaLevelData.level > level)
+                    {
+                        drops.AddRange(player.arenaLevelData.excelEntity.enteringBonus);
+                    }
+                }
+                else
+                {
+                    player.arenaWinSTRK = 0;
+                }
+                foreach (ItemDBEntity item in drops)
+                {
+                    Run(new GainItemGOP(item.itemId, item.quantity));
+                }
+                var record = new ArenaRecordDBEntity
+                {
+                    arenaKey = m_arenaRecords.Count + 1,
+                    attackerKey = player.playerKey,
+                    attackerPartialData = new PlayerPartialData(player),
+                    defenderKey = fight.enemyData.playerKey,
+                    defenderPartialData = fight.enemyData,
+                    winnerIsAttacker = fight.isAttackerWin,
+                    attackerBeforeArenaExp = before,
+                    attackerAfterArenaExp = player.arenaExp,
+                    defenderBeforeArenaExp = fight.enemyData.arenaExp,
+                    defenderAfterArenaExp = fight.enemyData.arenaExp,
+                    datetime = Player.synchronizedNowTime,
+                };
+                m_arenaRecords.Add(record);
+                return new ArenaFinishFightResponse(GameOPResultCode.Success, player, record, drops);
+            });
 
             // Summit arena: the defence team is the nine heroes of most exp, as the hall makes it.
             On<StartingHyperArenaRequest>(r =>
