@@ -138,12 +138,15 @@ public class PvPJobsTests
 			hall.Until(() => UI_NewFarQuestPanel.Instance != null);
 			UI_NewFarQuestPanel farQuest = UI_NewFarQuestPanel.Instance;
 
-			farQuest.OnShowCheck(1, "1");
+			// The reset panel's first rank opens its pop-up: a sweep of a rank not finished is refused.
+			farQuest.onClick_ResetFarQuest();
+			hall.Frames(2);
+			farQuest.RankBtn[0].GetComponent<FarQuestRankBtn>().OnClick();
 			UI_FarQuestRankPopup.Instance.OnSweepClick();
 			Assert.Equal(alert(GameOPResultCode.FarQuestSweepNotAllow), TextAlertSystem.Instance.txtMessage.text);
 
 			int quota = hall.ClientPlayer.playerDBEntity.farQuestRefreshQuota;
-			farQuest.OnShowCheck(1, "1");
+			farQuest.RankBtn[0].GetComponent<FarQuestRankBtn>().OnClick();
 			UI_FarQuestRankPopup.Instance.OnResetClick();
 			hall.Until(() => hall.ClientPlayer.farQuestEnemyTable.Count > 0);
 			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
