@@ -101,6 +101,7 @@ public class PvPJobsTests
 			AIPlayerExcelEntity top = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList.OrderByDescending(a => a.arenaExp).First();
 			Assert.Equal(top.playerNickName, first.txtName.text);
 			Assert.Equal(top.arenaExp.ToString(), first.txtValue.text);
+			Assert.Equal("Arena points", first.txtValueName.text);
 			Assert.Equal(hall.ClientPlayer.playerDBEntity.nickname, UI_RankingPanel.Instance.selfData.txtName.text);
 		}
 	}
