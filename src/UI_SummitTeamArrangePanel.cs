@@ -37,7 +37,7 @@ public class UI_SummitTeamArrangePanel : MultiUIPanelBase
     {
         get
         {
-            return GameDefinitions.Instance.HEROES_PER_TEAM * 2;
+            return GameDefinitions.Instance.HEROES_PER_TEAM * 3;
         }
     }
 

@@ -107,7 +107,7 @@ public class PvPJobsTests
 	}
 
 	[Fact]
-	public void SummitArenaStartsWithTheNineHeroesOfMostExpAndShowsItsOpponents()
+	public void SummitArenaStartsWithTheNineHeroesOfMostExpAndAttacksWithNine()
 	{
 		using (var hall = new Hall())
 		{
@@ -127,6 +127,18 @@ public class PvPJobsTests
 			Assert.Equal(hall.ServerPlayer.playerDBEntity.levelData.level * 10, talent);
 			Assert.Equal(talent, hall.ClientPlayer.getItemQuantity(GameDefinitions.Instance.ITEM_TALENT_ID));
 			Assert.Equal(talent.ToString(), summit.talentQuantity.text);
+
+			// An attack with nine heroes runs the summit fight's rule on both sides.
+			summit.uiOpponents[0].btnOnClick_Challenge();
+			hall.Until(() => UI_SummitTeamArrangePanel.Instance != null && UI_SummitTeamArrangePanel.Instance.heroGrid.transform.childCount == 9);
+			foreach (RealHeroObject hero in UI_SummitTeamArrangePanel.Instance.heroGrid.GetComponentsInChildren<RealHeroObject>())
+			{
+				hero.onClick();
+			}
+			UI_SummitTeamArrangePanel.Instance.onClick_Confirm();
+			hall.Until(() => hall.ClientPlayer.playerDBEntity.hyperArenaAttackCount == 1);
+			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.hyperArenaAttackCount);
+			Assert.Equal(hall.ServerPlayer.playerDBEntity.hyperArenaAttackTime, hall.ClientPlayer.playerDBEntity.hyperArenaAttackTime, System.TimeSpan.FromSeconds(5));
 		}
 	}
 
