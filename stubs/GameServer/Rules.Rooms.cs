@@ -1,8 +1,9 @@
 // Stand-in for the game's server: the realtime PvP operations, which the project holds no rule for.
 // Their answers are made from the request, the server's player record and the rank table, as the
-// client reads them (UI_RealPvPPanel, UI_RealPVPSeasonUpdatePopup).
+// client reads them (UI_RealPvPPanel, UI_RealPVPSeasonUpdatePopup, UI_RealPVPResultWinPopup).
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 
@@ -63,6 +64,27 @@ namespace StandInServer
                 PlayerDBEntity player = Player.playerDBEntity;
                 GameOPResultCode result = r.defenderPlayerKey == player.playerKey ? GameOPResultCode.DefenderIsNotExist : GameOPResultCode.Success;
                 return new RealPVPStartFightResponse(result, player.realPVPELO);
+            });
+            // A fight's end moves the player's rank as the client's fight moves its copy (BattleContorller):
+            // more kills than the opponent is a win, fewer a loss. The project holds no rating rule, so
+            // the rating stays as the record has it.
+            On<RealPVPFinishFightRequest>(r =>
+            {
+                PlayerDBEntity player = Player.playerDBEntity;
+                ArenaFightData fight = r.realPVPFightData;
+                int result = fight.myKillCount.CompareTo(fight.enemyKillCount);
+                if (result != 0)
+                {
+                    RealPVPRankLevelData rank = RealPVPRankExcelManager.Instance.updateExp(result > 0, player.realPVPLevel, player.realPVPExp, player.realPVPWinSTRK);
+                    player.realPVPExp = rank.currentExp;
+                    player.realPVPLevel = rank.level;
+                    player.realPVPWinCount += result > 0 ? 1 : 0;
+                    player.realPVPWinSTRK = result > 0 ? player.realPVPWinSTRK + 1 : 0;
+                }
+                player.realPVPHighestLevel = System.Math.Max(player.realPVPHighestLevel, player.realPVPLevel);
+                player.realPVPKillCount += fight.myKillCount;
+                player.realPVPFightCount += 1;
+                return new RealPVPFinishFightResponse(GameOPResultCode.Success, player.realPVPELO, 0, 0);
             });
         }
     }
