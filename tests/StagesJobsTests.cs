@@ -38,7 +38,7 @@ public class StagesJobsTests
     {
         using (var hall = new Hall())
         {
-            int potions = hall.ClientPlayer.getItemQuantity(HERO_EXP_POTION);
+            int potions = hall.ClientPlayer.getItemQuantity(HERO_EXP_POTION), exp = hall.ClientPlayer.playerDBEntity.exp;
             UI_MainPagePanel.Instance.Campaign_OnClick();
             openFirstChapter(hall);
             openStage(hall, 1);
@@ -52,7 +52,7 @@ public class StagesJobsTests
             {
                 Assert.Equal(2, p.getItemQuantity(SWEEP_TICKET));
                 Assert.Equal(potions + 54, p.getItemQuantity(HERO_EXP_POTION));
-                Assert.Equal(1210, p.playerDBEntity.exp);
+                Assert.Equal(exp + 10, p.playerDBEntity.exp);
             });
             Assert.Equal(hall.ServerPlayer.playerDBEntity.currentEnergy, hall.ClientPlayer.playerDBEntity.currentEnergy);
         }
@@ -97,6 +97,7 @@ public class StagesJobsTests
     {
         using (var hall = new Hall())
         {
+            int diamonds = hall.ClientPlayer.getItemQuantity(DIAMOND);
             UI_MainPagePanel.Instance.SpecialStage_OnClick();
             openFirstChapter(hall);
             openStage(hall, 1);
@@ -109,11 +110,11 @@ public class StagesJobsTests
             Assert.Equal("10", popUp.itemQuantity.text);
             Assert.Equal("0/1", popUp.currentQuota.text);
             popUp.OnClick_Confirm();
-            hall.Until(() => hall.ServerPlayer.getItemQuantity(DIAMOND) == 470);
+            hall.Until(() => hall.ServerPlayer.getItemQuantity(DIAMOND) == diamonds - 10);
             Assert.Equal("1/1", UI_StageInformationPanel.Instance.txtQuota.text);
             both(hall, p =>
             {
-                Assert.Equal(470, p.getItemQuantity(DIAMOND));
+                Assert.Equal(diamonds - 10, p.getItemQuantity(DIAMOND));
                 Assert.Equal(1, p.campaignQuotaContainer.getData("Special_1_1", p).quota);
                 Assert.Equal(1, p.campaignQuotaContainer.getData("Special_1_1", p).refreshCount);
             });
@@ -125,6 +126,7 @@ public class StagesJobsTests
     {
         using (var hall = new Hall())
         {
+            int gold = hall.ClientPlayer.getItemQuantity(GOLD);
             UI_MainPagePanel.Instance.Campaign_OnClick();
             openFirstChapter(hall);
             NewCampaignChapterBonus bonus = UI_NewCampaignPanel.Instance.chapterView.bonusArea;
@@ -133,14 +135,19 @@ public class StagesJobsTests
             hall.Until(() => UI_ConfirmOnlyPopUp.Instance != null && UI_ConfirmOnlyPopUp.Instance.m_isShow);
             both(hall, p =>
             {
-                Assert.Equal(25100, p.getItemQuantity(GOLD));
+                Assert.Equal(gold + 100, p.getItemQuantity(GOLD));
                 Assert.True(p.chapterBonusTable[0][1].isAqurie);
             });
 
             bonus.onClick_ObtainBonus();
             hall.Frames(10);
             Assert.Equal("Every bonus of this chapter is claimed", TextAlertSystem.Instance.txtMessage.text);
-            both(hall, p => Assert.Equal(25100, p.getItemQuantity(GOLD)));
+            both(hall, p => Assert.Equal(gold + 100, p.getItemQuantity(GOLD)));
+
+            // The chapter's information: the stages that give a bonus on their clear.
+            UI_NewCampaignPanel.Instance.chapterView.onClickIformation();
+            hall.Frames(5);
+            Assert.Equal("Normal", UI_CampaignStageBonusPanel.Instance.bonusGrid.GetComponentInChildren<CampaignBonusItem>().powerRange.text);
         }
     }
 
