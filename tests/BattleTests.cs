@@ -39,6 +39,14 @@ public class BattleTests
         }
     }
 
+    /// <summary>
+    /// Frames until the fight is over and the hall is back (which takes what the fight handed it).
+    /// </summary>
+    internal static void BackToHall(Hall hall)
+    {
+        hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 60);
+    }
+
     [Fact]
     public void TheBossStageIsWonByLinkingGems()
     {
@@ -53,10 +61,11 @@ public class BattleTests
             }
             // The result screens of the hall read the fight handed back with its result.
             NormalFightData handedBack;
-            Assert.True(DataPass.GetParameter(SceneLoadingSystem.NORMAL_FIGHT_DATA, out handedBack));
+            Assert.True(DataPass.GetParameter(SceneLoadingSystem.NORMAL_FIGHT_DATA, out handedBack, false));
             Assert.Equal(BattleResultState.Win, handedBack.resultState);
             Assert.Equal(battle.MaxWaveIncludeBigBoss, battle.CurrentWave);
             Assert.NotEmpty(battle.BattleHeroList);
+            BackToHall(hall);
         }
     }
 }

@@ -41,7 +41,7 @@ public class CampaignJobsTests
             hall.Frames(1);
             Assert.True(frame < 60 * 180);
         }
-        hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 60);
+        BattleTests.BackToHall(hall);
         hall.Frames(120);
     }
 

@@ -41,6 +41,8 @@ public class PuzzleTests
             Assert.Equal(0, GemComboController.Instance.GetNowCombo(1));
             Assert.Equal(3, BattleStarManager.Instance.getRecord(StarRecordType.SingleChainClearGems));
             hall.Until(() => Idle(slots[x + 1, 1]) && slots[x + 1, 1].finalGem == beside);
+            BattleContorller.Instance.pauseToQuitBattle();
+            BattleTests.BackToHall(hall);
         }
     }
 }
