@@ -60,6 +60,11 @@ namespace StandInServer
                 return new XOpCheckGiftResponse(gop.check(Player), r.xOperationId, r.giftKey, gop.personRecord, gop.serverRecord, Player.periodBonusTable);
             });
             On<XOpBuyGiftRequest>(r => BuyGift(r));
+            On<GetPuzzleBonusRequest>(r =>
+            {
+                var gop = new GetPuzzleBonusGOP(r.operationBase, r.puzzleType);
+                return new GetPuzzleBonusResponse(Run(gop), gop.bonusList, gop.operationPuzzleBonusRecord);
+            });
             On<RefreshSingleRouletteRequest>(r =>
             {
                 var gop = new RefreshSingleRouletteGOP(r.rouletteId, r.xopId, r.isManualRefresh);
