@@ -56,6 +56,41 @@ public class PvPJobsTests
 	}
 
 	[Fact]
+	public void AnArenaFightWithThreeHeroesPlaysToItsResultAndIsRecorded()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.PvP_OnClick();
+			hall.Until(() => UI_PvPPanel.Instance != null && UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
+			int quota = hall.ClientPlayer.playerDBEntity.arenaQuota;
+			int exp = hall.ClientPlayer.playerDBEntity.arenaExp;
+			UI_PvPPanel.Instance.uiOpponents[0].btnOnClick_Challenge();
+			hall.Until(() => UI_TeamArrangePanel.Instance != null && UI_TeamArrangePanel.Instance.heroGrid.transform.childCount >= 3);
+			foreach (TeamArrangePanel_SItem hero in UI_TeamArrangePanel.Instance.heroGrid.GetComponentsInChildren<TeamArrangePanel_SItem>().Take(3))
+			{
+				UI_TeamArrangePanel.Instance.onClick_UpperHero(hero);
+			}
+			UI_TeamArrangePanel.Instance.onClick_GO_or_GO();
+			hall.Until(() => BattleContorller.Instance != null);
+			// The arena's fight plays itself, each side's skills cast by the fight, to its result.
+			hall.Until(() => BattleContorller.Instance == null && UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 400);
+			hall.Frames(10);
+			// The player's level-one heroes lose to the AI player's: the loss costs the quota and the
+			// streak, and is recorded.
+			Assert.True(UI_BattleResultLose.Instance.m_isShow);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(quota - 1, player.playerDBEntity.arenaQuota);
+				Assert.Equal(exp, player.playerDBEntity.arenaExp);
+				Assert.Equal(0, player.playerDBEntity.arenaWinSTRK);
+			}
+			hall.Until(() => UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
+			UI_PvPPanel.Instance.btnOnClick_FightRecord();
+			hall.Until(() => UI_NormalPVPRecordPopup.Instance.itemGrid.transform.childCount == 1);
+		}
+	}
+
+	[Fact]
 	public void RankingsPlaceThePlayerAmongTheAIPlayers()
 	{
 		using (var hall = new Hall())
@@ -66,12 +101,13 @@ public class PvPJobsTests
 			AIPlayerExcelEntity top = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList.OrderByDescending(a => a.arenaExp).First();
 			Assert.Equal(top.playerNickName, first.txtName.text);
 			Assert.Equal(top.arenaExp.ToString(), first.txtValue.text);
+			Assert.Equal("Arena points", first.txtValueName.text);
 			Assert.Equal(hall.ClientPlayer.playerDBEntity.nickname, UI_RankingPanel.Instance.selfData.txtName.text);
 		}
 	}
 
 	[Fact]
-	public void SummitArenaStartsWithTheNineHeroesOfMostExpAndShowsItsOpponents()
+	public void SummitArenaStartsWithTheNineHeroesOfMostExpAndAttacksWithNine()
 	{
 		using (var hall = new Hall())
 		{
@@ -91,6 +127,18 @@ public class PvPJobsTests
 			Assert.Equal(hall.ServerPlayer.playerDBEntity.levelData.level * 10, talent);
 			Assert.Equal(talent, hall.ClientPlayer.getItemQuantity(GameDefinitions.Instance.ITEM_TALENT_ID));
 			Assert.Equal(talent.ToString(), summit.talentQuantity.text);
+
+			// An attack with nine heroes runs the summit fight's rule on both sides.
+			summit.uiOpponents[0].btnOnClick_Challenge();
+			hall.Until(() => UI_SummitTeamArrangePanel.Instance != null && UI_SummitTeamArrangePanel.Instance.heroGrid.transform.childCount == 9);
+			foreach (RealHeroObject hero in UI_SummitTeamArrangePanel.Instance.heroGrid.GetComponentsInChildren<RealHeroObject>())
+			{
+				hero.onClick();
+			}
+			UI_SummitTeamArrangePanel.Instance.onClick_Confirm();
+			hall.Until(() => hall.ClientPlayer.playerDBEntity.hyperArenaAttackCount == 1);
+			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.hyperArenaAttackCount);
+			Assert.Equal(hall.ServerPlayer.playerDBEntity.hyperArenaAttackTime, hall.ClientPlayer.playerDBEntity.hyperArenaAttackTime, System.TimeSpan.FromSeconds(5));
 		}
 	}
 
@@ -103,12 +151,15 @@ public class PvPJobsTests
 			hall.Until(() => UI_NewFarQuestPanel.Instance != null);
 			UI_NewFarQuestPanel farQuest = UI_NewFarQuestPanel.Instance;
 
-			farQuest.OnShowCheck(1, "1");
+			// The reset panel's first rank opens its pop-up: a sweep of a rank not finished is refused.
+			farQuest.onClick_ResetFarQuest();
+			hall.Frames(2);
+			farQuest.RankBtn[0].GetComponent<FarQuestRankBtn>().OnClick();
 			UI_FarQuestRankPopup.Instance.OnSweepClick();
 			Assert.Equal(alert(GameOPResultCode.FarQuestSweepNotAllow), TextAlertSystem.Instance.txtMessage.text);
 
 			int quota = hall.ClientPlayer.playerDBEntity.farQuestRefreshQuota;
-			farQuest.OnShowCheck(1, "1");
+			farQuest.RankBtn[0].GetComponent<FarQuestRankBtn>().OnClick();
 			UI_FarQuestRankPopup.Instance.OnResetClick();
 			hall.Until(() => hall.ClientPlayer.farQuestEnemyTable.Count > 0);
 			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
