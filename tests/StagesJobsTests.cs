@@ -208,6 +208,8 @@ public class StagesJobsTests
             Assert.Equal(SceneName.TutorialStartingScene.ToString(), BattleContorller.Instance.comeFromScene);
             Assert.Equal("Tutorial_1_1", BattleContorller.Instance.normalFightData.id);
             Assert.Equal(14, hall.ServerPlayer.playerDBEntity.tutorialDisplayFlag);
+            hall.Until(() => NewBattleTutorialController.Instance != null && NewBattleTutorialController.Instance.tutorialPanel.activeSelf, 1500);
+            Assert.Equal("Link gems of one colour to make your heroes attack", NewBattleTutorialController.Instance.txtTutorial.text);
 
             BattleContorller.Instance.onClicked_FinishGame(true);
             logIn(hall, SceneName.GameHall.ToString());
