@@ -4,9 +4,11 @@
 using System;
 using System.Collections.Generic;
 using Dorvimex.Game.Factory;
+using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
+using Dorvimex.Game.XOperation;
 
 namespace StandInServer
 {
@@ -51,6 +53,29 @@ namespace StandInServer
                 return new RefreshGuardianChestResponse(Player.guardianChestTable);
             });
             On<AquireGuardianChestRequest>(r => AquireGuardianChest(r));
+            On<BuyOneRouletteRequest>(r => BuyOneRoulette(r));
+            On<XOpCheckGiftRequest>(r =>
+            {
+                var gop = new XOpBuyGiftGOP(r.xOperationId, r.giftKey, m_xOperations.serverGiftRecordTable, true);
+                return new XOpCheckGiftResponse(gop.check(Player), r.xOperationId, r.giftKey, gop.personRecord, gop.serverRecord, Player.periodBonusTable);
+            });
+            On<XOpBuyGiftRequest>(r => BuyGift(r));
+            On<GetPuzzleBonusRequest>(r =>
+            {
+                var gop = new GetPuzzleBonusGOP(r.operationBase, r.puzzleType);
+                return new GetPuzzleBonusResponse(Run(gop), gop.bonusList, gop.operationPuzzleBonusRecord);
+            });
+            On<RefreshSingleRouletteRequest>(r =>
+            {
+                var gop = new RefreshSingleRouletteGOP(r.rouletteId, r.xopId, r.isManualRefresh);
+                GameOPResultCode result = Run(gop);
+                ItemDBEntity paid = new ItemDBEntity();
+                if (result.IsGeneralSuccsess() && r.isManualRefresh)
+                {
+                    paid = gop.excel.getResetItem(gop.dbData.resetCounter - 1);
+                }
+                return new RefreshSingleRouletteResponse(result, r.rouletteId, r.xopId, gop.dbData, paid);
+            });
         }
 
         /// <summary>
@@ -169,6 +194,76 @@ namespace StandInServer
                 items.Add(gained);
             }
             return new AquireGuardianChestResponse(GameOPResultCode.Success, r.groupId, r.subId, 1, items, chest);
+        }
+    
+
+        /// <summary>
+        /// One spin of a roulette: its rule takes the price, then one of the wheel's items not yet
+        /// drawn is drawn by the items' chances (a wheel drawn empty starts over) and kept on the
+        /// record.
+        /// </summary>
+        private BuyOneRouletteResponse BuyOneRoulette(BuyOneRouletteRequest r)
+        {
+            var gop = new BuyOneRouletteGOP(r.routeletteId, r.xopId, r.isPayAlternative);
+            GameOPResultCode result = Run(gop);
+            RouletteDBEntity record = gop.check.dbData;
+            if (!result.IsGeneralSuccsess())
+            {
+                return new BuyOneRouletteResponse(result, new ItemDBEntity(), new ItemDBEntity(), false, 0, record);
+            }
+            RouletteExcelEntity excel = gop.check.excel;
+            List<RouletteDBEntity.RouletteDBEntityEntry> drawn = record.itemEntry;
+            List<GachaItemExcelEntity> left = excel.roulettePool.getAllItems().FindAll(i => !drawn.Exists(e => e.matchId == i.sequentialId));
+            if (left.Count == 0)
+            {
+                drawn.Clear();
+                left = excel.roulettePool.getAllItems();
+            }
+            float total = 0;
+            left.ForEach(i => total += i.itemChance);
+            float roll = (float)RandomGenerator.Instance.NextDouble() * total;
+            GachaItemExcelEntity won = left[left.Count - 1];
+            foreach (GachaItemExcelEntity item in left)
+            {
+                roll -= item.itemChance;
+                if (roll < 0)
+                {
+                    won = item;
+                    break;
+                }
+            }
+            drawn.Add(new RouletteDBEntity.RouletteDBEntityEntry { matchId = won.sequentialId, itemExcelId = won.itemId });
+            record.itemEntry = drawn;
+            var gain = new ItemDBEntity(won.itemId, won.itemQuantity);
+            Run(new GainItemGOP(gain.itemId, gain.quantity));
+            return new BuyOneRouletteResponse(GameOPResultCode.Success, gop.deleteItemObject, gain, false, excel.roulettePoolId, record);
+        }
+    
+
+        /// <summary>
+        /// Buys a gift of the table (by its id) from the event that offers it: the gift rule takes
+        /// its price and counts the purchase, and the gift's items are given.
+        /// </summary>
+        private XOpBuyGiftResponse BuyGift(XOpBuyGiftRequest r)
+        {
+            XOperation_Gift offer = XOperation_GiftManager.Instance.GetList.Find(g => g.giftId == r.giftId);
+            if (offer == null)
+            {
+                return new XOpBuyGiftResponse(GameOPResultCode.XOperationNotFound, r.giftId, new ItemDBEntity(), new List<ItemDBEntity>(), null, null, Player.periodBonusTable);
+            }
+            var gop = new XOpBuyGiftGOP(offer.xOp_key, offer.key, m_xOperations.serverGiftRecordTable, true);
+            GameOPResultCode result = Run(gop);
+            if (!result.IsGeneralSuccsess())
+            {
+                return new XOpBuyGiftResponse(result, r.giftId, new ItemDBEntity(), new List<ItemDBEntity>(), gop.personRecord, gop.serverRecord, Player.periodBonusTable);
+            }
+            m_xOperations.serverGiftRecordTable[r.giftId] = gop.serverRecord;
+            foreach (ItemDBEntity item in gop.giftExcel.gainItemList)
+            {
+                Run(new GainItemGOP(item.itemId, item.quantity));
+            }
+            ItemDBEntity paid = gop.giftExcel.priceType == GiftPaymentType.ItemPaid ? gop.giftExcel.itemPrice : new ItemDBEntity();
+            return new XOpBuyGiftResponse(result, r.giftId, paid, gop.giftExcel.gainItemList, gop.personRecord, gop.serverRecord, Player.periodBonusTable);
         }
     }
 }
