@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using Dorvimex.Core.Utilities;
+using Dorvimex.PhotonClient;
 using Dorvimex.Game.Entity;
 using StandInServer;
 using UnityEngine;
@@ -65,8 +66,19 @@ public sealed class Hall : IDisposable
 		typeof(Config).GetField("m_DataServerAddress", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
+	// The client's worker thread would reconnect, once this server is gone, and take the next test's client.
+	public static void ReleaseClient()
+	{
+		if (DorvimexPhotonClient.Instance != null)
+		{
+			DorvimexPhotonClient.Instance.Release();
+			DorvimexPhotonClient.Instance = null;
+		}
+	}
+
 	public void Dispose()
 	{
+		ReleaseClient();
 		Server.Stop();
 		Engine.Reset();
 		ForgetDataServerAddress();

@@ -31,6 +31,7 @@ public class StartTests : IDisposable
 
     public void Dispose()
     {
+        Hall.ReleaseClient();
         m_server.Stop();
         Engine.Reset();
         ForgetDataServerAddress();
