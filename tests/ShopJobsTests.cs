@@ -212,7 +212,7 @@ public class ShopJobsTests
 		{
 			UI_MainPagePanel.Instance.onClickGift();
 			hall.Until(() => UI_XOP_Popup.Instance != null && UI_XOP_Popup.Instance.m_isShow);
-			Assert.Equal(1, UI_XOP_Popup.Instance.gridXOPButtons.transform.childCount);
+			Assert.Equal(2, UI_XOP_Popup.Instance.gridXOPButtons.transform.childCount);
 			var gift = (UI_XOperationSubPanel_BuyAbleGift)UI_XOP_Popup.Instance.subPanelScript;
 			gift.onClick_BuyGift();
 			hall.Until(() => UI_ConfirmOnlyPopUp.Instance != null && UI_ConfirmOnlyPopUp.Instance.m_isShow);

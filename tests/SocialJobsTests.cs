@@ -330,4 +330,63 @@ public class SocialJobsTests
 			Assert.Equal(hall.ClientPlayer.synchronizedNowTime.ToString("yyyy-MM-dd"), PlayerPrefs.GetString("NewsShownDate", string.Empty));
 		}
 	}
+	[Fact]
+	public void TheMonthlyCardStaysUnpaidAndAGoldCardBoughtForDiamondsGivesItsDay()
+	{
+		using (var hall = new Hall())
+		{
+			int gold = Gold(hall.ServerPlayer), diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickGift();
+			hall.Until(() => UI_XOP_Popup.Instance.m_isShow);
+			UI_XOP_Popup popup = UI_XOP_Popup.Instance;
+			Items<UI_XOperation_SItem>(popup.gridXOPButtons.gameObject).Single(i => i.data.key == 1501).OnClickSItem();
+			GameObject grid = ((UI_XOperationSubPanel_BuyAbleMonth)popup.subPanelScript).monthGrid.gameObject;
+			UI_XOperation_BuyAbleMonth_SItem[] cards = Items<UI_XOperation_BuyAbleMonth_SItem>(grid);
+			Assert.Equal(new[] { "Monthly card", "Gold card" }, cards.Select(c => c.txtName.text));
+
+			cards[0].onClick_Buy();
+			Assert.True(UI_PaymentPopUp.Instance.m_isShow);
+			Assert.True(cards[0].areaBuyable.activeSelf);
+			Assert.False(hall.ServerPlayer.periodBonusTable.ContainsKey("month_card"));
+
+			cards[1].onClick_Buy();
+			UI_YesOrNoPopUp.Instance.Confirm_OnClick();
+			hall.Until(() => hall.ClientPlayer.periodBonusTable.ContainsKey("gold_card"));
+			hall.Frames(5);
+			UI_XOperation_BuyAbleMonth_SItem card = Items<UI_XOperation_BuyAbleMonth_SItem>(grid).Single(c => c.giftExcel.id == 1502);
+			Assert.True(card.areaAlreadyBuy.activeSelf);
+			Assert.Equal("30 days left", card.txtAlreadyRemainTimes.text);
+			card.onClick_Aquire();
+			hall.Until(() => card.btnAlreadyObtain.gameObject.activeSelf);
+			Assert.Equal("29 days left", card.txtAlreadyRemainTimes.text);
+			Assert.Equal(1, hall.ServerPlayer.periodBonusTable["gold_card"].currentDays);
+			Assert.Equal(1, hall.ClientPlayer.periodBonusTable["gold_card"].currentDays);
+			Assert.Equal(gold + 2000, Gold(hall.ServerPlayer));
+			Assert.Equal(gold + 2000, Gold(hall.ClientPlayer));
+			Assert.Equal(diamonds - 100, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds - 100, Diamonds(hall.ClientPlayer));
+		}
+	}
+
+	[Fact]
+	public void TheDiamondBonusShowsTodaysSpendAndRefusesTheChestUnpaid()
+	{
+		using (var hall = new Hall())
+		{
+			int gold = Gold(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickActivity();
+			hall.Until(() => UI_XOP_Popup.Instance.m_isShow);
+			UI_XOP_Popup popup = UI_XOP_Popup.Instance;
+			Items<UI_XOperation_SItem>(popup.gridXOPButtons.gameObject).Single(i => i.data.key == 103).OnClickSItem();
+			UI_XOperationSubPanel_Payment payment = (UI_XOperationSubPanel_Payment)popup.subPanelScript;
+			Assert.Equal("Diamonds bought today: 0/100", payment.txtCurrentBonus.text);
+			Assert.Equal("Day 1", payment.txtCurrentChest.text);
+
+			payment.onClick_AquireBonus();
+			hall.Frames(30);
+			Assert.Equal("Diamonds bought today: 0/100", payment.txtCurrentBonus.text);
+			Assert.Equal(gold, Gold(hall.ServerPlayer));
+			Assert.Equal(gold, Gold(hall.ClientPlayer));
+		}
+	}
 }

@@ -262,6 +262,7 @@ namespace StandInServer
             {
                 Run(new GainItemGOP(item.itemId, item.quantity));
             }
+            Run(new XOPBuyPeriodGOP(r.giftId));
             ItemDBEntity paid = gop.giftExcel.priceType == GiftPaymentType.ItemPaid ? gop.giftExcel.itemPrice : new ItemDBEntity();
             return new XOpBuyGiftResponse(result, r.giftId, paid, gop.giftExcel.gainItemList, gop.personRecord, gop.serverRecord, Player.periodBonusTable);
         }

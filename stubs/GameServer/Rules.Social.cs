@@ -71,6 +71,29 @@ namespace StandInServer
                 }
                 return new LoginSevenDaysGetItemResponse(result, gop.gainItem, Player.playerDBEntity.loginSevenDays);
             });
+            On<AquirePeriodBonusRequest>(r =>
+            {
+                // A card's day: held (bought), not past its days, not yet taken today.
+                PeriodBonusDBEntity period;
+                Player.periodBonusTable.TryGetValue(r.periodId, out period);
+                GameOPResultCode result = period == null ? GameOPResultCode.HaveNotBuyPeriod
+                    : period.avalibleDays != -1 && period.currentDays >= period.avalibleDays ? GameOPResultCode.PeriodBonusIsExpire
+                    : period.isAquireToday ? GameOPResultCode.PeriodBonusIsAquireToday
+                    : GameOPResultCode.Success;
+                if (result != GameOPResultCode.Success)
+                {
+                    return new AquirePeriodBonusResponse(result, r.periodId, period, new List<ItemDBEntity>());
+                }
+                period.currentDays++;
+                period.totalGainCount++;
+                period.isAquireToday = true;
+                List<ItemDBEntity> gained = PeriodBonusExcelManager.Instance.GetDataByID(r.periodId).getGainItemsByDay(period.currentDays);
+                foreach (ItemDBEntity item in gained)
+                {
+                    Run(new GainItemGOP(item.itemId, item.quantity));
+                }
+                return new AquirePeriodBonusResponse(result, r.periodId, period, gained);
+            });
 
             On<ReadMailDataRequest>(r =>
             {
