@@ -295,7 +295,7 @@ public class SocialJobsTests
 		}
 	}
 	[Fact]
-	public void TheInvitesListTheInvitedAndTakeAnInvitersCode()
+	public void TheInvitesListTheInvitedGiveTheirGiftAndTakeAnInvitersCode()
 	{
 		using (var hall = new Hall())
 		{
@@ -305,7 +305,13 @@ public class SocialJobsTests
 			UI_FriendListPopUp.Instance.onClickTab("InviteList");
 			GameObject invited = UI_FriendListPopUp.Instance.inviteArea.GetComponent<InviteArea>().invitedListArea;
 			hall.Until(() => Items<FriendListSItem>(invited).Length == 1);
-			Assert.Equal("Dune", Items<FriendListSItem>(invited).Single().playerName.text);
+			FriendListSItem dune = Items<FriendListSItem>(invited).Single();
+			Assert.Equal("Dune", dune.playerName.text);
+			Assert.True(dune.getConditionGiftButton.activeSelf);
+			dune.onClickGetCondtion();
+			hall.Until(() => hall.ClientPlayer.playerDBEntity.ConditionGiftGotMemberList.Contains(4));
+			hall.Until(() => !Items<FriendListSItem>(invited).Single().getConditionGiftButton.activeSelf);
+			Assert.Equal(new[] { 4 }, hall.ServerPlayer.playerDBEntity.ConditionGiftGotMemberList);
 
 			UI_FriendListPopUp.Instance.onClickInviteButton();
 			UI_InvitePResentPopUp invite = UI_InvitePResentPopUp.Instance;
@@ -315,8 +321,8 @@ public class SocialJobsTests
 			hall.Until(() => hall.ClientPlayer.playerDBEntity.inviterKey == 2);
 			Assert.Equal(2, hall.ServerPlayer.playerDBEntity.inviterKey);
 			Assert.False(invite.inviterArea.activeSelf);
-			Assert.Equal(diamonds + 50, Diamonds(hall.ServerPlayer));
-			Assert.Equal(diamonds + 50, Diamonds(hall.ClientPlayer));
+			Assert.Equal(diamonds + 150, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds + 150, Diamonds(hall.ClientPlayer));
 		}
 	}
 	[Fact]

@@ -169,6 +169,29 @@ namespace StandInServer
                 Run(new GainItemGOP(giftItem));
                 return new AcceptInviterCodeResponse(result, new PlayerPartialData(inviter), giftItem, r.inviteCode, inviterKey);
             });
+            On<GetConditionGiftRequest>(r =>
+            {
+                // The inviter's gift for a player it invited who reached the level the params name, once a player.
+                PlayerDBEntity self = Player.playerDBEntity;
+                PlayerDBEntity invited = OtherPlayer(r.playerKey);
+                GameOPResultCode result = invited == null || invited.inviterKey != self.playerKey ? GameOPResultCode.PlayerNotFound
+                    : invited.levelData.level < GameDefinitions.Instance.INVITER_REWARD_CONDITION_LEVEL ? GameOPResultCode.InviteeLevelNotEnough
+                    : self.ConditionGiftGotMemberList.Contains(r.playerKey) ? GameOPResultCode.ExceedConditionGiftLimit
+                    : GameOPResultCode.Success;
+                if (result != GameOPResultCode.Success)
+                {
+                    return new GetConditionGiftResponse(result, new List<ItemDBEntity>());
+                }
+                List<int> got = self.ConditionGiftGotMemberList;
+                got.Add(r.playerKey);
+                self.ConditionGiftGotMemberList = got;
+                List<ItemDBEntity> gift = InviteGiftExcelManager.Instance.GetDataByID(self.levelData.level).conditionGift;
+                foreach (ItemDBEntity item in gift)
+                {
+                    Run(new GainItemGOP(item));
+                }
+                return new GetConditionGiftResponse(result, gift);
+            });
 
             On<SearchPlayerRequest>(r =>
             {
