@@ -395,4 +395,33 @@ public class SocialJobsTests
 			Assert.Equal(gold, Gold(hall.ClientPlayer));
 		}
 	}
+
+	[Fact]
+	public void AnUnknownNameYourOwnInviteCodeOrAnUnknownGiftCodeEndInTheirAlerts()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickFriend();
+			hall.Frames(5);
+			UI_FriendListPopUp.Instance.searchName.text = "Nobody";
+			UI_FriendListPopUp.Instance.onClickSearchButton();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == GameOPResultCode.PlayerNotFound.getDisplayString());
+
+			UI_FriendListPopUp.Instance.onClickInviteButton();
+			UI_InvitePResentPopUp.Instance.inputInviterCode.text = UI_InvitePResentPopUp.Instance.txtInviteCode.text;
+			UI_InvitePResentPopUp.Instance.onClick_AcceptInviterCode();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == GameOPResultCode.YouCannotInviteYourself.getDisplayString());
+			Assert.Null(hall.ServerPlayer.playerDBEntity.inviterKey);
+
+			int diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickSystemSetting();
+			hall.Frames(5);
+			UI_PlayerSettingPanel.Instance.OnClick_SystemSetting();
+			UI_SystemSettingPanel.Instance.inputGiftCode.text = "NOPE";
+			UI_SystemSettingPanel.Instance.onClick_GiftCode();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == GameOPResultCode.ThisGiftCodeIsNotExist.getDisplayString());
+			Assert.Equal(diamonds, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds, Diamonds(hall.ClientPlayer));
+		}
+	}
 }
