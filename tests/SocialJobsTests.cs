@@ -235,8 +235,8 @@ public class SocialJobsTests
 			Assert.Equal("Rowan", UI_PlayerRoughInfoPanel.Instance.PlayerName.text);
 
 			settings.OnClick_ChangePlayerPic();
-			settings.callbackSelectImage(new IconStruct("shero2", "heroRank_01"));
-			hall.Frames(10);
+			Items<IconPrefab>(UI_SelectIconPopUp.Instance.grid.gameObject).Single(i => i.iconStruct.frontPicName == "shero2").onClick();
+			hall.Until(() => !UI_SelectIconPopUp.Instance.m_isShow);
 			Assert.Equal("shero2", hall.ServerPlayer.playerDBEntity.picName);
 			Assert.Equal("shero2", hall.ClientPlayer.playerDBEntity.picName);
 		}
