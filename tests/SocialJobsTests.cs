@@ -235,8 +235,8 @@ public class SocialJobsTests
 			Assert.Equal("Rowan", UI_PlayerRoughInfoPanel.Instance.PlayerName.text);
 
 			settings.OnClick_ChangePlayerPic();
-			settings.callbackSelectImage(new IconStruct("shero2", "heroRank_01"));
-			hall.Frames(10);
+			Items<IconPrefab>(UI_SelectIconPopUp.Instance.grid.gameObject).Single(i => i.iconStruct.frontPicName == "shero2").onClick();
+			hall.Until(() => !UI_SelectIconPopUp.Instance.m_isShow);
 			Assert.Equal("shero2", hall.ServerPlayer.playerDBEntity.picName);
 			Assert.Equal("shero2", hall.ClientPlayer.playerDBEntity.picName);
 		}
@@ -295,7 +295,7 @@ public class SocialJobsTests
 		}
 	}
 	[Fact]
-	public void TheInvitesListTheInvitedAndTakeAnInvitersCode()
+	public void TheInvitesListTheInvitedGiveTheirGiftAndTakeAnInvitersCode()
 	{
 		using (var hall = new Hall())
 		{
@@ -305,7 +305,13 @@ public class SocialJobsTests
 			UI_FriendListPopUp.Instance.onClickTab("InviteList");
 			GameObject invited = UI_FriendListPopUp.Instance.inviteArea.GetComponent<InviteArea>().invitedListArea;
 			hall.Until(() => Items<FriendListSItem>(invited).Length == 1);
-			Assert.Equal("Dune", Items<FriendListSItem>(invited).Single().playerName.text);
+			FriendListSItem dune = Items<FriendListSItem>(invited).Single();
+			Assert.Equal("Dune", dune.playerName.text);
+			Assert.True(dune.getConditionGiftButton.activeSelf);
+			dune.onClickGetCondtion();
+			hall.Until(() => hall.ClientPlayer.playerDBEntity.ConditionGiftGotMemberList.Contains(4));
+			hall.Until(() => !Items<FriendListSItem>(invited).Single().getConditionGiftButton.activeSelf);
+			Assert.Equal(new[] { 4 }, hall.ServerPlayer.playerDBEntity.ConditionGiftGotMemberList);
 
 			UI_FriendListPopUp.Instance.onClickInviteButton();
 			UI_InvitePResentPopUp invite = UI_InvitePResentPopUp.Instance;
@@ -315,8 +321,8 @@ public class SocialJobsTests
 			hall.Until(() => hall.ClientPlayer.playerDBEntity.inviterKey == 2);
 			Assert.Equal(2, hall.ServerPlayer.playerDBEntity.inviterKey);
 			Assert.False(invite.inviterArea.activeSelf);
-			Assert.Equal(diamonds + 50, Diamonds(hall.ServerPlayer));
-			Assert.Equal(diamonds + 50, Diamonds(hall.ClientPlayer));
+			Assert.Equal(diamonds + 150, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds + 150, Diamonds(hall.ClientPlayer));
 		}
 	}
 	[Fact]
@@ -328,6 +334,94 @@ public class SocialJobsTests
 			hall.Until(() => UI_NewsPopUp.Instance.m_isShow);
 			Assert.Equal("1/1", UI_NewsPopUp.Instance.txtPage.text);
 			Assert.Equal(hall.ClientPlayer.synchronizedNowTime.ToString("yyyy-MM-dd"), PlayerPrefs.GetString("NewsShownDate", string.Empty));
+		}
+	}
+	[Fact]
+	public void TheMonthlyCardStaysUnpaidAndAGoldCardBoughtForDiamondsGivesItsDay()
+	{
+		using (var hall = new Hall())
+		{
+			int gold = Gold(hall.ServerPlayer), diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickGift();
+			hall.Until(() => UI_XOP_Popup.Instance.m_isShow);
+			UI_XOP_Popup popup = UI_XOP_Popup.Instance;
+			Items<UI_XOperation_SItem>(popup.gridXOPButtons.gameObject).Single(i => i.data.key == 1501).OnClickSItem();
+			GameObject grid = ((UI_XOperationSubPanel_BuyAbleMonth)popup.subPanelScript).monthGrid.gameObject;
+			UI_XOperation_BuyAbleMonth_SItem[] cards = Items<UI_XOperation_BuyAbleMonth_SItem>(grid);
+			Assert.Equal(new[] { "Monthly card", "Gold card" }, cards.Select(c => c.txtName.text));
+
+			cards[0].onClick_Buy();
+			Assert.True(UI_PaymentPopUp.Instance.m_isShow);
+			Assert.True(cards[0].areaBuyable.activeSelf);
+			Assert.False(hall.ServerPlayer.periodBonusTable.ContainsKey("month_card"));
+
+			cards[1].onClick_Buy();
+			UI_YesOrNoPopUp.Instance.Confirm_OnClick();
+			hall.Until(() => hall.ClientPlayer.periodBonusTable.ContainsKey("gold_card"));
+			hall.Frames(5);
+			UI_XOperation_BuyAbleMonth_SItem card = Items<UI_XOperation_BuyAbleMonth_SItem>(grid).Single(c => c.giftExcel.id == 1502);
+			Assert.True(card.areaAlreadyBuy.activeSelf);
+			Assert.Equal("30 days left", card.txtAlreadyRemainTimes.text);
+			card.onClick_Aquire();
+			hall.Until(() => card.btnAlreadyObtain.gameObject.activeSelf);
+			Assert.Equal("29 days left", card.txtAlreadyRemainTimes.text);
+			Assert.Equal(1, hall.ServerPlayer.periodBonusTable["gold_card"].currentDays);
+			Assert.Equal(1, hall.ClientPlayer.periodBonusTable["gold_card"].currentDays);
+			Assert.Equal(gold + 2000, Gold(hall.ServerPlayer));
+			Assert.Equal(gold + 2000, Gold(hall.ClientPlayer));
+			Assert.Equal(diamonds - 100, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds - 100, Diamonds(hall.ClientPlayer));
+		}
+	}
+
+	[Fact]
+	public void TheDiamondBonusShowsTodaysSpendAndRefusesTheChestUnpaid()
+	{
+		using (var hall = new Hall())
+		{
+			int gold = Gold(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickActivity();
+			hall.Until(() => UI_XOP_Popup.Instance.m_isShow);
+			UI_XOP_Popup popup = UI_XOP_Popup.Instance;
+			Items<UI_XOperation_SItem>(popup.gridXOPButtons.gameObject).Single(i => i.data.key == 103).OnClickSItem();
+			UI_XOperationSubPanel_Payment payment = (UI_XOperationSubPanel_Payment)popup.subPanelScript;
+			Assert.Equal("Diamonds bought today: 0/100", payment.txtCurrentBonus.text);
+			Assert.Equal("Day 1", payment.txtCurrentChest.text);
+
+			payment.onClick_AquireBonus();
+			hall.Frames(30);
+			Assert.Equal("Diamonds bought today: 0/100", payment.txtCurrentBonus.text);
+			Assert.Equal(gold, Gold(hall.ServerPlayer));
+			Assert.Equal(gold, Gold(hall.ClientPlayer));
+		}
+	}
+
+	[Fact]
+	public void AnUnknownNameYourOwnInviteCodeOrAnUnknownGiftCodeEndInTheirAlerts()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickFriend();
+			hall.Frames(5);
+			UI_FriendListPopUp.Instance.searchName.text = "Nobody";
+			UI_FriendListPopUp.Instance.onClickSearchButton();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == GameOPResultCode.PlayerNotFound.getDisplayString());
+
+			UI_FriendListPopUp.Instance.onClickInviteButton();
+			UI_InvitePResentPopUp.Instance.inputInviterCode.text = UI_InvitePResentPopUp.Instance.txtInviteCode.text;
+			UI_InvitePResentPopUp.Instance.onClick_AcceptInviterCode();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == GameOPResultCode.YouCannotInviteYourself.getDisplayString());
+			Assert.Null(hall.ServerPlayer.playerDBEntity.inviterKey);
+
+			int diamonds = Diamonds(hall.ServerPlayer);
+			UI_MainPagePanel.Instance.onClickSystemSetting();
+			hall.Frames(5);
+			UI_PlayerSettingPanel.Instance.OnClick_SystemSetting();
+			UI_SystemSettingPanel.Instance.inputGiftCode.text = "NOPE";
+			UI_SystemSettingPanel.Instance.onClick_GiftCode();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == GameOPResultCode.ThisGiftCodeIsNotExist.getDisplayString());
+			Assert.Equal(diamonds, Diamonds(hall.ServerPlayer));
+			Assert.Equal(diamonds, Diamonds(hall.ClientPlayer));
 		}
 	}
 }

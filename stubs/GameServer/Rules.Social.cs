@@ -71,6 +71,29 @@ namespace StandInServer
                 }
                 return new LoginSevenDaysGetItemResponse(result, gop.gainItem, Player.playerDBEntity.loginSevenDays);
             });
+            On<AquirePeriodBonusRequest>(r =>
+            {
+                // A card's day: held (bought), not past its days, not yet taken today.
+                PeriodBonusDBEntity period;
+                Player.periodBonusTable.TryGetValue(r.periodId, out period);
+                GameOPResultCode result = period == null ? GameOPResultCode.HaveNotBuyPeriod
+                    : period.avalibleDays != -1 && period.currentDays >= period.avalibleDays ? GameOPResultCode.PeriodBonusIsExpire
+                    : period.isAquireToday ? GameOPResultCode.PeriodBonusIsAquireToday
+                    : GameOPResultCode.Success;
+                if (result != GameOPResultCode.Success)
+                {
+                    return new AquirePeriodBonusResponse(result, r.periodId, period, new List<ItemDBEntity>());
+                }
+                period.currentDays++;
+                period.totalGainCount++;
+                period.isAquireToday = true;
+                List<ItemDBEntity> gained = PeriodBonusExcelManager.Instance.GetDataByID(r.periodId).getGainItemsByDay(period.currentDays);
+                foreach (ItemDBEntity item in gained)
+                {
+                    Run(new GainItemGOP(item.itemId, item.quantity));
+                }
+                return new AquirePeriodBonusResponse(result, r.periodId, period, gained);
+            });
 
             On<ReadMailDataRequest>(r =>
             {
@@ -145,6 +168,29 @@ namespace StandInServer
                 ItemDBEntity giftItem = gift.initGift.First();
                 Run(new GainItemGOP(giftItem));
                 return new AcceptInviterCodeResponse(result, new PlayerPartialData(inviter), giftItem, r.inviteCode, inviterKey);
+            });
+            On<GetConditionGiftRequest>(r =>
+            {
+                // The inviter's gift for a player it invited who reached the level the params name, once a player.
+                PlayerDBEntity self = Player.playerDBEntity;
+                PlayerDBEntity invited = OtherPlayer(r.playerKey);
+                GameOPResultCode result = invited == null || invited.inviterKey != self.playerKey ? GameOPResultCode.PlayerNotFound
+                    : invited.levelData.level < GameDefinitions.Instance.INVITER_REWARD_CONDITION_LEVEL ? GameOPResultCode.InviteeLevelNotEnough
+                    : self.ConditionGiftGotMemberList.Contains(r.playerKey) ? GameOPResultCode.ExceedConditionGiftLimit
+                    : GameOPResultCode.Success;
+                if (result != GameOPResultCode.Success)
+                {
+                    return new GetConditionGiftResponse(result, new List<ItemDBEntity>());
+                }
+                List<int> got = self.ConditionGiftGotMemberList;
+                got.Add(r.playerKey);
+                self.ConditionGiftGotMemberList = got;
+                List<ItemDBEntity> gift = InviteGiftExcelManager.Instance.GetDataByID(self.levelData.level).conditionGift;
+                foreach (ItemDBEntity item in gift)
+                {
+                    Run(new GainItemGOP(item));
+                }
+                return new GetConditionGiftResponse(result, gift);
             });
 
             On<SearchPlayerRequest>(r =>
