@@ -313,6 +313,33 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
+	public void AwakenedTierLevelsUpWithItsMaterials()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.onClickAwaken();
+			hall.Frames(5);
+			HeroTierObject tier = UI_HeroAwakenPanel.Instance.HeroTierInfo;
+			tier.onClickAwakenButton();
+			hall.Frames(120);
+			Assert.Equal("Lv.0", tier.equipLevel.text);
+			Assert.Equal("Level up", tier.buttonText.text);
+			Assert.Equal(2, tier.materialGrid.GetComponentsInChildren<AwakenMaterialObject>().Length);
+			tier.onClickFunctionButton();
+			hall.Frames(120);
+
+			Assert.Equal("Lv.1", tier.equipLevel.text);
+			Assert.Equal(1, hall.ClientPlayer.heroDictionary[1].awakenDic[1].Level);
+			Assert.Equal(1, hall.ServerPlayer.heroDictionary[1].awakenDic[1].Level);
+			Assert.Equal(49, hall.ClientPlayer.getItemQuantity(4001));
+			Assert.Equal(49, hall.ServerPlayer.getItemQuantity(4001));
+			Assert.Equal(23900, hall.ServerPlayer.getItemQuantity(1));
+			Assert.Equal(23900, hall.ClientPlayer.getItemQuantity(1));
+		}
+	}
+
+	[Fact]
 	public void SlotMachineDrawsASigilThatRanksUpAndSells()
 	{
 		using (var hall = new Hall())

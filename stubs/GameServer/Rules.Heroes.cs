@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the heroes' operations (star, rank, leader, team, decoration,
-// enchant, sigils). Where the project holds the rule (a GOP class) it runs on the server's copy of
-// the player; set leader, set team and generate sigil have none, and are answered from the request,
-// the player record and the tables.
+// awaken, enchant, sigils). Where the project holds the rule (a GOP class) it runs on the server's
+// copy of the player; set leader, set team, awaken level and rank up and generate sigil have none,
+// and are answered from the request, the player record and the tables.
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
@@ -50,6 +50,9 @@ namespace StandInServer
             On<HeroEnchantEquipRequest>(r => new HeroEnchantEquipResponse(Run(new HeroEnchantEquipGOP(r.heroId, r.equipPos, r.materialList)), r.heroId, r.equipPos));
             On<ConfirmEnchantRequest>(r => new ConfirmEnchantResponse(Run(new ConfirmEnchantGOP(r.heroId, r.enchantId, r.isApply)), r.isApply));
 
+            On<AwakenEquipLevelUpRequest>(r => new AwakenEquipLevelUpResponse(AwakenStep(r.heroId, r.tier, false), r.heroId));
+            On<AwakenEquipRankUpRequest>(r => new AwakenEquipRankUpResponse(AwakenStep(r.heroId, r.tier, true), r.heroId));
+
             // The slot machine's rule takes the tickets; the sigils are drawn from the drop group's
             // tables as the sigil's own constructor draws them.
             On<GenerateRandomSigilRequest>(r =>
@@ -97,6 +100,53 @@ namespace StandInServer
                 }
                 return new SigilRankUpResponse(result, sigil);
             });
+        }
+
+        /// <summary>
+        /// An awakened tier's gear one level (or, at the top level, one rank) up: it pays the
+        /// tier's materials as the tier panel lists them.
+        /// </summary>
+        GameOPResultCode AwakenStep(int heroId, int tier, bool rankUp)
+        {
+            HeroDBEntity hero;
+            if (!Player.heroDictionary.TryGetValue(heroId, out hero))
+            {
+                return GameOPResultCode.HeroNotFound;
+            }
+            HeroAwakenEquipDBEntity awaken;
+            if (!hero.awakenDic.TryGetValue(tier, out awaken))
+            {
+                return GameOPResultCode.NotReachAwakenLevel;
+            }
+            if (awaken.rank >= GameDefinitions.Instance.MAX_AWAKEN_RANK || rankUp != (awaken.Level >= GameDefinitions.Instance.MAX_AWAKEN_LEVEL))
+            {
+                return GameOPResultCode.AwakenLevelNotEnough;
+            }
+            List<ItemDBEntity> materials = rankUp
+                ? HeroAwakenExcelManager.Instance.getRankUpMaterialList(heroId, tier, awaken.rank, awaken.Level)
+                : HeroAwakenExcelManager.Instance.getLevelUpMaterialList(heroId, tier, awaken.rank, awaken.Level);
+            foreach (ItemDBEntity material in materials)
+            {
+                GameOPResultCode check = new DeleteItemGOP(material.itemId, material.quantity, true).checkDeletable(Player);
+                if (!check.IsGeneralSuccsess())
+                {
+                    return check;
+                }
+            }
+            foreach (ItemDBEntity material in materials)
+            {
+                Run(new DeleteItemGOP(material.itemId, material.quantity, true));
+            }
+            if (rankUp)
+            {
+                awaken.rank++;
+                awaken.Level = 0;
+            }
+            else
+            {
+                awaken.Level++;
+            }
+            return GameOPResultCode.Success;
         }
     }
 }

@@ -116,6 +116,8 @@ namespace Dorvimex.Game.Entity
                 // The tier rises by exactly one only after any required item was deducted.
                 hero.awakenTier = hero.awakenTier + 1;
                 newTier = hero.awakenTier;
+                // The new tier's gear starts at level 0 of rank 0.
+                hero.awakenDic[newTier] = new HeroAwakenEquipDBEntity { heroKey = hero.heroKey, tier = newTier };
 
                 return this.result = GameOPResultCode.Success;
 
