@@ -67,6 +67,7 @@ public class UI_ItemListSubPanel : UI_RefreshScrollView_TabPanel<ItemDBEntity>
             itemTypes.Add(ItemType.HeroConsumable);
             itemTypes.Add(ItemType.Equipment);
             itemTypes.Add(ItemType.HeroSoulGem);
+            itemTypes.Add(ItemType.ItemOmniSoulGem);
             itemTypes.Add(ItemType.Ticket);
             itemTypes.Add(ItemType.PlayerConsumable2);
         }
@@ -84,6 +85,7 @@ public class UI_ItemListSubPanel : UI_RefreshScrollView_TabPanel<ItemDBEntity>
         else if (m_sortType == ItemListSortCategory.HeroSoulGem)
         {
             itemTypes.Add(ItemType.HeroSoulGem);
+            itemTypes.Add(ItemType.ItemOmniSoulGem);
         }
         
 

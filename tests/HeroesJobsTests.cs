@@ -237,6 +237,53 @@ public class HeroesJobsTests
 		}
 	}
 
+	static UI_ItemDetailPopUp openOmniSoulGem(Hall hall)
+	{
+		UI_MainPagePanel.Instance.OnClickItemList();
+		hall.Frames(5);
+		UI_ItemListSubPanel list = UI_ItemListPanel.Instance.subPanel;
+		list.TabSwitcherInstance.ButtonList[2].Button_OnClick();
+		hall.Frames(3);
+		list.Grid.GetComponentsInChildren<ItemObject>().First(i => i.item.itemId == 4000).OnClick();
+		hall.Frames(3);
+		UI_ItemListPanel.Instance.itemDetalSubPanel.DetailButton_OnClick();
+		hall.Frames(3);
+		return UI_ItemDetailPopUp.Instance;
+	}
+
+	[Fact]
+	public void OmniSoulGemTurnsIntoAHerosSoulGem()
+	{
+		using (var hall = new Hall())
+		{
+			UI_ItemDetailPopUp popup = openOmniSoulGem(hall);
+			Assert.Equal("10", popup.txtOwned.text);
+			popup.heroGrid.GetComponentsInChildren<RealHeroObject>().First(h => h.hero.heroId == 1).onClick();
+			hall.Frames(40);
+
+			Assert.Equal("9", popup.txtOwned.text);
+			Assert.Equal(51, hall.ClientPlayer.getItemQuantity(4001));
+			Assert.Equal(51, hall.ServerPlayer.getItemQuantity(4001));
+			Assert.Equal(9, hall.ClientPlayer.getItemQuantity(4000));
+			Assert.Equal(9, hall.ServerPlayer.getItemQuantity(4000));
+		}
+	}
+
+	[Fact]
+	public void TransformAllWithNoHeroAtTheTopStarShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_ItemDetailPopUp popup = openOmniSoulGem(hall);
+			popup.TransformAll_OnClick();
+			hall.Frames(5);
+
+			Assert.Equal("Not enough items to change.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(50, hall.ServerPlayer.getItemQuantity(4001));
+			Assert.Equal(0, hall.ServerPlayer.getItemQuantity(13));
+		}
+	}
+
 	[Fact]
 	public void MainCharactersDialogueAndItsBubbleLeadToTheHeroList()
 	{
