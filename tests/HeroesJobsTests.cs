@@ -96,6 +96,82 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
+	public void GearSlotEquipsItsSword()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.Equipment_OnClick(detail.m_equipHandler.equipList[0]);
+			hall.Frames(3);
+			Assert.Contains("Iron Sword", UI_NewEquipmentPopUp.Instance.txtName.text);
+			UI_NewEquipmentPopUp.Instance.onClick_Equip();
+			hall.Frames(40);
+
+			Assert.Equal(0, hall.ClientPlayer.heroDictionary[1].equipDict[0].enchantValue);
+			Assert.Equal(0, hall.ServerPlayer.heroDictionary[1].equipDict[0].enchantValue);
+			Assert.Equal(7, hall.ClientPlayer.getItemQuantity(2001));
+			Assert.Equal(7, hall.ServerPlayer.getItemQuantity(2001));
+		}
+	}
+
+	static UI_EnchantPanel enchantASword(Hall hall)
+	{
+		UI_HeroDetailPanel detail = openHero(hall, 1);
+		detail.EquipAll_OnClick();
+		confirm(hall);
+		UI_MainPagePanel.Instance.onClickEnchantment();
+		hall.Frames(5);
+		UI_EnchantPanel panel = UI_EnchantPanel.Instance;
+		panel.heroGrid.GetComponentsInChildren<RealHeroObject>().First(h => h.hero.heroId == 1).onClick();
+		hall.Frames(2);
+		panel.equipGrid.GetComponentsInChildren<ItemObject>().First().OnClick();
+		hall.Frames(2);
+		return panel;
+	}
+
+	[Fact]
+	public void EnchantRaisesAWornGearsEnchantLevel()
+	{
+		using (var hall = new Hall())
+		{
+			UI_EnchantPanel panel = enchantASword(hall);
+			Assert.Equal("+0", panel.txtEnchantLevel.text);
+			ItemObject stone = panel.materialGrid.GetComponentsInChildren<ItemObject>().First(i => i.item.itemId == 14);
+			stone.OnClick();
+			stone.OnClick();
+			panel.Enchant_OnClick();
+			hall.Frames(40);
+
+			Assert.Equal("+1", panel.txtEnchantLevel.text);
+			Assert.Equal(20, hall.ClientPlayer.heroDictionary[1].equipDict[0].enchantValue);
+			Assert.Equal(20, hall.ServerPlayer.heroDictionary[1].equipDict[0].enchantValue);
+			Assert.Equal(1, hall.ClientPlayer.getItemQuantity(14));
+			Assert.Equal(1, hall.ServerPlayer.getItemQuantity(14));
+		}
+	}
+
+	[Fact]
+	public void EnchantWithMoreMaterialsThanOwnedShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_EnchantPanel panel = enchantASword(hall);
+			ItemObject stone = panel.materialGrid.GetComponentsInChildren<ItemObject>().First(i => i.item.itemId == 14);
+			for (int i = 0; i < 4; i++)
+			{
+				stone.OnClick();
+			}
+			panel.Enchant_OnClick();
+			hall.Frames(5);
+
+			Assert.Equal("Not enough items", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("+0", panel.txtEnchantLevel.text);
+			Assert.Equal(3, hall.ClientPlayer.getItemQuantity(14));
+			Assert.Equal(0, hall.ServerPlayer.heroDictionary[1].equipDict[0].enchantValue);
+		}
+	}
+
+	[Fact]
 	public void FeedExpRaisesTheHerosLevel()
 	{
 		using (var hall = new Hall())
