@@ -500,6 +500,21 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
+	public void TempSigilButtonDrawsTenSigils()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.OnClickTempSigilButton(0);
+			hall.Frames(40);
+
+			Assert.Equal(10, hall.ClientPlayer.sigilList.Count);
+			Assert.Equal(10, hall.ServerPlayer.sigilList.Count);
+			Assert.Equal(0, hall.ClientPlayer.getItemQuantity(12));
+			Assert.Equal(0, hall.ServerPlayer.getItemQuantity(12));
+		}
+	}
+
+	[Fact]
 	public void SigilEquipsOnAHeroAndDisassemblesOff()
 	{
 		using (var hall = new Hall())
