@@ -8,7 +8,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The enchantment screen: a hero, one of the hero's worn gear, and the items worth enchant points
-/// it takes as materials (one more of an item each click).
+/// it takes as materials (one more of an item each click); and the hero's own enchant, unlocked,
+/// rolled (with the enchant resource, boosted with the boost item) and kept or dropped.
 /// </summary>
 public class UI_EnchantPanel : MultiUIPanelBase
 {
@@ -29,6 +30,7 @@ public class UI_EnchantPanel : MultiUIPanelBase
     public GameObject equipGrid;
     public GameObject materialGrid;
     public Text txtEnchantLevel;
+    public Text txtHeroEnchant;
 
     private HeroDBEntity m_hero;
     private int m_equipPos = -1;
@@ -40,6 +42,28 @@ public class UI_EnchantPanel : MultiUIPanelBase
         {
             sendRequest(new HeroEnchantEquipRequest(heroId, equipPos, materialList), null, true);
         }
+    }
+
+    private class HeroEnchantUnlock_ClientRequest : ClientRequestBaseClass<HeroEnchantUnlockResponse>
+    {
+        public void DoSendRequest(int heroId, System.Action<HeroEnchantUnlockResponse> callback)
+        {
+            sendRequest(new HeroEnchantUnlockRequest(heroId), null, true, callback);
+        }
+    }
+
+    private class HeroEnchant_ClientRequest : ClientRequestBaseClass<HeroEnchantResponse>
+    {
+        public void DoSendRequest(int heroId, int enchantId, bool isBoost, System.Action<HeroEnchantResponse> callback)
+        {
+            sendRequest(new HeroEnchantRequest(heroId, enchantId, isBoost), null, true, callback);
+        }
+    }
+
+    /// <summary>The hero's last unlocked enchant.</summary>
+    private int m_enchantId
+    {
+        get { return m_hero.enchantDic.Count == 0 ? 0 : m_hero.enchantDic.Keys.Max(); }
     }
 
     protected override void OnShow()
@@ -82,6 +106,59 @@ public class UI_EnchantPanel : MultiUIPanelBase
         }
 
         txtEnchantLevel.text = m_equipPos < 0 ? string.Empty : "+" + m_hero.equipItemDict[m_equipPos].enchantLevelData.level;
+        txtHeroEnchant.text = m_hero == null || m_enchantId == 0 ? string.Empty : string.Join(", ", m_hero.enchantDic[m_enchantId].attributeDic.Values
+            .Select(enchant => enchant.type + " " + enchant.param.ToString("0.#####") + (enchant.addValue == 0f ? string.Empty : " > " + enchant.addValue.ToString("0.#####"))).ToArray());
+    }
+
+    public void UnlockEnchant_OnClick()
+    {
+        new HeroEnchantUnlock_ClientRequest().DoSendRequest(m_hero.heroId, response =>
+        {
+            if (response.result.IsGeneralSuccsess() == false)
+            {
+                TextAlertSystem.Instance.Show(response.result, 1.5f);
+                return;
+            }
+            m_hero.enchantDic = response.hero.enchantDic;
+            RenewData();
+        });
+    }
+
+    /// <summary>
+    /// Rolls the hero's enchant anew; the player's data pays the materials once the server's roll
+    /// comes back, and holds the roll until it is kept or dropped.
+    /// </summary>
+    public void HeroEnchant_OnClick(bool isBoost)
+    {
+        int heroId = m_hero.heroId;
+        int enchantId = m_enchantId;
+        HeroEnchantGop check = new HeroEnchantGop(heroId, enchantId, isBoost);
+        if (check.check(DataManager.Instance.GetPlayerData).IsGeneralSuccsess() == false)
+        {
+            TextAlertSystem.Instance.Show(check.result, 1.5f);
+            return;
+        }
+        new HeroEnchant_ClientRequest().DoSendRequest(heroId, enchantId, isBoost, response =>
+        {
+            if (response.result.IsGeneralSuccsess() == false)
+            {
+                TextAlertSystem.Instance.Show(response.result, 1.5f);
+                return;
+            }
+            new HeroEnchantGop(heroId, enchantId, isBoost).execute(DataManager.Instance.GetPlayerData);
+            foreach (KeyValuePair<AttributeType, float> roll in response.addValue)
+            {
+                m_hero.enchantDic[enchantId].attributeDic[roll.Key].addValue = roll.Value;
+            }
+            RenewData();
+            UI_MainUIManager.Instance.RenewResourcesPanelAction();
+        });
+    }
+
+    public void ConfirmEnchant_OnClick(bool isKeep)
+    {
+        new HeroConfirmEnchant_ClientRequest(m_hero.heroId, m_enchantId, isKeep).DoGOp_SendRequest();
+        RenewData();
     }
 
     public void Hero_OnClick(RealHeroObject heroObject)

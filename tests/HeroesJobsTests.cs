@@ -171,6 +171,56 @@ public class HeroesJobsTests
 		}
 	}
 
+	static UI_EnchantPanel unlockAHerosEnchant(Hall hall)
+	{
+		UI_MainPagePanel.Instance.onClickEnchantment();
+		hall.Frames(5);
+		UI_EnchantPanel panel = UI_EnchantPanel.Instance;
+		panel.heroGrid.GetComponentsInChildren<RealHeroObject>().First(h => h.hero.heroId == 1).onClick();
+		hall.Frames(2);
+		panel.UnlockEnchant_OnClick();
+		hall.Frames(40);
+		return panel;
+	}
+
+	[Fact]
+	public void HerosEnchantUnlocksRollsAndIsKept()
+	{
+		using (var hall = new Hall())
+		{
+			UI_EnchantPanel panel = unlockAHerosEnchant(hall);
+			Assert.Equal("Atk 0, Def 0, Life 0", panel.txtHeroEnchant.text);
+			panel.HeroEnchant_OnClick(false);
+			hall.Frames(40);
+			Assert.Contains(" > ", panel.txtHeroEnchant.text);
+			Assert.Equal(2, hall.ClientPlayer.getItemQuantity(14));
+			Assert.Equal(2, hall.ServerPlayer.getItemQuantity(14));
+			panel.ConfirmEnchant_OnClick(true);
+			hall.Frames(40);
+
+			var client = hall.ClientPlayer.heroDictionary[1].enchantDic[1].attributeDic.Values.Select(e => e.param).ToArray();
+			var server = hall.ServerPlayer.heroDictionary[1].enchantDic[1].attributeDic.Values.Select(e => e.param).ToArray();
+			Assert.Equal(2, client.Count(param => param > 0));
+			Assert.Equal(server, client);
+			Assert.DoesNotContain(" > ", panel.txtHeroEnchant.text);
+		}
+	}
+
+	[Fact]
+	public void BoostedEnchantWithoutTheBoostItemsShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_EnchantPanel panel = unlockAHerosEnchant(hall);
+			panel.HeroEnchant_OnClick(true);
+			hall.Frames(5);
+
+			Assert.Equal("Not enough boost materials.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(3, hall.ServerPlayer.getItemQuantity(14));
+			Assert.Equal(1, hall.ServerPlayer.getItemQuantity(15));
+		}
+	}
+
 	[Fact]
 	public void FeedExpRaisesTheHerosLevel()
 	{

@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the heroes' operations (star, rank, leader, team, decoration,
 // awaken, enchant, sigils). Where the project holds the rule (a GOP class) it runs on the server's
-// copy of the player; set leader, set team, awaken level and rank up and generate sigil have none,
-// and are answered from the request, the player record and the tables.
+// copy of the player; set leader, set team, awaken level and rank up, enchant unlock and generate
+// sigil have none, and are answered from the request, the player record and the tables.
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
@@ -48,6 +48,45 @@ namespace StandInServer
                 return new SetHeroTeamResponse(GameOPResultCode.Success, r.heroTeam);
             });
             On<HeroEnchantEquipRequest>(r => new HeroEnchantEquipResponse(Run(new HeroEnchantEquipGOP(r.heroId, r.equipPos, r.materialList)), r.heroId, r.equipPos));
+            // The hero's next enchant row unlocks when the hero meets its conditions; its
+            // attributes start at 0. The roll is the project's rule; the hero holds it until kept.
+            On<HeroEnchantUnlockRequest>(r =>
+            {
+                HeroDBEntity hero;
+                if (!Player.heroDictionary.TryGetValue(r.heroId, out hero))
+                {
+                    return new HeroEnchantUnlockResponse(GameOPResultCode.HeroNotFound, null);
+                }
+                HeroEnchantExcelEntity next = HeroEnchantExcelManager.Instance.getEnchantWeaponByHero(r.heroId).FirstOrDefault(e => !hero.enchantDic.ContainsKey(e.enchantId));
+                if (next == null)
+                {
+                    return new HeroEnchantUnlockResponse(GameOPResultCode.EnchantAlreadyUnlock, hero);
+                }
+                if (!next.checkUnlock(hero, Player))
+                {
+                    return new HeroEnchantUnlockResponse(GameOPResultCode.NotMeetAwakenCondition, hero);
+                }
+                var enchant = new HeroEnchantData { heroId = r.heroId, enchantId = next.enchantId };
+                foreach (AttributeType type in next.enchantAttribute.Keys)
+                {
+                    enchant.addParam(new EnchantDBEntity { heroKey = hero.heroKey, enchantId = next.enchantId, type = type });
+                }
+                hero.enchantDic[next.enchantId] = enchant;
+                return new HeroEnchantUnlockResponse(GameOPResultCode.Success, hero);
+            });
+            On<HeroEnchantRequest>(r =>
+            {
+                var gop = new HeroEnchantGop(r.heroId, r.enchantId, r.isBoost);
+                GameOPResultCode result = Run(gop);
+                if (result.IsGeneralSuccsess())
+                {
+                    foreach (KeyValuePair<AttributeType, float> roll in gop.addValue)
+                    {
+                        Player.heroDictionary[r.heroId].enchantDic[r.enchantId].attributeDic[roll.Key].addValue = roll.Value;
+                    }
+                }
+                return new HeroEnchantResponse(result, gop.addValue, new List<ItemDBEntity>());
+            });
             On<ConfirmEnchantRequest>(r => new ConfirmEnchantResponse(Run(new ConfirmEnchantGOP(r.heroId, r.enchantId, r.isApply)), r.isApply));
 
             On<AwakenEquipLevelUpRequest>(r => new AwakenEquipLevelUpResponse(AwakenStep(r.heroId, r.tier, false), r.heroId));
