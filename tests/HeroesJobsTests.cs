@@ -513,6 +513,27 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
+	public void AwakenLevelUpWithoutTheHerosSoulGemsShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 3);
+			detail.onClickAwaken();
+			hall.Frames(5);
+			HeroTierObject tier = UI_HeroAwakenPanel.Instance.HeroTierInfo;
+			tier.onClickAwakenButton();
+			hall.Frames(120);
+			tier.onClickFunctionButton();
+			hall.Frames(40);
+
+			Assert.Equal("Not enough items", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("Lv.0", tier.equipLevel.text);
+			Assert.Equal(0, hall.ServerPlayer.heroDictionary[3].awakenDic[1].Level);
+			Assert.Equal(24000, hall.ServerPlayer.getItemQuantity(1));
+		}
+	}
+
+	[Fact]
 	public void SlotMachineDrawsASigilThatRanksUpAndSells()
 	{
 		using (var hall = new Hall())
