@@ -96,6 +96,21 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
+	public void RankUpWithoutTheGearShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.RankUp_OnClick();
+			hall.Frames(2);
+
+			Assert.False(UI_YesOrNoPopUp.Instance.m_isShow);
+			Assert.Equal("Some equipment slots are still empty.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(1, hall.ServerPlayer.heroDictionary[1].rank);
+		}
+	}
+
+	[Fact]
 	public void GearSlotEquipsItsSword()
 	{
 		using (var hall = new Hall())
