@@ -249,10 +249,31 @@ public class HeroesJobsTests
 			UI_FeedExpPopUp.Instance.onClickConfirm();
 			hall.Frames(40);
 
+			Assert.Equal("The hero gained experience.", TextAlertSystem.Instance.txtMessage.text);
 			Assert.Equal(3, hall.ClientPlayer.heroDictionary[1].levelData.level);
 			Assert.Equal(hall.ClientPlayer.heroDictionary[1].exp, hall.ServerPlayer.heroDictionary[1].exp);
 			Assert.Equal(hall.ClientPlayer.getItemQuantity(5), hall.ServerPlayer.getItemQuantity(5));
 			Assert.True(hall.ServerPlayer.getItemQuantity(5) < 20);
+		}
+	}
+
+	[Fact]
+	public void FeedExpPastWhatThePotionsGiveShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.onClickFeedExp();
+			hall.Frames(3);
+			for (int i = 0; i < 20; i++)
+			{
+				UI_FeedExpPopUp.Instance.onClickPlusLevel();
+			}
+			hall.Frames(2);
+
+			Assert.Equal("Not enough items.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("6", UI_FeedExpPopUp.Instance.level.text);
+			Assert.Equal(20, hall.ServerPlayer.getItemQuantity(5));
 		}
 	}
 
