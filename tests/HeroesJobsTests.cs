@@ -350,6 +350,8 @@ public class HeroesJobsTests
 			hall.Frames(3);
 			UI_ItemListSubPanel_ItemDetail detail = UI_ItemListPanel.Instance.itemDetalSubPanel;
 			Assert.Equal("8", detail.ItemQuantity.text);
+			Assert.Equal("Sell", detail.sellButtonText.text);
+			Assert.Equal("Soul gems", UI_ItemListPanel.Instance.tagSoulGem.text);
 			detail.SellButton_OnClick();
 			hall.Frames(2);
 			UI_ItemSellPopUp.Instance.onClick_ChangeQuantity(1);
@@ -591,6 +593,7 @@ public class HeroesJobsTests
 			hall.Frames(3);
 			UI_SigilDetailArea area = UI_SigilListPanel.Instance.sigilDetalSubPanel.sigilDetailArea;
 			Assert.Contains("Sharp", area.sigilNameText.text);
+			Assert.Contains(" set of ", area.sigilCatText.text);
 			area.OnRankUpButtonClick();
 			hall.Frames(40);
 			Assert.Equal(1, hall.ClientPlayer.sigilList[0].rank);
