@@ -416,6 +416,25 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
+	public void SoulGemInTheItemListShowsItsHero()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.OnClickItemList();
+			hall.Frames(5);
+			UI_ItemListSubPanel list = UI_ItemListPanel.Instance.subPanel;
+			list.TabSwitcherInstance.ButtonList[2].Button_OnClick();
+			hall.Frames(3);
+			list.Grid.GetComponentsInChildren<ItemObject>().First(i => i.item.itemId == 4002).OnClick();
+			hall.Frames(5);
+
+			Assert.True(UI_HeroDetailPanel.Instance.m_isShow);
+			Assert.Equal(2, UI_HeroDetailPanel.Instance.CurrentHero.heroId);
+			Assert.Equal("Swordsman", UI_HeroDetailPanel.Instance.Name.text);
+		}
+	}
+
+	[Fact]
 	public void OmniSoulGemTurnsIntoAHerosSoulGem()
 	{
 		using (var hall = new Hall())
