@@ -96,6 +96,147 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
+	public void RankUpWithoutTheGearShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.RankUp_OnClick();
+			hall.Frames(2);
+
+			Assert.False(UI_YesOrNoPopUp.Instance.m_isShow);
+			Assert.Equal("Some equipment slots are still empty.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(1, hall.ServerPlayer.heroDictionary[1].rank);
+		}
+	}
+
+	[Fact]
+	public void GearSlotEquipsItsSword()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.Equipment_OnClick(detail.m_equipHandler.equipList[0]);
+			hall.Frames(3);
+			Assert.Contains("Iron Sword", UI_NewEquipmentPopUp.Instance.txtName.text);
+			UI_NewEquipmentPopUp.Instance.onClick_Equip();
+			hall.Frames(40);
+
+			Assert.Equal(0, hall.ClientPlayer.heroDictionary[1].equipDict[0].enchantValue);
+			Assert.Equal(0, hall.ServerPlayer.heroDictionary[1].equipDict[0].enchantValue);
+			Assert.Equal(7, hall.ClientPlayer.getItemQuantity(2001));
+			Assert.Equal(7, hall.ServerPlayer.getItemQuantity(2001));
+		}
+	}
+
+	static UI_EnchantPanel enchantASword(Hall hall)
+	{
+		UI_HeroDetailPanel detail = openHero(hall, 1);
+		detail.EquipAll_OnClick();
+		confirm(hall);
+		UI_MainPagePanel.Instance.onClickEnchantment();
+		hall.Frames(5);
+		UI_EnchantPanel panel = UI_EnchantPanel.Instance;
+		panel.heroGrid.GetComponentsInChildren<RealHeroObject>().First(h => h.hero.heroId == 1).onClick();
+		hall.Frames(2);
+		panel.equipGrid.GetComponentsInChildren<ItemObject>().First().OnClick();
+		hall.Frames(2);
+		return panel;
+	}
+
+	[Fact]
+	public void EnchantRaisesAWornGearsEnchantLevel()
+	{
+		using (var hall = new Hall())
+		{
+			UI_EnchantPanel panel = enchantASword(hall);
+			Assert.Equal("+0", panel.txtEnchantLevel.text);
+			ItemObject stone = panel.materialGrid.GetComponentsInChildren<ItemObject>().First(i => i.item.itemId == 14);
+			stone.OnClick();
+			stone.OnClick();
+			panel.Enchant_OnClick();
+			hall.Frames(40);
+
+			Assert.Equal("+1", panel.txtEnchantLevel.text);
+			Assert.Equal(20, hall.ClientPlayer.heroDictionary[1].equipDict[0].enchantValue);
+			Assert.Equal(20, hall.ServerPlayer.heroDictionary[1].equipDict[0].enchantValue);
+			Assert.Equal(1, hall.ClientPlayer.getItemQuantity(14));
+			Assert.Equal(1, hall.ServerPlayer.getItemQuantity(14));
+		}
+	}
+
+	[Fact]
+	public void EnchantWithMoreMaterialsThanOwnedShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_EnchantPanel panel = enchantASword(hall);
+			ItemObject stone = panel.materialGrid.GetComponentsInChildren<ItemObject>().First(i => i.item.itemId == 14);
+			for (int i = 0; i < 4; i++)
+			{
+				stone.OnClick();
+			}
+			panel.Enchant_OnClick();
+			hall.Frames(5);
+
+			Assert.Equal("Not enough items", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("+0", panel.txtEnchantLevel.text);
+			Assert.Equal(3, hall.ClientPlayer.getItemQuantity(14));
+			Assert.Equal(0, hall.ServerPlayer.heroDictionary[1].equipDict[0].enchantValue);
+		}
+	}
+
+	static UI_EnchantPanel unlockAHerosEnchant(Hall hall)
+	{
+		UI_MainPagePanel.Instance.onClickEnchantment();
+		hall.Frames(5);
+		UI_EnchantPanel panel = UI_EnchantPanel.Instance;
+		panel.heroGrid.GetComponentsInChildren<RealHeroObject>().First(h => h.hero.heroId == 1).onClick();
+		hall.Frames(2);
+		panel.UnlockEnchant_OnClick();
+		hall.Frames(40);
+		return panel;
+	}
+
+	[Fact]
+	public void HerosEnchantUnlocksRollsAndIsKept()
+	{
+		using (var hall = new Hall())
+		{
+			UI_EnchantPanel panel = unlockAHerosEnchant(hall);
+			Assert.Equal("Atk 0, Def 0, Life 0", panel.txtHeroEnchant.text);
+			panel.HeroEnchant_OnClick(false);
+			hall.Frames(40);
+			Assert.Contains(" > ", panel.txtHeroEnchant.text);
+			Assert.Equal(2, hall.ClientPlayer.getItemQuantity(14));
+			Assert.Equal(2, hall.ServerPlayer.getItemQuantity(14));
+			panel.ConfirmEnchant_OnClick(true);
+			hall.Frames(40);
+
+			var client = hall.ClientPlayer.heroDictionary[1].enchantDic[1].attributeDic.Values.Select(e => e.param).ToArray();
+			var server = hall.ServerPlayer.heroDictionary[1].enchantDic[1].attributeDic.Values.Select(e => e.param).ToArray();
+			Assert.Equal(2, client.Count(param => param > 0));
+			Assert.Equal(server, client);
+			Assert.DoesNotContain(" > ", panel.txtHeroEnchant.text);
+		}
+	}
+
+	[Fact]
+	public void BoostedEnchantWithoutTheBoostItemsShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_EnchantPanel panel = unlockAHerosEnchant(hall);
+			panel.HeroEnchant_OnClick(true);
+			hall.Frames(5);
+
+			Assert.Equal("Not enough boost materials.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(3, hall.ServerPlayer.getItemQuantity(14));
+			Assert.Equal(1, hall.ServerPlayer.getItemQuantity(15));
+		}
+	}
+
+	[Fact]
 	public void FeedExpRaisesTheHerosLevel()
 	{
 		using (var hall = new Hall())
@@ -108,10 +249,31 @@ public class HeroesJobsTests
 			UI_FeedExpPopUp.Instance.onClickConfirm();
 			hall.Frames(40);
 
+			Assert.Equal("The hero gained experience.", TextAlertSystem.Instance.txtMessage.text);
 			Assert.Equal(3, hall.ClientPlayer.heroDictionary[1].levelData.level);
 			Assert.Equal(hall.ClientPlayer.heroDictionary[1].exp, hall.ServerPlayer.heroDictionary[1].exp);
 			Assert.Equal(hall.ClientPlayer.getItemQuantity(5), hall.ServerPlayer.getItemQuantity(5));
 			Assert.True(hall.ServerPlayer.getItemQuantity(5) < 20);
+		}
+	}
+
+	[Fact]
+	public void FeedExpPastWhatThePotionsGiveShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.onClickFeedExp();
+			hall.Frames(3);
+			for (int i = 0; i < 20; i++)
+			{
+				UI_FeedExpPopUp.Instance.onClickPlusLevel();
+			}
+			hall.Frames(2);
+
+			Assert.Equal("Not enough items.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("6", UI_FeedExpPopUp.Instance.level.text);
+			Assert.Equal(20, hall.ServerPlayer.getItemQuantity(5));
 		}
 	}
 
@@ -188,6 +350,8 @@ public class HeroesJobsTests
 			hall.Frames(3);
 			UI_ItemListSubPanel_ItemDetail detail = UI_ItemListPanel.Instance.itemDetalSubPanel;
 			Assert.Equal("8", detail.ItemQuantity.text);
+			Assert.Equal("Sell", detail.sellButtonText.text);
+			Assert.Equal("Soul gems", UI_ItemListPanel.Instance.tagSoulGem.text);
 			detail.SellButton_OnClick();
 			hall.Frames(2);
 			UI_ItemSellPopUp.Instance.onClick_ChangeQuantity(1);
@@ -234,6 +398,72 @@ public class HeroesJobsTests
 			hall.Frames(3);
 			Assert.True(UI_ItemDetailPopUp.Instance.m_isShow);
 			Assert.Contains("Iron Sword", UI_ItemDetailPopUp.Instance.txtName.text);
+		}
+	}
+
+	static UI_ItemDetailPopUp openOmniSoulGem(Hall hall)
+	{
+		UI_MainPagePanel.Instance.OnClickItemList();
+		hall.Frames(5);
+		UI_ItemListSubPanel list = UI_ItemListPanel.Instance.subPanel;
+		list.TabSwitcherInstance.ButtonList[2].Button_OnClick();
+		hall.Frames(3);
+		list.Grid.GetComponentsInChildren<ItemObject>().First(i => i.item.itemId == 4000).OnClick();
+		hall.Frames(3);
+		UI_ItemListPanel.Instance.itemDetalSubPanel.DetailButton_OnClick();
+		hall.Frames(3);
+		return UI_ItemDetailPopUp.Instance;
+	}
+
+	[Fact]
+	public void SoulGemInTheItemListShowsItsHero()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.OnClickItemList();
+			hall.Frames(5);
+			UI_ItemListSubPanel list = UI_ItemListPanel.Instance.subPanel;
+			list.TabSwitcherInstance.ButtonList[2].Button_OnClick();
+			hall.Frames(3);
+			list.Grid.GetComponentsInChildren<ItemObject>().First(i => i.item.itemId == 4002).OnClick();
+			hall.Frames(5);
+
+			Assert.True(UI_HeroDetailPanel.Instance.m_isShow);
+			Assert.Equal(2, UI_HeroDetailPanel.Instance.CurrentHero.heroId);
+			Assert.Equal("Swordsman", UI_HeroDetailPanel.Instance.Name.text);
+		}
+	}
+
+	[Fact]
+	public void OmniSoulGemTurnsIntoAHerosSoulGem()
+	{
+		using (var hall = new Hall())
+		{
+			UI_ItemDetailPopUp popup = openOmniSoulGem(hall);
+			Assert.Equal("10", popup.txtOwned.text);
+			popup.heroGrid.GetComponentsInChildren<RealHeroObject>().First(h => h.hero.heroId == 1).onClick();
+			hall.Frames(40);
+
+			Assert.Equal("9", popup.txtOwned.text);
+			Assert.Equal(51, hall.ClientPlayer.getItemQuantity(4001));
+			Assert.Equal(51, hall.ServerPlayer.getItemQuantity(4001));
+			Assert.Equal(9, hall.ClientPlayer.getItemQuantity(4000));
+			Assert.Equal(9, hall.ServerPlayer.getItemQuantity(4000));
+		}
+	}
+
+	[Fact]
+	public void TransformAllWithNoHeroAtTheTopStarShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_ItemDetailPopUp popup = openOmniSoulGem(hall);
+			popup.TransformAll_OnClick();
+			hall.Frames(5);
+
+			Assert.Equal("Not enough items to change.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(50, hall.ServerPlayer.getItemQuantity(4001));
+			Assert.Equal(0, hall.ServerPlayer.getItemQuantity(13));
 		}
 	}
 
@@ -313,6 +543,54 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
+	public void AwakenedTierLevelsUpWithItsMaterials()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			detail.onClickAwaken();
+			hall.Frames(5);
+			HeroTierObject tier = UI_HeroAwakenPanel.Instance.HeroTierInfo;
+			tier.onClickAwakenButton();
+			hall.Frames(120);
+			Assert.Equal("Lv.0", tier.equipLevel.text);
+			Assert.Equal("Level up", tier.buttonText.text);
+			Assert.Equal(2, tier.materialGrid.GetComponentsInChildren<AwakenMaterialObject>().Length);
+			tier.onClickFunctionButton();
+			hall.Frames(120);
+
+			Assert.Equal("Lv.1", tier.equipLevel.text);
+			Assert.Equal(1, hall.ClientPlayer.heroDictionary[1].awakenDic[1].Level);
+			Assert.Equal(1, hall.ServerPlayer.heroDictionary[1].awakenDic[1].Level);
+			Assert.Equal(49, hall.ClientPlayer.getItemQuantity(4001));
+			Assert.Equal(49, hall.ServerPlayer.getItemQuantity(4001));
+			Assert.Equal(23900, hall.ServerPlayer.getItemQuantity(1));
+			Assert.Equal(23900, hall.ClientPlayer.getItemQuantity(1));
+		}
+	}
+
+	[Fact]
+	public void AwakenLevelUpWithoutTheHerosSoulGemsShowsTheAlert()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 3);
+			detail.onClickAwaken();
+			hall.Frames(5);
+			HeroTierObject tier = UI_HeroAwakenPanel.Instance.HeroTierInfo;
+			tier.onClickAwakenButton();
+			hall.Frames(120);
+			tier.onClickFunctionButton();
+			hall.Frames(40);
+
+			Assert.Equal("Not enough items", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("Lv.0", tier.equipLevel.text);
+			Assert.Equal(0, hall.ServerPlayer.heroDictionary[3].awakenDic[1].Level);
+			Assert.Equal(24000, hall.ServerPlayer.getItemQuantity(1));
+		}
+	}
+
+	[Fact]
 	public void SlotMachineDrawsASigilThatRanksUpAndSells()
 	{
 		using (var hall = new Hall())
@@ -334,6 +612,7 @@ public class HeroesJobsTests
 			hall.Frames(3);
 			UI_SigilDetailArea area = UI_SigilListPanel.Instance.sigilDetalSubPanel.sigilDetailArea;
 			Assert.Contains("Sharp", area.sigilNameText.text);
+			Assert.Contains(" set of ", area.sigilCatText.text);
 			area.OnRankUpButtonClick();
 			hall.Frames(40);
 			Assert.Equal(1, hall.ClientPlayer.sigilList[0].rank);
@@ -346,6 +625,21 @@ public class HeroesJobsTests
 			Assert.Empty(hall.ClientPlayer.sigilList);
 			Assert.Empty(hall.ServerPlayer.sigilList);
 			Assert.Equal(hall.ServerPlayer.getItemQuantity(11), hall.ClientPlayer.getItemQuantity(11));
+		}
+	}
+
+	[Fact]
+	public void TempSigilButtonDrawsTenSigils()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.OnClickTempSigilButton(0);
+			hall.Frames(40);
+
+			Assert.Equal(10, hall.ClientPlayer.sigilList.Count);
+			Assert.Equal(10, hall.ServerPlayer.sigilList.Count);
+			Assert.Equal(0, hall.ClientPlayer.getItemQuantity(12));
+			Assert.Equal(0, hall.ServerPlayer.getItemQuantity(12));
 		}
 	}
 
