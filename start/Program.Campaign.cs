@@ -32,6 +32,7 @@ public static partial class Program
 		Engine.RegisterPrefab("Fight/BuffText", () => fightText<BuffTextControl>("BuffText"));
 		Engine.RegisterPrefab("Fight/DamageText", () => fightText<DamageTextController>("DamageText"));
 		Engine.RegisterPrefab("Fight/Shadow", () => new GameObject("Shadow").AddComponent<ShadowController>().gameObject);
+		Engine.RegisterPrefab("Assets/Media/Ingame/Shadow/_Shadow.prefab", () => new GameObject("_Shadow").AddComponent<ShadowController>().gameObject);
 	}
 
 	static void buildFight()

@@ -1,5 +1,8 @@
 using System.Linq;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.IngameData;
+using Dorvimex.Game.Utilities;
+using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
@@ -22,27 +25,49 @@ public class CampaignJobsTests
     }
 
     /// <summary>
-    /// Enters the fight (the team's go button, then going without a friend's hero) and, once it runs, links a gem of the board each half second until the fight ends
-    /// (or, with retire, leaves it through the pause's quit); then frames until the hall is back.
+    /// Enters the fight (the team's go button, then going without a friend's hero where the stage takes one) and, once it runs,
+    /// links a gem of the board each half second until the fight ends (or, with retire, leaves it through the pause's quit;
+    /// or, without link, links nothing, a twentieth of a second a frame); then frames until the hall is back. Returns the
+    /// fight's result.
     /// </summary>
-    static void Fight(Hall hall, bool retire)
+    static BattleResultState Fight(Hall hall, bool retire, bool link = true)
     {
         UI_TeamArrangePanel.Instance.onClickGetLeaderListButton();
         hall.Frames(5);
-        UI_SelectFriendPopUp.Instance.onClickEnterWithoutFriend();
+        if (UI_TeamArrangePanel.Instance.shouldInviteFriend)
+        {
+            UI_SelectFriendPopUp.Instance.onClickEnterWithoutFriend();
+        }
         hall.Until(() => BattleContorller.Instance != null && BattleContorller.Instance.StartState == BattleContorller.StartGameState.START);
+        NormalFightData fight = BattleContorller.Instance.normalFightData;
         if (retire)
         {
             BattleContorller.Instance.pauseToQuitBattle();
         }
         for (int frame = 0; BattleContorller.Instance != null && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE; frame++)
         {
-            if (frame % 30 == 0) BattleTests.LinkAGem();
-            hall.Frames(1);
+            if (link && frame % 30 == 0) BattleTests.LinkAGem();
+            if (link) hall.Frames(1); else Engine.RunFrame(1f / 20f);
             Assert.True(frame < 60 * 180);
         }
         BattleTests.BackToHall(hall);
         hall.Frames(120);
+        return fight.resultState;
+    }
+
+    /// <summary>
+    /// The lose screen of a campaign fight, the stage not passed and only its entering energy spent, on both sides.
+    /// </summary>
+    static void AssertLost(Hall hall, string stageId)
+    {
+        Assert.True(UI_BattleResultLose.Instance.m_isShow);
+        Assert.Equal("Campaign", UI_BattleResultLose.Instance.txtMode.text);
+        foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+        {
+            // The stored energy filled up to the level's maximum since its time, then the stage took its entering energy.
+            Assert.Equal(player.playerDBEntity.levelData.playerLevelData.maximumEnergy - 6, (int)player.playerDBEntity.currentEnergy);
+            Assert.False(player.campaignQuotaContainer.checkStagePassed(stageId, player));
+        }
     }
 
     [Fact]
@@ -86,15 +111,49 @@ public class CampaignJobsTests
         using (var hall = new Hall())
         {
             OpenTeam(hall);
-            Fight(hall, true);
+            Assert.Equal(BattleResultState.Lose, Fight(hall, true));
+            AssertLost(hall, "Normal_1_2");
+        }
+    }
 
-            Assert.True(UI_BattleResultLose.Instance.m_isShow);
-            Assert.Equal("Campaign", UI_BattleResultLose.Instance.txtMode.text);
+    [Fact]
+    public void AFightWhoseTimeRunsOutIsLost()
+    {
+        using (var hall = new Hall())
+        {
+            OpenTeam(hall);
+            Assert.Equal(BattleResultState.TimeUp, Fight(hall, false, false));
+            AssertLost(hall, "Normal_1_2");
+        }
+    }
+
+    [Fact]
+    public void AFightWhoseHeroesAreDownIsLost()
+    {
+        using (var hall = new Hall())
+        {
+            // The special chapter's second stage, whose ogre strikes harder than the heroes' life.
+            UI_MainPagePanel.Instance.SpecialStage_OnClick();
+            hall.Frames(5);
+            UI_CampaignEpisodePanel.Instance.chapterGrid.GetComponentInChildren<SpecialChapterPanel_SItem>().OnClick_WholeButton();
+            hall.Frames(5);
+            UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>().First(b => b.stage.stageId == 2).onClick();
+            hall.Frames(5);
+            Assert.Equal("Ogre trial", UI_StageInformationPanel.Instance.txtStageName.text);
+            UI_StageInformationPanel.Instance.onClick_Fight();
+            hall.Frames(5);
+            // The player has no team for the chapter's stages yet: the first three heroes join it.
+            UI_TeamArrangePanel team = UI_TeamArrangePanel.Instance;
+            foreach (TeamArrangePanel_SItem hero in team.heroGrid.GetComponentsInChildren<TeamArrangePanel_SItem>().Take(3))
+            {
+                team.onClick_UpperHero(hero);
+            }
+
+            Assert.Equal(BattleResultState.Lose, Fight(hall, false, false));
+            AssertLost(hall, "Special_1_2");
             foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
             {
-                // The stored energy filled up to the level's maximum since its time, then the stage took its entering energy.
-                Assert.Equal(player.playerDBEntity.levelData.playerLevelData.maximumEnergy - 6, (int)player.playerDBEntity.currentEnergy);
-                Assert.False(player.campaignQuotaContainer.checkStagePassed("Normal_1_2", player));
+                Assert.Equal(1, player.campaignQuotaContainer.getData("Special_1_2", player).quota);
             }
         }
     }
