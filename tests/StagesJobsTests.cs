@@ -154,8 +154,13 @@ public class StagesJobsTests
     [Fact]
     public void TheExtraStagesListOpensAStagesInformationAndItsTutorialStepShowsOnce()
     {
+        // The day's first hall shows its news over the hall (which holds the tutorial back); the player closes it first.
+        PlayerPrefs.SetString("NewsShownDate", string.Empty);
         using (var hall = new Hall())
         {
+            hall.Until(() => UI_NewsPopUp.Instance.m_isShow);
+            UI_BlackBackgroundController.Instance.BlackBackground_OnClick();
+            hall.Frames(5);
             UI_MainPagePanel.Instance.onClickExtraStage();
             hall.Frames(5);
             // The hall's tutorial step for the screen shows its text while the player is on it, once.

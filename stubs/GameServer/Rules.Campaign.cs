@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the campaign's fights. Entering a stage runs the project's EnterCampaignStageGOP
 // and rolls the stage's drops, which a won fight then gives; the end of a fight (VictoryCampaignStage) is made
 // from the project's pieces: the stage's star and quota records, the victory's energy and items, the player's
-// and the team's experience (PlayerGainExpGOP, HeroGainExpGOP) and the items won (GainItemGOP).
+// and the team's experience (PlayerGainExpGOP, HeroGainExpGOP) and the items won (GainItemGOP); then the merchants
+// that appear after a won stage of the episode (CheckRandomAppearMerchantGOP), which the shop reads with the merchants' data.
 using System;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
@@ -35,12 +36,16 @@ namespace StandInServer
                 GameOPResultCode result = stage == null ? GameOPResultCode.CampaignNotFound
                     : m_campaignDrops.TryGetValue(r.id, out drops) ? GameOPResultCode.Success : GameOPResultCode.SystemError;
                 var gained = new List<ItemDBEntity>();
+                var merchants = new List<MerchantDBEntity>();
                 if (result.IsGeneralSuccsess() && r.isWin)
                 {
                     gained = WinCampaignStage(stage, r.star, r.heroTeam, m_campaignDrops[r.id]);
+                    var appear = new CheckRandomAppearMerchantGOP(stage.episodeId, Player.synchronizedNowTime);
+                    Run(appear);
+                    merchants.AddRange(appear.createdDict.Values);
                 }
                 m_campaignDrops.Remove(r.id);
-                return new VictoryCampaignStageResponse(result, r.id, gained, new List<MerchantDBEntity>(),
+                return new VictoryCampaignStageResponse(result, r.id, gained, merchants,
                     Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime);
             });
         }

@@ -25,6 +25,7 @@ namespace StandInServer
             {
                 GameOPResultCode result = Run(new SweepCampaignStageGOP(r.id, r.isUsingTicket, r.sweepCount));
                 var realItems = new List<DropAndSweepItemList>();
+                var merchants = new List<MerchantDBEntity>();
                 if (result.IsGeneralSuccsess())
                 {
                     // Each sweep is one fight's drops and the sweep's own items, granted as the victory grants them.
@@ -38,8 +39,12 @@ namespace StandInServer
                         }
                         realItems.Add(items);
                     }
+                    // The merchants that appear after the won stages, as after a fight.
+                    var appear = new CheckRandomAppearMerchantGOP(stage.episodeId, Player.synchronizedNowTime);
+                    Run(appear);
+                    merchants.AddRange(appear.createdDict.Values);
                 }
-                return new SweepCampaignResponse(result, r.id, realItems, new List<MerchantDBEntity>(), r.isUsingTicket, r.sweepCount,
+                return new SweepCampaignResponse(result, r.id, realItems, merchants, r.isUsingTicket, r.sweepCount,
                     Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime, null);
             });
             On<RefreshCampaignStageQuotaRequest>(r =>
