@@ -8,15 +8,14 @@ using Dorvimex.Game.Utilities;
 using Xunit;
 
 /// <summary>
-/// The game operations run on a PlayerData over small tables set up here; the tables and the
-/// definitions set here are given back their rows and values after each test.
+/// The game operations run on a PlayerData over small tables set up here; the tables are given back
+/// their rows after each test, and the definitions set here are read from the tables anew.
 /// </summary>
 public class OperationsTests : IDisposable
 {
     const int Gold = 1, Diamond = 2, SoulGem = 101, Equip = 201;
 
     readonly List<Action> cleanup = new List<Action>();
-    readonly Dictionary<FieldInfo, object> savedDefinitions = new Dictionary<FieldInfo, object>();
     readonly GameDefinitions defs = GameDefinitions.Instance;
     readonly PlayerData pd;
 
@@ -33,10 +32,6 @@ public class OperationsTests : IDisposable
         }
         Use(PlayerLevelExcelManager.Instance, levels.ToArray());
         Use(LevelConstraintExcelManager.Instance);
-        foreach (var field in typeof(GameDefinitions).GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            savedDefinitions[field] = field.GetValue(defs);
-        }
         defs.ITEM_GOLD_ID = Gold;
         defs.ITEM_DIAMOND_ID = Diamond;
         defs.SECONDS_TO_RECOVERY_ONE_ENERGY = 3600;
@@ -59,10 +54,9 @@ public class OperationsTests : IDisposable
     public void Dispose()
     {
         cleanup.ForEach(undo => undo());
-        foreach (var saved in savedDefinitions)
-        {
-            saved.Key.SetValue(defs, saved.Value);
-        }
+        // The definitions are read from the tables again by the next test that asks (they may have been made
+        // here, before any tables were loaded).
+        typeof(GameDefinitions).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     /// <summary>
