@@ -6,8 +6,8 @@ using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.XOperation;
 
 /// <summary>
-/// Buys a weighted gift pack; the cost is checked locally, then the server's gains, records and
-/// duplicate points are applied from the response.
+/// Buys a weighted gift pack; the cost is taken locally by the rule, then the server's gains,
+/// records and duplicate points are applied from the response.
 /// </summary>
 public class BuyWeightedGift_ClientRequest : ClientRequestBaseClass<BuyWeightedGiftResponse>
 {
@@ -29,8 +29,8 @@ public class BuyWeightedGift_ClientRequest : ClientRequestBaseClass<BuyWeightedG
 	public void doGopSendRequest()
 	{
 		BuyWeightedGiftGOP localGOP = new BuyWeightedGiftGOP(giftId);
-		// execute is run here rather than check, and a successful response takes the cost again at
-		// costItem, so both apply if the local GOP takes the cost.
+		// The rule runs here on the local data and takes the cost; the response brings the server's
+		// record, the items drawn and the puzzle records.
 		localGOP.execute(DataManager.Instance.GetPlayerData);
 
 		if (localGOP.result.IsGeneralSuccsess())
@@ -65,13 +65,6 @@ public class BuyWeightedGift_ClientRequest : ClientRequestBaseClass<BuyWeightedG
 					DBEntity.alreadyBuyAmount = response.newDbData.alreadyBuyAmount;
 					DBEntity.bonusCounter = response.newDbData.bonusCounter;
 				}
-			}
-
-			//本地扣除花費
-			if (response.costItem != null)
-			{
-				DeleteItemGOP localGOP = new DeleteItemGOP(response.costItem.itemId, response.costItem.quantity, true);
-				localGOP.execute(DataManager.Instance.GetPlayerData);
 			}
 
 			//本地增加得到物品

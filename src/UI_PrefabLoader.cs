@@ -46,6 +46,8 @@ public class UI_PrefabLoader
 		{ "HeroRaiseUpAnimationText", "UnityEngine.UI.Text" },
 		{ "NormalPVPRecordAtk_SItem", "NormalPVPRecord_SItem" },
 		{ "NormalPVPRecordDef_SItem", "NormalPVPRecord_SItem" },
+		{ "PuzzleMask", "UnityEngine.UI.Image" },
+		{ "PuzzleRankMember", "RankMember" },
 		{ "RealPVPFavoriteHeros", "UI_RealPVPFavoriteHeros" },
 		{ "SelectGuildIconItem", "IconPrefab" },
 		{ "ShopTab", "TabButton" },

@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The shop's jobs from the hall: gacha, shops, payments, guardian chest, Midas hand.
+/// The shop's jobs from the hall: gacha, shops, payments, gifts and lucky bags, puzzle, roulette, guardian chest,
+/// Midas hand.
 /// </summary>
 [Collection("Engine")]
 public class ShopJobsTests
@@ -212,7 +213,8 @@ public class ShopJobsTests
 		{
 			UI_MainPagePanel.Instance.onClickGift();
 			hall.Until(() => UI_XOP_Popup.Instance != null && UI_XOP_Popup.Instance.m_isShow);
-			Assert.Equal(1, UI_XOP_Popup.Instance.gridXOPButtons.transform.childCount);
+			Assert.Equal(4, UI_XOP_Popup.Instance.gridXOPButtons.transform.childCount);
+			GiftTile(tile => tile.data.key == 1).OnClickSItem();
 			var gift = (UI_XOperationSubPanel_BuyAbleGift)UI_XOP_Popup.Instance.subPanelScript;
 			gift.onClick_BuyGift();
 			hall.Until(() => UI_ConfirmOnlyPopUp.Instance != null && UI_ConfirmOnlyPopUp.Instance.m_isShow);
@@ -225,6 +227,105 @@ public class ShopJobsTests
 			hall.Frames(30);
 			Assert.Equal("You have bought all of this gift.", TextAlertSystem.Instance.txtMessage.text);
 			Assert.Equal(450, Diamonds(hall.ServerPlayer));
+		}
+	}
+
+	// A tile of the gift screen's list.
+	static UI_XOperation_SItem GiftTile(System.Func<UI_XOperation_SItem, bool> which)
+	{
+		return System.Linq.Enumerable.First(UI_XOP_Popup.Instance.gridXOPButtons.GetComponentsInChildren<UI_XOperation_SItem>(), which);
+	}
+
+	[Fact]
+	public void TheHallShowsTheEventsSpecialGiftAndALuckyBagAndNoMilkGiftWithoutPayments()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel main = UI_MainPagePanel.Instance;
+			Assert.True(main.specialGiftButton1.gameObject.activeSelf);
+			Assert.True(main.luckyBagButton1.gameObject.activeSelf);
+			Assert.False(main.milkGiftN.gameObject.activeSelf);
+
+			main.luckyBagButton1.OnClickSItem();
+			hall.Until(() => UI_XOP_Popup.Instance != null && UI_XOP_Popup.Instance.m_isShow);
+			var bag = (UI_XOperationSubPanel_BuyableWeightedGift)UI_XOP_Popup.Instance.subPanelScript;
+			Assert.Equal(main.luckyBagButton1.data.leftPic, bag.data.leftPic);
+			Assert.Equal(main.luckyBagButton1.LuckyBagName.text, bag.data.xOperationGenerator.strName);
+			UI_XOP_Popup.Instance.Hide(true);
+
+			main.specialGiftButton1.onClick();
+			hall.Until(() => UI_XOP_Popup.Instance.m_isShow);
+			var gift = (UI_XOperationSubPanel_BuyAbleGift)UI_XOP_Popup.Instance.subPanelScript;
+			Assert.Equal(2, gift.giftExcel.id);
+			Assert.Equal(1, gift.gridGainItems.transform.childCount);
+		}
+	}
+
+	[Fact]
+	public void TheLuckyBagIsBoughtForDiamondsWithItsDrawnItemsInBothCopiesAndOnlyUpToItsLimit()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickGift();
+			hall.Until(() => UI_XOP_Popup.Instance != null && UI_XOP_Popup.Instance.m_isShow);
+			GiftTile(tile => tile is UI_XOperation_SItem_ForLuckyBag && ((UI_XOperation_SItem_ForLuckyBag)tile).LuckyBagName.text == "Lucky bag").OnClickSItem();
+			var bag = (UI_XOperationSubPanel_BuyableWeightedGift)UI_XOP_Popup.Instance.subPanelScript;
+			Assert.Equal("0/1", bag.txtPersonalTime.text);
+			Assert.Equal(3, bag.gridGainItems.transform.childCount);
+
+			bag.onClick_BuyGift();
+			hall.Until(() => UI_ConfirmOnlyPopUp.Instance != null && UI_ConfirmOnlyPopUp.Instance.m_isShow);
+			Assert.Equal("1/1", bag.txtPersonalTime.text);
+			Assert.Equal(430, Diamonds(hall.ClientPlayer));
+			Assert.Equal(430, Diamonds(hall.ServerPlayer));
+			Assert.Equal(1, hall.ServerPlayer.weightedGiftList.Find(w => w.weightedGiftId == 1).alreadyBuyAmount);
+			foreach (int item in new[] { GOLD, 4001, 5 })
+			{
+				Assert.Equal(hall.ServerPlayer.getItemQuantity(item), hall.ClientPlayer.getItemQuantity(item));
+			}
+
+			bag.onClick_BuyGift();
+			hall.Frames(30);
+			Assert.Equal("You cannot buy this gift any more.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(430, Diamonds(hall.ServerPlayer));
+		}
+	}
+
+	[Fact]
+	public void ThePuzzlesBagsGiveItsRarePiecesWhoseBonusIsClaimedOnceAndTheBoardRanksThePlayer()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.OnPuzzleGameClick();
+			hall.Until(() => UI_PuzzlePopup.Instance != null && UI_PuzzlePopup.Instance.m_isShow);
+			UI_PuzzlePopup puzzle = UI_PuzzlePopup.Instance;
+			hall.Until(() => puzzle.selfData.txtRank.text == "1");
+			Assert.Equal("Puzzle points", puzzle.selfData.txtValueName.text);
+			Assert.False(puzzle.rarePuzzleGetBonus.interactable);
+
+			// Each bag gives one of the rare puzzle's three pieces, drawn at random, until all are held.
+			puzzle.weightedGiftGrid.transform.GetChild(0).GetComponent<PersonalGiftSItem>().onClickToBuy();
+			hall.Until(() => UI_XOP_Popup.Instance != null && UI_XOP_Popup.Instance.m_isShow);
+			var bag = (UI_XOperationSubPanel_BuyableWeightedGift)UI_XOP_Popup.Instance.subPanelScript;
+			for (int bought = 1; !puzzle.rarePuzzleGetBonus.interactable; bought++)
+			{
+				bag.onClick_BuyGift();
+				hall.Until(() => hall.ClientPlayer.xopWeightedGiftRecords.ContainsKey(1301) && hall.ClientPlayer.xopWeightedGiftRecords[1301].Count == bought);
+			}
+			int diamonds = Diamonds(hall.ServerPlayer);
+			Assert.Equal(diamonds, Diamonds(hall.ClientPlayer));
+			Assert.Equal(hall.ServerPlayer.getItemQuantity(1301), hall.ClientPlayer.getItemQuantity(1301));
+
+			puzzle.onGetRarePuzzleBonusClick();
+			hall.Until(() => UI_GetItemPopUp.Instance != null && UI_GetItemPopUp.Instance.m_isShow);
+			Assert.Equal(diamonds + 60, Diamonds(hall.ClientPlayer));
+			Assert.Equal(diamonds + 60, Diamonds(hall.ServerPlayer));
+			Assert.True(hall.ServerPlayer.xopPuzzleBonusRecords[1301].rarePuzzleComplete);
+
+			puzzle.onGetRarePuzzleBonusClick();
+			hall.Frames(30);
+			Assert.Equal("You already claimed this puzzle's bonus.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(diamonds + 60, Diamonds(hall.ServerPlayer));
 		}
 	}
 }

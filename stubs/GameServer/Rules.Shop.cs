@@ -1,8 +1,9 @@
-// Stand-in for the game's server: the shop's operations (gacha, merchants, gifts, roulette, guardian
-// chest, puzzle bonus). Each runs the project's rule (a GOP class) on the server's copy of the player
+// Stand-in for the game's server: the shop's operations (gacha, merchants, gifts, weighted gifts,
+// roulette, guardian chest, puzzle bonus and its leaderboard). Each runs the project's rule (a GOP class) on the server's copy of the player
 // where the project holds one; a draw, which has none, is made from the gacha, match and item tables.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Dorvimex.Game.Factory;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Entity;
@@ -76,6 +77,102 @@ namespace StandInServer
                 }
                 return new RefreshSingleRouletteResponse(result, r.rouletteId, r.xopId, gop.dbData, paid);
             });
+            On<BuyWeightedGiftRequest>(r => BuyWeightedGift(r));
+            On<XOpGetLeaderBoardRequest>(r =>
+            {
+                // The board ranks the points its table names (TotalItemGain: the item's id); the one
+                // player of the server holds the first place.
+                XOperationBase board = XOperationBaseManager.Instance.GetDataByID(r.xopId);
+                XopLeaderboardExcelEntity excel = XopLeaderboardExcelManager.Instance.GetDataByID(board.leaderBoardData.leaderBoardId);
+                var own = new XOperation_LeaderBoard_Record { xopBaseKey = board.key, serverKey = Player.playerDBEntity.serverId, rank = 1 };
+                own.absorbData(Player.playerDBEntity);
+                own.comapreValue = Player.getItemQuantity(int.Parse(excel.leaderBoardParams[0]));
+                var ranks = new SortedDictionary<int, XOperation_LeaderBoard_Record> { { own.rank, own } };
+                return new XOpGetLeaderBoardResponse(GameOPResultCode.Success, r.xopId, excel.id, ranks, own);
+            });
+        }
+
+        /// <summary>
+        /// At login: each weighted gift whose trigger conditions the player meets (and whose earlier
+        /// record may be refreshed) is made anew, its items picked from the groups its table names.
+        /// </summary>
+        private void GiveWeightedGifts()
+        {
+            foreach (WeightedGiftExcelEntity gift in WeightedGiftExcelManager.Instance.GetList)
+            {
+                if (!gift.IsAvailableForPlayer(Player))
+                {
+                    continue;
+                }
+                WeightedGiftDBEntity record = DataFactoryBase.Instance.CreateWeightedGift(Player, gift.id);
+                record.giftKey = gift.id;
+                record.giftItemList = PickWeightedGiftItems(gift.normalGroupId);
+                record.bonusItemList = PickWeightedGiftItems(gift.bonusGroupId);
+                Player.weightedGiftList.RemoveAll(w => w.weightedGiftId == gift.id);
+                Player.weightedGiftList.Add(record);
+            }
+        }
+
+        /// <summary>
+        /// For each group row of the id, selectCount items among those carrying the group's allowed
+        /// tags: drawn evenly, by the weights of their tags, or the heaviest first, as its selection
+        /// type says.
+        /// </summary>
+        private Dictionary<WeightedGiftGroupExcelEntity, List<WeightedGiftItemExcelEntity>> PickWeightedGiftItems(string groupId)
+        {
+            var picked = new Dictionary<WeightedGiftGroupExcelEntity, List<WeightedGiftItemExcelEntity>>();
+            foreach (WeightedGiftGroupExcelEntity group in WeightedGiftGroupExcelManager.Instance.getListByGroupId(groupId))
+            {
+                List<WeightedGiftItemExcelEntity> left = WeightedGiftItemExcelManager.Instance.GetAllowItem(group.allowTagList);
+                Func<WeightedGiftItemExcelEntity, float> weight = item => group.selectionType == WeightedGiftItemSelectionType.RandomWithoutWeighted ? 1f
+                    : item.tagList.Sum(tag => group.tagWeighted.ContainsKey(tag) ? group.tagWeighted[tag] : 0f);
+                picked[group] = new List<WeightedGiftItemExcelEntity>();
+                while (picked[group].Count < group.selectCount && left.Count > 0)
+                {
+                    WeightedGiftItemExcelEntity chosen = left.OrderByDescending(weight).First();
+                    if (group.selectionType != WeightedGiftItemSelectionType.MaxWeighted)
+                    {
+                        float roll = (float)RandomGenerator.Instance.NextDouble() * left.Sum(weight);
+                        chosen = left.FirstOrDefault(item => (roll -= weight(item)) < 0) ?? chosen;
+                    }
+                    picked[group].Add(chosen);
+                    left.Remove(chosen);
+                }
+            }
+            return picked;
+        }
+
+        /// <summary>
+        /// Buys a weighted gift: its rule takes the price and counts the purchase, its items are
+        /// drawn from the record's lists, and when a working puzzle event offers the gift, a piece
+        /// of its puzzle is drawn and kept on the event's records.
+        /// </summary>
+        private BuyWeightedGiftResponse BuyWeightedGift(BuyWeightedGiftRequest r)
+        {
+            var gop = new BuyWeightedGiftGOP(r.giftId);
+            GameOPResultCode result = Run(gop);
+            var records = new Dictionary<int, List<XOperation_WeightedGiftRecord>>();
+            if (!result.IsGeneralSuccsess())
+            {
+                return new BuyWeightedGiftResponse(result, new ItemDBEntity(), new List<ItemDBEntity>(), gop.dbData, records);
+            }
+            List<ItemDBEntity> items = gop.dbData.GetRandomItem();
+            items.ForEach(item => Run(new GainItemGOP(item.itemId, item.quantity)));
+            XOperationBase puzzle = XOperationBaseManager.Instance.GetFirstWorkXOPByType(XOpeartionType.Puzzle, Player.playerDBEntity.serverId, Player.synchronizedNowTime);
+            XOperation_WeightedGift offer = puzzle == null ? null : XOperation_WeightedGiftManager.Instance.getWeightedGift(puzzle.generator_key, r.giftId);
+            if (offer != null)
+            {
+                var piece = new GainPuzzleGOP(offer, XOperation_PuzzleParamManager.Instance.byOperationTable[puzzle.generator_key], puzzle);
+                Run(piece);
+                XOperation_WeightedGiftRecord record = DataFactoryBase.Instance.createXOPerationWeightedGiftRecord(puzzle.key, Player);
+                record.giftId = r.giftId;
+                record.normalPuzzleSite = piece.normalPuzzleSite;
+                record.rarePuzzleSite = piece.rarePuzzleSite;
+                record.duplicatePoint = piece.duplicatePoint;
+                records[puzzle.key] = new List<XOperation_WeightedGiftRecord> { record };
+                Player.addWeightedGiftRecords(new Dictionary<int, List<XOperation_WeightedGiftRecord>> { { puzzle.key, new List<XOperation_WeightedGiftRecord> { record } } });
+            }
+            return new BuyWeightedGiftResponse(result, gop.deleteItemObject, items, gop.dbData, records);
         }
 
         /// <summary>

@@ -59,7 +59,7 @@ namespace StandInServer
             {
                 GameOPResultCode result = Run(new GetDailyBonusGOP(r.year, r.month, r.dailyCount));
                 DailyBonusExcelEntity bonus = DailyBonusExcelManager.Instance.getDataByYMD(r.year, r.month, r.dailyCount);
-                return new GetDailyBonusResponse(result, bonus != null ? bonus.normalItem : null, bonus != null ? bonus.vipItem : null, new List<WeightedGiftDBEntity>());
+                return new GetDailyBonusResponse(result, bonus != null ? bonus.normalItem : null, bonus != null ? bonus.vipItem : null, Player.weightedGiftList);
             });
             On<LoginSevenDaysGetItemRequest>(r =>
             {

@@ -90,7 +90,8 @@ namespace StandInServer
         /// <summary>
         /// What the server does for the player at login where the project holds the rule: it gives its clock,
         /// runs the day's refresh (CheckPlayerFunctionsTimeGOP), stocks the merchants whose stock is due
-        /// (CheckMerchantGOP, CreateOrRefreshMerchantGOP) and opens the missions now open to the player.
+        /// (CheckMerchantGOP, CreateOrRefreshMerchantGOP), opens the missions now open to the player and
+        /// gives the weighted gifts whose trigger conditions the player meets.
         /// </summary>
         private void LogIn()
         {
@@ -104,6 +105,7 @@ namespace StandInServer
                 }
             }
             Player.missionController.recheckAllMission(Player);
+            GiveWeightedGifts();
         }
 
         /// <summary>

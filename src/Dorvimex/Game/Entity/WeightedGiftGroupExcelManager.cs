@@ -12,14 +12,15 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public Dictionary<string, List<WeightedGiftGroupExcelEntity>> groupTable = new Dictionary<string, List<WeightedGiftGroupExcelEntity>>();
         /// <summary>
-        /// The group table is filled only when base initialisation succeeds; rows keep their order
-        /// from GetList within each group.
+        /// The group table is filled anew only when base initialisation succeeds; rows keep their
+        /// order from GetList within each group.
         /// </summary>
         protected override bool Init(bool forceInit = false)
         {
            bool isInit = base.Init(forceInit);
             if (isInit == true)
             {
+                groupTable.Clear();
                 foreach (WeightedGiftGroupExcelEntity entity in GetList)
                 {
                     if (!groupTable.ContainsKey(entity.groupId))
