@@ -74,6 +74,8 @@ public class SweepCampaignStage_ClientRequest : ClientRequestBaseClass<SweepCamp
             // Energy and its timer come from the server, as entering a stage takes them.
             DataManager.Instance.GetPlayerData.playerDBEntity.currentEnergy = response.energy;
             DataManager.Instance.GetPlayerData.playerDBEntity.energyTime = response.energyTime;
+            // A merchant that appeared after the stage opens for its time.
+            response.merchantList.ForEach(DataManager.Instance.GetPlayerData.setMerchantData);
 
             base.receiveServerResponseCallBack(response);
         }

@@ -209,6 +209,7 @@ public class UI_MainUIManager : MultiUIManager
                                     }
                                     playerData.playerDBEntity.currentEnergy = victory.energy;
                                     playerData.playerDBEntity.energyTime = victory.energyTime;
+                                    victory.merchantList.ForEach(playerData.setMerchantData);
                                     if (UI_NewCampaignPanel.Instance.m_isShow && starData.star > oriStar)
                                     {
                                         UI_NewCampaignPanel.Instance.chapterView.campaignWinAnimation(normalData, oriStar);

@@ -138,7 +138,7 @@ public class ShopJobsTests
 	}
 
 	[Fact]
-	public void TheShopSellsAnItemAndRefreshesForItsPriceAndTheBlackMarketOpens()
+	public void TheShopSellsAnItemAndRefreshesForItsPrice()
 	{
 		using (var hall = new Hall())
 		{
@@ -165,8 +165,38 @@ public class ShopJobsTests
 			Assert.Equal(420, Diamonds(hall.ServerPlayer));
 			Assert.Equal(1, hall.ClientPlayer.merchantDictionary["basic"].refreshCount);
 			Assert.Equal(1, hall.ServerPlayer.merchantDictionary["basic"].refreshCount);
+		}
+	}
 
+	[Fact]
+	public void TheBlackMarketIsClosedUntilItAppearsAfterASweepThenTheHallShowsItsTimeAndItOpens()
+	{
+		using (var hall = new Hall())
+		{
+			var button = UI_MainPagePanel.Instance.GetComponentInChildren<UI_SpecialMerchantLevelButton>();
+			hall.Frames(2);
+			Assert.False(button.button.gameObject.activeSelf);
+			UI_MainPagePanel.Instance.BlackShop_OnClick();
+			hall.Frames(5);
+			Assert.Equal("The shop is closed.", TextAlertSystem.Instance.txtMessage.text);
 			UI_MainUIManager.Instance.GoBackPreviousConfig();
+
+			// The first normal stage, passed with three stars, swept once: the black market appears.
+			UI_MainPagePanel.Instance.Campaign_OnClick();
+			hall.Frames(5);
+			UI_CampaignEpisodePanel.Instance.chapterGrid.GetComponentsInChildren<SpecialChapterPanel_SItem>()[0].OnClick_WholeButton();
+			hall.Frames(5);
+			UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>()[0].onClick();
+			hall.Frames(5);
+			UI_StageInformationPanel.Instance.onClick_Sweep(1);
+			hall.Until(() => hall.ClientPlayer.merchantDictionary.ContainsKey("black"));
+			Assert.Equal(hall.ServerPlayer.merchantDictionary["black"].latestUpdateTime, hall.ClientPlayer.merchantDictionary["black"].latestUpdateTime);
+			UI_StageInformationPanel.Instance.Hide(true);
+			UI_MainUIManager.Instance.switchPanels(PanelName.MainPage);
+			hall.Frames(5);
+
+			Assert.True(button.button.gameObject.activeSelf);
+			Assert.Matches(@"^(59|60):\d\d$", button.latestTimeText.text);
 			UI_MainPagePanel.Instance.BlackShop_OnClick();
 			hall.Frames(5);
 			Assert.Equal("Black Market", UI_ShopPanel.Instance.ShopTitle.text);

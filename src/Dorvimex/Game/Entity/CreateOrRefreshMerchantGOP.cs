@@ -52,6 +52,7 @@ namespace Dorvimex.Game.Entity
                 resultMerchant = playerData.merchantDictionary[merchantId];
 
                 resultMerchant.merchantId = merchantId;
+                resultMerchant.latestUpdateTime = curTime;
                 if (resultMerchant.excelEntity.merchantItemData != null)
                 {
                     // curPos numbers slots 0, 1, 2… in item-row order, so a slot's key in
