@@ -71,7 +71,7 @@ public class ShopJobsTests
 	}
 
 	[Fact]
-	public void TheGuardianChestOpensAtTheStepReachedAndBothCopiesGainItsGold()
+	public void TheGuardianChestOpensAtTheStepReachedForItsGoldInBothCopiesUntilNoneIsLeft()
 	{
 		using (var hall = new Hall())
 		{
@@ -79,13 +79,20 @@ public class ShopJobsTests
 			UI_MainPagePanel.Instance.onClickGuardianChest();
 			hall.Until(() => UI_GuardianChestPopup.Instance != null && UI_GuardianChestPopup.Instance.m_isShow);
 			Assert.Equal(1, UI_GuardianChestPopup.Instance.chestGrid.transform.childCount);
-			Assert.Equal(3, hall.ClientPlayer.guardianChestTable[1].currentCount);
+			Assert.Equal(1, hall.ClientPlayer.guardianChestTable[1].currentCount);
 
 			UI_GuardianChestPopup.Instance.chestGrid.transform.GetChild(0).GetComponent<ItemObject>().OnClick();
-			hall.Until(() => hall.ClientPlayer.guardianChestTable[1].currentCount == 2);
+			hall.Until(() => hall.ClientPlayer.guardianChestTable[1].currentCount == 0);
 			Assert.Equal(gold + 1000, hall.ClientPlayer.getItemQuantity(GOLD));
 			Assert.Equal(gold + 1000, hall.ServerPlayer.getItemQuantity(GOLD));
-			Assert.Equal(2, hall.ServerPlayer.guardianChestTable[1].currentCount);
+			Assert.Equal(0, hall.ServerPlayer.guardianChestTable[1].currentCount);
+
+			// The next chest comes an hour later.
+			hall.Frames(2);
+			UI_GuardianChestPopup.Instance.chestGrid.transform.GetChild(0).GetComponent<ItemObject>().OnClick();
+			hall.Frames(30);
+			Assert.Equal("No chests to open.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(gold + 1000, hall.ServerPlayer.getItemQuantity(GOLD));
 		}
 	}
 

@@ -226,7 +226,7 @@ namespace StandInServer
         /// <summary>
         /// Each chest group's record, charged by one chest for each recharge time (the group's,
         /// affected by VIP) passed since its last charge, up to the VIP level's maximum; a new
-        /// record starts full.
+        /// record starts as the data factory makes it.
         /// </summary>
         private void ChargeGuardianChests()
         {
@@ -237,7 +237,6 @@ namespace StandInServer
                 if (!Player.guardianChestTable.TryGetValue(group.groupId, out chest))
                 {
                     chest = DataFactoryBase.Instance.createGuardianChest(Player, group.groupId);
-                    chest.currentCount = max;
                     Player.guardianChestTable.Add(group.groupId, chest);
                 }
                 TimeSpan recharge = group.getTimeSpanAffectByVIP(Player);
@@ -269,13 +268,13 @@ namespace StandInServer
             {
                 group.getCurrentAndNextSubExcel(Player, out current, out next);
             }
-            if (chest == null || current == null || current.subId != r.subId)
+            GameOPResultCode refused = group == null ? GameOPResultCode.GChest_GroupNotFound
+                : chest == null ? GameOPResultCode.GChest_DBNotFound
+                : current == null || current.subId != r.subId ? GameOPResultCode.GChest_SubNotTheSame
+                : chest.currentCount <= 0 ? GameOPResultCode.GChest_NoQuotaCanBeAquire : GameOPResultCode.Success;
+            if (refused != GameOPResultCode.Success)
             {
-                return new AquireGuardianChestResponse(GameOPResultCode.YouDoNotReachThisMissionYet, r.groupId, r.subId, 0, new List<ItemDBEntity>(), chest);
-            }
-            if (chest.currentCount <= 0)
-            {
-                return new AquireGuardianChestResponse(GameOPResultCode.Fail, r.groupId, r.subId, 0, new List<ItemDBEntity>(), chest);
+                return new AquireGuardianChestResponse(refused, r.groupId, r.subId, 0, new List<ItemDBEntity>(), chest);
             }
             if (chest.currentCount >= Player.playerDBEntity.VIPLevelData.vipExcelData.guardianChestMaxCount)
             {
