@@ -25,15 +25,11 @@ namespace StandInServer
             {
                 GameOPResultCode result = Run(new SweepCampaignStageGOP(r.id, r.isUsingTicket, r.sweepCount));
                 var realItems = new List<DropAndSweepItemList>();
-                var appeared = new List<MerchantDBEntity>();
+                var merchants = new List<MerchantDBEntity>();
                 if (result.IsGeneralSuccsess())
                 {
-                    // Each sweep is one fight's drops and the sweep's own items, granted as the victory grants them;
-                    // then the merchants that appear at random after the stage's episode may come.
+                    // Each sweep is one fight's drops and the sweep's own items, granted as the victory grants them.
                     CampaignStageExcelEntity stage = CampaignStageExcelManager.Instance.GetDataByID(r.id);
-                    var appear = new CheckRandomAppearMerchantGOP(stage.episodeId, Player.synchronizedNowTime);
-                    Run(appear);
-                    appeared.AddRange(appear.createdDict.Values);
                     for (int i = 0; i < r.sweepCount; i++)
                     {
                         var items = new DropAndSweepItemList { dropItemList = stage.getRandomDropItems(), sweepItemList = stage.getRandomSweepItems() };
@@ -43,8 +39,12 @@ namespace StandInServer
                         }
                         realItems.Add(items);
                     }
+                    // The merchants that appear after the won stages, as after a fight.
+                    var appear = new CheckRandomAppearMerchantGOP(stage.episodeId, Player.synchronizedNowTime);
+                    Run(appear);
+                    merchants.AddRange(appear.createdDict.Values);
                 }
-                return new SweepCampaignResponse(result, r.id, realItems, appeared, r.isUsingTicket, r.sweepCount,
+                return new SweepCampaignResponse(result, r.id, realItems, merchants, r.isUsingTicket, r.sweepCount,
                     Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime, null);
             });
             On<RefreshCampaignStageQuotaRequest>(r =>
