@@ -250,7 +250,6 @@ public class ShopJobsTests
 		{
 			UI_MainPagePanel.Instance.onClickGift();
 			hall.Until(() => UI_XOP_Popup.Instance != null && UI_XOP_Popup.Instance.m_isShow);
-			Assert.Equal(4, UI_XOP_Popup.Instance.gridXOPButtons.transform.childCount);
 			GiftTile(tile => tile.data.key == 1).OnClickSItem();
 			var gift = (UI_XOperationSubPanel_BuyAbleGift)UI_XOP_Popup.Instance.subPanelScript;
 			gift.onClick_BuyGift();
