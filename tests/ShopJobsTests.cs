@@ -312,6 +312,7 @@ public class ShopJobsTests
 			bag.onClick_BuyGift();
 			hall.Until(() => UI_ConfirmOnlyPopUp.Instance != null && UI_ConfirmOnlyPopUp.Instance.m_isShow);
 			Assert.Equal("1/1", bag.txtPersonalTime.text);
+			Assert.Equal(1, UI_ConfirmOnlyPopUp.Instance.ItemGrid.transform.childCount);
 			Assert.Equal(430, Diamonds(hall.ClientPlayer));
 			Assert.Equal(430, Diamonds(hall.ServerPlayer));
 			Assert.Equal(1, hall.ServerPlayer.weightedGiftList.Find(w => w.weightedGiftId == 1).alreadyBuyAmount);

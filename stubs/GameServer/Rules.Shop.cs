@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the shop's operations (gacha, merchants, gifts, weighted gifts,
-// roulette, guardian chest, puzzle bonus and its leaderboard). Each runs the project's rule (a GOP class) on the server's copy of the player
-// where the project holds one; a draw, which has none, is made from the gacha, match and item tables.
+// roulette, guardian chest, puzzle bonus and its leaderboard). Each runs the project's rule (a GOP
+// class) on the server's copy of the player where the project holds one; a draw, which has none, is
+// made from the gacha, match and item tables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
