@@ -176,16 +176,47 @@ public class PvPJobsTests
 	}
 
 	[Fact]
-	public void RaidBossListsTheBossOfTheRunningEvent()
+	public void TheRaidBossIsFoughtToItsDeathAndItsRewardsAreGivenOnBothSides()
 	{
 		using (var hall = new Hall())
 		{
 			UI_MainPagePanel.Instance.onClickRaidBoss();
 			hall.Until(() => UI_RaidBossListPopUp.Instance.bossGrid.transform.childCount > 0);
-			RaidBoss_SItem item = UI_RaidBossListPopUp.Instance.bossGrid.transform.GetChild(0).GetComponent<RaidBoss_SItem>();
+			RaidBoss_SItem item = UI_RaidBossListPopUp.Instance.bossGrid.GetComponentInChildren<RaidBoss_SItem>();
 			item.OnShowDetailButtonClick();
 			hall.Frames(2);
 			Assert.True(UI_RaidBossDetailPopUp.Instance.m_isShow);
+			Assert.Equal("Challenge", UI_RaidBossDetailPopUp.Instance.goButtonText.text);
+
+			// The boss's stage is fought with the team; the fight's damage is kept as the player's record.
+			UI_RaidBossDetailPopUp.Instance.GoToButton_OnClick();
+			hall.Until(() => UI_TeamArrangePanel.Instance != null && UI_TeamArrangePanel.Instance.m_isShow);
+			UI_TeamArrangePanel.Instance.onClickGetLeaderListButton();
+			hall.Until(() => BattleContorller.Instance != null && BattleContorller.Instance.StartState == BattleContorller.StartGameState.START);
+			for (int frame = 0; BattleContorller.Instance != null && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE; frame++)
+			{
+				if (frame % 30 == 0) BattleTests.LinkAGem();
+				hall.Frames(1);
+			}
+			BattleTests.BackToHall(hall);
+			hall.Frames(10);
+			Assert.True(UI_RaidBossResult.Instance.m_isShow);
+			Assert.Equal("800", UI_RaidBossResult.Instance.txtDamage.text);
+
+			// Dead, the boss gives its reward and, to its owner, the owner's reward.
+			UI_RaidBossResult.Instance.onClick_Close();
+			UI_MainPagePanel.Instance.onClickRaidBoss();
+			hall.Until(() => (item = UI_RaidBossListPopUp.Instance.bossGrid.GetComponentInChildren<RaidBoss_SItem>()) != null && item.goButtonText.text == "Reward");
+			Assert.Equal("0 / 800", item.bossHpText.text);
+			Assert.Equal("1 attackers / 1 attacks", item.attackCountText.text);
+			int gold = hall.ClientPlayer.getItemQuantity(1);
+			item.GoToButton_OnClick();
+			hall.Until(() => UI_GetItemPopUp.Instance.m_isShow);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(gold + 500 + 1000, player.getItemQuantity(1));
+			}
+			Assert.Equal(diamonds(hall.ClientPlayer), diamonds(hall.ServerPlayer));
 		}
 	}
 
@@ -210,6 +241,28 @@ public class PvPJobsTests
 			Assert.Equal(GuildPositionType.Master, hall.ClientPlayer.guildContainer.selfData.guildPosition);
 			Assert.Equal(GuildPositionType.Master, hall.ServerPlayer.guildContainer.selfData.guildPosition);
 			Assert.Equal("Knights", hall.ServerPlayer.guildContainer.getGuildName());
+		}
+	}
+
+	[Fact]
+	public void AnotherPlayersGuildIsJoinedByItsKeyAndShowsItsMembers()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickGuild();
+			hall.Until(() => UI_GuildCreateOrJoinPanel.Instance != null && UI_GuildCreateOrJoinPanel.Instance.m_isShow);
+			UI_GuildCreateOrJoinPanel.Instance.inputGuildKey.text = "1";
+			UI_GuildCreateOrJoinPanel.Instance.onClickJoin();
+			hall.Until(() => UI_MainUIManager.Instance.CurrentPanel == PanelName.Guild_New);
+			UI_Guild_NewPanel panel = UI_Guild_NewPanel.Instance;
+			Assert.Equal("Thornwood", panel.txtGuildName.text);
+			Assert.Equal("2", panel.txtMemberCount.text);
+			Assert.Equal(new[] { "Bramble", hall.ClientPlayer.playerDBEntity.nickname }, panel.memberArea.GetComponentsInChildren<GuildMember>().Select(m => m.name.text));
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(GuildPositionType.Member, player.guildContainer.selfData.guildPosition);
+				Assert.Equal(1, player.guildContainer.getGuildKey());
+			}
 		}
 	}
 }

@@ -2,6 +2,7 @@
 // operations. Where the project holds the rule (a GOP class) it runs on the server's copy of the
 // player; the other answers are made from the request, the player record and the tables (the
 // opponents are the AI player table's rows).
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Core.Data;
@@ -12,6 +13,8 @@ using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Core.Libraries;
+using Dorvimex.Core.Photon.Operations;
+using Dorvimex.Game.Factory;
 
 namespace StandInServer
 {
@@ -19,11 +22,22 @@ namespace StandInServer
     {
         private readonly List<ArenaRecordDBEntity> m_arenaRecords = new List<ArenaRecordDBEntity>();
         private readonly List<RaidBossDBEntity> m_raidBosses = new List<RaidBossDBEntity>();
-        private readonly List<GuildDBEntity> m_guilds = new List<GuildDBEntity>();
+        /// <summary>The server's guilds and their members (social.json's guilds and guildMembers).</summary>
+        private class GuildRecord
+        {
+            public List<GuildDBEntity> guilds = new List<GuildDBEntity>();
+            public List<GuildMemberDBEntity> guildMembers = new List<GuildMemberDBEntity>();
+        }
+        private GuildRecord m_guildRecord = new GuildRecord();
         private readonly List<SummitArenaRecordDBEntity> m_summitRecords = new List<SummitArenaRecordDBEntity>();
 
         partial void AddPvPRules()
         {
+            string socialFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(m_settings.PlayerFile)), "social.json");
+            if (System.IO.File.Exists(socialFile))
+            {
+                m_guildRecord = Newtonsoft.Json.JsonConvert.DeserializeObject<GuildRecord>(System.IO.File.ReadAllText(socialFile));
+            }
             On<CheckPVPIsAvalibleRequest>(r => new CheckPVPIsAvalibleResponse(Available(r.levelConstraintName),
                 Player.playerDBEntity.arenaExp, Player.playerDBEntity.arenaOppKeyListString ?? string.Empty, Player.playerDBEntity.arenaWinSTRK));
             On<GetArenaOpponentRequest>(r =>
@@ -230,8 +244,50 @@ namespace StandInServer
                 var gop = new GetRaidBossRewardGOP(boss);
                 return new GetRaidBossRewardResponse(Run(gop), gop.fullRewardList);
             });
+            // A raid boss's fight is its stage entered with the boss's key: the boss goes with the
+            // answer, and the fight's end keeps the damage dealt as the attacker's record (the
+            // project's factory); a boss whose HP is gone dies, its attackers' rewards waiting.
+            Func<RequestBase, ResponseBase> enterStage = m_rules[typeof(EnterCampaignStageRequest)];
+            Func<RequestBase, ResponseBase> finishStage = m_rules[typeof(VictoryCampaignStageRequest)];
+            On<EnterCampaignStageRequest>(r =>
+            {
+                if (r.raidBossKey <= 0)
+                {
+                    return enterStage(r);
+                }
+                RaidBossDBEntity boss = m_raidBosses.Find(b => b.bossKey == r.raidBossKey);
+                GameOPResultCode result = boss == null ? GameOPResultCode.RaidBossNotExist
+                    : boss.state == RaidBossDBEntity.RaidBossState.Dead ? GameOPResultCode.RaidBossDead
+                    : boss.state != RaidBossDBEntity.RaidBossState.Encounting || boss.IsEscape(Player.synchronizedNowTime) ? GameOPResultCode.RaidBossEscape
+                    : Run(new EnterCampaignStageGOP(r.id, r.heroTeam, false, false, r.isCoop, r.isHostClient));
+                return new EnterCampaignStageResponse(result, r.id, new List<ItemDBEntity>(), 0, Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime, null, boss);
+            });
+            On<VictoryCampaignStageRequest>(r =>
+            {
+                if (r.raidBossKey <= 0)
+                {
+                    return finishStage(r);
+                }
+                RaidBossDBEntity boss = m_raidBosses.Find(b => b.bossKey == r.raidBossKey);
+                if (boss == null)
+                {
+                    return new VictoryCampaignStageResponse(GameOPResultCode.RaidBossNotExist, r.id, new List<ItemDBEntity>(), new List<MerchantDBEntity>(),
+                        Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime);
+                }
+                RaidBossRecordDBEntity record = DataFactoryBase.Instance.createRaidBossRecordData(Player, boss.bossKey, r.raidBossDamage, r.heroTeam);
+                record.recordKey = m_raidBosses.Sum(b => b.recordList.Count) + 1;
+                boss.recordList.Add(record);
+                boss.damage = System.Math.Min(boss.maxHp, boss.damage + r.raidBossDamage);
+                if (boss.isDead)
+                {
+                    boss.Dead();
+                    boss.recordList.ForEach(each => each.isAbleToGetReward = true);
+                }
+                return new VictoryCampaignStageResponse(GameOPResultCode.Success, r.id, new List<ItemDBEntity>(), new List<MerchantDBEntity>(),
+                    Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime, boss);
+            });
 
-            // Guilds: the server's guilds are those its players created.
+            // Guilds: the server's guilds, those its players created among them.
             On<CreateGuildRequest>(r =>
             {
                 if (string.IsNullOrEmpty(r.guildName))
@@ -244,7 +300,7 @@ namespace StandInServer
                 }
                 var guild = new GuildDBEntity
                 {
-                    guildKey = m_guilds.Count + 1,
+                    guildKey = m_guildRecord.guilds.Count + 1,
                     serverId = Player.playerDBEntity.serverId,
                     guildName = r.guildName,
                     guildPicFrontName = r.guildPicFrontName,
@@ -252,12 +308,12 @@ namespace StandInServer
                     minimumLevel = r.minimumLevel,
                     guildLevel = 1,
                 };
-                m_guilds.Add(guild);
+                m_guildRecord.guilds.Add(guild);
                 return new CreateGuildResponse(GameOPResultCode.Success, JoinGuild(guild, GuildPositionType.Master));
             });
             On<RequestForJoinGuildRequest>(r =>
             {
-                GuildDBEntity guild = m_guilds.Find(g => g.guildKey == r.targetGuildKey);
+                GuildDBEntity guild = m_guildRecord.guilds.Find(g => g.guildKey == r.targetGuildKey);
                 GameOPResultCode result = GameOPResultCode.Success;
                 if (guild == null)
                 {
@@ -321,24 +377,33 @@ namespace StandInServer
             return Player.itemDictionary[id];
         }
 
-        /// <summary>The player in the guild at the position; the guild's data as the player sees it.</summary>
+        /// <summary>The player in the guild at the position; the guild's data as the player sees it, its members the server's.</summary>
         private GuildContainer JoinGuild(GuildDBEntity guild, GuildPositionType position)
         {
             var self = new GuildMemberDBEntity { playerKey = Player.playerDBEntity.playerKey, guildKey = guild.guildKey, guildPosition = position };
+            m_guildRecord.guildMembers.Add(self);
             if (position >= GuildPositionType.Member)
             {
                 guild.currentMembers += 1;
             }
-            var member = new PlayerPartialData(Player.playerDBEntity);
-            member.fillData(guild);
-            member.fillData(self);
+            var members = new List<PlayerPartialData>();
+            PlayerDBEntity master = null;
+            foreach (GuildMemberDBEntity each in m_guildRecord.guildMembers.Where(m => m.guildKey == guild.guildKey && m.guildPosition >= GuildPositionType.Member))
+            {
+                PlayerDBEntity player = each == self ? Player.playerDBEntity : Social.players.First(p => p.playerKey == each.playerKey);
+                master = each.guildPosition == GuildPositionType.Master ? player : master;
+                var member = new PlayerPartialData(player);
+                member.fillData(guild);
+                member.fillData(each);
+                members.Add(member);
+            }
             Player.guildContainer = new GuildContainer
             {
                 dataTypeSet = new HashSet<GuildDataType> { GuildDataType.selfData, GuildDataType.guildData, GuildDataType.guildMaster, GuildDataType.guildMemberList },
                 selfData = self,
                 guildData = guild,
-                guildMaster = position == GuildPositionType.Master ? Player.playerDBEntity : null,
-                guildMemberList = new List<PlayerPartialData> { member },
+                guildMaster = master,
+                guildMemberList = members,
             };
             return Player.guildContainer;
         }

@@ -66,16 +66,20 @@ namespace StandInServer
                 return new RealPVPStartFightResponse(result, player.realPVPELO);
             });
             // A fight's end moves the player's rank as the client's fight moves its copy (BattleContorller):
-            // more kills than the opponent is a win, fewer a loss. The project holds no rating rule, so
-            // the rating stays as the record has it.
+            // more kills than the opponent is a win, fewer a loss. The project holds no rating rule: each
+            // side's rating moves by the stars its rank row gives or takes for the result (updateExp).
             On<RealPVPFinishFightRequest>(r =>
             {
                 PlayerDBEntity player = Player.playerDBEntity;
                 ArenaFightData fight = r.realPVPFightData;
+                PlayerArenaData enemy = fight.enemyData;
                 int result = fight.myKillCount.CompareTo(fight.enemyKillCount);
+                int myGain = 0, enemyGain = 0;
                 if (result != 0)
                 {
                     RealPVPRankLevelData rank = RealPVPRankExcelManager.Instance.updateExp(result > 0, player.realPVPLevel, player.realPVPExp, player.realPVPWinSTRK);
+                    myGain = rank.currentExp - player.realPVPExp;
+                    enemyGain = RealPVPRankExcelManager.Instance.updateExp(result < 0, enemy.realPVPLevel, enemy.realPVPExp, enemy.realPVPWinSTRK).currentExp - enemy.realPVPExp;
                     player.realPVPExp = rank.currentExp;
                     player.realPVPLevel = rank.level;
                     player.realPVPWinCount += result > 0 ? 1 : 0;
@@ -84,7 +88,8 @@ namespace StandInServer
                 player.realPVPHighestLevel = System.Math.Max(player.realPVPHighestLevel, player.realPVPLevel);
                 player.realPVPKillCount += fight.myKillCount;
                 player.realPVPFightCount += 1;
-                return new RealPVPFinishFightResponse(GameOPResultCode.Success, player.realPVPELO, 0, 0);
+                player.realPVPELO += myGain;
+                return new RealPVPFinishFightResponse(GameOPResultCode.Success, player.realPVPELO, myGain, enemyGain);
             });
         }
     }
