@@ -249,6 +249,23 @@ public class UI_MainUIManager : MultiUIManager
                     success2 = DataPass.GetParameter<FarQuestFightData>(SceneLoadingSystem.FARQUEST_FIGHT_DATA, out farquestData);
                     if (success2)
                     {
+                        // The fight's end reaches the player's data as the server keeps it: the team's
+                        // life and mana stay for the next fight; a won step moves the quest on to its
+                        // chest (the last one finishes the rank), a lost one keeps the wave reached.
+                        PlayerData playerData = DataManager.Instance.GetPlayerData;
+                        foreach (SingleHeroFightData hero in farquestData.playerHeroTeam.heroList.Values)
+                        {
+                            playerData.heroDictionary[hero.heroId].farQuestFightData = hero;
+                        }
+                        playerData.playerDBEntity.farQuestProgressWave = farquestData.isWin ? 0 : farquestData.farQuestStartWave;
+                        if (farquestData.isWin)
+                        {
+                            playerData.playerDBEntity.farQuestProgress += 1;
+                            if (playerData.playerDBEntity.farQuestProgress > playerData.farQuestEnemyTable.Count && FarQuestRankExcelManager.Instance.GetRankLevelByRankID(playerData.playerDBEntity.farQuestRankId) > FarQuestRankExcelManager.Instance.GetRankLevelByRankID(playerData.playerDBEntity.farQuestFinishRankId))
+                            {
+                                playerData.playerDBEntity.farQuestFinishRankId = playerData.playerDBEntity.farQuestRankId;
+                            }
+                        }
                         if (farquestData.isWin)
                         {
                             UI_FarquestResult.Instance.Show(farquestData, true);

@@ -176,6 +176,97 @@ public class PvPJobsTests
 	}
 
 	[Fact]
+	public void AFarQuestRankIsFoughtStepByStepWithItsChestsToItsEnd()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.FarQuest_OnClick();
+			hall.Until(() => UI_NewFarQuestPanel.Instance != null);
+			UI_NewFarQuestPanel farQuest = UI_NewFarQuestPanel.Instance;
+			farQuest.onClick_ResetFarQuest();
+			hall.Frames(2);
+			farQuest.RankBtn[0].GetComponent<FarQuestRankBtn>().OnClick();
+			UI_FarQuestRankPopup.Instance.OnResetClick();
+			hall.Until(() => hall.ClientPlayer.farQuestEnemyTable.Count > 0);
+			int steps = FarQuestLevelExcelManager.Instance.GetList.Count;
+			for (int step = 0; step < steps; step++)
+			{
+				// The step's enemy, its fight with the team of three, won by linking gems.
+				farQuest.enemyParent.GetChild(step).GetComponent<FarQuestEnemyItem>().OnPointerClick(null);
+				UI_FarQuestEnemyTeamInformationPopup.Instance.onClick_Fight();
+				hall.Until(() => UI_TeamArrangePanel.Instance != null && UI_TeamArrangePanel.Instance.m_isShow);
+				if (step == 0)
+				{
+					foreach (TeamArrangePanel_SItem hero in UI_TeamArrangePanel.Instance.heroGrid.GetComponentsInChildren<TeamArrangePanel_SItem>().Take(3))
+					{
+						UI_TeamArrangePanel.Instance.onClick_UpperHero(hero);
+					}
+				}
+				UI_TeamArrangePanel.Instance.onClickGetLeaderListButton();
+				hall.Until(() => BattleContorller.Instance != null && BattleContorller.Instance.StartState == BattleContorller.StartGameState.START);
+				for (int frame = 0; BattleContorller.Instance != null && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE; frame++)
+				{
+					if (frame % 30 == 0) BattleTests.LinkAGem();
+					hall.Frames(1);
+				}
+				BattleTests.BackToHall(hall);
+				hall.Frames(10);
+				Assert.Equal((step + 1).ToString(), UI_FarquestResult.Instance.txtProgress.text);
+				UI_FarquestResult.Instance.onClick_Close();
+
+				// The step's chest, opened, gives its items.
+				farQuest = UI_NewFarQuestPanel.Instance;
+				int gold = hall.ClientPlayer.getItemQuantity(1);
+				farQuest.boxParent.GetChild(step).GetComponent<FarQuestBoxItem>().OnPointerClick(null);
+				hall.Until(() => hall.ClientPlayer.playerDBEntity.farQuestChestProgress == step + 2);
+				Assert.True(hall.ClientPlayer.getItemQuantity(1) > gold);
+				foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+				{
+					Assert.Equal(step + 2, player.playerDBEntity.farQuestProgress);
+					Assert.Equal(hall.ServerPlayer.getItemQuantity(1), player.getItemQuantity(1));
+				}
+			}
+			Assert.Equal("1", hall.ClientPlayer.playerDBEntity.farQuestFinishRankId);
+			Assert.Equal("1", hall.ServerPlayer.playerDBEntity.farQuestFinishRankId);
+
+			// The finished rank may be swept, but the day's one start of the quest is spent.
+			farQuest.onClick_ResetFarQuest();
+			hall.Frames(2);
+			farQuest.RankBtn[0].GetComponent<FarQuestRankBtn>().OnClick();
+			UI_FarQuestRankPopup.Instance.OnSweepClick();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == alert(GameOPResultCode.NoFarQuestRefreshQuota));
+		}
+	}
+
+	[Fact]
+	public void AFinishedFarQuestRankIsSweptForAllItsChests()
+	{
+		using (var hall = new Hall())
+		{
+			// The first rank was finished on an earlier day.
+			hall.ClientPlayer.playerDBEntity.farQuestFinishRankId = hall.ServerPlayer.playerDBEntity.farQuestFinishRankId = "1";
+			int tickets = hall.ClientPlayer.getItemQuantity(GameDefinitions.Instance.FARQUEST_SWEEP_ITEM.itemId);
+			int gold = hall.ClientPlayer.getItemQuantity(1);
+			UI_MainPagePanel.Instance.FarQuest_OnClick();
+			hall.Until(() => UI_NewFarQuestPanel.Instance != null);
+			UI_NewFarQuestPanel.Instance.onClick_ResetFarQuest();
+			hall.Frames(2);
+			UI_NewFarQuestPanel.Instance.RankBtn[0].GetComponent<FarQuestRankBtn>().OnClick();
+			UI_FarQuestRankPopup.Instance.OnSweepClick();
+			hall.Until(() => hall.ClientPlayer.farQuestChestTable.Count > 0 && hall.ClientPlayer.playerDBEntity.farQuestChestProgress > 1);
+			int chestGold = hall.ServerPlayer.farQuestChestTable.Values.Sum(c => c.chestItemList.Where(i => i.itemId == 1).Sum(i => i.quantity));
+			Assert.True(chestGold > 0);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(hall.ServerPlayer.farQuestEnemyTable.Count + 1, player.playerDBEntity.farQuestProgress);
+				Assert.Equal(hall.ServerPlayer.farQuestEnemyTable.Count + 1, player.playerDBEntity.farQuestChestProgress);
+				Assert.Equal(gold + chestGold, player.getItemQuantity(1));
+				Assert.Equal(tickets - GameDefinitions.Instance.FARQUEST_SWEEP_ITEM.quantity, player.getItemQuantity(GameDefinitions.Instance.FARQUEST_SWEEP_ITEM.itemId));
+			}
+		}
+	}
+
+	[Fact]
 	public void TheRaidBossIsFoughtToItsDeathAndItsRewardsAreGivenOnBothSides()
 	{
 		using (var hall = new Hall())

@@ -193,6 +193,33 @@ namespace StandInServer
                 return new RefreshFarQuestResponse(result, Player.farQuestEnemyTable, Player.farQuestChestTable,
                     Player.playerDBEntity.farQuestRefreshQuota, Player.playerDBEntity.farQuestRankId, r.IsSweep);
             });
+            On<StartCheckFarQuestRequest>(r => new StartCheckFarQuestResponse(Run(new StartCheckFarQuestGOP(r.fightData)), r.fightData));
+            // A fight's end, as the client applies it (UI_MainUIManager): the team's life and mana stay
+            // for the next fight; a won step moves the quest on to its chest (the last one finishes
+            // the rank), a lost one keeps the wave reached.
+            On<FinishFarQuestRequest>(r =>
+            {
+                FarQuestFightData fight = r.fightData;
+                PlayerDBEntity player = Player.playerDBEntity;
+                if (fight.farQuestProgress != player.farQuestProgress)
+                {
+                    return new FinishFarQuestResponse(GameOPResultCode.FarQuestInfoError, fight);
+                }
+                foreach (SingleHeroFightData hero in fight.playerHeroTeam.heroList.Values)
+                {
+                    Player.heroDictionary[hero.heroId].farQuestFightData = hero;
+                }
+                player.farQuestProgressWave = fight.isWin ? 0 : fight.farQuestStartWave;
+                if (fight.isWin)
+                {
+                    player.farQuestProgress += 1;
+                    if (player.farQuestProgress > Player.farQuestEnemyTable.Count && FarQuestRankExcelManager.Instance.GetRankLevelByRankID(player.farQuestRankId) > FarQuestRankExcelManager.Instance.GetRankLevelByRankID(player.farQuestFinishRankId))
+                    {
+                        player.farQuestFinishRankId = player.farQuestRankId;
+                    }
+                }
+                return new FinishFarQuestResponse(GameOPResultCode.Success, fight);
+            });
             On<OpenFarQuestChestRequest>(r =>
             {
                 // The chest waiting is the one at the chest progress, once the quest has passed it.
