@@ -107,7 +107,7 @@ public class PvPJobsTests
 	}
 
 	[Fact]
-	public void SummitArenaStartsWithTheNineHeroesOfMostExpAndAttacksWithNine()
+	public void SummitArenaStartsWithTheNineHeroesOfMostExpAndItsAttackWithNineIsRecorded()
 	{
 		using (var hall = new Hall())
 		{
@@ -139,6 +139,18 @@ public class PvPJobsTests
 			hall.Until(() => hall.ClientPlayer.playerDBEntity.hyperArenaAttackCount == 1);
 			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.hyperArenaAttackCount);
 			Assert.Equal(hall.ServerPlayer.playerDBEntity.hyperArenaAttackTime, hall.ClientPlayer.playerDBEntity.hyperArenaAttackTime, System.TimeSpan.FromSeconds(5));
+
+			// The fight of the three rounds plays itself to its result, which the summit's records keep.
+			hall.Until(() => BattleContorller.Instance != null);
+			hall.Until(() => BattleContorller.Instance == null && UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 400);
+			hall.Frames(10);
+			Assert.True(UI_BattleResultLose.Instance.m_isShow);
+			hall.Until(() => DataManager.Instance.summitPvPcd <= 0, 60 * 20);
+			UI_SummitPVPPanel.Instance.onClickRefreshButton();
+			hall.Until(() => UI_SummitPVPPanel.Instance.recordArea.transform.childCount == 1);
+			PVPRecord_SItem record = UI_SummitPVPPanel.Instance.recordArea.GetComponentInChildren<PVPRecord_SItem>();
+			Assert.Equal(ai[0].playerNickName, record.txtPlayerName.text);
+			Assert.Equal("Loss", record.txtWinLoseText.text);
 		}
 	}
 

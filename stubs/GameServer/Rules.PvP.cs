@@ -152,6 +152,22 @@ namespace StandInServer
                 return new GetHyperArenaOpponentResponse(Available(r.levelConstraintName), Player.playerDBEntity, opponents, m_summitRecords, talent.quantity);
             });
             On<HyperArenaStartFightRequest>(r => new HyperArenaStartFightResponse(Run(new HyperArenaFightGOP(r.youHeroTeam)), SummitOpponent(r.defenderData.playerKey)));
+            // A summit fight's end is kept as a record of both sides, its rounds won and lost as the fight gave them.
+            On<HyperArenaFinishFightRequest>(r =>
+            {
+                SummitPVPFightData fight = r.detailFightData;
+                m_summitRecords.Insert(0, new SummitArenaRecordDBEntity
+                {
+                    recordKey = m_summitRecords.Count + 1,
+                    attackerKey = Player.playerDBEntity.playerKey,
+                    attackerPartialData = new PlayerPartialData(Player.playerDBEntity),
+                    defenderKey = fight.enemyData.playerKey,
+                    defenderPartialData = fight.enemyData,
+                    winLoseList = fight.isAttackerSingleFightWin,
+                    datetime = Player.synchronizedNowTime,
+                });
+                return new HyperArenaFinishFightResponse(GameOPResultCode.Success, Talent(), new ItemDBEntity(), new List<ItemDBEntity>());
+            });
 
             // Far quest: a new quest has an enemy and a chest for each wave count of the level
             // table, the chest's items by the project's own draw; a sweep is checked before the
