@@ -64,7 +64,15 @@ public class UI_RankingPanel : MultiUIPanelBase
             GameObject row = UI_PrefabLoader.Load(PrefabName.RankMember, rankArea, GetType());
             row.GetComponent<RankMember>().init(place.item1, place.item2, response.leaderBoardType);
         }
-        selfData.init(response.urData.item1, response.urData.item2, response.leaderBoardType);
+        // The player off the board (place 0) shows no place.
+        if (response.urData.item1 > 0)
+        {
+            selfData.init(response.urData.item1, response.urData.item2, response.leaderBoardType);
+        }
+        else
+        {
+            selfData.init();
+        }
     }
 
     void Awake()

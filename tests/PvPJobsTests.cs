@@ -103,6 +103,18 @@ public class PvPJobsTests
 			Assert.Equal(top.arenaExp.ToString(), first.txtValue.text);
 			Assert.Equal("Arena points", first.txtValueName.text);
 			Assert.Equal(hall.ClientPlayer.playerDBEntity.nickname, UI_RankingPanel.Instance.selfData.txtName.text);
+
+			// The total power board: the player's heroes against each AI player's team.
+			UI_RankingPanel.Instance.onClickBoard((int)LeaderBoardType.TotalFightPower);
+			hall.Until(() => UI_RankingPanel.Instance.selfData.txtValueName.text == "Total power");
+			first = UI_RankingPanel.Instance.rankArea.transform.GetChild(0).GetComponent<RankMember>();
+			Assert.Equal(hall.ServerPlayer.playerDBEntity.totalHeroFightPower.ToString(), UI_RankingPanel.Instance.selfData.txtValue.text);
+			Assert.True(int.Parse(first.txtValue.text) >= hall.ServerPlayer.playerDBEntity.totalHeroFightPower);
+
+			// The realtime PvP board holds only players at its top rank: none yet, the player off it.
+			UI_RankingPanel.Instance.onClickBoard((int)LeaderBoardType.RealPVPRanking);
+			hall.Until(() => UI_RankingPanel.Instance.rankArea.transform.childCount == 0);
+			Assert.Equal("-", UI_RankingPanel.Instance.selfData.txtRank.text);
 		}
 	}
 

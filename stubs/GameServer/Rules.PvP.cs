@@ -383,13 +383,14 @@ namespace StandInServer
                     JoinGuild(guild, await ? GuildPositionType.AwaitForJoin : GuildPositionType.Member));
             });
 
-            // Rankings: the player among the AI players, by the board's value.
+            // Rankings: the player among the AI players, by the board's value; the player's place 0 when off the board.
             On<GetLeaderBoardRequest>(r =>
             {
                 List<PlayerDBEntity> players = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList
                     .Select((row, i) => Opponent(row, -(i + 1), row.heroTeam, row.heroLevel, row.heroStar, row.heroRank).oriPlayerData).ToList();
                 players.Add(Player.playerDBEntity);
-                players = players.OrderByDescending(p => p.getRankingValue(r.leaderBoardType)).ToList();
+                // A board ranks only the players it has a value for (realtime PvP's, those at its top rank).
+                players = players.Where(p => p.getRankingValue(r.leaderBoardType) != int.MinValue).OrderByDescending(p => p.getRankingValue(r.leaderBoardType)).ToList();
                 var board = new List<DorvimexTuple<int, PlayerDBEntity>>();
                 for (int rank = System.Math.Max(r.from, 1); rank <= r.to && rank <= players.Count; rank++)
                 {
@@ -456,7 +457,7 @@ namespace StandInServer
             return Player.isSubSystemAvalible(subSystem) ? GameOPResultCode.Success : GameOPResultCode.PlayerLevelIsNotEnough;
         }
 
-        /// <summary>An AI player of the table as an arena opponent, its team the row's heroes.</summary>
+        /// <summary>An AI player of the table as an arena opponent, its team the row's heroes (their fight powers its own).</summary>
         private PlayerArenaData Opponent(AIPlayerExcelEntity row, int key, List<int> heroIds, int heroLevel, int star, int rank)
         {
             var player = new PlayerDBEntity
@@ -483,6 +484,13 @@ namespace StandInServer
                 };
                 heroes.Add(hero);
                 team.heroList[heroId] = new SingleHeroFightData(heroId, 100f, 0f);
+            }
+            // The leaderboards' fight powers, as the project's rule adds each hero's.
+            var data = new PlayerData { playerDBEntity = player };
+            foreach (HeroDBEntity hero in heroes)
+            {
+                data.heroDictionary[hero.heroId] = hero;
+                new UpdateTotalAndMaxFightPowerGOP(hero, 0, hero.getFightPower(data)).execute(data);
             }
             return new PlayerArenaData(player, team, heroes) { rankPosition = -1 };
         }
