@@ -87,6 +87,13 @@ public class PvPJobsTests
 			hall.Until(() => UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
 			UI_PvPPanel.Instance.btnOnClick_FightRecord();
 			hall.Until(() => UI_NormalPVPRecordPopup.Instance.itemGrid.transform.childCount == 1);
+
+			// The fight left the arena on cooldown: its release is paid for on both sides.
+			int before = diamonds(hall.ClientPlayer);
+			UI_PvPPanel.Instance.btnOnClick_ReleaseCooldown();
+			hall.Until(() => diamonds(hall.ClientPlayer) == before - GameDefinitions.Instance.ARENA_OPPONENT_REFRESH_PRICE.quantity);
+			Assert.Equal(diamonds(hall.ClientPlayer), diamonds(hall.ServerPlayer));
+			Assert.Equal(hall.ServerPlayer.playerDBEntity.arenaCooldown, hall.ClientPlayer.playerDBEntity.arenaCooldown);
 		}
 	}
 
