@@ -265,9 +265,6 @@ public class UI_MainUIManager : MultiUIManager
                             {
                                 playerData.playerDBEntity.farQuestFinishRankId = playerData.playerDBEntity.farQuestRankId;
                             }
-                        }
-                        if (farquestData.isWin)
-                        {
                             UI_FarquestResult.Instance.Show(farquestData, true);
                         }
                         else

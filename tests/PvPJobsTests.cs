@@ -245,8 +245,13 @@ public class PvPJobsTests
 				Assert.Equal((step + 1).ToString(), UI_FarquestResult.Instance.txtProgress.text);
 				UI_FarquestResult.Instance.onClick_Close();
 
-				// The step's chest, opened, gives its items.
+				// The next step waits for this step's chest, which opened gives its items.
 				farQuest = UI_NewFarQuestPanel.Instance;
+				if (step == 0)
+				{
+					farQuest.enemyParent.GetChild(1).GetComponent<FarQuestEnemyItem>().OnPointerClick(null);
+					Assert.Equal(alert(GameOPResultCode.FarQuestIsNotReach), TextAlertSystem.Instance.txtMessage.text);
+				}
 				int gold = hall.ClientPlayer.getItemQuantity(1);
 				farQuest.boxParent.GetChild(step).GetComponent<FarQuestBoxItem>().OnPointerClick(null);
 				hall.Until(() => hall.ClientPlayer.playerDBEntity.farQuestChestProgress == step + 2);
