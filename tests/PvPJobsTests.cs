@@ -87,6 +87,13 @@ public class PvPJobsTests
 			hall.Until(() => UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
 			UI_PvPPanel.Instance.btnOnClick_FightRecord();
 			hall.Until(() => UI_NormalPVPRecordPopup.Instance.itemGrid.transform.childCount == 1);
+
+			// The fight left the arena on cooldown: its release is paid for on both sides.
+			int before = diamonds(hall.ClientPlayer);
+			UI_PvPPanel.Instance.btnOnClick_ReleaseCooldown();
+			hall.Until(() => diamonds(hall.ClientPlayer) == before - GameDefinitions.Instance.ARENA_OPPONENT_REFRESH_PRICE.quantity);
+			Assert.Equal(diamonds(hall.ClientPlayer), diamonds(hall.ServerPlayer));
+			Assert.Equal(hall.ServerPlayer.playerDBEntity.arenaCooldown, hall.ClientPlayer.playerDBEntity.arenaCooldown);
 		}
 	}
 
@@ -103,11 +110,23 @@ public class PvPJobsTests
 			Assert.Equal(top.arenaExp.ToString(), first.txtValue.text);
 			Assert.Equal("Arena points", first.txtValueName.text);
 			Assert.Equal(hall.ClientPlayer.playerDBEntity.nickname, UI_RankingPanel.Instance.selfData.txtName.text);
+
+			// The total power board: the player's heroes against each AI player's team.
+			UI_RankingPanel.Instance.onClickBoard((int)LeaderBoardType.TotalFightPower);
+			hall.Until(() => UI_RankingPanel.Instance.selfData.txtValueName.text == "Total power");
+			first = UI_RankingPanel.Instance.rankArea.transform.GetChild(0).GetComponent<RankMember>();
+			Assert.Equal(hall.ServerPlayer.playerDBEntity.totalHeroFightPower.ToString(), UI_RankingPanel.Instance.selfData.txtValue.text);
+			Assert.True(int.Parse(first.txtValue.text) >= hall.ServerPlayer.playerDBEntity.totalHeroFightPower);
+
+			// The realtime PvP board holds only players at its top rank: none yet, the player off it.
+			UI_RankingPanel.Instance.onClickBoard((int)LeaderBoardType.RealPVPRanking);
+			hall.Until(() => UI_RankingPanel.Instance.rankArea.transform.childCount == 0);
+			Assert.Equal("-", UI_RankingPanel.Instance.selfData.txtRank.text);
 		}
 	}
 
 	[Fact]
-	public void SummitArenaStartsWithTheNineHeroesOfMostExpAndAttacksWithNine()
+	public void SummitArenaStartsWithTheNineHeroesOfMostExpAndItsAttackWithNineIsRecorded()
 	{
 		using (var hall = new Hall())
 		{
@@ -139,6 +158,18 @@ public class PvPJobsTests
 			hall.Until(() => hall.ClientPlayer.playerDBEntity.hyperArenaAttackCount == 1);
 			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.hyperArenaAttackCount);
 			Assert.Equal(hall.ServerPlayer.playerDBEntity.hyperArenaAttackTime, hall.ClientPlayer.playerDBEntity.hyperArenaAttackTime, System.TimeSpan.FromSeconds(5));
+
+			// The fight of the three rounds plays itself to its result, which the summit's records keep.
+			hall.Until(() => BattleContorller.Instance != null);
+			hall.Until(() => BattleContorller.Instance == null && UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 400);
+			hall.Frames(10);
+			Assert.True(UI_BattleResultLose.Instance.m_isShow);
+			hall.Until(() => DataManager.Instance.summitPvPcd <= 0, 60 * 20);
+			UI_SummitPVPPanel.Instance.onClickRefreshButton();
+			hall.Until(() => UI_SummitPVPPanel.Instance.recordArea.transform.childCount == 1);
+			PVPRecord_SItem record = UI_SummitPVPPanel.Instance.recordArea.GetComponentInChildren<PVPRecord_SItem>();
+			Assert.Equal(ai[0].playerNickName, record.txtPlayerName.text);
+			Assert.Equal("Loss", record.txtWinLoseText.text);
 		}
 	}
 
@@ -176,16 +207,143 @@ public class PvPJobsTests
 	}
 
 	[Fact]
-	public void RaidBossListsTheBossOfTheRunningEvent()
+	public void AFarQuestRankIsFoughtStepByStepWithItsChestsToItsEnd()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.FarQuest_OnClick();
+			hall.Until(() => UI_NewFarQuestPanel.Instance != null);
+			UI_NewFarQuestPanel farQuest = UI_NewFarQuestPanel.Instance;
+			farQuest.onClick_ResetFarQuest();
+			hall.Frames(2);
+			farQuest.RankBtn[0].GetComponent<FarQuestRankBtn>().OnClick();
+			UI_FarQuestRankPopup.Instance.OnResetClick();
+			hall.Until(() => hall.ClientPlayer.farQuestEnemyTable.Count > 0);
+			int steps = FarQuestLevelExcelManager.Instance.GetList.Count;
+			for (int step = 0; step < steps; step++)
+			{
+				// The step's enemy, its fight with the team of three, won by linking gems.
+				farQuest.enemyParent.GetChild(step).GetComponent<FarQuestEnemyItem>().OnPointerClick(null);
+				UI_FarQuestEnemyTeamInformationPopup.Instance.onClick_Fight();
+				hall.Until(() => UI_TeamArrangePanel.Instance != null && UI_TeamArrangePanel.Instance.m_isShow);
+				if (step == 0)
+				{
+					foreach (TeamArrangePanel_SItem hero in UI_TeamArrangePanel.Instance.heroGrid.GetComponentsInChildren<TeamArrangePanel_SItem>().Take(3))
+					{
+						UI_TeamArrangePanel.Instance.onClick_UpperHero(hero);
+					}
+				}
+				UI_TeamArrangePanel.Instance.onClickGetLeaderListButton();
+				hall.Until(() => BattleContorller.Instance != null && BattleContorller.Instance.StartState == BattleContorller.StartGameState.START);
+				for (int frame = 0; BattleContorller.Instance != null && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE; frame++)
+				{
+					if (frame % 30 == 0) BattleTests.LinkAGem();
+					hall.Frames(1);
+				}
+				BattleTests.BackToHall(hall);
+				hall.Frames(10);
+				Assert.Equal((step + 1).ToString(), UI_FarquestResult.Instance.txtProgress.text);
+				UI_FarquestResult.Instance.onClick_Close();
+
+				// The next step waits for this step's chest, which opened gives its items.
+				farQuest = UI_NewFarQuestPanel.Instance;
+				if (step == 0)
+				{
+					farQuest.enemyParent.GetChild(1).GetComponent<FarQuestEnemyItem>().OnPointerClick(null);
+					Assert.Equal(alert(GameOPResultCode.FarQuestIsNotReach), TextAlertSystem.Instance.txtMessage.text);
+				}
+				int gold = hall.ClientPlayer.getItemQuantity(1);
+				farQuest.boxParent.GetChild(step).GetComponent<FarQuestBoxItem>().OnPointerClick(null);
+				hall.Until(() => hall.ClientPlayer.playerDBEntity.farQuestChestProgress == step + 2);
+				Assert.True(hall.ClientPlayer.getItemQuantity(1) > gold);
+				foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+				{
+					Assert.Equal(step + 2, player.playerDBEntity.farQuestProgress);
+					Assert.Equal(hall.ServerPlayer.getItemQuantity(1), player.getItemQuantity(1));
+				}
+			}
+			Assert.Equal("1", hall.ClientPlayer.playerDBEntity.farQuestFinishRankId);
+			Assert.Equal("1", hall.ServerPlayer.playerDBEntity.farQuestFinishRankId);
+
+			// The finished rank may be swept, but the day's one start of the quest is spent.
+			farQuest.onClick_ResetFarQuest();
+			hall.Frames(2);
+			farQuest.RankBtn[0].GetComponent<FarQuestRankBtn>().OnClick();
+			UI_FarQuestRankPopup.Instance.OnSweepClick();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == alert(GameOPResultCode.NoFarQuestRefreshQuota));
+		}
+	}
+
+	[Fact]
+	public void AFinishedFarQuestRankIsSweptForAllItsChests()
+	{
+		using (var hall = new Hall())
+		{
+			// The first rank was finished on an earlier day.
+			hall.ClientPlayer.playerDBEntity.farQuestFinishRankId = hall.ServerPlayer.playerDBEntity.farQuestFinishRankId = "1";
+			int tickets = hall.ClientPlayer.getItemQuantity(GameDefinitions.Instance.FARQUEST_SWEEP_ITEM.itemId);
+			int gold = hall.ClientPlayer.getItemQuantity(1);
+			UI_MainPagePanel.Instance.FarQuest_OnClick();
+			hall.Until(() => UI_NewFarQuestPanel.Instance != null);
+			UI_NewFarQuestPanel.Instance.onClick_ResetFarQuest();
+			hall.Frames(2);
+			UI_NewFarQuestPanel.Instance.RankBtn[0].GetComponent<FarQuestRankBtn>().OnClick();
+			UI_FarQuestRankPopup.Instance.OnSweepClick();
+			hall.Until(() => hall.ClientPlayer.farQuestChestTable.Count > 0 && hall.ClientPlayer.playerDBEntity.farQuestChestProgress > 1);
+			int chestGold = hall.ServerPlayer.farQuestChestTable.Values.Sum(c => c.chestItemList.Where(i => i.itemId == 1).Sum(i => i.quantity));
+			Assert.True(chestGold > 0);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(hall.ServerPlayer.farQuestEnemyTable.Count + 1, player.playerDBEntity.farQuestProgress);
+				Assert.Equal(hall.ServerPlayer.farQuestEnemyTable.Count + 1, player.playerDBEntity.farQuestChestProgress);
+				Assert.Equal(gold + chestGold, player.getItemQuantity(1));
+				Assert.Equal(tickets - GameDefinitions.Instance.FARQUEST_SWEEP_ITEM.quantity, player.getItemQuantity(GameDefinitions.Instance.FARQUEST_SWEEP_ITEM.itemId));
+			}
+		}
+	}
+
+	[Fact]
+	public void TheRaidBossIsFoughtToItsDeathAndItsRewardsAreGivenOnBothSides()
 	{
 		using (var hall = new Hall())
 		{
 			UI_MainPagePanel.Instance.onClickRaidBoss();
 			hall.Until(() => UI_RaidBossListPopUp.Instance.bossGrid.transform.childCount > 0);
-			RaidBoss_SItem item = UI_RaidBossListPopUp.Instance.bossGrid.transform.GetChild(0).GetComponent<RaidBoss_SItem>();
+			RaidBoss_SItem item = UI_RaidBossListPopUp.Instance.bossGrid.GetComponentInChildren<RaidBoss_SItem>();
 			item.OnShowDetailButtonClick();
 			hall.Frames(2);
 			Assert.True(UI_RaidBossDetailPopUp.Instance.m_isShow);
+			Assert.Equal("Challenge", UI_RaidBossDetailPopUp.Instance.goButtonText.text);
+
+			// The boss's stage is fought with the team; the fight's damage is kept as the player's record.
+			UI_RaidBossDetailPopUp.Instance.GoToButton_OnClick();
+			hall.Until(() => UI_TeamArrangePanel.Instance != null && UI_TeamArrangePanel.Instance.m_isShow);
+			UI_TeamArrangePanel.Instance.onClickGetLeaderListButton();
+			hall.Until(() => BattleContorller.Instance != null && BattleContorller.Instance.StartState == BattleContorller.StartGameState.START);
+			for (int frame = 0; BattleContorller.Instance != null && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE; frame++)
+			{
+				if (frame % 30 == 0) BattleTests.LinkAGem();
+				hall.Frames(1);
+			}
+			BattleTests.BackToHall(hall);
+			hall.Frames(10);
+			Assert.True(UI_RaidBossResult.Instance.m_isShow);
+			Assert.Equal("800", UI_RaidBossResult.Instance.txtDamage.text);
+
+			// Dead, the boss gives its reward and, to its owner, the owner's reward.
+			UI_RaidBossResult.Instance.onClick_Close();
+			UI_MainPagePanel.Instance.onClickRaidBoss();
+			hall.Until(() => (item = UI_RaidBossListPopUp.Instance.bossGrid.GetComponentInChildren<RaidBoss_SItem>()) != null && item.goButtonText.text == "Reward");
+			Assert.Equal("0 / 800", item.bossHpText.text);
+			Assert.Equal("1 attackers / 1 attacks", item.attackCountText.text);
+			int gold = hall.ClientPlayer.getItemQuantity(1);
+			item.GoToButton_OnClick();
+			hall.Until(() => UI_GetItemPopUp.Instance.m_isShow);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(gold + 500 + 1000, player.getItemQuantity(1));
+			}
+			Assert.Equal(diamonds(hall.ClientPlayer), diamonds(hall.ServerPlayer));
 		}
 	}
 
@@ -210,6 +368,28 @@ public class PvPJobsTests
 			Assert.Equal(GuildPositionType.Master, hall.ClientPlayer.guildContainer.selfData.guildPosition);
 			Assert.Equal(GuildPositionType.Master, hall.ServerPlayer.guildContainer.selfData.guildPosition);
 			Assert.Equal("Knights", hall.ServerPlayer.guildContainer.getGuildName());
+		}
+	}
+
+	[Fact]
+	public void AnotherPlayersGuildIsJoinedByItsKeyAndShowsItsMembers()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickGuild();
+			hall.Until(() => UI_GuildCreateOrJoinPanel.Instance != null && UI_GuildCreateOrJoinPanel.Instance.m_isShow);
+			UI_GuildCreateOrJoinPanel.Instance.inputGuildKey.text = "1";
+			UI_GuildCreateOrJoinPanel.Instance.onClickJoin();
+			hall.Until(() => UI_MainUIManager.Instance.CurrentPanel == PanelName.Guild_New);
+			UI_Guild_NewPanel panel = UI_Guild_NewPanel.Instance;
+			Assert.Equal("Thornwood", panel.txtGuildName.text);
+			Assert.Equal("2", panel.txtMemberCount.text);
+			Assert.Equal(new[] { "Bramble", hall.ClientPlayer.playerDBEntity.nickname }, panel.memberArea.GetComponentsInChildren<GuildMember>().Select(m => m.name.text));
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(GuildPositionType.Member, player.guildContainer.selfData.guildPosition);
+				Assert.Equal(1, player.guildContainer.getGuildKey());
+			}
 		}
 	}
 }

@@ -2,6 +2,7 @@
 // operations. Where the project holds the rule (a GOP class) it runs on the server's copy of the
 // player; the other answers are made from the request, the player record and the tables (the
 // opponents are the AI player table's rows).
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Core.Data;
@@ -12,6 +13,8 @@ using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Core.Libraries;
+using Dorvimex.Core.Photon.Operations;
+using Dorvimex.Game.Factory;
 
 namespace StandInServer
 {
@@ -19,11 +22,22 @@ namespace StandInServer
     {
         private readonly List<ArenaRecordDBEntity> m_arenaRecords = new List<ArenaRecordDBEntity>();
         private readonly List<RaidBossDBEntity> m_raidBosses = new List<RaidBossDBEntity>();
-        private readonly List<GuildDBEntity> m_guilds = new List<GuildDBEntity>();
+        /// <summary>The server's guilds and their members (social.json's guilds and guildMembers).</summary>
+        private class GuildRecord
+        {
+            public List<GuildDBEntity> guilds = new List<GuildDBEntity>();
+            public List<GuildMemberDBEntity> guildMembers = new List<GuildMemberDBEntity>();
+        }
+        private GuildRecord m_guildRecord = new GuildRecord();
         private readonly List<SummitArenaRecordDBEntity> m_summitRecords = new List<SummitArenaRecordDBEntity>();
 
         partial void AddPvPRules()
         {
+            string socialFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(m_settings.PlayerFile)), "social.json");
+            if (System.IO.File.Exists(socialFile))
+            {
+                m_guildRecord = Newtonsoft.Json.JsonConvert.DeserializeObject<GuildRecord>(System.IO.File.ReadAllText(socialFile));
+            }
             On<CheckPVPIsAvalibleRequest>(r => new CheckPVPIsAvalibleResponse(Available(r.levelConstraintName),
                 Player.playerDBEntity.arenaExp, Player.playerDBEntity.arenaOppKeyListString ?? string.Empty, Player.playerDBEntity.arenaWinSTRK));
             On<GetArenaOpponentRequest>(r =>
@@ -138,6 +152,22 @@ namespace StandInServer
                 return new GetHyperArenaOpponentResponse(Available(r.levelConstraintName), Player.playerDBEntity, opponents, m_summitRecords, talent.quantity);
             });
             On<HyperArenaStartFightRequest>(r => new HyperArenaStartFightResponse(Run(new HyperArenaFightGOP(r.youHeroTeam)), SummitOpponent(r.defenderData.playerKey)));
+            // A summit fight's end is kept as a record of both sides, its rounds won and lost as the fight gave them.
+            On<HyperArenaFinishFightRequest>(r =>
+            {
+                SummitPVPFightData fight = r.detailFightData;
+                m_summitRecords.Insert(0, new SummitArenaRecordDBEntity
+                {
+                    recordKey = m_summitRecords.Count + 1,
+                    attackerKey = Player.playerDBEntity.playerKey,
+                    attackerPartialData = new PlayerPartialData(Player.playerDBEntity),
+                    defenderKey = fight.enemyData.playerKey,
+                    defenderPartialData = fight.enemyData,
+                    winLoseList = fight.isAttackerSingleFightWin,
+                    datetime = Player.synchronizedNowTime,
+                });
+                return new HyperArenaFinishFightResponse(GameOPResultCode.Success, Talent(), new ItemDBEntity(), new List<ItemDBEntity>());
+            });
 
             // Far quest: a new quest has an enemy and a chest for each wave count of the level
             // table, the chest's items by the project's own draw; a sweep is checked before the
@@ -178,6 +208,33 @@ namespace StandInServer
                 }
                 return new RefreshFarQuestResponse(result, Player.farQuestEnemyTable, Player.farQuestChestTable,
                     Player.playerDBEntity.farQuestRefreshQuota, Player.playerDBEntity.farQuestRankId, r.IsSweep);
+            });
+            On<StartCheckFarQuestRequest>(r => new StartCheckFarQuestResponse(Run(new StartCheckFarQuestGOP(r.fightData)), r.fightData));
+            // A fight's end, as the client applies it (UI_MainUIManager): the team's life and mana stay
+            // for the next fight; a won step moves the quest on to its chest (the last one finishes
+            // the rank), a lost one keeps the wave reached.
+            On<FinishFarQuestRequest>(r =>
+            {
+                FarQuestFightData fight = r.fightData;
+                PlayerDBEntity player = Player.playerDBEntity;
+                if (fight.farQuestProgress != player.farQuestProgress)
+                {
+                    return new FinishFarQuestResponse(GameOPResultCode.FarQuestInfoError, fight);
+                }
+                foreach (SingleHeroFightData hero in fight.playerHeroTeam.heroList.Values)
+                {
+                    Player.heroDictionary[hero.heroId].farQuestFightData = hero;
+                }
+                player.farQuestProgressWave = fight.isWin ? 0 : fight.farQuestStartWave;
+                if (fight.isWin)
+                {
+                    player.farQuestProgress += 1;
+                    if (player.farQuestProgress > Player.farQuestEnemyTable.Count && FarQuestRankExcelManager.Instance.GetRankLevelByRankID(player.farQuestRankId) > FarQuestRankExcelManager.Instance.GetRankLevelByRankID(player.farQuestFinishRankId))
+                    {
+                        player.farQuestFinishRankId = player.farQuestRankId;
+                    }
+                }
+                return new FinishFarQuestResponse(GameOPResultCode.Success, fight);
             });
             On<OpenFarQuestChestRequest>(r =>
             {
@@ -230,8 +287,50 @@ namespace StandInServer
                 var gop = new GetRaidBossRewardGOP(boss);
                 return new GetRaidBossRewardResponse(Run(gop), gop.fullRewardList);
             });
+            // A raid boss's fight is its stage entered with the boss's key: the boss goes with the
+            // answer, and the fight's end keeps the damage dealt as the attacker's record (the
+            // project's factory); a boss whose HP is gone dies, its attackers' rewards waiting.
+            Func<RequestBase, ResponseBase> enterStage = m_rules[typeof(EnterCampaignStageRequest)];
+            Func<RequestBase, ResponseBase> finishStage = m_rules[typeof(VictoryCampaignStageRequest)];
+            On<EnterCampaignStageRequest>(r =>
+            {
+                if (r.raidBossKey <= 0)
+                {
+                    return enterStage(r);
+                }
+                RaidBossDBEntity boss = m_raidBosses.Find(b => b.bossKey == r.raidBossKey);
+                GameOPResultCode result = boss == null ? GameOPResultCode.RaidBossNotExist
+                    : boss.state == RaidBossDBEntity.RaidBossState.Dead ? GameOPResultCode.RaidBossDead
+                    : boss.state != RaidBossDBEntity.RaidBossState.Encounting || boss.IsEscape(Player.synchronizedNowTime) ? GameOPResultCode.RaidBossEscape
+                    : Run(new EnterCampaignStageGOP(r.id, r.heroTeam, false, false, r.isCoop, r.isHostClient));
+                return new EnterCampaignStageResponse(result, r.id, new List<ItemDBEntity>(), 0, Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime, null, boss);
+            });
+            On<VictoryCampaignStageRequest>(r =>
+            {
+                if (r.raidBossKey <= 0)
+                {
+                    return finishStage(r);
+                }
+                RaidBossDBEntity boss = m_raidBosses.Find(b => b.bossKey == r.raidBossKey);
+                if (boss == null)
+                {
+                    return new VictoryCampaignStageResponse(GameOPResultCode.RaidBossNotExist, r.id, new List<ItemDBEntity>(), new List<MerchantDBEntity>(),
+                        Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime);
+                }
+                RaidBossRecordDBEntity record = DataFactoryBase.Instance.createRaidBossRecordData(Player, boss.bossKey, r.raidBossDamage, r.heroTeam);
+                record.recordKey = m_raidBosses.Sum(b => b.recordList.Count) + 1;
+                boss.recordList.Add(record);
+                boss.damage = System.Math.Min(boss.maxHp, boss.damage + r.raidBossDamage);
+                if (boss.isDead)
+                {
+                    boss.Dead();
+                    boss.recordList.ForEach(each => each.isAbleToGetReward = true);
+                }
+                return new VictoryCampaignStageResponse(GameOPResultCode.Success, r.id, new List<ItemDBEntity>(), new List<MerchantDBEntity>(),
+                    Player.playerDBEntity.currentEnergy, Player.playerDBEntity.energyTime, boss);
+            });
 
-            // Guilds: the server's guilds are those its players created.
+            // Guilds: the server's guilds, those its players created among them.
             On<CreateGuildRequest>(r =>
             {
                 if (string.IsNullOrEmpty(r.guildName))
@@ -244,7 +343,7 @@ namespace StandInServer
                 }
                 var guild = new GuildDBEntity
                 {
-                    guildKey = m_guilds.Count + 1,
+                    guildKey = m_guildRecord.guilds.Count + 1,
                     serverId = Player.playerDBEntity.serverId,
                     guildName = r.guildName,
                     guildPicFrontName = r.guildPicFrontName,
@@ -252,12 +351,12 @@ namespace StandInServer
                     minimumLevel = r.minimumLevel,
                     guildLevel = 1,
                 };
-                m_guilds.Add(guild);
+                m_guildRecord.guilds.Add(guild);
                 return new CreateGuildResponse(GameOPResultCode.Success, JoinGuild(guild, GuildPositionType.Master));
             });
             On<RequestForJoinGuildRequest>(r =>
             {
-                GuildDBEntity guild = m_guilds.Find(g => g.guildKey == r.targetGuildKey);
+                GuildDBEntity guild = m_guildRecord.guilds.Find(g => g.guildKey == r.targetGuildKey);
                 GameOPResultCode result = GameOPResultCode.Success;
                 if (guild == null)
                 {
@@ -284,13 +383,14 @@ namespace StandInServer
                     JoinGuild(guild, await ? GuildPositionType.AwaitForJoin : GuildPositionType.Member));
             });
 
-            // Rankings: the player among the AI players, by the board's value.
+            // Rankings: the player among the AI players, by the board's value; the player's place 0 when off the board.
             On<GetLeaderBoardRequest>(r =>
             {
                 List<PlayerDBEntity> players = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList
                     .Select((row, i) => Opponent(row, -(i + 1), row.heroTeam, row.heroLevel, row.heroStar, row.heroRank).oriPlayerData).ToList();
                 players.Add(Player.playerDBEntity);
-                players = players.OrderByDescending(p => p.getRankingValue(r.leaderBoardType)).ToList();
+                // A board ranks only the players it has a value for (realtime PvP's, those at its top rank).
+                players = players.Where(p => p.getRankingValue(r.leaderBoardType) != int.MinValue).OrderByDescending(p => p.getRankingValue(r.leaderBoardType)).ToList();
                 var board = new List<DorvimexTuple<int, PlayerDBEntity>>();
                 for (int rank = System.Math.Max(r.from, 1); rank <= r.to && rank <= players.Count; rank++)
                 {
@@ -321,24 +421,33 @@ namespace StandInServer
             return Player.itemDictionary[id];
         }
 
-        /// <summary>The player in the guild at the position; the guild's data as the player sees it.</summary>
+        /// <summary>The player in the guild at the position; the guild's data as the player sees it, its members the server's.</summary>
         private GuildContainer JoinGuild(GuildDBEntity guild, GuildPositionType position)
         {
             var self = new GuildMemberDBEntity { playerKey = Player.playerDBEntity.playerKey, guildKey = guild.guildKey, guildPosition = position };
+            m_guildRecord.guildMembers.Add(self);
             if (position >= GuildPositionType.Member)
             {
                 guild.currentMembers += 1;
             }
-            var member = new PlayerPartialData(Player.playerDBEntity);
-            member.fillData(guild);
-            member.fillData(self);
+            var members = new List<PlayerPartialData>();
+            PlayerDBEntity master = null;
+            foreach (GuildMemberDBEntity each in m_guildRecord.guildMembers.Where(m => m.guildKey == guild.guildKey && m.guildPosition >= GuildPositionType.Member))
+            {
+                PlayerDBEntity player = each == self ? Player.playerDBEntity : Social.players.First(p => p.playerKey == each.playerKey);
+                master = each.guildPosition == GuildPositionType.Master ? player : master;
+                var member = new PlayerPartialData(player);
+                member.fillData(guild);
+                member.fillData(each);
+                members.Add(member);
+            }
             Player.guildContainer = new GuildContainer
             {
                 dataTypeSet = new HashSet<GuildDataType> { GuildDataType.selfData, GuildDataType.guildData, GuildDataType.guildMaster, GuildDataType.guildMemberList },
                 selfData = self,
                 guildData = guild,
-                guildMaster = position == GuildPositionType.Master ? Player.playerDBEntity : null,
-                guildMemberList = new List<PlayerPartialData> { member },
+                guildMaster = master,
+                guildMemberList = members,
             };
             return Player.guildContainer;
         }
@@ -348,7 +457,7 @@ namespace StandInServer
             return Player.isSubSystemAvalible(subSystem) ? GameOPResultCode.Success : GameOPResultCode.PlayerLevelIsNotEnough;
         }
 
-        /// <summary>An AI player of the table as an arena opponent, its team the row's heroes.</summary>
+        /// <summary>An AI player of the table as an arena opponent, its team the row's heroes (their fight powers its own).</summary>
         private PlayerArenaData Opponent(AIPlayerExcelEntity row, int key, List<int> heroIds, int heroLevel, int star, int rank)
         {
             var player = new PlayerDBEntity
@@ -375,6 +484,13 @@ namespace StandInServer
                 };
                 heroes.Add(hero);
                 team.heroList[heroId] = new SingleHeroFightData(heroId, 100f, 0f);
+            }
+            // The leaderboards' fight powers, as the project's rule adds each hero's.
+            var data = new PlayerData { playerDBEntity = player };
+            foreach (HeroDBEntity hero in heroes)
+            {
+                data.heroDictionary[hero.heroId] = hero;
+                new UpdateTotalAndMaxFightPowerGOP(hero, 0, hero.getFightPower(data)).execute(data);
             }
             return new PlayerArenaData(player, team, heroes) { rankPosition = -1 };
         }
