@@ -186,6 +186,29 @@ public class HeroesJobsTests
 		}
 	}
 
+	[Fact]
+	public void EnchantPastTheTopLevelKeepsTheTopValue()
+	{
+		using (var hall = new Hall())
+		{
+			UI_EnchantPanel panel = enchantASword(hall);
+			ItemObject[] materials = panel.materialGrid.GetComponentsInChildren<ItemObject>();
+			for (int i = 0; i < 3; i++)
+			{
+				materials.First(m => m.item.itemId == 14).OnClick();
+			}
+			materials.First(m => m.item.itemId == 15).OnClick();
+			materials.First(m => m.item.itemId == 2001).OnClick();
+			panel.Enchant_OnClick();
+			hall.Frames(40);
+
+			Assert.Equal("+3", panel.txtEnchantLevel.text);
+			Assert.Equal(60, hall.ClientPlayer.heroDictionary[1].equipDict[0].enchantValue);
+			Assert.Equal(60, hall.ServerPlayer.heroDictionary[1].equipDict[0].enchantValue);
+			Assert.Equal(hall.ClientPlayer.getItemQuantity(2001), hall.ServerPlayer.getItemQuantity(2001));
+		}
+	}
+
 	static UI_EnchantPanel unlockAHerosEnchant(Hall hall)
 	{
 		UI_MainPagePanel.Instance.onClickEnchantment();

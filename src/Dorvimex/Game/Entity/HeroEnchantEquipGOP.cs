@@ -154,6 +154,7 @@ namespace Dorvimex.Game.Entity
                     // Any overflow beyond the maximum is discarded by setting the value back to
                     // the maximum.
                     item.enchantValue = item.enchantLevelData.getMaxEnchantValue;
+                    targetHero.changeEquipValue(playerData, equipPos, item.enchantValue);
                 }
                 newLevel = item.enchantLevelData;
                 int intervalLevel = newLevel.level - oldLevel.level;
