@@ -24,7 +24,7 @@ public static partial class Program
 			blackMarket.MerchantName = "black";
 			blackMarket.levelConstraintType = SubSystemType.MerchantPage;
 			blackMarket.onSuccessEvent = new UnityEvent();
-			blackMarket.onSuccessEvent.AddListener(main.BlackShop_OnClick);
+			UnityEditor.Events.UnityEventTools.AddPersistentListener(blackMarket.onSuccessEvent, main.BlackShop_OnClick);
 		}
 	}
 }

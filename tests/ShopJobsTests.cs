@@ -183,10 +183,9 @@ public class ShopJobsTests
 			var button = UI_MainPagePanel.Instance.GetComponentInChildren<UI_SpecialMerchantLevelButton>();
 			hall.Frames(2);
 			Assert.False(button.button.gameObject.activeSelf);
-			UI_MainPagePanel.Instance.BlackShop_OnClick();
+			button.onClick();
 			hall.Frames(5);
 			Assert.Equal("The shop is closed.", TextAlertSystem.Instance.txtMessage.text);
-			UI_MainUIManager.Instance.GoBackPreviousConfig();
 
 			// The first normal stage, passed with three stars, swept once: the black market appears.
 			UI_MainPagePanel.Instance.Campaign_OnClick();
@@ -204,7 +203,7 @@ public class ShopJobsTests
 
 			Assert.True(button.button.gameObject.activeSelf);
 			Assert.Matches(@"^(59|60):\d\d$", button.latestTimeText.text);
-			UI_MainPagePanel.Instance.BlackShop_OnClick();
+			button.onClick();
 			hall.Frames(5);
 			Assert.Equal("Black Market", UI_ShopPanel.Instance.ShopTitle.text);
 			Assert.Equal(2, UI_ShopPanel.Instance.Grid.transform.childCount);

@@ -1,5 +1,6 @@
 // Stand-in for the game engine's UnityEvent and UnityAction (UnityEngine.Events): a list of listeners that Invoke
-// calls in the order they were added.
+// calls in the order they were added, after the persistent ones the editor set (UnityEventTools, the start
+// program's part), which Instantiate copies to the clone as the engine does; AddListener's stay on this one.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -10,6 +11,8 @@ namespace UnityEngine.Events
 
     public class UnityEvent
     {
+        internal List<UnityAction> m_persistentCalls = new List<UnityAction>();
+
         readonly List<UnityAction> m_calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_calls.Add(call); }
@@ -20,6 +23,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            foreach (UnityAction call in m_persistentCalls.ToArray()) call();
             foreach (UnityAction call in m_calls.ToArray()) call();
         }
     }
