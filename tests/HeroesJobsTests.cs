@@ -476,7 +476,7 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
-	public void TransformAllWithNoHeroAtTheTopStarShowsTheAlert()
+	public void TransformAllWithNoSoulGemsOfATopStarHeroShowsTheAlert()
 	{
 		using (var hall = new Hall())
 		{
@@ -487,6 +487,26 @@ public class HeroesJobsTests
 			Assert.Equal("Not enough items to change.", TextAlertSystem.Instance.txtMessage.text);
 			Assert.Equal(50, hall.ServerPlayer.getItemQuantity(4001));
 			Assert.Equal(0, hall.ServerPlayer.getItemQuantity(13));
+		}
+	}
+
+	[Fact]
+	public void TransformAllTurnsATopStarHerosSoulGemsIntoDust()
+	{
+		using (var hall = new Hall())
+		{
+			UI_ItemDetailPopUp popup = openOmniSoulGem(hall);
+			popup.heroGrid.GetComponentsInChildren<RealHeroObject>().First(h => h.hero.heroId == 9).onClick();
+			hall.Frames(40);
+			popup.TransformAll_OnClick();
+			hall.Frames(40);
+
+			Assert.Equal("Done.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(0, hall.ClientPlayer.getItemQuantity(4009));
+			Assert.Equal(0, hall.ServerPlayer.getItemQuantity(4009));
+			Assert.Equal(10, hall.ClientPlayer.getItemQuantity(13));
+			Assert.Equal(10, hall.ServerPlayer.getItemQuantity(13));
+			Assert.Equal(50, hall.ServerPlayer.getItemQuantity(4001));
 		}
 	}
 
