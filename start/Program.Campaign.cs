@@ -44,7 +44,11 @@ public static partial class Program
 		{
 			build(root.transform, gameType(name), made);
 		}
-		addComponent(root, typeof(BattleContorller), made);
+		BattleContorller fight = (BattleContorller)addComponent(root, typeof(BattleContorller), made);
+		// The realtime PvP opponent's board, under the fight's enemy gem object, its view an id of its own.
+		ReGemController board = (ReGemController)made[typeof(ReGemController)];
+		board.enemyGemController = (ReGemController)build(fight.enemyGemObj.transform, typeof(ReGemController), new Dictionary<Type, Component>());
+		board.enemyGemController.GetComponent<PhotonView>().viewID = 1;
 
 		// A field naming a prefab holds one outside the scene, as an asset is, which the fight copies.
 		foreach (Component component in root.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == s_game).ToList())
@@ -61,8 +65,8 @@ public static partial class Program
 				field.SetValue(component, Resources.Load<GameObject>("Fight/" + type.Name).GetComponent(type));
 			}
 		}
-		ReGemController board = (ReGemController)made[typeof(ReGemController)];
 		board.gemPool.prefab = board.prefab_gem;
+		board.enemyGemController.gemPool.prefab = board.enemyGemController.prefab_gem;
 
 		// The screen's animations play their state and end; its banners, effects and the boss's big life bar
 		// are hidden until the fight shows them.
@@ -163,6 +167,7 @@ public static partial class Program
 		setUnitField(ai, "m_atkCheck", atkCheck);
 		setUnitField(ai, "m_isSpine", true);
 		unit.AddComponent<SpineAnimationEvent>();
+		unit.AddComponent<PhotonView>();
 		BoxCollider2D hitBox = child(unit, "hitBox").gameObject.AddComponent<BoxCollider2D>();
 		hitBox.size = new Vector2(4, 4);
 		hitBox.offset = new Vector2(2, 2);

@@ -2,6 +2,7 @@
 // screens' objects.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,8 +11,10 @@ public static partial class Program
 {
 	static partial void layoutRooms(Component component)
 	{
-		// The co-op manager gets the room's messages (its chat RPC) through a view beside it.
-		if (component is CoopDelegateManager && component.GetComponent<PhotonView>() == null)
+			// The co-op manager, the fight and its gem boards get the room's messages (chat, heroes', gems' RPCs)
+		// through a view beside them.
+		if ((component is CoopDelegateManager || component is BattleContorller || component is ReGemController || component is RG_Ingame_BattleToGemBridge)
+			&& component.GetComponent<PhotonView>() == null)
 		{
 			component.gameObject.AddComponent<PhotonView>();
 		}
@@ -24,6 +27,13 @@ public static partial class Program
 				realPvP.uiHeroes.Add((TeamArrangePanel_SItem)build(realPvP.transform, typeof(TeamArrangePanel_SItem), new Dictionary<Type, Component>()));
 			}
 		}
+		// The realtime PvP result's two players' records, an object for each of their images and texts.
+		UI_RealPVPResultWinPopup result = component as UI_RealPVPResultWinPopup;
+		if (result != null && result.myPlayerData == null)
+		{
+			result.myPlayerData = realPvPPlayer(result.transform, "myPlayerData");
+			result.enemyPlayerData = realPvPPlayer(result.transform, "enemyPlayerData");
+		}
 		// The co-op room's player names, one per player a room holds (UI_CoopRoomCreatePopup's MaxPlayers).
 		UI_CoopRoomPanel coopRoom = component as UI_CoopRoomPanel;
 		if (coopRoom != null)
@@ -35,5 +45,17 @@ public static partial class Program
 				coopRoom.txtPlayerNames.Add(name.AddComponent<Text>());
 			}
 		}
+	}
+
+	static RealPVPPlayerData realPvPPlayer(Transform parent, string name)
+	{
+		var player = new RealPVPPlayerData();
+		foreach (System.Reflection.FieldInfo field in typeof(RealPVPPlayerData).GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
+		{
+			GameObject obj = new GameObject(name + "." + field.Name);
+			obj.transform.SetParent(parent);
+			field.SetValue(player, obj.AddComponent(field.FieldType));
+		}
+		return player;
 	}
 }

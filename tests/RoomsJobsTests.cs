@@ -91,21 +91,7 @@ public class RoomsJobsTests
 				Assert.Equal(1, player.playerDBEntity.realPVPExp);
 			}
 
-			// No room waits in the player's rating range: the player's own room is made and waited in.
-			panel.btnOnClick_StartFight();
-			hall.Until(() => PhotonNetwork.inRoom);
-			Assert.True(panel.waitingPopUp.activeSelf);
-
-			HeroTeamDBEntity team;
-			hall.ServerPlayer.getHeroTeam(out team, HeroTeamType.RealPVP);
-			var guestPlayer = new PlayerDBEntity { playerKey = 2, nickname = "Guest" };
-			var fightData = new ArenaFightData { enemyData = new PlayerArenaData(guestPlayer, new HeroTeamDBEntity(), team.getHeroList(hall.ServerPlayer, false, true)) };
-			var properties = new Hashtable { { "ArenaFightData", OperationBase.Serialize(fightData) }, { "isReady", false }, { "pk", 2 } };
-			rooms.AsGuest(properties, () => PhotonNetwork.JoinRandomRoom(null, 2, MatchmakingMode.RandomMatching, new TypedLobby("PVPLobby", LobbyType.SqlLobby), "C0 >= -100 and C0 <= 100 and C3 = 1"));
-			hall.Until(() => PhotonNetwork.playerList.Length == 2);
-			rooms.AsGuest(new Hashtable { { "isReady", true } }, () => { });
-
-			hall.Until(() => SceneManager.GetActiveScene().name == SceneName.Real_NormalFight.ToString());
+			Match(rooms);
 
 			// The connection to the room service ends during the fight: the disconnect scene tells so.
 			PhotonNetwork.Disconnect();
@@ -115,6 +101,77 @@ public class RoomsJobsTests
 			Assert.Equal("You left the room", disconnect.txtReason.text);
 			disconnect.onClick_GoToGameHall();
 			hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done);
+		}
+	}
+
+	/// <summary>
+	/// The player's start of a realtime PvP fight: no room waits in the player's rating range, so the
+	/// player's own room is made and waited in; the guest, bringing the player's realtime PvP team, finds it
+	/// and is ready, and the fight scene is loaded. Returns the guest's fight data.
+	/// </summary>
+	static ArenaFightData Match(Rooms rooms)
+	{
+		Hall hall = rooms.Hall;
+		UI_RealPvPPanel panel = UI_RealPvPPanel.Instance;
+		panel.btnOnClick_StartFight();
+		hall.Until(() => PhotonNetwork.inRoom);
+		Assert.True(panel.waitingPopUp.activeSelf);
+
+		HeroTeamDBEntity team;
+		hall.ServerPlayer.getHeroTeam(out team, HeroTeamType.RealPVP);
+		var guestPlayer = new PlayerDBEntity { playerKey = 2, nickname = "Guest" };
+		var fightData = new ArenaFightData { enemyData = new PlayerArenaData(guestPlayer, new HeroTeamDBEntity(), team.getHeroList(hall.ServerPlayer, false, true)) };
+		var properties = new Hashtable { { "ArenaFightData", OperationBase.Serialize(fightData) }, { "isReady", false }, { "pk", 2 } };
+		rooms.AsGuest(properties, () => PhotonNetwork.JoinRandomRoom(null, 2, MatchmakingMode.RandomMatching, new TypedLobby("PVPLobby", LobbyType.SqlLobby), "C0 >= -100 and C0 <= 100 and C3 = 1"));
+		hall.Until(() => PhotonNetwork.playerList.Length == 2);
+		rooms.AsGuest(new Hashtable { { "isReady", true } }, () => { });
+
+		hall.Until(() => SceneManager.GetActiveScene().name == SceneName.Real_NormalFight.ToString());
+
+		return fightData;
+	}
+
+	[Fact]
+	public void ARealtimePvpFightPlaysToItsResultWithTheOpponentsHeroes()
+	{
+		using (var rooms = new Rooms())
+		{
+			Hall hall = rooms.Hall;
+			UI_MainPagePanel.Instance.OnClickRealPVP();
+			hall.Until(() => UI_RealPvPPanel.Instance.m_isShow);
+			ArenaFightData guestData = Match(rooms);
+
+			// The guest's fight, as its own BattleContorller does: in the fight, loaded, and its heroes sent
+			// through the fight's view to both.
+			int battleView = BattleContorller.Instance.GetComponent<PhotonView>().viewID;
+			rooms.AsGuest(new Hashtable { { "o", TeammateOperationType.Add }, { "isInBattle", true }, { "p", true } }, () =>
+			{
+				var fight = new GameObject("guestFight");
+				PhotonNetwork.Client.Objects.Add(fight);
+				PhotonView view = fight.AddComponent<PhotonView>();
+				view.viewID = battleView;
+				int order = 0;
+				foreach (HeroDBEntity hero in guestData.enemyData.arenaDefendTeam.Keys)
+				{
+					view.RPC("createRealPVPHero", PhotonTargets.AllBuffered, PhotonNetwork.player, order++, PhotonNetwork.AllocateViewID(), OperationBase.Serialize(hero));
+				}
+			});
+			hall.Until(() => BattleContorller.Instance.BattleEnemyList.Count == 3 && BattleContorller.Instance.CharaList.Count == 3);
+
+			// The fight's time runs out (quarter-second frames) with no side's hero down: a draw.
+			for (int i = 0; i < 1000 && BattleContorller.Instance.IsEndGame == false; i++)
+			{
+				Engine.RunFrame(0.25f);
+			}
+			hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done && UI_RealPVPResultWinPopup.Instance.m_isShow);
+			hall.Until(() => UI_RealPVPResultWinPopup.Instance.enemyPlayerData.playerNameText.text == "Guest");
+			Assert.Equal(hall.ServerPlayer.playerDBEntity.nickname, UI_RealPVPResultWinPopup.Instance.myPlayerData.playerNameText.text);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(1, player.playerDBEntity.realPVPFightCount);
+				Assert.Equal(hall.ServerPlayer.playerDBEntity.realPVPExp, player.playerDBEntity.realPVPExp);
+				Assert.Equal(hall.ServerPlayer.playerDBEntity.realPVPELO, player.playerDBEntity.realPVPELO);
+			}
 		}
 	}
 
