@@ -65,10 +65,12 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
 
     private void OnJoinRoom_Callback()
     {
-        // The room's maker comes first in the players' order (those who join have 99999).
+        // The room's maker comes first in the players' order (those who join have 99999) and holds the
+        // gem board first (the room's "g", passed on by ReGemController).
         if (PhotonNetwork.isMasterClient)
         {
             PhotonNetwork.player.SetCustomProperties(new Hashtable { { "o", 0 } });
+            PhotonNetwork.room.SetCustomProperties(new Hashtable { { "g", PhotonNetwork.player.ID } });
         }
         m_roomName = PhotonNetwork.room.Name;
         txtRoomName.text = m_roomName;

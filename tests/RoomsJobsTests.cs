@@ -213,6 +213,59 @@ public class RoomsJobsTests
 	}
 
 	[Fact]
+	public void ACoopFightPlaysToItsResultWithTheGuestsHero()
+	{
+		using (var rooms = new Rooms())
+		{
+			Hall hall = rooms.Hall;
+			UI_MainPagePanel.Instance.OnCoopButtonClick();
+			hall.Until(() => PhotonNetwork.connectedAndReady);
+			UI_CoopRoomListPopUp.Instance.onClick_CreateRoom();
+			hall.Frames(2);
+			UI_CoopRoomCreatePopup.Instance.ConfirmButton_OnClick();
+			hall.Until(() => PhotonNetwork.inRoom);
+			string code = PhotonNetwork.room.Name;
+			string stageId = (string)PhotonNetwork.room.CustomProperties[DorvimexRoomOptions.RoomPropInLobbyName.StageData.ToString()];
+			int stars = hall.ServerPlayer.starContainer.getData(stageId, hall.ServerPlayer).star;
+			var items = hall.ServerPlayer.itemDictionary.Values.Select(i => i.itemId + ":" + i.quantity).ToList();
+			var properties = new Hashtable { { "HeroData", OperationBase.Serialize(hall.ServerPlayer.heroDictionary.Values.First()) }, { "isReady", true }, { "isInBattle", false }, { "pk", 2 }, { "o", 99999 } };
+			rooms.AsGuest(properties, () => PhotonNetwork.JoinRoom(code));
+			hall.Until(() => UI_CoopRoomPanel.Instance.txtPlayerNames[1].text == "Guest");
+			UI_CoopRoomPanel.Instance.onClick_Ready();
+			hall.Until(() => SceneManager.GetActiveScene().name == SceneName.Real_NormalFight.ToString());
+
+			// The guest's fight, as its own BattleContorller does: in the fight, its hero sent through the fight's view.
+			hall.Until(() => BattleContorller.Instance != null);
+			int battleView = BattleContorller.Instance.GetComponent<PhotonView>().viewID;
+			rooms.AsGuest(new Hashtable { { "isInBattle", true }, { "p", true } }, () =>
+			{
+				var fight = new GameObject("guestFight");
+				PhotonNetwork.Client.Objects.Add(fight);
+				PhotonView view = fight.AddComponent<PhotonView>();
+				view.viewID = battleView;
+				view.RPC("createPunHero", PhotonTargets.AllBufferedViaServer, PhotonNetwork.player, 1, PhotonNetwork.AllocateViewID(), 1);
+			});
+			hall.Until(() => BattleContorller.Instance.CharaList.Count(c => c != null) == 2);
+			for (int i = 0; i < 4000 && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE; i++)
+			{
+				Engine.RunFrame(0.25f);
+			}
+			// The fight's time runs out with the wave standing: a lost stage (its stars
+			// as they were), only its entering energy spent.
+			BattleTests.BackToHall(hall);
+			hall.Until(() => UI_BattleResultLose.Instance.m_isShow);
+			CampaignStageExcelEntity stage = CampaignStageExcelManager.Instance.GetDataByID(stageId);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				// The stored energy filled up to the level's maximum since its time, then the stage took its entering energy.
+				Assert.Equal(player.playerDBEntity.levelData.playerLevelData.maximumEnergy - stage.enteringEnergy, (int)player.playerDBEntity.currentEnergy);
+				Assert.Equal(items, player.itemDictionary.Values.Select(i => i.itemId + ":" + i.quantity));
+				Assert.Equal(stars, player.starContainer.getData(stageId, player).star);
+			}
+		}
+	}
+
+	[Fact]
 	public void ARoomServiceThatNeverAnswersTimesOutToTheSceneThatLogsInAgain()
 	{
 		var silent = new TcpListener(IPAddress.Loopback, 0);
