@@ -6,13 +6,15 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// One cell of the board. It passes the pointer to its controller, holds the gem that belongs in
 /// it (finalGem), and shows fog over itself. Its lower-left corner sits at its local position.
+/// A co-op board's link goes to the other players as its slots' indices.
 /// </summary>
+[ProtoBuf.ProtoContract]
 public class ReGemGridSlot : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler, IPointerUpHandler
 {
     public Image fogMask;
 
-    public int realIndex_x;
-    public int realIndex_y;
+    [ProtoBuf.ProtoMember(1)] public int realIndex_x;
+    [ProtoBuf.ProtoMember(2)] public int realIndex_y;
     public RG_GridSlotType slotType = RG_GridSlotType.Gem;
     public RG_GridSlotFuncType slotFuncType = RG_GridSlotFuncType.Normal_ReSlotFunc;
     public bool ableToSelect = true;

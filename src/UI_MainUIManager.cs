@@ -180,41 +180,7 @@ public class UI_MainUIManager : MultiUIManager
                                 UI_NewBattleResultWin.Instance.setData(normalData, mode);
                                 UI_NewBattleResultWin.Instance.Show(true);
 
-                                // The server's victory answer reaches the player's data after the result screen read
-                                // the data from before the fight: the stage's stars and quota, the experience, the
-                                // energy and the items won; the stage list then shows the new stars.
-                                VictoryCampaignStageResponse victory = DataManager.Instance.victoryCampaignResponse;
-                                if (victory != null && victory.resultCode.IsGeneralSuccsess())
-                                {
-                                    PlayerData playerData = DataManager.Instance.GetPlayerData;
-                                    CampaignStageExcelEntity stage = normalData.stageData;
-                                    StarDBEntity starData = playerData.starContainer.getData(stage, playerData);
-                                    int oriStar = starData.star;
-                                    starData.star = Mathf.Max(oriStar, Mathf.Min(normalData.star, GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE));
-                                    playerData.starContainer.checkCurNormalStageId(stage, starData.star);
-                                    if (stage.campaignReplayAbleType == CampaignReplayAbleType.ByChapter || stage.campaignReplayAbleType == CampaignReplayAbleType.ByStage)
-                                    {
-                                        playerData.campaignQuotaContainer.getData(stage, playerData).quota -= 1;
-                                    }
-                                    new DeleteMultiItemGOP(stage.victoryItem ?? new List<ItemDBEntity>()).execute(playerData);
-                                    playerData.missionController.finishStage(stage);
-                                    new PlayerGainExpGOP(stage.playerExp).execute(playerData);
-                                    foreach (int heroId in normalData.playerHeroTeam.heroList.Keys)
-                                    {
-                                        new HeroGainExpGOP(heroId, stage.heroExp).execute(playerData);
-                                    }
-                                    foreach (ItemDBEntity item in victory.gainItemList)
-                                    {
-                                        new GainItemGOP(new ItemDBEntity(item.itemId, item.quantity, item.quantityPoint)).execute(playerData);
-                                    }
-                                    playerData.playerDBEntity.currentEnergy = victory.energy;
-                                    playerData.playerDBEntity.energyTime = victory.energyTime;
-                                    victory.merchantList.ForEach(playerData.setMerchantData);
-                                    if (UI_NewCampaignPanel.Instance.m_isShow && starData.star > oriStar)
-                                    {
-                                        UI_NewCampaignPanel.Instance.chapterView.campaignWinAnimation(normalData, oriStar);
-                                    }
-                                }
+                                applyCampaignVictory(normalData);
                             }
                         }
                         else
@@ -235,6 +201,7 @@ public class UI_MainUIManager : MultiUIManager
                         {
                             UI_NewBattleResultWin.Instance.setData(coopData, mode);
                             UI_NewBattleResultWin.Instance.Show(true);
+                            applyCampaignVictory(coopData);
                         }
                         else
                         {
@@ -389,6 +356,47 @@ public class UI_MainUIManager : MultiUIManager
         }
     }
 
+
+    /// <summary>
+    /// The server's victory answer reaches the player's data after the result screen read the data from
+    /// before the fight: the stage's stars and quota, the experience, the energy and the items won; the stage
+    /// list then shows the new stars.
+    /// </summary>
+    private void applyCampaignVictory(NormalFightData normalData)
+    {
+        VictoryCampaignStageResponse victory = DataManager.Instance.victoryCampaignResponse;
+        if (victory != null && victory.resultCode.IsGeneralSuccsess())
+        {
+            PlayerData playerData = DataManager.Instance.GetPlayerData;
+            CampaignStageExcelEntity stage = normalData.stageData;
+            StarDBEntity starData = playerData.starContainer.getData(stage, playerData);
+            int oriStar = starData.star;
+            starData.star = Mathf.Max(oriStar, Mathf.Min(normalData.star, GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE));
+            playerData.starContainer.checkCurNormalStageId(stage, starData.star);
+            if (stage.campaignReplayAbleType == CampaignReplayAbleType.ByChapter || stage.campaignReplayAbleType == CampaignReplayAbleType.ByStage)
+            {
+                playerData.campaignQuotaContainer.getData(stage, playerData).quota -= 1;
+            }
+            new DeleteMultiItemGOP(stage.victoryItem ?? new List<ItemDBEntity>()).execute(playerData);
+            playerData.missionController.finishStage(stage);
+            new PlayerGainExpGOP(stage.playerExp).execute(playerData);
+            foreach (int heroId in normalData.playerHeroTeam.heroList.Keys)
+            {
+                new HeroGainExpGOP(heroId, stage.heroExp).execute(playerData);
+            }
+            foreach (ItemDBEntity item in victory.gainItemList)
+            {
+                new GainItemGOP(new ItemDBEntity(item.itemId, item.quantity, item.quantityPoint)).execute(playerData);
+            }
+            playerData.playerDBEntity.currentEnergy = victory.energy;
+            playerData.playerDBEntity.energyTime = victory.energyTime;
+            victory.merchantList.ForEach(playerData.setMerchantData);
+            if (UI_NewCampaignPanel.Instance.m_isShow && starData.star > oriStar)
+            {
+                UI_NewCampaignPanel.Instance.chapterView.campaignWinAnimation(normalData, oriStar);
+            }
+        }
+    }
 
     public void checkLevelButtonsAndReminder()
     {

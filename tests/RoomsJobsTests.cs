@@ -213,7 +213,7 @@ public class RoomsJobsTests
 	}
 
 	[Fact]
-	public void ACoopFightPlaysToItsResultWithTheGuestsHero()
+	public void ACoopFightIsWonByBothPlayersLinksAndItsRecordAgreesOnBothCopies()
 	{
 		using (var rooms = new Rooms())
 		{
@@ -226,8 +226,6 @@ public class RoomsJobsTests
 			hall.Until(() => PhotonNetwork.inRoom);
 			string code = PhotonNetwork.room.Name;
 			string stageId = (string)PhotonNetwork.room.CustomProperties[DorvimexRoomOptions.RoomPropInLobbyName.StageData.ToString()];
-			int stars = hall.ServerPlayer.starContainer.getData(stageId, hall.ServerPlayer).star;
-			var items = hall.ServerPlayer.itemDictionary.Values.Select(i => i.itemId + ":" + i.quantity).ToList();
 			var properties = new Hashtable { { "HeroData", OperationBase.Serialize(hall.ServerPlayer.heroDictionary.Values.First()) }, { "isReady", true }, { "isInBattle", false }, { "pk", 2 }, { "o", 99999 } };
 			rooms.AsGuest(properties, () => PhotonNetwork.JoinRoom(code));
 			hall.Until(() => UI_CoopRoomPanel.Instance.txtPlayerNames[1].text == "Guest");
@@ -246,21 +244,41 @@ public class RoomsJobsTests
 				view.RPC("createPunHero", PhotonTargets.AllBufferedViaServer, PhotonNetwork.player, 1, PhotonNetwork.AllocateViewID(), 1);
 			});
 			hall.Until(() => BattleContorller.Instance.CharaList.Count(c => c != null) == 2);
-			for (int i = 0; i < 4000 && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE; i++)
+			int gemView = ReGemController.Instance.GetComponent<PhotonView>().viewID, host = PhotonNetwork.player.ID;
+			PhotonView board = null;
+			rooms.AsGuest(null, () =>
 			{
-				Engine.RunFrame(0.25f);
+				board = new GameObject("guestBoard").AddComponent<PhotonView>();
+				PhotonNetwork.Client.Objects.Add(board.gameObject);
+				board.viewID = gemView;
+			});
+			for (int i = 0; i < 20 * 300 && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE; i++)
+			{
+				if (i % 20 == 0 && ReGemController.Instance.isPlayerInteractble) BattleTests.LinkAGem();
+				// The guest's turn, as its own board does: a gem selected on every board, the link sent to the room's
+				// master, the board passed on to the host.
+				ReGemGridSlot slot = ReGemController.Instance.gemGrid.realGridSlots.Cast<ReGemGridSlot>().FirstOrDefault(g => g.finalGem != null && g.finalGem.currentState == RG_GemState.Idle);
+				if (i % 20 == 10 && !ReGemController.Instance.isPlayerInteractble && slot != null)
+				{
+					rooms.AsGuest(null, () =>
+					{
+						board.RPC("PunSelectOneSlotAndRelated", PhotonTargets.AllBuffered, slot.realIndex_x, slot.realIndex_y);
+						PhotonNetwork.room.SetCustomProperties(new Hashtable { { "g", host } });
+						board.RPC("destroyGemsInConnectLine_Logic", PhotonTargets.MasterClient, host);
+					});
+				}
+				Engine.RunFrame(0.05f);
 			}
-			// The fight's time runs out with the wave standing: a lost stage (its stars
-			// as they were), only its entering energy spent.
+			// The wave falls to the two players' links: a won stage, its energy spent, its items and stars given.
 			BattleTests.BackToHall(hall);
-			hall.Until(() => UI_BattleResultLose.Instance.m_isShow);
+			hall.Until(() => UI_NewBattleResultWin.Instance.m_isShow);
 			CampaignStageExcelEntity stage = CampaignStageExcelManager.Instance.GetDataByID(stageId);
 			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
 			{
-				// The stored energy filled up to the level's maximum since its time, then the stage took its entering energy.
-				Assert.Equal(player.playerDBEntity.levelData.playerLevelData.maximumEnergy - stage.enteringEnergy, (int)player.playerDBEntity.currentEnergy);
-				Assert.Equal(items, player.itemDictionary.Values.Select(i => i.itemId + ":" + i.quantity));
-				Assert.Equal(stars, player.starContainer.getData(stageId, player).star);
+				// The stored energy filled up to the level's maximum since its time, then the stage took its energy.
+				Assert.Equal(player.playerDBEntity.levelData.playerLevelData.maximumEnergy - stage.totalEnergy, (int)player.playerDBEntity.currentEnergy);
+				Assert.Equal(hall.ServerPlayer.itemDictionary.Values.Select(i => i.itemId + ":" + i.quantity), player.itemDictionary.Values.Select(i => i.itemId + ":" + i.quantity));
+				Assert.Equal(int.Parse(UI_NewBattleResultWin.Instance.txtStar.text), player.starContainer.getData(stageId, player).star);
 			}
 		}
 	}
