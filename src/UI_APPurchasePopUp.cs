@@ -25,35 +25,6 @@ public class UI_APPurchasePopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     public Text txtPrice;
     public Text txtBoughtCount;
 
-    private class BuyEnergy_ClientRequest : ClientRequestBaseClass<BuyEnergyResponse>
-    {
-        public void DoSendRequest(int count)
-        {
-            sendRequest(new BuyEnergyRequest(count), null, true);
-        }
-
-        protected override void receiveServerResponseCallBack(BuyEnergyResponse response)
-        {
-            if (response.resultCode.IsGeneralSuccsess())
-            {
-                PlayerData playerData = DataManager.Instance.GetPlayerData;
-                new DeleteItemGOP(response.priceItem.itemId, response.priceItem.quantity, true).execute(playerData);
-                playerData.playerDBEntity.currentEnergy += response.gainEnergyValue;
-                playerData.playerDBEntity.buyEnergyCount++;
-                UI_ResourcesPanel.Instance.RenewData();
-                if (Instance.m_isShow)
-                {
-                    Instance.RenewData();
-                }
-            }
-            else
-            {
-                TextAlertSystem.Instance.Show(response.resultCode, 1.5f);
-            }
-            base.receiveServerResponseCallBack(response);
-        }
-    }
-
     protected override void OnShow()
     {
         base.OnShow();

@@ -36,30 +36,6 @@ public class UI_EnchantPanel : MultiUIPanelBase
     private int m_equipPos = -1;
     private Dictionary<int, int> m_materials = new Dictionary<int, int>();
 
-    private class HeroEnchantEquip_ClientRequest : ClientRequestBaseClass<HeroEnchantEquipResponse>
-    {
-        public void DoSendRequest(int heroId, int equipPos, List<ItemDBEntity> materialList)
-        {
-            sendRequest(new HeroEnchantEquipRequest(heroId, equipPos, materialList), null, true);
-        }
-    }
-
-    private class HeroEnchantUnlock_ClientRequest : ClientRequestBaseClass<HeroEnchantUnlockResponse>
-    {
-        public void DoSendRequest(int heroId, System.Action<HeroEnchantUnlockResponse> callback)
-        {
-            sendRequest(new HeroEnchantUnlockRequest(heroId), null, true, callback);
-        }
-    }
-
-    private class HeroEnchant_ClientRequest : ClientRequestBaseClass<HeroEnchantResponse>
-    {
-        public void DoSendRequest(int heroId, int enchantId, bool isBoost, System.Action<HeroEnchantResponse> callback)
-        {
-            sendRequest(new HeroEnchantRequest(heroId, enchantId, isBoost), null, true, callback);
-        }
-    }
-
     /// <summary>The hero's last unlocked enchant.</summary>
     private int m_enchantId
     {

@@ -36,20 +36,6 @@ public class UI_FriendDetailPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     private PlayerPartialData m_player;
     private Action m_onClose;
 
-    private class AddFriend_ClientRequest : ClientRequestBaseClass<AddFriendResponse>
-    {
-        public void DoSendRequest(int playerKey)
-        {
-            sendRequest(new AddFriendRequest(playerKey), null, true);
-        }
-
-        protected override void receiveServerResponseCallBack(AddFriendResponse response)
-        {
-            TextAlertSystem.Instance.Show(response.result, 1.5f);
-            base.receiveServerResponseCallBack(response);
-        }
-    }
-
     public void Show(PlayerPartialData player, AddFriendState state, HeroDBEntity hero, Action onClose = null, PlayerArenaData arenaData = null, PlayerArenaData hyperArenaData = null)
     {
         m_player = player;

@@ -28,31 +28,6 @@ public class UI_InvitePResentPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     public InputField inputInviterCode;
     public GameObject inviterArea;
 
-    private class AcceptInviterCode_ClientRequest : ClientRequestBaseClass<AcceptInviterCodeResponse>
-    {
-        public void DoSendRequest(string inviteCode)
-        {
-            sendRequest(new AcceptInviterCodeRequest(inviteCode), null, true);
-        }
-
-        protected override void receiveServerResponseCallBack(AcceptInviterCodeResponse response)
-        {
-            if (response.result.IsGeneralSuccsess())
-            {
-                PlayerData playerData = DataManager.Instance.GetPlayerData;
-                playerData.playerDBEntity.inviterKey = response.inviterKey;
-                new GainItemGOP(response.giftItem).execute(playerData);
-                UI_GetItemPopUp.Instance.Show(new System.Collections.Generic.List<ItemDBEntity> { response.giftItem }, string.Empty);
-                Instance.RenewData();
-            }
-            else
-            {
-                TextAlertSystem.Instance.Show(response.result, 1.5f);
-            }
-            base.receiveServerResponseCallBack(response);
-        }
-    }
-
     protected override void OnShow()
     {
         base.OnShow();

@@ -28,14 +28,6 @@ public class UI_ItemDetailPopUp : UI_ItemDescriptionPopUp
 
     private ItemDBEntity m_item;
 
-    private class TransformOmniToSoulGem_ClientRequest : ClientRequestBaseClass<TransformOmniToSoulGemResponse>
-    {
-        public void DoSendRequest(int itemId, int quantity)
-        {
-            sendRequest(new TransformOmniToSoulGemRequest(itemId, quantity), null, true);
-        }
-    }
-
     public new void Show(ItemDBEntity item)
     {
         m_item = item;

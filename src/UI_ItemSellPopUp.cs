@@ -32,14 +32,6 @@ public class UI_ItemSellPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     private Action m_onSold;
     private int m_quantity;
 
-    private class SellItems_ClientRequest : ClientRequestBaseClass<SellItemsResponse>
-    {
-        public void DoSendRequest(ItemDBEntity item)
-        {
-            sendRequest(new SellItemsRequest(new List<ItemDBEntity> { item }), null, true);
-        }
-    }
-
     public void Show(ItemDBEntity item, Action onSold)
     {
         m_item = item;

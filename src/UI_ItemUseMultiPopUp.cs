@@ -29,32 +29,6 @@ public class UI_ItemUseMultiPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     private ItemDBEntity m_item;
     private int m_quantity;
 
-    private class ConsumeItemToPlayer_ClientRequest : ClientRequestBaseClass<ConsumeItemToPlayerResponse>
-    {
-        public void DoSendRequest(int itemId, int quantity)
-        {
-            sendRequest(new ConsumeItemToPlayerRequest(itemId, quantity), null, true);
-        }
-
-        protected override void receiveServerResponseCallBack(ConsumeItemToPlayerResponse response)
-        {
-            if (response.result.IsGeneralSuccsess())
-            {
-                foreach (ItemDBEntity item in response.getItems)
-                {
-                    new GainItemGOP(item).execute(DataManager.Instance.GetPlayerData);
-                }
-                UI_GetItemPopUp.Instance.Show(response.getItems, string.Empty);
-                UI_ItemListPanel.Instance.RenewData();
-            }
-            else
-            {
-                TextAlertSystem.Instance.Show(response.result, 1.5f);
-            }
-            base.receiveServerResponseCallBack(response);
-        }
-    }
-
     public void Show(ItemDBEntity item)
     {
         m_item = item;
@@ -77,14 +51,21 @@ public class UI_ItemUseMultiPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
     public void onClick_Use()
     {
-        ConsumeItemToPlayerGOP gop = new ConsumeItemToPlayerGOP(m_item.itemId, m_quantity);
-        if (gop.execute(DataManager.Instance.GetPlayerData).IsGeneralSuccsess() == false)
-        {
-            TextAlertSystem.Instance.Show(gop.result, 1.5f);
-            return;
-        }
-        new ConsumeItemToPlayer_ClientRequest().DoSendRequest(m_item.itemId, m_quantity);
+        new ConsumeItemToPlayer_ClientRequest(m_item.itemId, m_quantity, true, onUsed).doGopSendRequest();
         Hide(true);
+    }
+
+    private void onUsed(ConsumeItemToPlayerResponse response)
+    {
+        if (response.result.IsGeneralSuccsess())
+        {
+            UI_GetItemPopUp.Instance.Show(response.getItems, string.Empty);
+            UI_ItemListPanel.Instance.RenewData();
+        }
+        else
+        {
+            TextAlertSystem.Instance.Show(response.result, 1.5f);
+        }
     }
 
     public void BlackBackground_OnClick()

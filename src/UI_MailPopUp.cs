@@ -34,38 +34,6 @@ public class UI_MailPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
     private MailDBEntity m_currentMail;
 
-    private class ReadMail_ClientRequest : ClientRequestBaseClass<ReadMailDataResponse>
-    {
-        private MailDBEntity m_mail;
-
-        public void DoSendRequest(MailDBEntity mail)
-        {
-            m_mail = mail;
-            sendRequest(new ReadMailDataRequest(new List<int> { mail.mailKey }), null, true);
-        }
-
-        protected override void receiveServerResponseCallBack(ReadMailDataResponse response)
-        {
-            if (response.result.IsGeneralSuccsess())
-            {
-                PlayerData playerData = DataManager.Instance.GetPlayerData;
-                foreach (ItemDBEntity item in response.gainItems)
-                {
-                    new GainItemGOP(item).execute(playerData);
-                }
-                m_mail.isRead = true;
-                playerData.mailDictionary.Remove(m_mail.mailKey);
-                UI_GetItemPopUp.Instance.Show(response.gainItems, string.Empty);
-                Instance.RenewData();
-            }
-            else
-            {
-                TextAlertSystem.Instance.Show(response.result, 1.5f);
-            }
-            base.receiveServerResponseCallBack(response);
-        }
-    }
-
     protected override void OnShow()
     {
         base.OnShow();

@@ -31,14 +31,6 @@ public class UI_MidasHandPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     /// </summary>
     public Action getGoldCallback;
 
-    private class UseMidasHand_ClientRequest : ClientRequestBaseClass<UseMidasHandResponse>
-    {
-        public void DoGOP_SendRequest(int count)
-        {
-            sendRequest(new UseMidasHandRequest(count), null, true);
-        }
-    }
-
     protected override void OnShow()
     {
         base.OnShow();

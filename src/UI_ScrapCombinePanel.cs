@@ -26,14 +26,6 @@ public class UI_ScrapCombinePanel : UI_RefreshScrollView_TabPanel<ItemDBEntity>
 
     private ScrapCombineSortCategory m_sortType;
 
-    private class CombineItems_ClientRequest : ClientRequestBaseClass<CombineItemsResponse>
-    {
-        public void DoSendRequest(ItemDBEntity item)
-        {
-            sendRequest(new CombineItemsRequest(new List<ItemDBEntity> { item }), null, true);
-        }
-    }
-
     protected override void OnShow()
     {
         base.OnShow();

@@ -35,14 +35,6 @@ public class UI_UseItemToHeroPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     private Action m_hideAction;
     private int m_requireLevel;
 
-    private class ConsumeItemsToHero_ClientRequest : ClientRequestBaseClass<ConsumeItemsToHeroResponse>
-    {
-        public void DoSendRequest(ItemDBEntity item, int heroId)
-        {
-            sendRequest(new ConsumeItemsToHeroRequest(new Dictionary<ItemDBEntity, int> { { item, heroId } }), null, true);
-        }
-    }
-
     public void Show(ItemDBEntity item, Action usingItemAction, Action hideAction, int requireLevel, int increaseLevel)
     {
         m_item = item;
@@ -68,13 +60,10 @@ public class UI_UseItemToHeroPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
     private void onClickHero(RealHeroObject heroObject)
     {
-        ConsumeItemToHeroGOP gop = new ConsumeItemToHeroGOP(heroObject.hero.heroId, m_item.itemId, 1);
-        if (gop.execute(DataManager.Instance.GetPlayerData).IsGeneralSuccsess() == false)
+        if (new ConsumeItemsToHero_ClientRequest(new List<ItemDBEntity> { new ItemDBEntity(m_item.itemId, 1, 0f) }).DoGOP_AndSendRequest(heroObject.hero) == false)
         {
-            TextAlertSystem.Instance.Show(gop.result, 1.5f);
             return;
         }
-        new ConsumeItemsToHero_ClientRequest().DoSendRequest(new ItemDBEntity(m_item.itemId, 1, 0f), heroObject.hero.heroId);
         if (m_usingItemAction != null)
         {
             m_usingItemAction();
