@@ -213,7 +213,7 @@ public static partial class Program
 		{
 			var made = new Dictionary<Type, Component>();
 			GameObject root = new GameObject("DontDestroy");
-			foreach (string name in new[] { "DontDestroy", "DataManager", "DorvimexAssetBundlePatcher_New", "CoroutineRunner", "AssetBundleCacheManager", "AudioManager", "CoopPhotonManager", "CoopDelegateManager" })
+			foreach (string name in new[] { "DontDestroy", "DataManager", "DorvimexAssetBundlePatcher_New", "CoroutineRunner", "AssetBundleCacheManager", "AudioManager", "CoopPhotonManager", "CoopDelegateManager", "FacebookManager" })
 			{
 				addComponent(root, gameType(name), made);
 			}

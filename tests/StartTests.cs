@@ -3,6 +3,8 @@ using System.IO;
 using System.Reflection;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
+using Facebook.Unity;
 using StandInServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -32,7 +34,11 @@ public class StartTests : IDisposable
     public void Dispose()
     {
         Hall.ReleaseClient();
-        m_server.Stop();
+        if (m_server != null)
+        {
+            m_server.Stop();
+        }
+        FB.LogOut();
         Engine.Reset();
         ForgetDataServerAddress();
     }
@@ -67,5 +73,80 @@ public class StartTests : IDisposable
         Assert.Equal("StartingSceneNew", SceneManager.GetActiveScene().name);
         Assert.Equal(SUI_ErrorType.Version, SUI_Manager_New.Instance.errorType);
         Assert.True(UI_RealConfirmOnlyPopUp.Instance.m_isShow);
+    }
+
+    // From the hall back to the start screen (the player settings' return), at its login panel; the start
+    // screen reads the tables anew, and its servers are the hall's server, as the start program gives them.
+    static void ReturnToTheLoginPanel(Hall hall)
+    {
+        UI_MainPagePanel.Instance.onClickSystemSetting();
+        hall.Frames(5);
+        UI_PlayerSettingPanel.Instance.OnClick_ReturnToLoginPage();
+        hall.Until(() => DorvimexAssetBundlePatcher_New.Instance.patcherState == AssetBundlePatcherState_New.AssetBundleStartLoading);
+        foreach (ServerDataExcelEntity server in ServerDataExcelEntity.Instance.GetList)
+        {
+            server.serverIP = "127.0.0.1:" + hall.Server.Port;
+        }
+        hall.Until(() => SUI_Manager_New.Instance.state == SUI_Manager_State.LoginPanel);
+    }
+
+    static bool InTheHall()
+    {
+        return UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done;
+    }
+
+    [Fact]
+    public void AGuestSignedInThroughTheSocialSignInBindsTheAccountAndItsSignInReachesThePlayer()
+    {
+        using (var hall = new Hall())
+        {
+            PlayerPrefs.SetString(SUI_Manager_New.CLIENT_LOGIN_TYPE, SUI_ClientLoginType.QuickLogin_FBNotSeen.ToString());
+            ReturnToTheLoginPanel(hall);
+            SUI_BindAccountToFBPopup bind = SUI_BindAccountToFBPopup.Instance;
+            Assert.True(bind.m_isShow);
+            bind.onClick_FBLogin();
+            Assert.Equal(FacebookManager.Instance.UserId, bind.txtCurrentFBAccount.text);
+
+            bind.onClick_FBBind();
+            hall.Until(() => bind.m_isShow == false);
+            Assert.Equal(GameOPResultCode.Success.getDisplayString(), UI_RealConfirmOnlyPopUp.Instance.txtContent.text);
+            Assert.Equal(SUI_ClientLoginType.FBLogin, SUI_Manager_New.Instance.clientLoginType);
+            MemberDBEntity member = hall.ServerPlayer.memberDBEntity;
+            Assert.Equal(LoginType.Facebook.ToString(), member.fromType);
+            Assert.Equal(FacebookManager.Instance.UserId, member.account);
+
+            UI_RealConfirmOnlyPopUp.Instance.Confirm_OnClick();
+            SUI_MainLoginPanel.Instance.onClick_StartGame();
+            hall.Until(InTheHall);
+            Assert.Equal(member.account, hall.ClientPlayer.memberDBEntity.account);
+            Assert.Equal(hall.ServerPlayer.playerDBEntity.nickname, UI_PlayerRoughInfoPanel.Instance.PlayerName.text);
+        }
+    }
+
+    [Fact]
+    public void AWrongTransferCodeIsRefusedWithItsAlertAndThePlayersCodeLogsIn()
+    {
+        using (var hall = new Hall())
+        {
+            UI_MainPagePanel.Instance.onClickSystemSetting();
+            hall.Frames(5);
+            UI_PlayerSettingPanel.Instance.OnClick_SystemSetting();
+            UI_SystemSettingPanel.Instance.onClick_LegacyCode();
+            hall.Until(() => UI_SystemSettingPanel.Instance.txtLegacyCode.text == hall.ServerPlayer.playerDBEntity.legacyCode);
+            ReturnToTheLoginPanel(hall);
+            SUI_MainLoginPanel.Instance.onClick_LegacyLogin();
+            SUI_LegacyLoginPopup popup = SUI_LegacyLoginPopup.Instance;
+            popup.inputLegacyCode.text = "WRONG-999";
+            popup.onClick_LegacyLogin();
+            hall.Until(() => UI_RealConfirmOnlyPopUp.Instance.txtContent.text == GameOPResultCode.Login_LegacyNotExist.getDisplayString());
+            Assert.Equal("StartingSceneNew", SceneManager.GetActiveScene().name);
+
+            UI_RealConfirmOnlyPopUp.Instance.Confirm_OnClick();
+            popup.inputLegacyCode.text = hall.ServerPlayer.playerDBEntity.legacyCode;
+            popup.onClick_LegacyLogin();
+            hall.Until(InTheHall);
+            Assert.False(PlayerPrefs.HasKey("machineCode"));
+            Assert.Equal(hall.ServerPlayer.playerDBEntity.nickname, UI_PlayerRoughInfoPanel.Instance.PlayerName.text);
+        }
     }
 }

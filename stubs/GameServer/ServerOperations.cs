@@ -1,5 +1,6 @@
 // Stand-in for the game's server: its answers. VersionCheck, LogIn, GetServerStatus and GetAllData
-// answer from the settings and the player record; operations for which the project holds a rule
+// answer from the settings, the request and the player record (a login by guest, social account or
+// transfer code; binding the guest to a social account); operations for which the project holds a rule
 // (a GOP class) run it on the server's copy of the player's data; any other operation is answered
 // with its response type, its result set to Success; a rule that throws is answered with SystemError.
 using System;
@@ -62,7 +63,39 @@ namespace StandInServer
                 return new VersionCheckResponse(result, accepted, null, new Dictionary<string, byte[]>());
             });
             On<GetServerStatusRequest>(r => new GetServerStatusResponse(GameOPResultCode.Success, m_settings.Servers));
-            On<LogInRequest>(r => new LogInResponse(GameOPResultCode.Success, Player.memberDBEntity, string.Empty));
+            On<LogInRequest>(r =>
+            {
+                MemberDBEntity member = Player.memberDBEntity;
+                // A transfer code logs in as the player whose code it is (the one the GetLegacyCode rule made).
+                if (r.legacyCode != string.Empty)
+                {
+                    return r.legacyCode == Player.playerDBEntity.legacyCode && r.legacyCode != "EMPTY"
+                        ? new LogInResponse(GameOPResultCode.Success, member, r.legacyCode)
+                        : new LogInResponse(GameOPResultCode.Login_LegacyNotExist, null, string.Empty);
+                }
+                // A social sign-in reaches the player whose member is bound to that account.
+                if (r.member.fromType == LoginType.Facebook.ToString())
+                {
+                    return member.fromType == r.member.fromType && member.account == r.member.account
+                        ? new LogInResponse(GameOPResultCode.Success, member, string.Empty)
+                        : new LogInResponse(GameOPResultCode.ThirdPartyValidationFail, null, string.Empty);
+                }
+                // A guest login from any device reaches the one player, whose guest that device now is.
+                member.machineCode = r.member.machineCode;
+                return new LogInResponse(GameOPResultCode.Success, member, string.Empty);
+            });
+            // Binding the player's guest to the signed-in account: the guest it names must be the player's, not yet bound.
+            On<ParseMemeberRequest>(r =>
+            {
+                MemberDBEntity member = Player.memberDBEntity;
+                if (r.memberFrom.machineCode != member.machineCode || member.fromType == LoginType.Facebook.ToString())
+                {
+                    return new ParseMemeberResponse(GameOPResultCode.Login_LegameError, r.memberFrom, r.memberTo);
+                }
+                member.fromType = r.memberTo.fromType;
+                member.account = r.memberTo.account;
+                return new ParseMemeberResponse(GameOPResultCode.Success, r.memberFrom, member);
+            });
             On<GetAllDataRequest>(r =>
             {
                 LogIn();
