@@ -1,5 +1,6 @@
 // The start program's part for the social screens: what the engine's editor leaves on their objects.
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Program
 {
@@ -14,6 +15,16 @@ public static partial class Program
 		if (friends != null && friends.inviteArea.GetComponent<InviteArea>() == null)
 		{
 			UI_PrefabLoader.FillFields(friends.inviteArea.AddComponent<InviteArea>());
+		}
+
+		// An achievement row's stars, which the finished missions of its group fill.
+		NewAchievementSItem achievement = component as NewAchievementSItem;
+		if (achievement != null && achievement.stars.Count == 0)
+		{
+			for (int i = 0; i < 3; i++)
+			{
+				achievement.stars.Add(child(achievement.gameObject, "Star" + i).gameObject.AddComponent<Image>());
+			}
 		}
 	}
 }

@@ -4,8 +4,8 @@ using Dorvimex.SevenSouls.Utilities.Localization;
 namespace Dorvimex.Game.Entity
 {
 	/// <summary>
-	/// The lines that describe an item's attributes: one per attribute, its name (localized in
-	/// AttributeTypeCategory) and its value at the given enchant level.
+	/// The lines that describe an item: its text (ItemDisplayTextCategory), then one per attribute, its
+	/// name (localized in AttributeTypeCategory) and its value at the given enchant level.
 	/// </summary>
 	public class ItemDisplayTextManager
 	{
@@ -14,11 +14,16 @@ namespace Dorvimex.Game.Entity
 		private static string s_AttributeTypeCategory = "AttributeTypeCategory";
 
 		/// <summary>
-		/// Each attribute's value grows by its increaseValue per enchant point.
+		/// The item's own text first, where it has one; each attribute's value grows by its increaseValue
+		/// per enchant point.
 		/// </summary>
 		public List<string> getDisplayStringList(ItemExcelEntity item, int enchantPoint)
 		{
 			var lines = new List<string>();
+			if (item.getBaseDisplayText != string.Empty)
+			{
+				lines.Add(item.getBaseDisplayText);
+			}
 			foreach (var attribute in item.itemAttributesList)
 			{
 				int value = attribute.baseValue + attribute.increaseValue * enchantPoint;
