@@ -455,6 +455,12 @@ public partial class BattleContorller : MonoBehaviour
             CoopDelegateManager.Instance.StartRealPVPMode();
         }
 
+        // The waves' entries are the tables' own, marked as they spawn: each fight starts with them unsummoned.
+        foreach (StageWaveExcelEntity wave in s_waveEnemy)
+        {
+            wave.stageWaveData.ForEach(entry => entry.isSummon = entry.isSummoning = false);
+        }
+
         // Music starts only after the mode branch has chosen bgmType. It is skipped when no
         // AudioManager instance exists.
         if (AudioManager.Instance != null)

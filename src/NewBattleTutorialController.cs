@@ -5,8 +5,8 @@ using Dorvimex.Game.Entity;
 
 /// <summary>
 /// The tutorial of a battle: the stage's tutorial steps show their text when their trigger comes
-/// (StartGame, Wave_n, SkillCast, FeverStart) and go when their finish comes; the battle pauses
-/// meanwhile.
+/// (StartGame, Wave_n, SkillCast, FeverStart) and go when their finish comes; the battle and its
+/// gem board run on meanwhile, as the steps ask the player to link gems.
 /// </summary>
 public class NewBattleTutorialController : MonoBehaviour
 {
@@ -71,7 +71,6 @@ public class NewBattleTutorialController : MonoBehaviour
 			if (tutorialPanel != null) {
 				tutorialPanel.SetActive(false);
 			}
-			BattleContorller.Instance.pause(false);
 		}
 		BattleTutorialExcelEntity step = m_steps.Find(s => s.triggerCondition == condition);
 		if (step == null) {
@@ -85,6 +84,5 @@ public class NewBattleTutorialController : MonoBehaviour
 		if (tutorialPanel != null) {
 			tutorialPanel.SetActive(true);
 		}
-		BattleContorller.Instance.pause(false);
 	}
 }

@@ -25,24 +25,28 @@ public class CampaignJobsTests
     }
 
     /// <summary>
-    /// Enters the fight (the team's go button, then going without a friend's hero where the stage takes one) and, once it runs,
-    /// links a gem of the board each half second until the fight ends (or, with retire, leaves it through the pause's quit;
-    /// or, without link, links nothing, a twentieth of a second a frame); then frames until the hall is back. Returns the
-    /// fight's result.
+    /// Enters the fight (the team's go button, then, where the stage takes a helper, the other players' leaders are offered:
+    /// going with the named one's or without) and, once it runs, links a gem of the board each half second until the fight
+    /// ends (or, with retire, leaves it through the pause, which shows the stage's star rules, and its quit; or, without link,
+    /// links nothing, a twentieth of a second a frame); then frames until the hall is back. Returns the fight's result.
     /// </summary>
-    static BattleResultState Fight(Hall hall, bool retire, bool link = true)
+    internal static BattleResultState Fight(Hall hall, bool retire, bool link = true, string helper = null)
     {
         UI_TeamArrangePanel.Instance.onClickGetLeaderListButton();
         hall.Frames(5);
         if (UI_TeamArrangePanel.Instance.shouldInviteFriend)
         {
-            UI_SelectFriendPopUp.Instance.onClickEnterWithoutFriend();
+            hall.Until(() => UI_SelectFriendPopUp.Instance != null && UI_SelectFriendPopUp.Instance.m_isShow);
+            SelectFriend_SItem[] helpers = UI_SelectFriendPopUp.Instance.friendGrid.GetComponentsInChildren<SelectFriend_SItem>();
+            Assert.Equal(new[] { "Bramble", "Cinder", "Dune" }, helpers.Select(f => f.playerName.text));
+            if (helper != null) helpers.First(f => f.playerName.text == helper).onClick(); else UI_SelectFriendPopUp.Instance.onClickEnterWithoutFriend();
         }
         hall.Until(() => BattleContorller.Instance != null && BattleContorller.Instance.StartState == BattleContorller.StartGameState.START);
         NormalFightData fight = BattleContorller.Instance.normalFightData;
         if (retire)
         {
             BattleContorller.Instance.pauseToQuitBattle();
+            Assert.Equal(new[] { "Win the fight", "Keep every hero alive", "Win with more than 60 seconds left" }, IngameUIController.Instance.starTextList.Select(t => t.text));
         }
         for (int frame = 0; BattleContorller.Instance != null && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE; frame++)
         {
@@ -96,12 +100,21 @@ public class CampaignJobsTests
                 Assert.Equal(exp + 20, player.playerDBEntity.exp);
                 Assert.Equal(gold + 100, player.getItemQuantity(1));
                 Assert.Equal(40, player.heroDictionary[1].exp);
+                Assert.Equal(6 + stars, player.getItemQuantity(GameDefinitions.Instance.ITEM_STAR_ID));
             }
 
             result.onClick_Close();
             UI_PreviousPagePanel.Instance.PreviousButton_OnClick();
             hall.Frames(5);
             Assert.True(UI_CampaignEpisodePanel.Instance.m_isShow);
+
+            // Fought again in the session, the stage meets its waves anew: without links its time runs out.
+            OpenTeam(hall);
+            Assert.Equal(BattleResultState.TimeUp, Fight(hall, false, false));
+            foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+            {
+                Assert.Equal(stars, player.starContainer.getData("Normal_1_2", player).star);
+            }
         }
     }
 
@@ -121,9 +134,16 @@ public class CampaignJobsTests
     {
         using (var hall = new Hall())
         {
+            int gold = hall.ClientPlayer.getItemQuantity(1);
             OpenTeam(hall);
-            Assert.Equal(BattleResultState.TimeUp, Fight(hall, false, false));
+            Assert.Equal(BattleResultState.TimeUp, Fight(hall, false, false, "Cinder"));
             AssertLost(hall, "Normal_1_2");
+            foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+            {
+                // Another player's leader helped, not used before: its token.
+                Assert.Equal(gold + 50, player.getItemQuantity(1));
+                Assert.Equal(new[] { 3 }, player.playerDBEntity.usedFriendList);
+            }
         }
     }
 

@@ -137,6 +137,7 @@ public class StagesJobsTests
             {
                 Assert.Equal(gold + 100, p.getItemQuantity(GOLD));
                 Assert.True(p.chapterBonusTable[0][1].isAqurie);
+                Assert.Equal("Normal_1", p.chapterBonusTable[0][1].chapterId);
             });
 
             bonus.onClick_ObtainBonus();
@@ -152,7 +153,7 @@ public class StagesJobsTests
     }
 
     [Fact]
-    public void TheExtraStagesListOpensAStagesInformationAndItsTutorialStepShowsOnce()
+    public void AnExtraStageOpensFromItsListWithItsTutorialStepOnceAndItsWinGivesItsRewardsAndStars()
     {
         // The day's first hall shows its news over the hall (which holds the tutorial back); the player closes it first.
         PlayerPrefs.SetString("NewsShownDate", string.Empty);
@@ -174,6 +175,30 @@ public class StagesJobsTests
             Assert.False(TutorialUIManager.Instance.IsTutorial);
             both(hall, p => Assert.True(p.hasFlag("TUTORIAL_EXTRA_STAGE")));
             both(hall, p => Assert.Equal(StageProgressState.Newest, p.checkStageProgress(CampaignStageExcelManager.Instance.GetDataByID("ServerExtraStage_1_1"))));
+            Assert.Equal("Slimes and imps, for a time only.", UI_StageInformationPanel.Instance.txtDescription.text);
+
+            int exp = hall.ClientPlayer.playerDBEntity.exp;
+            var items = hall.ClientPlayer.itemDictionary.ToDictionary(i => i.Key, i => i.Value.quantity);
+            UI_StageInformationPanel.Instance.onClick_Fight();
+            hall.Frames(5);
+            Assert.Equal(BattleResultState.Win, CampaignJobsTests.Fight(hall, false));
+            int stars = int.Parse(UI_NewBattleResultWin.Instance.txtStar.text);
+            ItemDBEntity drop = UI_NewBattleResultWin.Instance.itemGrid.GetComponentInChildren<ItemObject>().item;
+            both(hall, p =>
+            {
+                Assert.Equal(stars, p.starContainer.getData("ServerExtraStage_1_1", p).star);
+                Assert.Equal(6 + stars, p.getItemQuantity(GameDefinitions.Instance.ITEM_STAR_ID));
+                Assert.Equal(exp + 10, p.playerDBEntity.exp);
+                Assert.Equal(items[drop.itemId] + drop.quantity, p.getItemQuantity(drop.itemId));
+            });
+            UI_NewBattleResultWin.Instance.onClick_Close();
+            for (int back = 0; back < 2; back++)
+            {
+                UI_PreviousPagePanel.Instance.PreviousButton_OnClick();
+                hall.Frames(5);
+            }
+            Assert.True(UI_PlayerRoughInfoPanel.Instance.m_isShow);
+            Assert.Equal((6 + stars).ToString(), UI_PlayerRoughInfoPanel.Instance.txtStar.text);
         }
     }
 
@@ -201,7 +226,7 @@ public class StagesJobsTests
     }
 
     [Fact]
-    public void ANewPlayerPlaysTheTutorialFightThenComesToTheHall()
+    public void ANewPlayerWinsTheTutorialFightByLinksThenComesToTheHall()
     {
         using (var hall = new Hall())
         {
@@ -216,7 +241,14 @@ public class StagesJobsTests
             hall.Until(() => NewBattleTutorialController.Instance != null && NewBattleTutorialController.Instance.tutorialPanel.activeSelf, 1500);
             Assert.Equal("Link gems of one colour to make your heroes attack", NewBattleTutorialController.Instance.txtTutorial.text);
 
-            BattleContorller.Instance.onClicked_FinishGame(true);
+            // The fight is won as its text asks, by links.
+            for (int frame = 0; BattleContorller.Instance.EndState != BattleContorller.EndGameState.END; frame++)
+            {
+                if (frame % 30 == 0) BattleTests.LinkAGem();
+                hall.Frames(1);
+                Assert.True(frame < 60 * 180);
+            }
+            Assert.True(IngameUIController.Instance.m_victory.gameObject.activeSelf);
             logIn(hall, SceneName.GameHall.ToString());
             hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done);
             both(hall, p => Assert.False(p.playerDBEntity.getTutorialDisplayFlagSingle((int)TutorialDisplayFlags.FIRST_TUTORIAL)));

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the social operations (bonuses, mail, friends, invites, chat, settings).
+// Stand-in for the game's server: the social operations (bonuses, mail, friends, helpers, invites, chat, settings).
 // Those whose rule the project holds (ChangePlayerPicGOP, GetDailyBonusGOP, LoginSevenDaysGetItemGOP) run it
 // on the server's copy of the player; the others are answered from the request, the player record, the
 // tables and what the server keeps beside the player (social.json: the other players and their leader heroes,
@@ -217,6 +217,9 @@ namespace StandInServer
                     : Social.players.Where(p => p.inviterKey == Player.playerDBEntity.playerKey);
                 return new GetPlayerListResponse(GameOPResultCode.Success, r.getPlayerListType, list.Select(p => new PlayerPartialData(p)).ToList(), null);
             });
+            // The helpers the team screen offers: the other players with their leader heroes, as many as asked.
+            On<GetLeaderListRequest>(r => new GetLeaderListResponse(GameOPResultCode.Success, Social.players.Where(p => Social.leaders.ContainsKey(p.playerKey))
+                .Take(r.count).ToDictionary(p => new PlayerPartialData(p), p => Social.leaders[p.playerKey])));
             On<AddFriendRequest>(r =>
             {
                 GameOPResultCode result = OtherPlayer(r.playerKey) == null ? GameOPResultCode.PlayerNotFound

@@ -6,9 +6,6 @@ using UnityEngine;
 
 namespace Dorvimex.Game.Entity
 {
-    /// <summary>
-    /// chapterId and requireStars are columns only and are not part of the protobuf message.
-    /// </summary>
     [ProtoContract, Table("chapter_bonus")]
     public class ChapterBonusAqurieDBEntity
     {
@@ -28,9 +25,9 @@ namespace Dorvimex.Game.Entity
         [ProtoMember(30), Required]
         public int xopId { get; set; }
 
-        [Required]
+        [ProtoMember(40), Required]
         public string chapterId { get; set; }
-        [Required]
+        [ProtoMember(50), Required]
         public int requireStars { get; set; }
 
         /// <summary>
