@@ -41,6 +41,7 @@ public class UI_PrefabLoader
 		{ "InvitedListSItem", "FriendListSItem" },
 		{ "GachaCard", "GachaCardSItem" },
 		{ "GachaInfo_SItem", "GachaInfoSItem" },
+		{ "Gacha_open_effect_UR", "UI_GachaOpenEffect" },
 		{ "GetEquippedEffect", "UnityEngine.Animator" },
 		{ "HeroGetFromItem", "EquipMaterialGetFromItem" },
 		{ "HeroRaiseUpAnimationText", "UnityEngine.UI.Text" },
@@ -59,6 +60,7 @@ public class UI_PrefabLoader
 	/// </summary>
 	private static readonly Dictionary<string, string> s_prefabSecondComponentNames = new Dictionary<string, string>
 	{
+		{ "GachaInfo_SItem", "ItemObject" },
 		{ "SlotItem", "FilterButton" },
 	};
 

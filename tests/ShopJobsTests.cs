@@ -22,14 +22,22 @@ public class ShopJobsTests
 		{
 			UI_GachaNewSubPanel subPanel = OpenSummon(hall);
 			Assert.Equal("Diamond Summon", UI_MutipleBuyChestPopUp.Instance.txtTitle.text);
+			Assert.Equal("Summon x1", UI_MutipleBuyChestPopUp.Instance.oneText.text);
 			UI_MutipleBuyChestPopUp.Instance.OnOneButtonClick();
 			hall.Until(() => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
 
 			Assert.Equal("100", UI_NewGachaResultPopUpPanel.Instance.ResourceCost.text);
+			RevealCards(hall, 1);
 			Assert.Equal(380, Diamonds(hall.ClientPlayer));
 			Assert.Equal(380, Diamonds(hall.ServerPlayer));
 			Assert.False(hall.ClientPlayer.gachaDictionary["diamond_1"][0].isFirstTime);
 			Assert.Equal(1, hall.ServerPlayer.gachaDictionary["diamond_1"][0].gachaCount);
+
+			// What the summon gives, its heroes' tab shown first.
+			UI_NewGachaResultPopUpPanel.Instance.Confirm_OnClick();
+			subPanel.onClickInfo();
+			hall.Frames(2);
+			Assert.Equal(3, UI_GachaInfoPopUp.Instance.grid.transform.childCount);
 		}
 	}
 
@@ -42,6 +50,7 @@ public class ShopJobsTests
 			UI_MutipleBuyChestPopUp.Instance.OnManyButtonClick();
 			hall.Until(() => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
 			Assert.Equal("450", UI_NewGachaResultPopUpPanel.Instance.ResourceCost.text);
+			RevealCards(hall, 5);
 			Assert.Equal(30, Diamonds(hall.ClientPlayer));
 			Assert.Equal(30, Diamonds(hall.ServerPlayer));
 			Assert.Equal(1, hall.ServerPlayer.gachaDictionary["diamond_5"][0].gachaCount);
@@ -56,6 +65,29 @@ public class ShopJobsTests
 			Assert.Equal(30, Diamonds(hall.ClientPlayer));
 			Assert.Equal(30, Diamonds(hall.ServerPlayer));
 		}
+	}
+
+	// The result's chest opens and shows a page of cards, each skipped to what it holds; the drawn items then agree on
+	// both copies.
+	static void RevealCards(Hall hall, int pages)
+	{
+		UI_NewGachaResultPopUpPanel result = UI_NewGachaResultPopUpPanel.Instance;
+		for (int page = 1; page <= pages; page++)
+		{
+			hall.Until(() => result.Grid.GetComponentsInChildren<GachaCardSItem>().Length == 1);
+			result.Skip_OnClick();
+			hall.Until(() => result.Grid.GetComponentInChildren<GachaCardSItem>().isEnd());
+			if (page < pages)
+			{
+				result.Next_OnClick();
+			}
+		}
+		Assert.True(result.confirmButton.activeSelf);
+		foreach (int item in new[] { 4001, 4002, 4003 })
+		{
+			Assert.Equal(hall.ServerPlayer.getItemQuantity(item), hall.ClientPlayer.getItemQuantity(item));
+		}
+		Assert.Equal(hall.ServerPlayer.heroDictionary.Count, hall.ClientPlayer.heroDictionary.Count);
 	}
 
 	// The summon screen, and its buy button's choice between one draw and several (the player has three heroes).
