@@ -199,11 +199,14 @@ public class ShopJobsTests
 			hall.Frames(2);
 			Assert.StartsWith("Refresh the shop for 10", UI_YesOrNoPopUp.Instance.Content.text);
 			UI_YesOrNoPopUp.Instance.Confirm_OnClick();
-			hall.Until(() => hall.ServerPlayer.merchantDictionary["basic"].refreshCount == 1);
+			// The refresh restocks the slot sold out before.
+			hall.Until(() => hall.ClientPlayer.merchantDictionary["basic"].itemTable[0].buyCount == 0);
 			Assert.Equal(420, Diamonds(hall.ClientPlayer));
 			Assert.Equal(420, Diamonds(hall.ServerPlayer));
 			Assert.Equal(1, hall.ClientPlayer.merchantDictionary["basic"].refreshCount);
 			Assert.Equal(1, hall.ServerPlayer.merchantDictionary["basic"].refreshCount);
+			Assert.Equal(0, hall.ServerPlayer.merchantDictionary["basic"].itemTable[0].buyCount);
+			Assert.False(grid.GetChild(0).GetComponent<ShopPanel_SItem>().soldOutObj.activeSelf);
 		}
 	}
 

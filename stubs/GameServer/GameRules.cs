@@ -112,6 +112,12 @@ namespace StandInServer
                 GameOPResultCode result = Run(gop);
                 MerchantDBEntity merchant;
                 Player.merchantDictionary.TryGetValue(r.merchantId, out merchant);
+                if (result.IsGeneralSuccsess())
+                {
+                    // The paid refresh's new stock: every slot stocked anew as the merchant's restock stocks one.
+                    merchant.itemTable.Clear();
+                    Run(new CreateOrRefreshMerchantGOP(r.merchantId, Player.synchronizedNowTime));
+                }
                 return new PayForRefreshMerchantResponse(result, gop.payItem, merchant);
             });
             On<FinishMissionRequest>(r =>
