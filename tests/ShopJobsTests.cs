@@ -12,6 +12,7 @@ public class ShopJobsTests
 {
 	const int DIAMOND = 2;
 	const int GOLD = 1;
+	const int TICKET = 601;
 
 	static int Diamonds(PlayerData player) { return player.getItemQuantity(DIAMOND); }
 
@@ -274,6 +275,18 @@ public class ShopJobsTests
 			hall.Until(() => UI_RoulettePanel.Instance.itemGrid.transform.childCount == 4);
 			Assert.Equal(diamonds - 10, Diamonds(hall.ServerPlayer));
 			Assert.Equal(diamonds - 10, Diamonds(hall.ClientPlayer));
+
+			// With a summon ticket (given to both copies, as a gift gives it) the spin takes the ticket instead.
+			foreach (PlayerData player in new[] { hall.ServerPlayer, hall.ClientPlayer })
+			{
+				new GainItemGOP(TICKET, 1).execute(player);
+			}
+			UI_RoulettePanel.Instance.onClick_BuyOne();
+			hall.Until(() => hall.ClientPlayer.rouletteDictionary["roulette_1"][0].ticketDrawCounter == 1);
+			Assert.Equal(1, hall.ServerPlayer.rouletteDictionary["roulette_1"][0].ticketDrawCounter);
+			Assert.Equal(0, hall.ServerPlayer.getItemQuantity(TICKET));
+			Assert.Equal(0, hall.ClientPlayer.getItemQuantity(TICKET));
+			Assert.Equal(Diamonds(hall.ServerPlayer), Diamonds(hall.ClientPlayer));
 		}
 	}
 
