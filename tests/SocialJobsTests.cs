@@ -371,6 +371,14 @@ public class SocialJobsTests
 			Assert.Equal(gold + 2000, Gold(hall.ClientPlayer));
 			Assert.Equal(diamonds - 100, Diamonds(hall.ServerPlayer));
 			Assert.Equal(diamonds - 100, Diamonds(hall.ClientPlayer));
+
+			// Bought again while it runs (from a screen not yet renewed), the gold card is refused by its period's rule.
+			card.onClick_Buy();
+			UI_YesOrNoPopUp.Instance.Confirm_OnClick();
+			hall.Until(() => TextAlertSystem.Instance.txtMessage.text == "This pass cannot be bought now.");
+			Assert.Equal(diamonds - 100, Diamonds(hall.ServerPlayer));
+			Assert.Equal(gold + 2000, Gold(hall.ServerPlayer));
+			Assert.Equal(1, hall.ServerPlayer.periodBonusTable["gold_card"].currentDays);
 		}
 	}
 

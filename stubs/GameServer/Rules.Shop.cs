@@ -339,7 +339,7 @@ namespace StandInServer
 
         /// <summary>
         /// Buys a gift of the table (by its id) from the event that offers it: the gift rule takes
-        /// its price and counts the purchase, and the gift's items are given.
+        /// its price and counts the purchase, the gift's items are given and the period it carries starts.
         /// </summary>
         private XOpBuyGiftResponse BuyGift(XOpBuyGiftRequest r)
         {
@@ -348,8 +348,15 @@ namespace StandInServer
             {
                 return new XOpBuyGiftResponse(GameOPResultCode.XOperationNotFound, r.giftId, new ItemDBEntity(), new List<ItemDBEntity>(), null, null, Player.periodBonusTable);
             }
+            // A gift priced in cash is answered unpaid, as every payment here; one starting a period is refused as
+            // the period's rule refuses it (CannotBuyPeriod while the period runs).
+            var period = new XOPBuyPeriodGOP(r.giftId);
+            GameOPResultCode result = GiftExcelManager.Instance.GetDataByID(r.giftId).priceType != GiftPaymentType.ItemPaid ? GameOPResultCode.PaymentError : period.check(Player);
             var gop = new XOpBuyGiftGOP(offer.xOp_key, offer.key, m_xOperations.serverGiftRecordTable, true);
-            GameOPResultCode result = Run(gop);
+            if (result.IsGeneralSuccsess())
+            {
+                result = Run(gop);
+            }
             if (!result.IsGeneralSuccsess())
             {
                 return new XOpBuyGiftResponse(result, r.giftId, new ItemDBEntity(), new List<ItemDBEntity>(), gop.personRecord, gop.serverRecord, Player.periodBonusTable);
@@ -359,7 +366,7 @@ namespace StandInServer
             {
                 Run(new GainItemGOP(item.itemId, item.quantity));
             }
-            Run(new XOPBuyPeriodGOP(r.giftId));
+            Run(period);
             ItemDBEntity paid = gop.giftExcel.priceType == GiftPaymentType.ItemPaid ? gop.giftExcel.itemPrice : new ItemDBEntity();
             return new XOpBuyGiftResponse(result, r.giftId, paid, gop.giftExcel.gainItemList, gop.personRecord, gop.serverRecord, Player.periodBonusTable);
         }
