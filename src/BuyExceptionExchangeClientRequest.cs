@@ -5,8 +5,9 @@ using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 
 /// <summary>
-/// Buys one exception exchange draw. On success the cost is removed, the items gained are added
-/// and the exchange record is replaced on the local data, as the server did.
+/// Buys one exception exchange draw. On success the cost is removed and the exchange record is
+/// replaced on the local data, as the server did; the result pop-up adds each item gained as its
+/// card is revealed.
 /// </summary>
 public class BuyExceptionExchangeClientRequest : ClientRequestBaseClass<BuyExceptionExchangeResponse>
 {
@@ -32,11 +33,6 @@ public class BuyExceptionExchangeClientRequest : ClientRequestBaseClass<BuyExcep
 			PlayerData playerData = DataManager.Instance.GetPlayerData;
 			DeleteItemGOP deleteItemGOP = new DeleteItemGOP(response.deleteItem.itemId, response.deleteItem.quantity, true);
 			deleteItemGOP.execute(playerData);
-			foreach (ItemDBEntity item in response.gainItems)
-			{
-				GainItemGOP gainItemGOP = new GainItemGOP(item);
-				gainItemGOP.execute(playerData);
-			}
 			if (response.dbData != null)
 			{
 				playerData.exExchangeTable[response.mainId] = response.dbData;

@@ -151,6 +151,28 @@ public class ShopJobsTests
 	}
 
 	[Fact]
+	public void EnergyIsBoughtWithDiamondsAtTheDaysNextPriceInBothCopies()
+	{
+		using (var hall = new Hall())
+		{
+			float energy = hall.ClientPlayer.playerDBEntity.currentEnergy;
+			UI_ResourcesPanel.Instance.onClickPlusAPButton();
+			hall.Frames(2);
+			Assert.Equal("50", UI_APPurchasePopUp.Instance.txtPrice.text);
+			UI_APPurchasePopUp.Instance.onClick_Buy();
+			hall.Until(() => hall.ClientPlayer.playerDBEntity.buyEnergyCount == 1);
+
+			Assert.Equal("100", UI_APPurchasePopUp.Instance.txtPrice.text);
+			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.buyEnergyCount);
+			Assert.Equal(430, Diamonds(hall.ClientPlayer));
+			Assert.Equal(430, Diamonds(hall.ServerPlayer));
+			float full = energy + hall.ServerPlayer.playerDBEntity.levelData.playerLevelData.maximumEnergy;
+			Assert.Equal(full, hall.ClientPlayer.playerDBEntity.currentEnergy);
+			Assert.Equal(full, hall.ServerPlayer.playerDBEntity.currentEnergy);
+		}
+	}
+
+	[Fact]
 	public void APaymentIsAnsweredUnpaidAndTheVIPGiftAboveThePlayersLevelIsRefused()
 	{
 		using (var hall = new Hall())

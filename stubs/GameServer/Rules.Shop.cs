@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the shop's operations (gacha, merchants, gifts, weighted gifts,
-// roulette, guardian chest, puzzle bonus and its leaderboard). Each runs the project's rule (a GOP
-// class) on the server's copy of the player where the project holds one; a draw, which has none, is
-// made from the gacha, match and item tables.
+// roulette, guardian chest, puzzle bonus and its leaderboard, energy bought with diamonds, the
+// rewards of payments). Each runs the project's rule (a GOP class) on the server's copy of the player
+// where the project holds one; one that has none (a draw, an energy purchase, a reward of payments) is
+// answered from the request, the player record and the tables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,6 +80,56 @@ namespace StandInServer
                 return new RefreshSingleRouletteResponse(result, r.rouletteId, r.xopId, gop.dbData, paid);
             });
             On<BuyWeightedGiftRequest>(r => BuyWeightedGift(r));
+            On<AquireExceptionExchangeDataRequest>(r =>
+            {
+                // The exchange offer of the merchant, as the player's record holds it.
+                ExceptionExchangeDBEntity offer;
+                Player.exExchangeTable.TryGetValue(r.mainId, out offer);
+                return new AquireExceptionExchangeDataResponse(offer == null || offer.excelData == null ? GameOPResultCode.ExceptionExchangeNotExist : GameOPResultCode.Success, r.mainId, offer);
+            });
+            On<BuyExceptionExchangeRequest>(r => BuyExceptionExchange(r));
+            On<BuyEnergyRequest>(r => BuyEnergy(r));
+            On<CheckRegisterPurchaseRequest>(r => new CheckRegisterPurchaseResponse(Run(new CheckRegisterPurchaseGOP(r.targetId))));
+            On<CheckMilkGiftBuyableRequest>(r =>
+            {
+                // A milk gift package may be bought (through its payment) while the player holds it.
+                bool held = Player.milkGiftItemRecord.Keys.Any(p => p.paymentid == r.paymentId && p.sequenceCounter == r.sequenceCounter);
+                return new CheckMilkGiftBuyableResponse(held ? GameOPResultCode.Success : GameOPResultCode.PaymentIsNotExist, r.paymentId, r.sequenceCounter, Player.milkGiftItemRecord);
+            });
+            On<PaymentActivityGetRewardRequest>(r =>
+            {
+                // A payment activity's step gives its items once the payments completed it (nothing paid completes none).
+                Dictionary<int, ActivitySituation.Situation> steps = ActivitySituation.parseToActivitySituationList(Player.paymentActivity.activitySituation);
+                ActivitySituation.Situation step;
+                steps.TryGetValue(r.order, out step);
+                if (step != ActivitySituation.Situation.Completed)
+                {
+                    return new PaymentActivityGetRewardResponse(step == ActivitySituation.Situation.Done ? GameOPResultCode.XOperationPayment_AlreadyGet : GameOPResultCode.XOperationPayment_DiamondPurchaseNotEnough, new List<ItemDBEntity>());
+                }
+                List<ItemDBEntity> items = PaymentActivityTotalPaidManager.Instance.getActivityByExcuteIdAndOrder(Player.paymentActivity.paymentActivitySubId, r.order).GainItems;
+                items.ForEach(item => Run(new GainItemGOP(item.itemId, item.quantity)));
+                steps[r.order] = ActivitySituation.Situation.Done;
+                Player.paymentActivity.activitySituation = ActivitySituation.parseToString(steps);
+                return new PaymentActivityGetRewardResponse(GameOPResultCode.Success, items);
+            });
+            On<XOpAquireAccumPaymentRequest>(r =>
+            {
+                // The steps of an accumulated payment its total has reached and not yet given (nothing paid reaches none).
+                Dictionary<int, XOperation_AccumPayment_Record> records;
+                XOperation_AccumPayment_Record record = null;
+                if (Player.accumPaymentTable.TryGetValue(r.xOperationId, out records))
+                {
+                    records.TryGetValue(r.mainId, out record);
+                }
+                if (record == null || record.aquireSubId >= record.maxBonusShouldGet)
+                {
+                    return new XOpAquireAccumPaymentResponse(GameOPResultCode.AccumPaymentNoItemCanAquire, r.xOperationId, r.mainId, record, new List<ItemDBEntity>(), -1, -1);
+                }
+                List<ItemDBEntity> items = record.excelData.subExcels.Where(sub => sub.Key > record.aquireSubId && sub.Key <= record.maxBonusShouldGet).SelectMany(sub => sub.Value.gainItemList).ToList();
+                items.ForEach(item => Run(new GainItemGOP(item.itemId, item.quantity)));
+                record.aquireSubId = record.maxBonusShouldGet;
+                return new XOpAquireAccumPaymentResponse(GameOPResultCode.Success, r.xOperationId, r.mainId, record, items, record.aquireSubId, record.excelData.subExcels.Keys.Max());
+            });
             On<XOpGetLeaderBoardRequest>(r =>
             {
                 // The board ranks the points its table names (TotalItemGain: the item's id); the one
@@ -91,6 +142,51 @@ namespace StandInServer
                 var ranks = new SortedDictionary<int, XOperation_LeaderBoard_Record> { { own.rank, own } };
                 return new XOpGetLeaderBoardResponse(GameOPResultCode.Success, r.xopId, excel.id, ranks, own);
             });
+        }
+
+        /// <summary>
+        /// Buys the exchange offer the player holds: within its buyable time since it was made, up to its count
+        /// (-1: no limit), for its price; it gives each of its items, the quantity drawn in the item's range.
+        /// </summary>
+        private BuyExceptionExchangeResponse BuyExceptionExchange(BuyExceptionExchangeRequest r)
+        {
+            ExceptionExchangeDBEntity offer;
+            Player.exExchangeTable.TryGetValue(r.mainId, out offer);
+            GameOPResultCode result = offer == null || offer.excelData == null ? GameOPResultCode.ExceptionExchangeNotExist
+                : offer.lastCheckTime + offer.excelData.buyableTime < Player.synchronizedNowTime ? GameOPResultCode.ExceptionExchangeIsCoolDown
+                : offer.excelData.allowBuyCounts > -1 && offer.alreadyBuyCount >= offer.excelData.allowBuyCounts ? GameOPResultCode.ExceptionExchangeAllowBuyCountNotEnough
+                : Run(new DeleteItemGOP(offer.subData.price.itemId, offer.subData.price.quantity, true));
+            if (!result.IsGeneralSuccsess())
+            {
+                return new BuyExceptionExchangeResponse(result, r.mainId, offer, new List<ItemDBEntity>(), new ItemDBEntity());
+            }
+            List<ItemDBEntity> items = offer.gainItemsRule.Select(entry => entry.getItem()).ToList();
+            items.ForEach(item => Run(new GainItemGOP(item.itemId, item.quantity)));
+            offer.alreadyBuyCount += 1;
+            return new BuyExceptionExchangeResponse(GameOPResultCode.Success, r.mainId, offer, items, offer.subData.price);
+        }
+
+        /// <summary>
+        /// An energy purchase with diamonds: the request's count is the player's next one today, within the VIP
+        /// level's count; it costs the next purchase's price (BUY_ENERGY_PRICE) and gives a full bar of energy
+        /// (the player level's maximum).
+        /// </summary>
+        private BuyEnergyResponse BuyEnergy(BuyEnergyRequest r)
+        {
+            PlayerDBEntity player = Player.playerDBEntity;
+            var price = new ItemDBEntity(GameDefinitions.Instance.ITEM_DIAMOND_ID, player.getNextBuyEnergyPrice());
+            GameOPResultCode result = !Player.isSubSystemAvalible(SubSystemType.BuyEnergy) ? GameOPResultCode.PlayerLevelIsNotEnough
+                : r.count != player.buyEnergyCount + 1 ? GameOPResultCode.BuyEnergyNextCountIsNotMatch
+                : r.count > player.VIPLevelData.vipExcelData.buyEnergyCount ? GameOPResultCode.BuyEnergyReachMaximumCount
+                : Run(new DeleteItemGOP(price.itemId, price.quantity, true));
+            if (!result.IsGeneralSuccsess())
+            {
+                return new BuyEnergyResponse(result, new ItemDBEntity(), 0);
+            }
+            int energy = player.levelData.playerLevelData.maximumEnergy;
+            Run(new GainEnergyGOP(energy));
+            player.buyEnergyCount = r.count;
+            return new BuyEnergyResponse(GameOPResultCode.Success, price, energy);
         }
 
         /// <summary>
