@@ -111,18 +111,23 @@ public class ShopJobsTests
 			int gold = hall.ServerPlayer.getItemQuantity(GOLD);
 			UI_MainPagePanel.Instance.onClickGuardianChest();
 			hall.Until(() => UI_GuardianChestPopup.Instance != null && UI_GuardianChestPopup.Instance.m_isShow);
-			Assert.Equal(1, UI_GuardianChestPopup.Instance.chestGrid.transform.childCount);
+			Transform chests = UI_GuardianChestPopup.Instance.chestGrid.transform;
+			Assert.Equal(2, chests.childCount);
 			Assert.Equal(1, hall.ClientPlayer.guardianChestTable[1].currentCount);
+			Assert.Matches(@"^1/3 chests, next: (01:00:00|00:59:\d\d)$", chests.GetComponentInChildren<TextOnly_SItem>().TextContent.text);
 
-			UI_GuardianChestPopup.Instance.chestGrid.transform.GetChild(0).GetComponent<ItemObject>().OnClick();
-			hall.Until(() => hall.ClientPlayer.guardianChestTable[1].currentCount == 0);
+			chests.GetChild(0).GetComponent<ItemObject>().OnClick();
+			hall.Until(() => UI_GetItemPopUp.Instance != null && UI_GetItemPopUp.Instance.m_isShow);
+			Assert.Matches(@"^0/3 chests, next: (01:00:00|00:59:\d\d)$", chests.GetComponentInChildren<TextOnly_SItem>().TextContent.text);
+			Assert.Equal(0, hall.ClientPlayer.guardianChestTable[1].currentCount);
 			Assert.Equal(gold + 1000, hall.ClientPlayer.getItemQuantity(GOLD));
 			Assert.Equal(gold + 1000, hall.ServerPlayer.getItemQuantity(GOLD));
 			Assert.Equal(0, hall.ServerPlayer.guardianChestTable[1].currentCount);
 
 			// The next chest comes an hour later.
 			hall.Frames(2);
-			UI_GuardianChestPopup.Instance.chestGrid.transform.GetChild(0).GetComponent<ItemObject>().OnClick();
+			UI_GetItemPopUp.Instance.Hide(true);
+			chests.GetChild(0).GetComponent<ItemObject>().OnClick();
 			hall.Frames(30);
 			Assert.Equal("No chests to open.", TextAlertSystem.Instance.txtMessage.text);
 			Assert.Equal(gold + 1000, hall.ServerPlayer.getItemQuantity(GOLD));
