@@ -12,6 +12,7 @@ public class ShopJobsTests
 {
 	const int DIAMOND = 2;
 	const int GOLD = 1;
+	const int TICKET = 601;
 
 	static int Diamonds(PlayerData player) { return player.getItemQuantity(DIAMOND); }
 
@@ -22,14 +23,22 @@ public class ShopJobsTests
 		{
 			UI_GachaNewSubPanel subPanel = OpenSummon(hall);
 			Assert.Equal("Diamond Summon", UI_MutipleBuyChestPopUp.Instance.txtTitle.text);
+			Assert.Equal("Summon x1", UI_MutipleBuyChestPopUp.Instance.oneText.text);
 			UI_MutipleBuyChestPopUp.Instance.OnOneButtonClick();
 			hall.Until(() => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
 
 			Assert.Equal("100", UI_NewGachaResultPopUpPanel.Instance.ResourceCost.text);
+			RevealCards(hall, 1);
 			Assert.Equal(380, Diamonds(hall.ClientPlayer));
 			Assert.Equal(380, Diamonds(hall.ServerPlayer));
 			Assert.False(hall.ClientPlayer.gachaDictionary["diamond_1"][0].isFirstTime);
 			Assert.Equal(1, hall.ServerPlayer.gachaDictionary["diamond_1"][0].gachaCount);
+
+			// What the summon gives, its heroes' tab shown first.
+			UI_NewGachaResultPopUpPanel.Instance.Confirm_OnClick();
+			subPanel.onClickInfo();
+			hall.Frames(2);
+			Assert.Equal(3, UI_GachaInfoPopUp.Instance.grid.transform.childCount);
 		}
 	}
 
@@ -42,6 +51,7 @@ public class ShopJobsTests
 			UI_MutipleBuyChestPopUp.Instance.OnManyButtonClick();
 			hall.Until(() => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
 			Assert.Equal("450", UI_NewGachaResultPopUpPanel.Instance.ResourceCost.text);
+			RevealCards(hall, 5);
 			Assert.Equal(30, Diamonds(hall.ClientPlayer));
 			Assert.Equal(30, Diamonds(hall.ServerPlayer));
 			Assert.Equal(1, hall.ServerPlayer.gachaDictionary["diamond_5"][0].gachaCount);
@@ -56,6 +66,29 @@ public class ShopJobsTests
 			Assert.Equal(30, Diamonds(hall.ClientPlayer));
 			Assert.Equal(30, Diamonds(hall.ServerPlayer));
 		}
+	}
+
+	// The result's chest opens and shows a page of cards, each skipped to what it holds; the drawn items then agree on
+	// both copies.
+	static void RevealCards(Hall hall, int pages)
+	{
+		UI_NewGachaResultPopUpPanel result = UI_NewGachaResultPopUpPanel.Instance;
+		for (int page = 1; page <= pages; page++)
+		{
+			hall.Until(() => result.Grid.GetComponentsInChildren<GachaCardSItem>().Length == 1);
+			result.Skip_OnClick();
+			hall.Until(() => result.Grid.GetComponentInChildren<GachaCardSItem>().isEnd());
+			if (page < pages)
+			{
+				result.Next_OnClick();
+			}
+		}
+		Assert.True(result.confirmButton.activeSelf);
+		foreach (int item in new[] { 4001, 4002, 4003 })
+		{
+			Assert.Equal(hall.ServerPlayer.getItemQuantity(item), hall.ClientPlayer.getItemQuantity(item));
+		}
+		Assert.Equal(hall.ServerPlayer.heroDictionary.Count, hall.ClientPlayer.heroDictionary.Count);
 	}
 
 	// The summon screen, and its buy button's choice between one draw and several (the player has three heroes).
@@ -78,18 +111,23 @@ public class ShopJobsTests
 			int gold = hall.ServerPlayer.getItemQuantity(GOLD);
 			UI_MainPagePanel.Instance.onClickGuardianChest();
 			hall.Until(() => UI_GuardianChestPopup.Instance != null && UI_GuardianChestPopup.Instance.m_isShow);
-			Assert.Equal(1, UI_GuardianChestPopup.Instance.chestGrid.transform.childCount);
+			Transform chests = UI_GuardianChestPopup.Instance.chestGrid.transform;
+			Assert.Equal(2, chests.childCount);
 			Assert.Equal(1, hall.ClientPlayer.guardianChestTable[1].currentCount);
+			Assert.Matches(@"^1/3 chests, next: (01:00:00|00:59:\d\d)$", chests.GetComponentInChildren<TextOnly_SItem>().TextContent.text);
 
-			UI_GuardianChestPopup.Instance.chestGrid.transform.GetChild(0).GetComponent<ItemObject>().OnClick();
-			hall.Until(() => hall.ClientPlayer.guardianChestTable[1].currentCount == 0);
+			chests.GetChild(0).GetComponent<ItemObject>().OnClick();
+			hall.Until(() => UI_GetItemPopUp.Instance != null && UI_GetItemPopUp.Instance.m_isShow);
+			Assert.Matches(@"^0/3 chests, next: (01:00:00|00:59:\d\d)$", chests.GetComponentInChildren<TextOnly_SItem>().TextContent.text);
+			Assert.Equal(0, hall.ClientPlayer.guardianChestTable[1].currentCount);
 			Assert.Equal(gold + 1000, hall.ClientPlayer.getItemQuantity(GOLD));
 			Assert.Equal(gold + 1000, hall.ServerPlayer.getItemQuantity(GOLD));
 			Assert.Equal(0, hall.ServerPlayer.guardianChestTable[1].currentCount);
 
 			// The next chest comes an hour later.
 			hall.Frames(2);
-			UI_GuardianChestPopup.Instance.chestGrid.transform.GetChild(0).GetComponent<ItemObject>().OnClick();
+			UI_GetItemPopUp.Instance.Hide(true);
+			chests.GetChild(0).GetComponent<ItemObject>().OnClick();
 			hall.Frames(30);
 			Assert.Equal("No chests to open.", TextAlertSystem.Instance.txtMessage.text);
 			Assert.Equal(gold + 1000, hall.ServerPlayer.getItemQuantity(GOLD));
@@ -114,6 +152,28 @@ public class ShopJobsTests
 			Assert.Equal(gold + value, hall.ServerPlayer.getItemQuantity(GOLD));
 			Assert.Equal(470, Diamonds(hall.ClientPlayer));
 			Assert.Equal(470, Diamonds(hall.ServerPlayer));
+		}
+	}
+
+	[Fact]
+	public void EnergyIsBoughtWithDiamondsAtTheDaysNextPriceInBothCopies()
+	{
+		using (var hall = new Hall())
+		{
+			float energy = hall.ClientPlayer.playerDBEntity.currentEnergy;
+			UI_ResourcesPanel.Instance.onClickPlusAPButton();
+			hall.Frames(2);
+			Assert.Equal("50", UI_APPurchasePopUp.Instance.txtPrice.text);
+			UI_APPurchasePopUp.Instance.onClick_Buy();
+			hall.Until(() => hall.ClientPlayer.playerDBEntity.buyEnergyCount == 1);
+
+			Assert.Equal("100", UI_APPurchasePopUp.Instance.txtPrice.text);
+			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.buyEnergyCount);
+			Assert.Equal(430, Diamonds(hall.ClientPlayer));
+			Assert.Equal(430, Diamonds(hall.ServerPlayer));
+			float full = energy + hall.ServerPlayer.playerDBEntity.levelData.playerLevelData.maximumEnergy;
+			Assert.Equal(full, hall.ClientPlayer.playerDBEntity.currentEnergy);
+			Assert.Equal(full, hall.ServerPlayer.playerDBEntity.currentEnergy);
 		}
 	}
 
@@ -167,11 +227,14 @@ public class ShopJobsTests
 			hall.Frames(2);
 			Assert.StartsWith("Refresh the shop for 10", UI_YesOrNoPopUp.Instance.Content.text);
 			UI_YesOrNoPopUp.Instance.Confirm_OnClick();
-			hall.Until(() => hall.ServerPlayer.merchantDictionary["basic"].refreshCount == 1);
+			// The refresh restocks the slot sold out before.
+			hall.Until(() => hall.ClientPlayer.merchantDictionary["basic"].itemTable[0].buyCount == 0);
 			Assert.Equal(420, Diamonds(hall.ClientPlayer));
 			Assert.Equal(420, Diamonds(hall.ServerPlayer));
 			Assert.Equal(1, hall.ClientPlayer.merchantDictionary["basic"].refreshCount);
 			Assert.Equal(1, hall.ServerPlayer.merchantDictionary["basic"].refreshCount);
+			Assert.Equal(0, hall.ServerPlayer.merchantDictionary["basic"].itemTable[0].buyCount);
+			Assert.False(grid.GetChild(0).GetComponent<ShopPanel_SItem>().soldOutObj.activeSelf);
 		}
 	}
 
@@ -239,6 +302,18 @@ public class ShopJobsTests
 			hall.Until(() => UI_RoulettePanel.Instance.itemGrid.transform.childCount == 4);
 			Assert.Equal(diamonds - 10, Diamonds(hall.ServerPlayer));
 			Assert.Equal(diamonds - 10, Diamonds(hall.ClientPlayer));
+
+			// With a summon ticket (given to both copies, as a gift gives it) the spin takes the ticket instead.
+			foreach (PlayerData player in new[] { hall.ServerPlayer, hall.ClientPlayer })
+			{
+				new GainItemGOP(TICKET, 1).execute(player);
+			}
+			UI_RoulettePanel.Instance.onClick_BuyOne();
+			hall.Until(() => hall.ClientPlayer.rouletteDictionary["roulette_1"][0].ticketDrawCounter == 1);
+			Assert.Equal(1, hall.ServerPlayer.rouletteDictionary["roulette_1"][0].ticketDrawCounter);
+			Assert.Equal(0, hall.ServerPlayer.getItemQuantity(TICKET));
+			Assert.Equal(0, hall.ClientPlayer.getItemQuantity(TICKET));
+			Assert.Equal(Diamonds(hall.ServerPlayer), Diamonds(hall.ClientPlayer));
 		}
 	}
 
