@@ -32,21 +32,25 @@ public class RoomsJobsTests
 			m_guest.Objects.Add(new GameObject("guest"));
 		}
 
-		/// <summary>Acts for the second player, who connects with the given properties when not connected yet.</summary>
+		/// <summary>
+		/// Acts for the second player, who connects when not connected yet, once its client has ended what it
+		/// started (its connection, a join: the host may see it in the room before it does), with the given
+		/// properties.
+		/// </summary>
 		public void AsGuest(Hashtable properties, Action act)
 		{
+			PhotonNetwork.Client = m_guest;
+			if (PhotonNetwork.connected == false)
+			{
+				PhotonNetwork.ConnectUsingSettings(CoopPhotonManager.Instance.Version + "." + SceneManagerHelper.ActiveSceneBuildIndex);
+			}
+			PhotonNetwork.Client = m_hall;
+			Hall.Until(() => { PhotonNetwork.Client = m_guest; bool ready = PhotonNetwork.connectedAndReady; PhotonNetwork.Client = m_hall; return ready; });
 			PhotonNetwork.Client = m_guest;
 			PhotonNetwork.player.NickName = "Guest";
 			if (properties != null)
 			{
 				PhotonNetwork.player.SetCustomProperties(properties);
-			}
-			if (PhotonNetwork.connected == false)
-			{
-				PhotonNetwork.ConnectUsingSettings(CoopPhotonManager.Instance.Version + "." + SceneManagerHelper.ActiveSceneBuildIndex);
-				PhotonNetwork.Client = m_hall;
-				Hall.Until(() => { PhotonNetwork.Client = m_guest; bool ready = PhotonNetwork.connectedAndReady; PhotonNetwork.Client = m_hall; return ready; });
-				PhotonNetwork.Client = m_guest;
 			}
 			act();
 			PhotonNetwork.Client = m_hall;
