@@ -27,12 +27,30 @@ public static partial class Program
 				realPvP.uiHeroes.Add((TeamArrangePanel_SItem)build(realPvP.transform, typeof(TeamArrangePanel_SItem), new Dictionary<Type, Component>()));
 			}
 		}
-		// The realtime PvP result's two players' records, an object for each of their images and texts.
+		// The realtime PvP result's two players' records, an object for each of their images and texts; its
+		// animation plays the score once the result is in and ends (EndStateBehavior) on "ScoreEnd".
 		UI_RealPVPResultWinPopup result = component as UI_RealPVPResultWinPopup;
 		if (result != null && result.myPlayerData == null)
 		{
 			result.myPlayerData = realPvPPlayer(result.transform, "myPlayerData");
 			result.enemyPlayerData = realPvPPlayer(result.transform, "enemyPlayerData");
+			result.resultAnimator.runtimeAnimatorController = new RuntimeAnimatorController();
+			result.resultAnimator.runtimeAnimatorController.states.AddRange(new[]
+			{
+				new AnimatorState { name = "Show" },
+				new AnimatorState { name = "Score", trigger = "InitDone" },
+				new AnimatorState { name = "ScoreEnd", trigger = "ScoreEnd", behaviours = new[] { typeof(EndStateBehavior) } },
+			});
+		}
+		// A realtime PvP fight's record: each side's rank (the attacker's first) and hero slots.
+		PVPRecordDetail_SItem record = component as PVPRecordDetail_SItem;
+		if (record != null && record.GetComponentsInChildren<RealPVPRank>(true).Length == 0)
+		{
+			foreach (PVPRecordDetail_SItem_OneSide side in new[] { record.rank_attackSide, record.rank_defenderSide })
+			{
+				build(side.transform, typeof(RealPVPRank), new Dictionary<Type, Component>());
+				fillSlots(side.heroObjects, side.transform, GameDefinitions.Instance.HEROES_PER_TEAM);
+			}
 		}
 		// The co-op room's player names, one per player a room holds (UI_CoopRoomCreatePopup's MaxPlayers).
 		UI_CoopRoomPanel coopRoom = component as UI_CoopRoomPanel;

@@ -176,6 +176,21 @@ public class RoomsJobsTests
 				Assert.Equal(hall.ServerPlayer.playerDBEntity.realPVPExp, player.playerDBEntity.realPVPExp);
 				Assert.Equal(hall.ServerPlayer.playerDBEntity.realPVPELO, player.playerDBEntity.realPVPELO);
 			}
+
+			// The result's animation ends: the player's rank shows, and a click closes the pop-up.
+			UI_RealPVPResultWinPopup result = UI_RealPVPResultWinPopup.Instance;
+			hall.Until(() => result.rankArea.activeSelf);
+			Assert.Equal(RealPVPRankExcelManager.Instance.getRealPVPRankExcelEntity(hall.ServerPlayer.playerDBEntity.realPVPLevel).getName, result.realPVPRank.rankName.text);
+			result.OnBGClick();
+			Assert.False(result.m_isShow);
+			// The personal record counts the fight's heroes as the player's favourites; the fight record lists it.
+			UI_RealPvPPanel.Instance.btnOnClick_PersonalRecord();
+			hall.Until(() => hall.ClientPlayer.realPVPRecordList != null);
+			Assert.Equal(3, UI_RealPvPPersonalRecordPopUp.Instance.favoriteHerosGrid.transform.childCount);
+			UI_RealPvPPanel.Instance.btnOnClick_FightRecord();
+			PVPRecordDetail_SItem fought = UI_RealPVPRecordDetailPopup.Instance.itemGrid.GetComponentInChildren<PVPRecordDetail_SItem>();
+			Assert.Equal("Guest", fought.rank_defenderSide.txtPlayerName.text);
+			Assert.Equal("Draw", fought.rank_attackSide.txtWinLoseText.text);
 		}
 	}
 

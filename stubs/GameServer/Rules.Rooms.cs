@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the realtime PvP operations, which the project holds no rule for.
 // Their answers are made from the request, the server's player record and the rank table, as the
-// client reads them (UI_RealPvPPanel, UI_RealPVPSeasonUpdatePopup, UI_RealPVPResultWinPopup).
+// client reads them (UI_RealPvPPanel, UI_RealPVPSeasonUpdatePopup, UI_RealPVPResultWinPopup, the record pop-ups).
 using System.Collections.Generic;
+using System.Linq;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;
@@ -11,6 +12,9 @@ namespace StandInServer
 {
     public partial class ServerOperations
     {
+        /// <summary>The player's realtime PvP fights, the newest first.</summary>
+        private readonly List<RealPVPRecordDBEntity> m_realPVPRecords = new List<RealPVPRecordDBEntity>();
+
         partial void AddRoomRules()
         {
             // A last season's level of -2 means no season bonus waits (the client writes -2 once it
@@ -75,6 +79,10 @@ namespace StandInServer
                 PlayerArenaData enemy = fight.enemyData;
                 int result = fight.myKillCount.CompareTo(fight.enemyKillCount);
                 int myGain = 0, enemyGain = 0;
+                // The fight is kept as the player's record with both sides' ranks before it, as the client's fight makes it.
+                var record = new RealPVPRecordDBEntity(Player, fight, Player.synchronizedNowTime) { recordKey = m_realPVPRecords.Count + 1 };
+                record.setRankData(player.realPVPLevel, player.realPVPExp, player.realPVPWinSTRK, enemy.realPVPLevel, enemy.realPVPExp, enemy.realPVPWinSTRK);
+                m_realPVPRecords.Insert(0, record);
                 if (result != 0)
                 {
                     RealPVPRankLevelData rank = RealPVPRankExcelManager.Instance.updateExp(result > 0, player.realPVPLevel, player.realPVPExp, player.realPVPWinSTRK);
@@ -91,6 +99,8 @@ namespace StandInServer
                 player.realPVPELO += myGain;
                 return new RealPVPFinishFightResponse(GameOPResultCode.Success, player.realPVPELO, myGain, enemyGain);
             });
+            // The player's records, the newest first, as many as the client asks for.
+            On<GetRealPVPRecordRequest>(r => new GetRealPVPRecordResponse(GameOPResultCode.Success, m_realPVPRecords.Take(r.limitCount).ToList()));
         }
     }
 }
