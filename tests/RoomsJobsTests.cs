@@ -32,21 +32,25 @@ public class RoomsJobsTests
 			m_guest.Objects.Add(new GameObject("guest"));
 		}
 
-		/// <summary>Acts for the second player, who connects with the given properties when not connected yet.</summary>
+		/// <summary>
+		/// Acts for the second player, who connects when not connected yet, once its client has ended what it
+		/// started (its connection, a join: the host may see it in the room before it does), with the given
+		/// properties.
+		/// </summary>
 		public void AsGuest(Hashtable properties, Action act)
 		{
+			PhotonNetwork.Client = m_guest;
+			if (PhotonNetwork.connected == false)
+			{
+				PhotonNetwork.ConnectUsingSettings(CoopPhotonManager.Instance.Version + "." + SceneManagerHelper.ActiveSceneBuildIndex);
+			}
+			PhotonNetwork.Client = m_hall;
+			Hall.Until(() => { PhotonNetwork.Client = m_guest; bool ready = PhotonNetwork.connectedAndReady; PhotonNetwork.Client = m_hall; return ready; });
 			PhotonNetwork.Client = m_guest;
 			PhotonNetwork.player.NickName = "Guest";
 			if (properties != null)
 			{
 				PhotonNetwork.player.SetCustomProperties(properties);
-			}
-			if (PhotonNetwork.connected == false)
-			{
-				PhotonNetwork.ConnectUsingSettings(CoopPhotonManager.Instance.Version + "." + SceneManagerHelper.ActiveSceneBuildIndex);
-				PhotonNetwork.Client = m_hall;
-				Hall.Until(() => { PhotonNetwork.Client = m_guest; bool ready = PhotonNetwork.connectedAndReady; PhotonNetwork.Client = m_hall; return ready; });
-				PhotonNetwork.Client = m_guest;
 			}
 			act();
 			PhotonNetwork.Client = m_hall;
@@ -172,6 +176,21 @@ public class RoomsJobsTests
 				Assert.Equal(hall.ServerPlayer.playerDBEntity.realPVPExp, player.playerDBEntity.realPVPExp);
 				Assert.Equal(hall.ServerPlayer.playerDBEntity.realPVPELO, player.playerDBEntity.realPVPELO);
 			}
+
+			// The result's animation ends: the player's rank shows, and a click closes the pop-up.
+			UI_RealPVPResultWinPopup result = UI_RealPVPResultWinPopup.Instance;
+			hall.Until(() => result.rankArea.activeSelf);
+			Assert.Equal(RealPVPRankExcelManager.Instance.getRealPVPRankExcelEntity(hall.ServerPlayer.playerDBEntity.realPVPLevel).getName, result.realPVPRank.rankName.text);
+			result.OnBGClick();
+			Assert.False(result.m_isShow);
+			// The personal record counts the fight's heroes as the player's favourites; the fight record lists it.
+			UI_RealPvPPanel.Instance.btnOnClick_PersonalRecord();
+			hall.Until(() => hall.ClientPlayer.realPVPRecordList != null);
+			Assert.Equal(3, UI_RealPvPPersonalRecordPopUp.Instance.favoriteHerosGrid.transform.childCount);
+			UI_RealPvPPanel.Instance.btnOnClick_FightRecord();
+			PVPRecordDetail_SItem fought = UI_RealPVPRecordDetailPopup.Instance.itemGrid.GetComponentInChildren<PVPRecordDetail_SItem>();
+			Assert.Equal("Guest", fought.rank_defenderSide.txtPlayerName.text);
+			Assert.Equal("Draw", fought.rank_attackSide.txtWinLoseText.text);
 		}
 	}
 
