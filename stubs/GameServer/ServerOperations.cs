@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using Dorvimex.Core.Data;
@@ -101,7 +102,9 @@ namespace StandInServer
                 LogIn();
                 XWholeDatas events = Events();
                 events.getAllByNotIgnore(Player.playerDBEntity.serverId, r.ignoreDataType);
-                return new GetAllDataResponse(Player, r.ignoreDataType, events, new Dictionary<PlayerPartialData, HeroDBEntity>());
+                // The friends, each with the leader hero a helper of theirs brings.
+                return new GetAllDataResponse(Player, r.ignoreDataType, events, Social.friends.Where(Social.leaders.ContainsKey)
+                    .ToDictionary(k => new PlayerPartialData(OtherPlayer(k)), k => Social.leaders[k]));
             });
             On<GetXDataRequest>(r =>
             {
