@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 
 /// <summary>
-/// Raises a hero's rank. The response names only the hero, so on success all data is read again
-/// from the server before the success action runs; a refusal is shown as an alert.
+/// Raises a hero's rank. The response names only the hero, so on success the rule runs on the local
+/// data as it did on the server's, and the hero the screen holds has its new rank when the success
+/// action runs; a refusal is shown as an alert.
 /// </summary>
 public class HeroRankUp_ClientRequest : ClientRequestBaseClass<HeroRankUpResponse>
 {
@@ -28,13 +30,11 @@ public class HeroRankUp_ClientRequest : ClientRequestBaseClass<HeroRankUpRespons
 	{
 		if (response.result.IsGeneralSuccsess())
 		{
-			UIHandleError.ReloadAllData(reloaded =>
+			new HeroRankUpGOP(heroId).execute(DataManager.Instance.GetPlayerData);
+			if (successAction != null)
 			{
-				if (successAction != null)
-				{
-					successAction();
-				}
-			});
+				successAction();
+			}
 		}
 		else
 		{

@@ -1,6 +1,7 @@
 // The start program's part for the heroes' screens: what the engine's editor sets on them (the hero
-// detail's tabs, gear and sigil slots, the item, scrap and sigil lists' tabs, the slot machine's
-// reel grids, the text keys the detail panel and its skill tab name).
+// detail's tabs, gear and sigil slots, the hero object's display types, the rank up pop-up's texts,
+// the item, scrap and sigil lists' tabs, the slot machine's reel grids, the text keys the detail
+// panel and its skill tab name).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,6 +75,21 @@ public static partial class Program
 			slot.SlotContainer.AddComponent<UnityEngine.UI.GridLayoutGroup>().cellSize = new Vector2(100, 100);
 		}
 
+		// The hero object prefab's parts that the screens show (a screen adds the selection mark).
+		RealHeroObject heroObject = component as RealHeroObject;
+		if (heroObject != null && heroObject.displayTypes.Count == 0)
+		{
+			heroObject.displayTypes.AddRange(new[] { RealHeroObjectDisplayType.HeroPic, RealHeroObjectDisplayType.HeroFrame, RealHeroObjectDisplayType.Level, RealHeroObjectDisplayType.Star, RealHeroObjectDisplayType.ElementType, RealHeroObjectDisplayType.AwakenSign });
+		}
+
+		// The rank up pop-up's rows of texts (the editor fills their serialized classes).
+		UI_HeroRankUpPopUp rankUp = component as UI_HeroRankUpPopUp;
+		if (rankUp != null)
+		{
+			rankUp.lifeAttrText = attributeTexts(rankUp.transform);
+			rankUp.battlePointAttrText = attributeTexts(rankUp.transform);
+		}
+
 		// One slot per gear of a rank, as the rank table lists them.
 		EquipmentHandler equipment = component as EquipmentHandler;
 		if (equipment != null && equipment.equipList.Count == 0)
@@ -109,6 +125,11 @@ public static partial class Program
 		}
 		button.onSuccessEvent.AddListener(() => detail.ShowSubPanel_OnClick(button));
 		return new UI_HeroDetailPanel.HeroDetailTabData { tag = tag, button = button, panel = panel };
+	}
+
+	static UI_HeroRankUpPopUp.RankUpAttributeText attributeTexts(Transform parent)
+	{
+		return new UI_HeroRankUpPopUp.RankUpAttributeText { name = newPart<UnityEngine.UI.Text>(parent), attrFrom = newPart<UnityEngine.UI.Text>(parent), attrTo = newPart<UnityEngine.UI.Text>(parent), attrAdd = newPart<UnityEngine.UI.Text>(parent) };
 	}
 
 	/// <summary>A part of its own under the parent, its fields filled as the scene's are.</summary>

@@ -180,7 +180,7 @@ public static partial class Program
 	{
 		registerScene(SceneName.StartingSceneNew, "SUI_Manager_New", "UI_RealConfirmOnlyPopUp", "SUI_BindAccountToFBPopup", "UI_AccountFreezePopUp", "UI_RegulationPopUp", "SUI_LoginMethodPopup", "UI_BlackBackgroundController");
 		registerScene(SceneName.SceneLoading, "SceneLoadingSystem");
-		registerScene(SceneName.GameHall, "UI_MainUIManager", "UI_BlackBackgroundController", "TutorialUIManager", "ChatCreat");
+		registerScene(SceneName.GameHall, "UI_MainUIManager", "UI_BlackBackgroundController", "TutorialUIManager", "ChatCreat", "HeroRaiseAnimationPlayer");
 		registerScene(SceneName.Real_NormalFight, "BattleContorller");
 		registerScene(SceneName.TutorialStartingScene, "TutorialStartingSceneController");
 		registerScene(SceneName.CoopDisconnect, "CoopDisconnectManager");

@@ -77,7 +77,7 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
-	public void EquipAllThenRankUp()
+	public void EquipAllThenRankUpShowsTheNewRankAndGoesOnToTheNextHero()
 	{
 		using (var hall = new Hall())
 		{
@@ -90,6 +90,13 @@ public class HeroesJobsTests
 
 			detail.RankUp_OnClick();
 			confirm(hall);
+			hall.Frames(120);
+			Assert.True(UI_HeroRankUpPopUp.Instance.m_isShow);
+			detail.NextHeroButton_OnClick();
+			hall.Frames(3);
+			Assert.NotEqual(1, detail.CurrentHero.heroId);
+
+			openHero(hall, 1);
 			Assert.Equal(2, hall.ClientPlayer.heroDictionary[1].rank);
 			Assert.Equal(2, hall.ServerPlayer.heroDictionary[1].rank);
 		}
