@@ -7,7 +7,7 @@ using Dorvimex.Game.Utilities;
 /// <summary>
 /// Combines and equips the items of the given slots of a hero. The rule runs on the local data at
 /// once; when the server answers, its result for each slot is compared with the local one, and a
-/// difference reads all data again.
+/// difference reads all data again; a slot that failed on both shows its code.
 /// </summary>
 public class HeroCombineAndEquip_ClientRequest : ClientRequestBaseClass<HeroEquipItemResponse>
 {
@@ -51,6 +51,10 @@ public class HeroCombineAndEquip_ClientRequest : ClientRequestBaseClass<HeroEqui
 			if (!localResult.TryGetValue(pair.Key, out local) || local.IsGeneralSuccsess() != pair.Value.IsGeneralSuccsess())
 			{
 				isIdentical = false;
+			}
+			else if (!pair.Value.IsGeneralSuccsess())
+			{
+				showGOPResultCode(pair.Value);
 			}
 		}
 		if (!isIdentical)

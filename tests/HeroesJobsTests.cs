@@ -103,6 +103,24 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
+	public void EquipAllShortOfScrapsShowsTheSlotsCode()
+	{
+		using (var hall = new Hall())
+		{
+			openHero(hall, 1).EquipAll_OnClick();
+			confirm(hall);
+			openHero(hall, 2).EquipAll_OnClick();
+			confirm(hall);
+
+			Assert.Equal("Not enough items", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(4, hall.ClientPlayer.heroDictionary[2].equipDict.Count);
+			Assert.Equal(4, hall.ServerPlayer.heroDictionary[2].equipDict.Count);
+			Assert.Equal(2, hall.ClientPlayer.getItemQuantity(2101));
+			Assert.Equal(2, hall.ServerPlayer.getItemQuantity(2101));
+		}
+	}
+
+	[Fact]
 	public void RankUpWithoutTheGearShowsTheAlert()
 	{
 		using (var hall = new Hall())

@@ -73,7 +73,8 @@ namespace StandInServer
                 {
                     detail[pos] = Run(new HeroCombineAndEquipGOP(r.heroId, pos));
                 }
-                return new HeroEquipItemResponse(Overall(detail.Values), r.heroId, detail);
+                // The overall result is the request's (its hero's); each slot's code is in the detail.
+                return new HeroEquipItemResponse(Player.heroDictionary.ContainsKey(r.heroId) ? GameOPResultCode.Success : GameOPResultCode.HeroNotFound, r.heroId, detail);
             });
             On<RaiseSkillLevelRequest>(r =>
             {
