@@ -326,7 +326,7 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
-	public void SkillTabRaisesASkillLevel()
+	public void SkillTabRaisesASkillLevelAndBuysSkillPoints()
 	{
 		using (var hall = new Hall())
 		{
@@ -342,6 +342,16 @@ public class HeroesJobsTests
 			Assert.Equal(2, hall.ClientPlayer.heroDictionary[1].skillDict[101].level);
 			Assert.Equal(2, hall.ServerPlayer.heroDictionary[1].skillDict[101].level);
 			Assert.Equal(hall.ClientPlayer.getItemQuantity(1), hall.ServerPlayer.getItemQuantity(1));
+
+			// At VIP level 2 (as a payment would make it), for the day's first price in diamonds.
+			hall.ClientPlayer.playerDBEntity.totalPurchaseDiamond = hall.ServerPlayer.playerDBEntity.totalPurchaseDiamond = 500;
+			int points = hall.ServerPlayer.playerDBEntity.skillPointQuota;
+			detail.skillSubPanel.BuySkillPointButton_OnClick();
+			confirm(hall);
+			Assert.Equal(points + 20, hall.ServerPlayer.playerDBEntity.skillPointQuota);
+			Assert.Equal(points + 20, hall.ClientPlayer.playerDBEntity.skillPointQuota);
+			Assert.Equal(460, hall.ServerPlayer.getItemQuantity(2));
+			Assert.Equal(460, hall.ClientPlayer.getItemQuantity(2));
 		}
 	}
 

@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the heroes' operations (star, rank, leader, team, decoration,
-// awaken, enchant, sigils). Where the project holds the rule (a GOP class) it runs on the server's
-// copy of the player; set leader, set team, awaken level and rank up, enchant unlock and generate
-// sigil have none, and are answered from the request, the player record and the tables.
+// skill points, awaken, enchant, sigils). Where the project holds the rule (a GOP class) it runs on
+// the server's copy of the player; set leader, set team, buy skill points, awaken level and rank up,
+// enchant unlock and generate sigil have none, and are answered from the request, the player record
+// and the tables.
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
@@ -46,6 +47,30 @@ namespace StandInServer
                 }
                 Player.setHeroTeam(r.heroTeam.heroTeamType, r.heroTeam, r.heroTeam.heroTeamIndex);
                 return new SetHeroTeamResponse(GameOPResultCode.Success, r.heroTeam);
+            });
+            // Skill points bought: the day's next purchase, within the VIP level's count, for its
+            // price in the cost item the client names; it gives the VIP level's full skill points.
+            On<BuySkillPointRequest>(r =>
+            {
+                PlayerDBEntity player = Player.playerDBEntity;
+                var price = new ItemDBEntity(player.getBuySkillCostItem().id, player.getNextBuySkillPointPrice());
+                if (r.nextCount != player.skillPointBuyCount + 1)
+                {
+                    return new BuySkillPointResponse(GameOPResultCode.BuySPNextCountIsNotMatch, price, 0);
+                }
+                if (r.nextCount > player.VIPLevelData.vipExcelData.skillPointBuyCount)
+                {
+                    return new BuySkillPointResponse(GameOPResultCode.BuySPReachMaximumCount, price, 0);
+                }
+                GameOPResultCode result = Run(new DeleteItemGOP(price.itemId, price.quantity, true));
+                if (!result.IsGeneralSuccsess())
+                {
+                    return new BuySkillPointResponse(result, price, 0);
+                }
+                Run(new RefreshSkillPointGOP());
+                player.skillPointQuota += player.VIPLevelData.vipExcelData.maxSkillPoint;
+                player.skillPointBuyCount = r.nextCount;
+                return new BuySkillPointResponse(result, price, player.VIPLevelData.vipExcelData.maxSkillPoint);
             });
             On<HeroEnchantEquipRequest>(r => new HeroEnchantEquipResponse(Run(new HeroEnchantEquipGOP(r.heroId, r.equipPos, r.materialList)), r.heroId, r.equipPos));
             // The hero's next enchant row unlocks when the hero meets its conditions; its
