@@ -380,6 +380,7 @@ public class HeroesJobsTests
 			UI_ChangeDecorationPopup popup = UI_ChangeDecorationPopup.Instance;
 			popup.onClick_Tab("Main_BG");
 			hall.Frames(2);
+			Assert.Equal(new[] { 1, 3 }, popup.decorationGrid.GetComponentsInChildren<Decoration_SItem>().Select(d => d.decoration.decorationId));
 			popup.decorationGrid.GetComponentsInChildren<Decoration_SItem>().First(d => d.decoration.decorationId == 3).onClick();
 			hall.Frames(40);
 			popup.onClick_Tab("PlayerIcon");

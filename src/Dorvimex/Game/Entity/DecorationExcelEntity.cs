@@ -59,14 +59,14 @@ namespace Dorvimex.Game.Entity
         public Dictionary<DecorationType, List<DecorationExcelEntity>> byDecorationTable = new Dictionary<DecorationType, List<DecorationExcelEntity>>();
 
         /// <summary>
-        /// Builds the by-type index after the base load; as with the dialog table, a repeated
-        /// forced Init appends duplicates.
+        /// Builds the by-type index anew after the base load.
         /// </summary>
         protected override bool Init(bool forceInit = false)
         {
             bool result = base.Init(forceInit);
             if (result)
             {
+                this.byDecorationTable.Clear();
                 foreach (var decoration in this.GetList)
                 {
                     if (!this.byDecorationTable.ContainsKey(decoration.decorationType))
