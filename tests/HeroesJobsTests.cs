@@ -31,7 +31,8 @@ public class HeroesJobsTests
 		using (var hall = new Hall())
 		{
 			UI_HeroDetailPanel detail = openHero(hall, 1);
-			Assert.Equal(9, UI_HeroListPanel.Instance.heroGrid.GetComponentsInChildren<RealHeroObject>().Length);
+			RealHeroObject[] heroes = UI_HeroListPanel.Instance.heroGrid.GetComponentsInChildren<RealHeroObject>();
+			Assert.Equal(new[] { 9, 2, 3, 5, 6, 8, 1, 4, 7 }, heroes.Select(h => h.hero.heroId));
 			Assert.Equal("Knight", detail.Name.text);
 			Assert.NotEmpty(detail.attrSubPanel.grid.GetComponentsInChildren<AttributeObject>());
 
