@@ -337,6 +337,7 @@ public class HeroesJobsTests
 			Assert.True(detail.skillSubPanel.IsActive);
 			HeroDetailPanel_SkillUp_SItem[] skills = detail.skillSubPanel.Grid.GetComponentsInChildren<HeroDetailPanel_SkillUp_SItem>();
 			Assert.Equal(2, skills.Length);
+			Assert.Equal("Shield Bash", skills[0].txtName.text);
 			skills[0].OnClick_SkillUp();
 			hall.Frames(40);
 
@@ -610,6 +611,7 @@ public class HeroesJobsTests
 			detail.onClickAwaken();
 			hall.Frames(5);
 			HeroTierObject tier = UI_HeroAwakenPanel.Instance.HeroTierInfo;
+			Assert.Equal("First awakening", tier.title.text);
 			Assert.True(tier.AwakenButton.activeSelf);
 			Assert.Equal("Awaken", tier.buttonText.text);
 			tier.onClickAwakenButton();
