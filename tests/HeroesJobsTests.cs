@@ -31,7 +31,8 @@ public class HeroesJobsTests
 		using (var hall = new Hall())
 		{
 			UI_HeroDetailPanel detail = openHero(hall, 1);
-			Assert.Equal(9, UI_HeroListPanel.Instance.heroGrid.GetComponentsInChildren<RealHeroObject>().Length);
+			RealHeroObject[] heroes = UI_HeroListPanel.Instance.heroGrid.GetComponentsInChildren<RealHeroObject>();
+			Assert.Equal(new[] { 9, 2, 3, 5, 6, 8, 1, 4, 7 }, heroes.Select(h => h.hero.heroId));
 			Assert.Equal("Knight", detail.Name.text);
 			Assert.NotEmpty(detail.attrSubPanel.grid.GetComponentsInChildren<AttributeObject>());
 
@@ -77,7 +78,7 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
-	public void EquipAllThenRankUp()
+	public void EquipAllThenRankUpShowsTheNewRankAndGoesOnToTheNextHero()
 	{
 		using (var hall = new Hall())
 		{
@@ -90,8 +91,33 @@ public class HeroesJobsTests
 
 			detail.RankUp_OnClick();
 			confirm(hall);
+			hall.Frames(120);
+			Assert.True(UI_HeroRankUpPopUp.Instance.m_isShow);
+			detail.NextHeroButton_OnClick();
+			hall.Frames(3);
+			Assert.NotEqual(1, detail.CurrentHero.heroId);
+
+			openHero(hall, 1);
 			Assert.Equal(2, hall.ClientPlayer.heroDictionary[1].rank);
 			Assert.Equal(2, hall.ServerPlayer.heroDictionary[1].rank);
+		}
+	}
+
+	[Fact]
+	public void EquipAllShortOfScrapsShowsTheSlotsCode()
+	{
+		using (var hall = new Hall())
+		{
+			openHero(hall, 1).EquipAll_OnClick();
+			confirm(hall);
+			openHero(hall, 2).EquipAll_OnClick();
+			confirm(hall);
+
+			Assert.Equal("Not enough items", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(4, hall.ClientPlayer.heroDictionary[2].equipDict.Count);
+			Assert.Equal(4, hall.ServerPlayer.heroDictionary[2].equipDict.Count);
+			Assert.Equal(2, hall.ClientPlayer.getItemQuantity(2101));
+			Assert.Equal(2, hall.ServerPlayer.getItemQuantity(2101));
 		}
 	}
 
@@ -301,7 +327,7 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
-	public void SkillTabRaisesASkillLevel()
+	public void SkillTabRaisesASkillLevelAndBuysSkillPoints()
 	{
 		using (var hall = new Hall())
 		{
@@ -311,12 +337,23 @@ public class HeroesJobsTests
 			Assert.True(detail.skillSubPanel.IsActive);
 			HeroDetailPanel_SkillUp_SItem[] skills = detail.skillSubPanel.Grid.GetComponentsInChildren<HeroDetailPanel_SkillUp_SItem>();
 			Assert.Equal(2, skills.Length);
+			Assert.Equal("Shield Bash", skills[0].txtName.text);
 			skills[0].OnClick_SkillUp();
 			hall.Frames(40);
 
 			Assert.Equal(2, hall.ClientPlayer.heroDictionary[1].skillDict[101].level);
 			Assert.Equal(2, hall.ServerPlayer.heroDictionary[1].skillDict[101].level);
 			Assert.Equal(hall.ClientPlayer.getItemQuantity(1), hall.ServerPlayer.getItemQuantity(1));
+
+			// At VIP level 2 (as a payment would make it), for the day's first price in diamonds.
+			hall.ClientPlayer.playerDBEntity.totalPurchaseDiamond = hall.ServerPlayer.playerDBEntity.totalPurchaseDiamond = 500;
+			int points = hall.ServerPlayer.playerDBEntity.skillPointQuota;
+			detail.skillSubPanel.BuySkillPointButton_OnClick();
+			confirm(hall);
+			Assert.Equal(points + 20, hall.ServerPlayer.playerDBEntity.skillPointQuota);
+			Assert.Equal(points + 20, hall.ClientPlayer.playerDBEntity.skillPointQuota);
+			Assert.Equal(460, hall.ServerPlayer.getItemQuantity(2));
+			Assert.Equal(460, hall.ClientPlayer.getItemQuantity(2));
 		}
 	}
 
@@ -345,6 +382,7 @@ public class HeroesJobsTests
 			UI_ChangeDecorationPopup popup = UI_ChangeDecorationPopup.Instance;
 			popup.onClick_Tab("Main_BG");
 			hall.Frames(2);
+			Assert.Equal(new[] { 1, 3 }, popup.decorationGrid.GetComponentsInChildren<Decoration_SItem>().Select(d => d.decoration.decorationId));
 			popup.decorationGrid.GetComponentsInChildren<Decoration_SItem>().First(d => d.decoration.decorationId == 3).onClick();
 			hall.Frames(40);
 			popup.onClick_Tab("PlayerIcon");
@@ -573,6 +611,7 @@ public class HeroesJobsTests
 			detail.onClickAwaken();
 			hall.Frames(5);
 			HeroTierObject tier = UI_HeroAwakenPanel.Instance.HeroTierInfo;
+			Assert.Equal("First awakening", tier.title.text);
 			Assert.True(tier.AwakenButton.activeSelf);
 			Assert.Equal("Awaken", tier.buttonText.text);
 			tier.onClickAwakenButton();
