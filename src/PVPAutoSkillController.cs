@@ -1,8 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
-/// Plays the opposing side of an arena fight: every castInterval seconds each living opponent casts
+/// Plays both sides of an arena fight (the fight has no gem board): every castInterval seconds each living unit casts
 /// its gem skill with a link of minGems to maxGems gems, and its ultimate once its energy is full.
 /// </summary>
 public class PVPAutoSkillController : MonoBehaviour
@@ -47,7 +48,7 @@ public class PVPAutoSkillController : MonoBehaviour
 			return;
 		}
 		m_timer -= castInterval;
-		foreach (BattleUnitController unit in m_enemies) {
+		foreach (BattleUnitController unit in m_allies.Concat(m_enemies)) {
 			if (unit == null || unit.IsDead || unit.Unit == null || !unit.isUnitAbleToCastSkill) {
 				continue;
 			}

@@ -23,15 +23,30 @@ public class PvPJobsTests
 	}
 
 	[Fact]
-	public void ArenaShowsTheAIPlayersAsOpponentsAndBuysQuota()
+	public void ArenasFirstEntrySetsTheDefenceTeamShowsTheAIPlayersAsOpponentsAndBuysQuota()
 	{
 		using (var hall = new Hall())
 		{
+			// A new player, never in the arena: its first entry starts its points and its defence team.
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				player.playerDBEntity.arenaExp = -1;
+				player.heroTeamTable.Remove(HeroTeamType.ArenaDefense);
+			}
 			UI_MainPagePanel.Instance.PvP_OnClick();
 			hall.Until(() => UI_PvPPanel.Instance != null && UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
 			UI_PvPPanel pvp = UI_PvPPanel.Instance;
 			var ai = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList;
 			Assert.Equal(ai.Take(3).Select(a => a.playerNickName), pvp.uiOpponents.Select(o => o.txtName.text));
+			var mostExp = hall.ServerPlayer.heroDictionary.Values.OrderByDescending(h => h.exp).Take(3).Select(h => h.heroId);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				HeroTeamDBEntity team;
+				Assert.True(player.getHeroTeam(out team, HeroTeamType.ArenaDefense));
+				Assert.Equal(mostExp, team.heroList.Keys);
+				Assert.Equal(0, player.playerDBEntity.arenaExp);
+			}
+			Assert.Equal(mostExp.Sum(id => hall.ClientPlayer.heroDictionary[id].getFightPower(hall.ClientPlayer)).ToString("0"), pvp.txtYourTeamPower.text);
 
 			int before = diamonds(hall.ClientPlayer);
 			int quota = hall.ClientPlayer.playerDBEntity.arenaQuota + hall.ClientPlayer.playerDBEntity.VIPLevelData.vipExcelData.arenaCount;
@@ -56,14 +71,19 @@ public class PvPJobsTests
 	}
 
 	[Fact]
-	public void AnArenaFightWithThreeHeroesPlaysToItsResultAndIsRecorded()
+	public void AnArenaFightWithThreeHeroesIsWonWithItsPointsAndRankAndIsRecorded()
 	{
 		using (var hall = new Hall())
 		{
+			// The player is ten points short of the arena's second rank.
+			ArenaRankExcelEntity second = ArenaRankExcelManager.Instance.getDataFromLevel(2);
+			hall.ClientPlayer.playerDBEntity.arenaExp = hall.ServerPlayer.playerDBEntity.arenaExp = second.exp - 10;
 			UI_MainPagePanel.Instance.PvP_OnClick();
 			hall.Until(() => UI_PvPPanel.Instance != null && UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
+			Assert.NotEqual("0", UI_PvPPanel.Instance.txtYourTeamPower.text);
 			int quota = hall.ClientPlayer.playerDBEntity.arenaQuota;
-			int exp = hall.ClientPlayer.playerDBEntity.arenaExp;
+			int exp = hall.ClientPlayer.playerDBEntity.arenaExp + hall.ClientPlayer.playerDBEntity.getNextArenaGainPoint(0, true);
+			int gems = diamonds(hall.ClientPlayer) + second.enteringBonus.Single(i => i.itemId == GameDefinitions.Instance.ITEM_DIAMOND_ID).quantity;
 			UI_PvPPanel.Instance.uiOpponents[0].btnOnClick_Challenge();
 			hall.Until(() => UI_TeamArrangePanel.Instance != null && UI_TeamArrangePanel.Instance.heroGrid.transform.childCount >= 3);
 			foreach (TeamArrangePanel_SItem hero in UI_TeamArrangePanel.Instance.heroGrid.GetComponentsInChildren<TeamArrangePanel_SItem>().Take(3))
@@ -75,18 +95,22 @@ public class PvPJobsTests
 			// The arena's fight plays itself, each side's skills cast by the fight, to its result.
 			hall.Until(() => BattleContorller.Instance == null && UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 400);
 			hall.Frames(10);
-			// The player's level-one heroes lose to the AI player's: the loss costs the quota and the
-			// streak, and is recorded.
-			Assert.True(UI_BattleResultLose.Instance.m_isShow);
+			// The player's three heroes beat the AI player's two: the win costs the quota, gains the
+			// opponent's points, lengthens the streak, reaches the next rank with its entering bonus,
+			// and is recorded.
+			Assert.True(UI_PVPResultWinPopup.Instance.m_isShow);
 			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
 			{
 				Assert.Equal(quota - 1, player.playerDBEntity.arenaQuota);
 				Assert.Equal(exp, player.playerDBEntity.arenaExp);
-				Assert.Equal(0, player.playerDBEntity.arenaWinSTRK);
+				Assert.Equal(1, player.playerDBEntity.arenaWinSTRK);
+				Assert.Equal(2, player.playerDBEntity.arenaLevelData.level);
+				Assert.Equal(gems, diamonds(player));
 			}
 			hall.Until(() => UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
 			UI_PvPPanel.Instance.btnOnClick_FightRecord();
 			hall.Until(() => UI_NormalPVPRecordPopup.Instance.itemGrid.transform.childCount == 1);
+			Assert.Equal("+" + (exp - second.exp + 10), UI_NormalPVPRecordPopup.Instance.itemGrid.GetComponentInChildren<NormalPVPRecord_SItem>().txtTalent.text);
 
 			// The fight left the arena on cooldown: its release is paid for on both sides.
 			int before = diamonds(hall.ClientPlayer);

@@ -38,6 +38,23 @@ namespace StandInServer
             {
                 m_guildRecord = Newtonsoft.Json.JsonConvert.DeserializeObject<GuildRecord>(System.IO.File.ReadAllText(socialFile));
             }
+            // A new player's first entry starts the arena's record and its defence team, the heroes of most
+            // exp as the hall makes the summit's; the client takes both as given.
+            On<StartingArenaRequest>(r =>
+            {
+                GameOPResultCode result = Available(r.levelConstraintName);
+                HeroTeamDBEntity team;
+                if (result.IsGeneralSuccsess())
+                {
+                    if (!Player.getHeroTeam(out team, HeroTeamType.ArenaDefense))
+                    {
+                        Player.setHeroTeam(HeroTeamType.ArenaDefense, HeroesOfMostExp("ArenaDefence", HeroTeamType.ArenaDefense, GameDefinitions.Instance.HEROES_PER_TEAM));
+                    }
+                    Player.playerDBEntity.arenaExp = 0;
+                }
+                Player.getHeroTeam(out team, HeroTeamType.ArenaDefense);
+                return new StartingArenaResponse(result, Player.playerDBEntity, team ?? new HeroTeamDBEntity());
+            });
             On<CheckPVPIsAvalibleRequest>(r => new CheckPVPIsAvalibleResponse(Available(r.levelConstraintName),
                 Player.playerDBEntity.arenaExp, Player.playerDBEntity.arenaOppKeyListString ?? string.Empty, Player.playerDBEntity.arenaWinSTRK));
             On<GetArenaOpponentRequest>(r =>
@@ -123,11 +140,7 @@ namespace StandInServer
                     {
                         return new StartingHyperArenaResponse(GameOPResultCode.HyperArenaRequestNineHeroes, Player.playerDBEntity, null, null);
                     }
-                    team = new HeroTeamDBEntity { heroTeamName = "SummitPVPDefence", heroTeamType = HeroTeamType.HyperArenaDefense };
-                    foreach (HeroDBEntity hero in Player.heroDictionary.Values.OrderByDescending(h => h.exp).Take(GameDefinitions.Instance.HEROES_PER_TEAM * 3))
-                    {
-                        team.heroList.Add(hero.heroId, new SingleHeroFightData(hero.heroId, 100, 0));
-                    }
+                    team = HeroesOfMostExp("SummitPVPDefence", HeroTeamType.HyperArenaDefense, GameDefinitions.Instance.HEROES_PER_TEAM * 3);
                     Player.setHeroTeam(HeroTeamType.HyperArenaDefense, team);
                 }
                 Player.playerDBEntity.isHyperArena = true;
@@ -408,6 +421,17 @@ namespace StandInServer
             PlayerArenaData opponent = Opponent(row, key, row.summitHeroTeam, row.summitHeroLevel, row.summitHeroStar, row.summitHeroRank);
             opponent.talentQuantity = row.level * 10;
             return opponent;
+        }
+
+        /// <summary>A defence team of the player's heroes of most exp.</summary>
+        private HeroTeamDBEntity HeroesOfMostExp(string name, HeroTeamType type, int count)
+        {
+            var team = new HeroTeamDBEntity { heroTeamName = name, heroTeamType = type };
+            foreach (HeroDBEntity hero in Player.heroDictionary.Values.OrderByDescending(h => h.exp).Take(count))
+            {
+                team.heroList.Add(hero.heroId, new SingleHeroFightData(hero.heroId, 100, 0));
+            }
+            return team;
         }
 
         /// <summary>The player's talent, an empty entry when there is none yet.</summary>
