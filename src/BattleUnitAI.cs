@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// A battle unit that fights by itself: its attack time fills up, it walks to the nearest living
 /// opponent (or to the place it was sent), and attacks it once it is within its attack range and
-/// its attack is ready. A knocked unit waits until it has stopped.
+/// its attack is ready, until the fight is over. A knocked unit waits until it has stopped.
 /// </summary>
 public class BattleUnitAI : BattleUnitController
 {
@@ -38,7 +38,7 @@ public class BattleUnitAI : BattleUnitController
 				bool targetOnRight = target.transform.position.x >= transform.position.x;
 				if (distance <= Mathf.Abs(AtkCheckRange)) {
 					setFacingRight(targetOnRight);
-					if (IsNextAtkReady && isUnitAbleToCastSkill && attack()) {
+					if (IsNextAtkReady && isUnitAbleToCastSkill && !BattleContorller.Instance.IsEndGame && attack()) {
 						m_atkTimeCounter = 0;
 					}
 				} else if (m_moveMode == ActionMode.NORMAL) {

@@ -150,10 +150,18 @@ public class PvPJobsTests
 	}
 
 	[Fact]
-	public void SummitArenaStartsWithTheNineHeroesOfMostExpAndItsAttackWithNineIsRecorded()
+	public void SummitArenaStartsWithTheNineHeroesOfMostExpAndAMatchWonAfterALostRoundGivesItsReward()
 	{
 		using (var hall = new Hall())
 		{
+			// The heroes after the first three were raised on earlier days.
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				foreach (HeroDBEntity hero in player.heroDictionary.Values.Where(h => h.heroId > 3))
+				{
+					hero.exp = HeroLevelExcelManager.Instance.GetDataByID(10).totalExp;
+				}
+			}
 			UI_MainPagePanel.Instance.onClickSummitPVP();
 			hall.Until(() => UI_SummitPVPPanel.Instance != null && UI_SummitPVPPanel.Instance.uiOpponents[0].data != null);
 			UI_SummitPVPPanel summit = UI_SummitPVPPanel.Instance;
@@ -170,11 +178,14 @@ public class PvPJobsTests
 			Assert.Equal(hall.ServerPlayer.playerDBEntity.levelData.level * 10, talent);
 			Assert.Equal(talent, hall.ClientPlayer.getItemQuantity(GameDefinitions.Instance.ITEM_TALENT_ID));
 			Assert.Equal(talent.ToString(), summit.talentQuantity.text);
+			// A win over the opponent gains the talent its card shows.
+			int reward = int.Parse(summit.uiOpponents[0].txtTalent.text);
+			Assert.True(reward > 0);
 
-			// An attack with nine heroes runs the summit fight's rule on both sides.
+			// An attack with nine heroes, the first three the first round's team, runs the summit fight's rule on both sides.
 			summit.uiOpponents[0].btnOnClick_Challenge();
 			hall.Until(() => UI_SummitTeamArrangePanel.Instance != null && UI_SummitTeamArrangePanel.Instance.heroGrid.transform.childCount == 9);
-			foreach (RealHeroObject hero in UI_SummitTeamArrangePanel.Instance.heroGrid.GetComponentsInChildren<RealHeroObject>())
+			foreach (RealHeroObject hero in UI_SummitTeamArrangePanel.Instance.heroGrid.GetComponentsInChildren<RealHeroObject>().OrderBy(h => h.hero.heroId))
 			{
 				hero.onClick();
 			}
@@ -183,17 +194,24 @@ public class PvPJobsTests
 			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.hyperArenaAttackCount);
 			Assert.Equal(hall.ServerPlayer.playerDBEntity.hyperArenaAttackTime, hall.ClientPlayer.playerDBEntity.hyperArenaAttackTime, System.TimeSpan.FromSeconds(5));
 
-			// The fight of the three rounds plays itself to its result, which the summit's records keep.
+			// The fight of the three rounds plays itself to its result: the first team's round is lost, the
+			// match goes on and the raised heroes win it. The reward its card showed reaches both copies,
+			// and the summit's records keep the match.
 			hall.Until(() => BattleContorller.Instance != null);
 			hall.Until(() => BattleContorller.Instance == null && UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 400);
-			hall.Frames(10);
-			Assert.True(UI_BattleResultLose.Instance.m_isShow);
+			hall.Until(() => UI_SummitPVPResultWinPopup.Instance.talentQuantityText.text == "+" + reward);
+			Assert.Equal(new[] { false, true, true }, UI_SummitPVPResultWinPopup.Instance.m_fightData.isAttackerSingleFightWin);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(talent + reward, player.getItemQuantity(GameDefinitions.Instance.ITEM_TALENT_ID));
+			}
 			hall.Until(() => DataManager.Instance.summitPvPcd <= 0, 60 * 20);
 			UI_SummitPVPPanel.Instance.onClickRefreshButton();
 			hall.Until(() => UI_SummitPVPPanel.Instance.recordArea.transform.childCount == 1);
 			PVPRecord_SItem record = UI_SummitPVPPanel.Instance.recordArea.GetComponentInChildren<PVPRecord_SItem>();
 			Assert.Equal(ai[0].playerNickName, record.txtPlayerName.text);
-			Assert.Equal("Loss", record.txtWinLoseText.text);
+			Assert.Equal("Win", record.txtWinLoseText.text);
+			Assert.Equal(reward.ToString(), record.txtTalent.text);
 		}
 	}
 

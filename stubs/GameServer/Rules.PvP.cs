@@ -148,12 +148,11 @@ namespace StandInServer
             });
             On<GetHyperArenaOpponentRequest>(r =>
             {
-                // The day's talent: level times 10, up to level times 100 held.
-                int level = Player.playerDBEntity.levelData.level;
+                // The day's talent, as the client grants it (GetHyperArenaOpponent_ClientRequest).
                 ItemDBEntity talent = Talent();
                 if (Player.synchronizedNowTime - Player.playerDBEntity.hyperArenaRefreshTime > System.TimeSpan.FromDays(1))
                 {
-                    talent.quantity = System.Math.Min(talent.quantity + level * 10, System.Math.Max(talent.quantity, level * 100));
+                    talent.quantity = DayTalent(Player.playerDBEntity.levelData.level, talent.quantity);
                     Player.playerDBEntity.hyperArenaRefreshTime = Player.synchronizedNowTime;
                 }
                 List<AIPlayerExcelEntity> rows = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList;
@@ -165,10 +164,13 @@ namespace StandInServer
                 return new GetHyperArenaOpponentResponse(Available(r.levelConstraintName), Player.playerDBEntity, opponents, m_summitRecords, talent.quantity);
             });
             On<HyperArenaStartFightRequest>(r => new HyperArenaStartFightResponse(Run(new HyperArenaFightGOP(r.youHeroTeam)), SummitOpponent(r.defenderData.playerKey)));
-            // A summit fight's end is kept as a record of both sides, its rounds won and lost as the fight gave them.
+            // A summit fight's end is kept as a record of both sides, its rounds won and lost as the fight gave them;
+            // a won match gains the opponent's talent times SUMMIT_PVP_GET, as its card shows (UI_SummitArenaOpponent).
             On<HyperArenaFinishFightRequest>(r =>
             {
                 SummitPVPFightData fight = r.detailFightData;
+                int gain = fight.isAttackerWin ? SummitOpponent(fight.enemyData.playerKey).talentQuantity * GameDefinitions.Instance.SUMMIT_PVP_GET : 0;
+                Run(new GainItemGOP(GameDefinitions.Instance.ITEM_TALENT_ID, gain));
                 m_summitRecords.Insert(0, new SummitArenaRecordDBEntity
                 {
                     recordKey = m_summitRecords.Count + 1,
@@ -177,9 +179,11 @@ namespace StandInServer
                     defenderKey = fight.enemyData.playerKey,
                     defenderPartialData = fight.enemyData,
                     winLoseList = fight.isAttackerSingleFightWin,
+                    attackerTalentChange = gain,
+                    defenderTalentChange = -gain,
                     datetime = Player.synchronizedNowTime,
                 });
-                return new HyperArenaFinishFightResponse(GameOPResultCode.Success, Talent(), new ItemDBEntity(), new List<ItemDBEntity>());
+                return new HyperArenaFinishFightResponse(GameOPResultCode.Success, Talent(), new ItemDBEntity(GameDefinitions.Instance.ITEM_TALENT_ID, gain), new List<ItemDBEntity>());
             });
 
             // Far quest: a new quest has an enemy and a chest for each wave count of the level
@@ -414,13 +418,19 @@ namespace StandInServer
             });
         }
 
-        /// <summary>The AI player of the key (-1 the table's first row) with its summit team.</summary>
+        /// <summary>The AI player of the key (-1 the table's first row) with its summit team; its talent its level's first day's.</summary>
         private PlayerArenaData SummitOpponent(int key)
         {
             AIPlayerExcelEntity row = DataWithIDManager<AIPlayerExcelEntity, string>.Instance.GetList[-key - 1];
             PlayerArenaData opponent = Opponent(row, key, row.summitHeroTeam, row.summitHeroLevel, row.summitHeroStar, row.summitHeroRank);
-            opponent.talentQuantity = row.level * 10;
+            opponent.talentQuantity = DayTalent(row.level, 0);
             return opponent;
+        }
+
+        /// <summary>The talent held after a day's grant, the client's rule (GetHyperArenaOpponent_ClientRequest): the level times 10 more, at most the level times 100.</summary>
+        private static int DayTalent(int level, int held)
+        {
+            return System.Math.Min(held + level * 10, level * 100);
         }
 
         /// <summary>A defence team of the player's heroes of most exp.</summary>
