@@ -29,15 +29,15 @@ public static class HeroDataList
 	}
 
 	/// <summary>
-	/// The heroes at full life; for real PvP, in their real PvP form.
+	/// The heroes at full life, as they are; isPVP (the summit's first round) takes them so too, as its
+	/// later rounds and the opponent's side do.
 	/// </summary>
-	public static void initializeWithData(List<HeroDBEntity> heroes, bool isFarQuest = false, bool isRealPVP = false)
+	public static void initializeWithData(List<HeroDBEntity> heroes, bool isFarQuest = false, bool isPVP = false)
 	{
 		List.Clear();
 		foreach (HeroDBEntity hero in heroes) {
-			HeroDBEntity fighter = isRealPVP ? hero.GetRealPVPHeroData() : hero;
 			SingleHeroFightData fightData = isFarQuest ? hero.farQuestFightData : new SingleHeroFightData(hero.heroId, 100, 0);
-			List.Add(new BattleUnitData(fighter, fightData, false));
+			List.Add(new BattleUnitData(hero, fightData, false));
 		}
 	}
 

@@ -154,10 +154,10 @@ public class PvPJobsTests
 	{
 		using (var hall = new Hall())
 		{
-			// The heroes after the first three were raised on earlier days.
+			// The heroes but the second three were raised on earlier days.
 			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
 			{
-				foreach (HeroDBEntity hero in player.heroDictionary.Values.Where(h => h.heroId > 3))
+				foreach (HeroDBEntity hero in player.heroDictionary.Values.Where(h => h.heroId < 4 || h.heroId > 6))
 				{
 					hero.exp = HeroLevelExcelManager.Instance.GetDataByID(10).totalExp;
 				}
@@ -194,13 +194,15 @@ public class PvPJobsTests
 			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.hyperArenaAttackCount);
 			Assert.Equal(hall.ServerPlayer.playerDBEntity.hyperArenaAttackTime, hall.ClientPlayer.playerDBEntity.hyperArenaAttackTime, System.TimeSpan.FromSeconds(5));
 
-			// The fight of the three rounds plays itself to its result: the first team's round is lost, the
-			// match goes on and the raised heroes win it. The reward its card showed reaches both copies,
-			// and the summit's records keep the match.
-			hall.Until(() => BattleContorller.Instance != null);
+			// The fight of the three rounds plays itself to its result: the raised first team, fighting at its
+			// own level as the later rounds' teams do, wins its round, the second team's is lost, the match goes
+			// on and the third team wins it. The reward its card showed reaches both copies, and the summit's
+			// records keep the match.
+			hall.Until(() => BattleContorller.Instance != null && BattleContorller.Instance.CharaList.Count == 3);
+			Assert.All(BattleContorller.Instance.CharaList, c => Assert.Equal(hall.ClientPlayer.heroDictionary[c.Unit.Data.m_id].levelData.level, c.Unit.Data.unitLevel));
 			hall.Until(() => BattleContorller.Instance == null && UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 400);
 			hall.Until(() => UI_SummitPVPResultWinPopup.Instance.talentQuantityText.text == "+" + reward);
-			Assert.Equal(new[] { false, true, true }, UI_SummitPVPResultWinPopup.Instance.m_fightData.isAttackerSingleFightWin);
+			Assert.Equal(new[] { true, false, true }, UI_SummitPVPResultWinPopup.Instance.m_fightData.isAttackerSingleFightWin);
 			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
 			{
 				Assert.Equal(talent + reward, player.getItemQuantity(GameDefinitions.Instance.ITEM_TALENT_ID));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -148,6 +149,7 @@ public class RoomsJobsTests
 			// The guest's fight, as its own BattleContorller does: in the fight, loaded, and its heroes sent
 			// through the fight's view to both.
 			int battleView = BattleContorller.Instance.GetComponent<PhotonView>().viewID;
+			var guestHeroes = new List<PhotonView>();
 			rooms.AsGuest(new Hashtable { { "o", TeammateOperationType.Add }, { "isInBattle", true }, { "p", true } }, () =>
 			{
 				var fight = new GameObject("guestFight");
@@ -157,16 +159,24 @@ public class RoomsJobsTests
 				int order = 0;
 				foreach (HeroDBEntity hero in guestData.enemyData.arenaDefendTeam.Keys)
 				{
-					view.RPC("createRealPVPHero", PhotonTargets.AllBuffered, PhotonNetwork.player, order++, PhotonNetwork.AllocateViewID(), OperationBase.Serialize(hero));
+					PhotonView heroView = new GameObject("guestHero").AddComponent<PhotonView>();
+					PhotonNetwork.Client.Objects.Add(heroView.gameObject);
+					heroView.viewID = PhotonNetwork.AllocateViewID();
+					guestHeroes.Add(heroView);
+					view.RPC("createRealPVPHero", PhotonTargets.AllBuffered, PhotonNetwork.player, order++, heroView.viewID, OperationBase.Serialize(hero));
 				}
 			});
 			hall.Until(() => BattleContorller.Instance.BattleEnemyList.Count == 3 && BattleContorller.Instance.CharaList.Count == 3);
 
-			// The fight's time runs out (quarter-second frames) with no side's hero down: a draw.
+			// The guest links gems, its heroes casting through their views to both as its board's links do; the
+			// player links none (a hit on the guest's heroes is the guest's own client's to take). The side that
+			// strikes, in its heroes' realtime PvP form, downs the other's heroes and wins.
 			for (int i = 0; i < 1000 && BattleContorller.Instance.IsEndGame == false; i++)
 			{
+				if (i % 4 == 0) rooms.AsGuest(null, () => guestHeroes[i / 4 % 3].RPC("PunPublicCastSkillByType", PhotonTargets.AllBufferedViaServer, (byte)OSkillTriggerType.GemConnection, 1, false, 1, 0));
 				Engine.RunFrame(0.25f);
 			}
+			Assert.Equal(3, BattleContorller.Instance.CharaList.Count(c => c.IsDead));
 			hall.Until(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done && UI_RealPVPResultWinPopup.Instance.m_isShow);
 			hall.Until(() => UI_RealPVPResultWinPopup.Instance.enemyPlayerData.playerNameText.text == "Guest");
 			Assert.Equal(hall.ServerPlayer.playerDBEntity.nickname, UI_RealPVPResultWinPopup.Instance.myPlayerData.playerNameText.text);
@@ -190,7 +200,7 @@ public class RoomsJobsTests
 			UI_RealPvPPanel.Instance.btnOnClick_FightRecord();
 			PVPRecordDetail_SItem fought = UI_RealPVPRecordDetailPopup.Instance.itemGrid.GetComponentInChildren<PVPRecordDetail_SItem>();
 			Assert.Equal("Guest", fought.rank_defenderSide.txtPlayerName.text);
-			Assert.Equal("Draw", fought.rank_attackSide.txtWinLoseText.text);
+			Assert.Equal("Loss", fought.rank_attackSide.txtWinLoseText.text);
 		}
 	}
 
