@@ -137,7 +137,6 @@ public class StagesJobsTests
             {
                 Assert.Equal(gold + 100, p.getItemQuantity(GOLD));
                 Assert.True(p.chapterBonusTable[0][1].isAqurie);
-                Assert.Equal("Normal_1", p.chapterBonusTable[0][1].chapterId);
             });
 
             bonus.onClick_ObtainBonus();

@@ -6,6 +6,9 @@ using UnityEngine;
 
 namespace Dorvimex.Game.Entity
 {
+    /// <summary>
+    /// chapterId and requireStars are columns only and are not part of the protobuf message.
+    /// </summary>
     [ProtoContract, Table("chapter_bonus")]
     public class ChapterBonusAqurieDBEntity
     {
@@ -25,9 +28,9 @@ namespace Dorvimex.Game.Entity
         [ProtoMember(30), Required]
         public int xopId { get; set; }
 
-        [ProtoMember(40), Required]
+        [Required]
         public string chapterId { get; set; }
-        [ProtoMember(50), Required]
+        [Required]
         public int requireStars { get; set; }
 
         /// <summary>
