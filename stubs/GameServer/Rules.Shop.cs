@@ -445,9 +445,12 @@ namespace StandInServer
                 return new XOpBuyGiftResponse(GameOPResultCode.XOperationNotFound, r.giftId, new ItemDBEntity(), new List<ItemDBEntity>(), null, null, Player.periodBonusTable);
             }
             // A gift priced in cash is answered unpaid, as every payment here; one starting a period is refused as
-            // the period's rule refuses it (CannotBuyPeriod while the period runs).
-            var period = new XOPBuyPeriodGOP(r.giftId);
-            GameOPResultCode result = GiftExcelManager.Instance.GetDataByID(r.giftId).priceType != GiftPaymentType.ItemPaid ? GameOPResultCode.PaymentError : period.check(Player);
+            // the period's rule refuses it (CannotBuyPeriod while the period runs). A gift whose additionalPeriodBonus
+            // is null (its empty cell) carries no period, as the month cards' screen reads it.
+            GiftExcelEntity gift = GiftExcelManager.Instance.GetDataByID(r.giftId);
+            var period = gift.additionalPeriodBonus != null ? new XOPBuyPeriodGOP(r.giftId) : null;
+            GameOPResultCode result = gift.priceType != GiftPaymentType.ItemPaid ? GameOPResultCode.PaymentError
+                : period != null ? period.check(Player) : GameOPResultCode.Success;
             var gop = new XOpBuyGiftGOP(offer.xOp_key, offer.key, m_xOperations.serverGiftRecordTable, true);
             if (result.IsGeneralSuccsess())
             {
@@ -462,7 +465,10 @@ namespace StandInServer
             {
                 Run(new GainItemGOP(item.itemId, item.quantity));
             }
-            Run(period);
+            if (period != null)
+            {
+                Run(period);
+            }
             ItemDBEntity paid = gop.giftExcel.priceType == GiftPaymentType.ItemPaid ? gop.giftExcel.itemPrice : new ItemDBEntity();
             return new XOpBuyGiftResponse(result, r.giftId, paid, gop.giftExcel.gainItemList, gop.personRecord, gop.serverRecord, Player.periodBonusTable);
         }

@@ -42,7 +42,7 @@ namespace Dorvimex.Game.Entity
     public int CashPaidCountCondition { get; set; }
 
     [ProtoMember (65), CSVData ("additionalPeriodBonus", Translator = "StringToStringList")]
-    public List<string> additionalPeriodBonus { get; set; } = new List<string>();
+    public List<string> additionalPeriodBonus { get; set; }
 
     [ProtoMember (70), CSVData ("resetType", Translator = "StringToEnumObject", EnumType = typeof (Dorvimex.Game.Utilities.GiftResetType))]
     public Dorvimex.Game.Utilities.GiftResetType resetType { get; set; }
