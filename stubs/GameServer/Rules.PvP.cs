@@ -165,11 +165,13 @@ namespace StandInServer
             });
             On<HyperArenaStartFightRequest>(r => new HyperArenaStartFightResponse(Run(new HyperArenaFightGOP(r.youHeroTeam)), SummitOpponent(r.defenderData.playerKey)));
             // A summit fight's end is kept as a record of both sides, its rounds won and lost as the fight gave them;
-            // a won match gains the opponent's talent times SUMMIT_PVP_GET, as its card shows (UI_SummitArenaOpponent).
+            // a won match gains the opponent's talent times SUMMIT_PVP_GET, rounded to a whole number as its card shows it
+            // (UI_SummitArenaOpponent: the float reward shown with "0").
             On<HyperArenaFinishFightRequest>(r =>
             {
                 SummitPVPFightData fight = r.detailFightData;
-                int gain = fight.isAttackerWin ? SummitOpponent(fight.enemyData.playerKey).talentQuantity * GameDefinitions.Instance.SUMMIT_PVP_GET : 0;
+                float reward = SummitOpponent(fight.enemyData.playerKey).talentQuantity * GameDefinitions.Instance.SUMMIT_PVP_GET;
+                int gain = fight.isAttackerWin ? int.Parse(reward.ToString("0")) : 0;
                 Run(new GainItemGOP(GameDefinitions.Instance.ITEM_TALENT_ID, gain));
                 m_summitRecords.Insert(0, new SummitArenaRecordDBEntity
                 {

@@ -123,7 +123,7 @@ namespace Dorvimex.Game.Utilities
 		public int ARENA_OPPONENT_REFRESH_CD;
 		public ItemDBEntity ARENA_OPPONENT_REFRESH_PRICE = new ItemDBEntity();
 		public DateTimeEvent ARENA_SEASON_UPDATE_TIME = new DateTimeEvent();
-		public int SUMMIT_PVP_GET;
+		public float SUMMIT_PVP_GET;
 		public int SUMMIT_PVP_WIN_COUNT;
 		public DateTimeEvent REAL_PVP_OPEN_TIME = new DateTimeEvent();
 		public DateTimeEvent REAL_PVP_CLOSE_TIME = new DateTimeEvent();
