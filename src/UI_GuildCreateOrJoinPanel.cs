@@ -59,8 +59,7 @@ public class UI_GuildCreateOrJoinPanel : MultiUIPanelBase
 
     private void openGuild()
     {
-        UI_MainUIManager.Instance.DeleteLastConfigStack();
-        UI_MainUIManager.Instance.switchPanels(PanelName.Guild_New, true);
+        UI_MainUIManager.Instance.switchPanels(PanelName.Guild_New);
     }
 
     void Awake()
