@@ -27,11 +27,16 @@ public class PvPJobsTests
 	{
 		using (var hall = new Hall())
 		{
-			// A new player, never in the arena: its first entry starts its points and its defence team.
+			// A new player, never in the arena: its first entry starts its points and its defence team, of the
+			// heroes of most exp (the last three, raised on earlier days).
 			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
 			{
 				player.playerDBEntity.arenaExp = -1;
 				player.heroTeamTable.Remove(HeroTeamType.ArenaDefense);
+				foreach (HeroDBEntity hero in player.heroDictionary.Values.Where(h => h.heroId > 6))
+				{
+					hero.exp = HeroLevelExcelManager.Instance.GetDataByID(10).totalExp;
+				}
 			}
 			UI_MainPagePanel.Instance.PvP_OnClick();
 			hall.Until(() => UI_PvPPanel.Instance != null && UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
