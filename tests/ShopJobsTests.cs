@@ -1,3 +1,4 @@
+using System.Linq;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
@@ -68,16 +69,58 @@ public class ShopJobsTests
 		}
 	}
 
+	[Fact]
+	public void TheSummonsTimeChestIsMadeForThePlayerAndBoughtOnceForItsPriceAndItsItemsInBothCopies()
+	{
+		using (var hall = new Hall())
+		{
+			int[] before = new[] { 4001, 4004, 4007 }.Select(hall.ServerPlayer.getItemQuantity).ToArray();
+			UI_MainPagePanel.Instance.Gacha_OnClick();
+			hall.Until(() => UI_TimeChestPopUp.Instance != null && UI_TimeChestPopUp.Instance.m_isShow);
+			UI_GachaNewSubPanel chest = UI_GachaNewPanel.Instance.exPanel;
+			Assert.True(chest.gameObject.activeSelf);
+			Assert.Equal(3, UI_TimeChestPopUp.Instance.itemGrid.transform.childCount);
+			Assert.Equal("5~10", UI_TimeChestPopUp.Instance.itemGrid.GetComponentInChildren<ItemObject>().txtQuantity.text);
+			hall.Frames(2);
+			Assert.Equal("100", chest.txtP1OneValue.text);
+			Assert.Equal("0/1", chest.gachaCountText.text);
+			Assert.Matches(@"^(30:00|29:\d\d)$", chest.txtTimeLowerText.text);
+			ExceptionExchangeDBEntity offer = hall.ServerPlayer.exExchangeTable[hall.ServerPlayer.GetExMerchantID()];
+			Assert.Equal(offer.strGainItemsRule, hall.ClientPlayer.exExchangeTable[hall.ClientPlayer.GetExMerchantID()].strGainItemsRule);
+			UI_TimeChestPopUp.Instance.BlackBackground_OnClick();
+
+			chest.OnClick_BuyEx();
+			hall.Until(() => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
+			Assert.Equal("100", UI_NewGachaResultPopUpPanel.Instance.ResourceCost.text);
+			RevealCards(hall, 1, 3);
+			Assert.Equal(380, Diamonds(hall.ClientPlayer));
+			Assert.Equal(380, Diamonds(hall.ServerPlayer));
+			int[] gained = new[] { 4001, 4004, 4007 }.Select((item, i) => hall.ServerPlayer.getItemQuantity(item) - before[i]).ToArray();
+			Assert.All(gained, quantity => Assert.InRange(quantity, 5, 10));
+			Assert.Equal(gained, new[] { 4001, 4004, 4007 }.Select((item, i) => hall.ClientPlayer.getItemQuantity(item) - before[i]));
+			Assert.Equal(1, hall.ClientPlayer.exExchangeTable[2].alreadyBuyCount);
+			Assert.Equal("<color=red>1</color>/1", chest.gachaCountText.text);
+			UI_NewGachaResultPopUpPanel.Instance.Confirm_OnClick();
+
+			// Its one buy made, the next is refused.
+			chest.OnClick_BuyEx();
+			hall.Frames(30);
+			Assert.Equal("No more exchanges left.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal(380, Diamonds(hall.ServerPlayer));
+			Assert.Equal(1, hall.ServerPlayer.exExchangeTable[2].alreadyBuyCount);
+		}
+	}
+
 	// The result's chest opens and shows a page of cards, each skipped to what it holds; the drawn items then agree on
 	// both copies.
-	static void RevealCards(Hall hall, int pages)
+	static void RevealCards(Hall hall, int pages, int cards = 1)
 	{
 		UI_NewGachaResultPopUpPanel result = UI_NewGachaResultPopUpPanel.Instance;
 		for (int page = 1; page <= pages; page++)
 		{
-			hall.Until(() => result.Grid.GetComponentsInChildren<GachaCardSItem>().Length == 1);
+			hall.Until(() => result.Grid.GetComponentsInChildren<GachaCardSItem>().Length == cards);
 			result.Skip_OnClick();
-			hall.Until(() => result.Grid.GetComponentInChildren<GachaCardSItem>().isEnd());
+			hall.Until(() => result.Grid.GetComponentsInChildren<GachaCardSItem>().All(card => card.isEnd()));
 			if (page < pages)
 			{
 				result.Next_OnClick();

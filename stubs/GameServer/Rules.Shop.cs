@@ -80,13 +80,7 @@ namespace StandInServer
                 return new RefreshSingleRouletteResponse(result, r.rouletteId, r.xopId, gop.dbData, paid);
             });
             On<BuyWeightedGiftRequest>(r => BuyWeightedGift(r));
-            On<AquireExceptionExchangeDataRequest>(r =>
-            {
-                // The exchange offer of the merchant, as the player's record holds it.
-                ExceptionExchangeDBEntity offer;
-                Player.exExchangeTable.TryGetValue(r.mainId, out offer);
-                return new AquireExceptionExchangeDataResponse(offer == null || offer.excelData == null ? GameOPResultCode.ExceptionExchangeNotExist : GameOPResultCode.Success, r.mainId, offer);
-            });
+            On<AquireExceptionExchangeDataRequest>(r => AquireExceptionExchange(r));
             On<BuyExceptionExchangeRequest>(r => BuyExceptionExchange(r));
             On<BuyEnergyRequest>(r => BuyEnergy(r));
             On<CheckRegisterPurchaseRequest>(r => new CheckRegisterPurchaseResponse(Run(new CheckRegisterPurchaseGOP(r.targetId))));
@@ -142,6 +136,31 @@ namespace StandInServer
                 var ranks = new SortedDictionary<int, XOperation_LeaderBoard_Record> { { own.rank, own } };
                 return new XOpGetLeaderBoardResponse(GameOPResultCode.Success, r.xopId, excel.id, ranks, own);
             });
+        }
+
+        /// <summary>
+        /// The exchange offer of the merchant, as the player's record holds it; one the player doesn't hold yet is
+        /// made (by the data factory) while the merchant's row stands, from its first sub row whose condition the
+        /// player meets: its items drawn by the sub row's rule, its buyable time starting now.
+        /// </summary>
+        private AquireExceptionExchangeDataResponse AquireExceptionExchange(AquireExceptionExchangeDataRequest r)
+        {
+            ExceptionExchangeDBEntity offer;
+            Player.exExchangeTable.TryGetValue(r.mainId, out offer);
+            if (offer != null || ExceptionExchangeExcelManager.Instance.GetDataByID(r.mainId) == null)
+            {
+                return new AquireExceptionExchangeDataResponse(offer == null || offer.excelData == null ? GameOPResultCode.ExceptionExchangeNotExist : GameOPResultCode.Success, r.mainId, offer);
+            }
+            ExceptionExchangeSubExcelEntity sub = ExceptionExchangeSubExcelManager.Instance.getAllByMainId(r.mainId).FirstOrDefault(s => s.isMatchCondiction(Player));
+            if (sub == null)
+            {
+                return new AquireExceptionExchangeDataResponse(GameOPResultCode.ExceptionExchangeNoConditionMatch, r.mainId, null);
+            }
+            offer = DataFactoryBase.Instance.createExceptionExchangeData(Player, r.mainId);
+            offer.subId = sub.subId;
+            offer.gainItemsRule = sub.getItemEntries();
+            offer.lastCheckTime = Player.synchronizedNowTime;
+            return new AquireExceptionExchangeDataResponse(GameOPResultCode.SuccessButExExchangeIsNewData, r.mainId, offer);
         }
 
         /// <summary>
