@@ -116,6 +116,14 @@ public class StartTests : IDisposable
             Assert.Equal(FacebookManager.Instance.UserId, member.account);
 
             UI_RealConfirmOnlyPopUp.Instance.Confirm_OnClick();
+            // Signed out (change account) and in again through the social start, a new sign-in of the same account.
+            AccessToken bound = AccessToken.CurrentAccessToken;
+            SUI_MainLoginPanel.Instance.onClick_ChangeAccount();
+            SUI_MainLoginPanel.Instance.NewPlayerUI_OnFbStart();
+            SUI_LoginMethodPopup.Instance.onClick_FBStart();
+            SUI_LoginMethodPopup.Instance.onClick_FBStart();
+            Assert.NotSame(bound, AccessToken.CurrentAccessToken);
+            Assert.Equal(SUI_ClientLoginType.FBLogin, SUI_Manager_New.Instance.clientLoginType);
             SUI_MainLoginPanel.Instance.onClick_StartGame();
             hall.Until(InTheHall);
             Assert.Equal(member.account, hall.ClientPlayer.memberDBEntity.account);

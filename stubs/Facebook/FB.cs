@@ -1,8 +1,13 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity: FB, AccessToken and the result types).
 // No sign-in service is reached: nobody is signed in until the player signs in through FB.LogIn...,
-// which signs in a local user whose token is made here and is no real Facebook token.
+// which signs in the machine's user (or the one the FB_STAND_IN_USER environment variable names) as
+// the same local user on every device, with a token made here that is no real Facebook token. As the
+// SDK keeps its sign-in on the device, the sign-in is kept in the device's data folder until LogOut,
+// and FB.Init signs that user in again.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
 
 namespace Facebook.Unity
 {
@@ -64,9 +69,19 @@ namespace Facebook.Unity
             get { return AccessToken.CurrentAccessToken != null; }
         }
 
+        // The device's kept sign-in: the signed-in user's id.
+        private static string SessionFile
+        {
+            get { return Path.Combine(Application.persistentDataPath, "facebook-session"); }
+        }
+
         public static void Init(InitDelegate onInitComplete)
         {
             IsInitialized = true;
+            if (AccessToken.CurrentAccessToken == null && File.Exists(SessionFile))
+            {
+                AccessToken.CurrentAccessToken = new AccessToken(NewToken(), File.ReadAllText(SessionFile));
+            }
             if (onInitComplete != null) onInitComplete();
         }
 
@@ -91,7 +106,8 @@ namespace Facebook.Unity
             {
                 if (AccessToken.CurrentAccessToken == null)
                 {
-                    AccessToken.CurrentAccessToken = new AccessToken(NewToken(), "local-" + Guid.NewGuid().ToString("N").Substring(0, 12));
+                    AccessToken.CurrentAccessToken = new AccessToken(NewToken(), "local-" + (Environment.GetEnvironmentVariable("FB_STAND_IN_USER") ?? Environment.UserName));
+                    File.WriteAllText(SessionFile, AccessToken.CurrentAccessToken.UserId);
                 }
                 result.AccessToken = AccessToken.CurrentAccessToken;
             }
@@ -101,6 +117,7 @@ namespace Facebook.Unity
         public static void LogOut()
         {
             AccessToken.CurrentAccessToken = null;
+            File.Delete(SessionFile);
         }
 
         public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
