@@ -203,7 +203,7 @@ public class UI_XOperation_BuyAbleMonth_SItem : MonoBehaviour
                 string itemName = DataWithIDManager<ItemExcelEntity, int>.Instance.GetDataByID(priceItem.itemId).getName;
                 string content = PanelContentExcelManager.GetContentText("BuyConfirmContent");
                 content = string.Format(content, itemName + "x" + priceItem.quantity, giftExcel.getName);
-                UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesOrNo, confirmBuy, cancelBuy, content, string.Empty);
+                UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.DirectYesOrNo, confirmBuy, cancelBuy, content, string.Empty);
             }
             else if (giftExcel.priceType == GiftPaymentType.CashPaidCount)
             {

@@ -32,5 +32,12 @@ public static partial class Program
 			UnityEngine.Object.DestroyImmediate(((Component)field.GetValue(tutorial)).gameObject);
 			field.SetValue(tutorial, null);
 		}
+
+		// The transfer code pop-up's error line, which it shows on an empty code.
+		SUI_LegacyLoginPopup legacy = component as SUI_LegacyLoginPopup;
+		if (legacy != null)
+		{
+			legacy.txtErrorCode.text = "Please enter your transfer code.";
+		}
 	}
 }

@@ -20,11 +20,14 @@ public static partial class Program
 
 		// The chests a summon's result opens (the gachas' and the exchange's, in the chest bundle): their
 		// animation's event calls for the open effect, whose animation's events show the cards and end it.
-		// Its page count is a text under the count's object.
+		// Its page count is a text under the count's object; its title and buy-again button take the texts
+		// of its textLocalization's keys.
 		UI_NewGachaResultPopUpPanel result = component as UI_NewGachaResultPopUpPanel;
 		if (result != null)
 		{
 			child(result.BoxCountText, "Text").gameObject.AddComponent<UnityEngine.UI.Text>();
+			result.title.gameObject.AddComponent<LocalizationText>().key = "GachaResult_Title";
+			result.buyOneButtonText.gameObject.AddComponent<LocalizationText>().key = "GachaResult_Single";
 			foreach (string chest in DataWithIDManager<GachaExcelEntity, string>.Instance.GetList.Select(g => g.displayAnimation).Concat(new[] { "Gacha_Start_effect_03" }))
 			{
 				Engine.RegisterPrefab("Assets/Media/UI/GachaChest/" + chest + ".prefab", () =>
