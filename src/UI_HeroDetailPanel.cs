@@ -910,7 +910,7 @@ public class UI_HeroDetailPanel : MultiUIPanelBase
     {
         string text = PanelContentExcelManager.GetContentText("HeroEquipAll_ConfirmText");
         UI_YesOrNoPopUp.Instance.Show(
-            UI_YesOrNoPopUp.ShowType.YesOrNo,
+            UI_YesOrNoPopUp.ShowType.DirectYesOrNo,
             equipAll_Confirm,
             () => { UI_YesOrNoPopUp.Instance.Hide(true); },
             text);

@@ -530,8 +530,7 @@ public class UI_ShopPanel : MultiUIPanelBase
 	public void Recycle_onClick()
 	{
 		var widgetText = PanelContentExcelManager.GetContentText("Shop_RecycleConfirm");
-		// The confirm text fetched above is not passed; the popup is shown with empty content.
-		UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesOrNo, recycle_Confirm, recycle_Cancel, string.Empty, string.Empty);
+		UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.DirectYesOrNo, recycle_Confirm, recycle_Cancel, widgetText, string.Empty);
 	}
 
 	public void recycle_Confirm()

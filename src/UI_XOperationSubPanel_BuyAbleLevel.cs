@@ -194,7 +194,7 @@ public class UI_XOperationSubPanel_BuyAbleLevel : UI_XOperationSubPanelBase
 
                 yesOrNoStr = string.Format(yesOrNoStr, ConstraintExcelManager.Instance.constraint.intParams[0]);
 
-                UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesOrNo, this.confirmGoPayment, this.cancelGoPayment, yesOrNoStr, string.Empty);
+                UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.DirectYesOrNo, this.confirmGoPayment, this.cancelGoPayment, yesOrNoStr, string.Empty);
 
             }
             return;
@@ -321,7 +321,7 @@ public class UI_XOperationSubPanel_BuyAbleLevel : UI_XOperationSubPanelBase
         str = string.Format(str, this.giftExcel.itemPrice.quantity, this.giftExcel.itemPrice.excelData.getName, this.giftExcel.getName);
 
         UI_YesOrNoPopUp.Instance.Show(
-            UI_YesOrNoPopUp.ShowType.YesOrNo,
+            UI_YesOrNoPopUp.ShowType.DirectYesOrNo,
             this.confirmBuy,
             this.cancelBuy,
             str,

@@ -85,7 +85,7 @@ public class UI_XOperationSubPanel_Exchange : UI_XOperationSubPanelBase
 		}
 		else
 		{
-			UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesOrNo, () =>
+			UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.DirectYesOrNo, () =>
 			{
 
                 XExchange_ClientRequest xxxrequest = new XExchange_ClientRequest(data.key, sitem.data.key, 1, XExchange_ClientRequest_Callback);
