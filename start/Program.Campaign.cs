@@ -86,20 +86,14 @@ public static partial class Program
 			}
 		}
 
-		// The prefabs the fight makes its bars, texts and attacks from; the characters and skills the tables
-		// name come from their bundles (blank placeholders), whose prefab entries are built here.
+		// The prefabs the fight makes its bars, texts and attacks from; the skills the tables name come from
+		// their bundles (blank placeholders), whose prefab entries are built here (the characters' in
+		// registerUnits).
 		GameplayPrefabHandler prefabs = (GameplayPrefabHandler)made[typeof(GameplayPrefabHandler)];
 		prefabs.m_hpBarPreFab = Resources.Load<GameObject>("Fight/HpBar");
 		prefabs.m_buffTextPrefab = Resources.Load<GameObject>("Fight/BuffText");
 		prefabs.m_DamageNumberPrefab = Resources.Load<GameObject>("Fight/DamageText");
 		prefabs.m_shadowPrefab = Resources.Load<GameObject>("Fight/Shadow");
-		IEnumerable<string> units = HeroExcelManager.Instance.GetList.Select(h => h.heroPrefab)
-			.Concat(DataWithIDManager<MonsterExcelEntity, int>.Instance.GetList.Select(m => m.prefab));
-		foreach (string unit in units.Where(u => string.IsNullOrEmpty(u) == false).Distinct())
-		{
-			string name = unit;
-			Engine.RegisterPrefab("Assets/Media/Ingame/Character/" + name + "/_Character_.prefab", () => unitPrefab(name));
-		}
 		foreach (string skill in HeroSkillExcelManager.Instance.GetList.Where(k => k.isPassive == false).Select(k => k.skillFunctionName).Distinct())
 		{
 			Engine.RegisterPrefab("Assets/Media/Ingame/OSkill/" + skill + "/00_" + skill + ".prefab", () => new GameObject("Skill").AddComponent<FullOSkill>().gameObject);
@@ -111,6 +105,24 @@ public static partial class Program
 			prefabs.m_preloadPrefabs.Add(Resources.Load<GameObject>("Fight/Attack/" + name));
 		}
 		root.SetActive(true);
+	}
+
+	/// <summary>
+	/// The characters the tables name come from their bundles (blank placeholders), whose prefab entries are
+	/// built here, each with the skins its heroes' awaken tiers and its monsters name. Every scene that shows a
+	/// hero's model registers them once the tables are loaded: the loading scene, the hall and the fight.
+	/// </summary>
+	static void registerUnits()
+	{
+		IEnumerable<KeyValuePair<string, IEnumerable<string>>> units = HeroExcelManager.Instance.GetList
+			.Select(h => new KeyValuePair<string, IEnumerable<string>>(h.heroPrefab, HeroAwakenExcelManager.Instance.GetList.Where(a => a.heroId == h.id).SelectMany(a => a.skin)))
+			.Concat(DataWithIDManager<MonsterExcelEntity, int>.Instance.GetList.Select(m => new KeyValuePair<string, IEnumerable<string>>(m.prefab, m.skin ?? new List<string>())));
+		foreach (IGrouping<string, KeyValuePair<string, IEnumerable<string>>> unit in units.Where(u => string.IsNullOrEmpty(u.Key) == false).GroupBy(u => u.Key))
+		{
+			string name = unit.Key;
+			List<string> skins = unit.SelectMany(u => u.Value).Distinct().ToList();
+			Engine.RegisterPrefab("Assets/Media/Ingame/Character/" + name + "/_Character_.prefab", () => unitPrefab(name, skins));
+		}
 	}
 
 	static GameObject fightText<T>(string name) where T : Component
@@ -139,9 +151,9 @@ public static partial class Program
 	/// <summary>
 	/// A character of the fight: body and movement colliders, its head and middle points, its attack range
 	/// and hit box, a Spine character whose attack animation turns the hit box on and off and whose skill
-	/// animation casts.
+	/// animation casts, its skeleton holding the skins, each with an attachment on a slot of its name.
 	/// </summary>
-	static GameObject unitPrefab(string name)
+	static GameObject unitPrefab(string name, List<string> skins)
 	{
 		GameObject unit = new GameObject(name);
 		unit.AddComponent<BoxCollider2D>().size = new Vector2(2, 4);
@@ -166,6 +178,15 @@ public static partial class Program
 		setUnitField(ai, "m_movementCollider", move.gameObject.AddComponent<BoxCollider2D>());
 		setUnitField(ai, "m_atkCheck", atkCheck);
 		setUnitField(ai, "m_isSpine", true);
+		var skeleton = new Spine.SkeletonData();
+		foreach (string skin in skins)
+		{
+			skeleton.slots.Add(new Spine.SlotData(skin));
+			skeleton.skins.Add(new Spine.Skin(skin) { attachmentsName = { skin } });
+		}
+		SkeletonAnimator spine = unit.AddComponent<SkeletonAnimator>();
+		spine.skeleton = new Spine.Skeleton(skeleton);
+		setUnitField(ai, "m_skeletonRender", spine);
 		unit.AddComponent<SpineAnimationEvent>();
 		unit.AddComponent<PhotonView>();
 		BoxCollider2D hitBox = child(unit, "hitBox").gameObject.AddComponent<BoxCollider2D>();
@@ -190,6 +211,12 @@ public static partial class Program
 
 	static partial void layoutCampaign(Component component)
 	{
+		// The characters' prefabs, in each scene that shows a hero's model.
+		if (component is SceneLoadingSystem || component is UI_MainUIManager || component is BattleContorller)
+		{
+			registerUnits();
+		}
+
 		// The team screen's slots, one per hero a team holds (with a friend's hero).
 		UI_TeamArrangePanel team = component as UI_TeamArrangePanel;
 		if (team != null && team.currentTeamItemParentList.Count == 0)
