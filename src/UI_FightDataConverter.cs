@@ -1,3 +1,4 @@
+using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;
 
@@ -7,8 +8,9 @@ using Dorvimex.Game.Utilities;
 public static class UI_FightDataConverter
 {
 	/// <summary>
-	/// A campaign stage replayable only stage by stage is an elite stage; an arena fight counts
-	/// as an arena attack.
+	/// A campaign stage replayable only stage by stage is an elite stage; an arena fight is read by
+	/// the team it holds: the arena's defence team is arranged, the realtime PvP team is the
+	/// realtime PvP's, any other is an arena attack.
 	/// </summary>
 	public static BattleType GetBattleType(FightDataBase fightData)
 	{
@@ -18,6 +20,13 @@ public static class UI_FightDataConverter
 		}
 		if (fightData is ArenaFightData)
 		{
+			switch (fightData.playerHeroTeam.heroTeamType)
+			{
+				case HeroTeamType.ArenaDefense:
+					return BattleType.PVP_TeamArrange;
+				case HeroTeamType.RealPVP:
+					return BattleType.RealPVP;
+			}
 			return BattleType.PVP;
 		}
 		NormalFightData normalFightData = fightData as NormalFightData;

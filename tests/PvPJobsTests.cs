@@ -126,6 +126,114 @@ public class PvPJobsTests
 		}
 	}
 
+	/// <summary>
+	/// The team screen's heroes picked in turn (a hero of the team leaves it, another joins).
+	/// </summary>
+	static void pick(params int[] heroIds)
+	{
+		foreach (int heroId in heroIds)
+		{
+			UI_TeamArrangePanel.Instance.onClick_UpperHero(UI_TeamArrangePanel.Instance.heroGrid.GetComponentsInChildren<TeamArrangePanel_SItem>().Single(h => h.heroId == heroId));
+		}
+	}
+
+	static int[] team(PlayerData player, HeroTeamType type)
+	{
+		HeroTeamDBEntity heroTeam;
+		player.getHeroTeam(out heroTeam, type);
+		return heroTeam.heroList.Keys.ToArray();
+	}
+
+	[Fact]
+	public void TheArenasDefenceTeamIsSavedWithThreeHeroesAndNoFightStarts()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.PvP_OnClick();
+			hall.Until(() => UI_PvPPanel.Instance != null && UI_PvPPanel.Instance.uiOpponents[0].playerArenaData != null);
+			int quota = hall.ClientPlayer.playerDBEntity.arenaQuota;
+			int exp = hall.ClientPlayer.playerDBEntity.arenaExp;
+			int[] attack = team(hall.ServerPlayer, HeroTeamType.ArenaAttack);
+			UI_PvPPanel.Instance.btnOnClick_AdjustDefendTeam();
+			hall.Until(() => UI_TeamArrangePanel.Instance != null && UI_TeamArrangePanel.Instance.m_isShow);
+			UI_TeamArrangePanel arrange = UI_TeamArrangePanel.Instance;
+			Assert.Equal(new[] { 1, 2, 3 }, arrange.currentTeam.Select(h => h.heroId));
+			Assert.True(arrange.OKButton.activeSelf);
+			Assert.False(arrange.GoButton.activeSelf);
+
+			// Two heroes: refused, nothing saved.
+			pick(1, 2, 3, 4, 5);
+			arrange.onClick_GO_or_GO();
+			Assert.Equal(alert(GameOPResultCode.HeroPerTeamNotMatched), TextAlertSystem.Instance.txtMessage.text);
+			hall.Frames(10);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(new[] { 1, 2, 3 }, team(player, HeroTeamType.ArenaDefense));
+			}
+
+			// Three heroes: the defence team is saved and the arena shows again, no fight started.
+			pick(9);
+			arrange.onClick_GO_or_GO();
+			hall.Until(() => UI_PvPPanel.Instance.m_isShow && team(hall.ServerPlayer, HeroTeamType.ArenaDefense).Length == 3 && team(hall.ServerPlayer, HeroTeamType.ArenaDefense)[0] == 4);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(new[] { 4, 5, 9 }, team(player, HeroTeamType.ArenaDefense));
+				Assert.Equal(attack, team(player, HeroTeamType.ArenaAttack));
+				Assert.Equal(quota, player.playerDBEntity.arenaQuota);
+				Assert.Equal(exp, player.playerDBEntity.arenaExp);
+			}
+			Assert.Null(BattleContorller.Instance);
+		}
+	}
+
+	[Fact]
+	public void TheRealtimePvpTeamIsShownInItsRealtimeFormAndSavedWithThreeHeroes()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.OnClickRealPVP();
+			hall.Until(() => UI_RealPvPPanel.Instance != null && UI_RealPvPPanel.Instance.m_isShow);
+			int quota = hall.ClientPlayer.playerDBEntity.arenaQuota;
+			UI_RealPvPPanel.Instance.btnOnClick_AdjustDefendTeam();
+			hall.Until(() => UI_TeamArrangePanel.Instance != null && UI_TeamArrangePanel.Instance.m_isShow);
+			UI_TeamArrangePanel arrange = UI_TeamArrangePanel.Instance;
+			Assert.Equal(new[] { 1, 2, 3 }, arrange.currentTeam.Select(h => h.heroId));
+			Assert.True(arrange.OKButton.activeSelf);
+			Assert.False(arrange.GoButton.activeSelf);
+			// Each hero at its realtime PvP level, in the realtime PvP items.
+			TeamArrangePanel_SItem[] items = arrange.heroGrid.GetComponentsInChildren<TeamArrangePanel_SItem>();
+			Assert.Equal(hall.ClientPlayer.heroDictionary.Count, items.Length);
+			foreach (TeamArrangePanel_SItem item in items)
+			{
+				Assert.IsType<TeamArrangePanel1v1_SItem>(item);
+				int level = hall.ClientPlayer.heroDictionary[item.heroId].GetRealPVPHeroData().levelData.level;
+				Assert.NotEqual(1, level);
+				Assert.Equal("Lv. " + level, item.Level.text);
+			}
+
+			// Two heroes: refused, nothing saved.
+			pick(3);
+			arrange.onClick_GO_or_GO();
+			Assert.Equal(alert(GameOPResultCode.HeroPerTeamNotMatched), TextAlertSystem.Instance.txtMessage.text);
+			hall.Frames(10);
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(new[] { 1, 2, 3 }, team(player, HeroTeamType.RealPVP));
+			}
+
+			// Three heroes: the realtime PvP team is saved and its screen shows again, no fight started.
+			pick(4);
+			arrange.onClick_GO_or_GO();
+			hall.Until(() => UI_RealPvPPanel.Instance.m_isShow && team(hall.ServerPlayer, HeroTeamType.RealPVP).Contains(4));
+			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+			{
+				Assert.Equal(new[] { 1, 2, 4 }, team(player, HeroTeamType.RealPVP));
+				Assert.Equal(quota, player.playerDBEntity.arenaQuota);
+			}
+			Assert.Null(BattleContorller.Instance);
+		}
+	}
+
 	[Fact]
 	public void RankingsPlaceThePlayerAmongTheAIPlayers()
 	{
