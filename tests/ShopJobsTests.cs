@@ -111,6 +111,74 @@ public class ShopJobsTests
 		}
 	}
 
+	[Fact]
+	public void ADrawOfAHeldHeroShowsItsSoulGemsOnTheCardWithNoHeroPopUpAndTheSameGemsInBothCopies()
+	{
+		using (var hall = new Hall())
+		{
+			// The summon's pool holds heroes 1-3, all held: each draw gives 10 of its soul gems.
+			int[] gems = { 4001, 4002, 4003 };
+			int before = gems.Sum(hall.ServerPlayer.getItemQuantity);
+			int heroes = hall.ServerPlayer.heroDictionary.Count;
+			OpenSummon(hall);
+			UI_MutipleBuyChestPopUp.Instance.OnManyButtonClick();
+			hall.Until(() => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
+			UI_NewGachaResultPopUpPanel result = UI_NewGachaResultPopUpPanel.Instance;
+			for (int page = 1; page <= 5; page++)
+			{
+				hall.Until(() => result.Grid.GetComponentsInChildren<GachaCardSItem>().Length == 1);
+				GachaCardSItem card = result.Grid.GetComponentInChildren<GachaCardSItem>();
+				card.OnPointerEnter(null);
+				hall.Until(card.isEnd);
+				Assert.False(UI_GachaHeroPopUpPanel.Instance.m_isShow);
+				Assert.Matches(@" Soul Gem</color>x 10$", card.itemNum.GetComponent<UnityEngine.UI.Text>().text);
+				if (page < 5)
+				{
+					result.Next_OnClick();
+				}
+			}
+			Assert.Equal(before + 50, gems.Sum(hall.ServerPlayer.getItemQuantity));
+			Assert.Equal(gems.Select(hall.ServerPlayer.getItemQuantity), gems.Select(hall.ClientPlayer.getItemQuantity));
+			Assert.Equal(heroes, hall.ServerPlayer.heroDictionary.Count);
+			Assert.Equal(heroes, hall.ClientPlayer.heroDictionary.Count);
+		}
+	}
+
+	[Fact]
+	public void TheTimeChestPastItsCooldownIsOfferedAnewAndBought()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.Gacha_OnClick();
+			hall.Until(() => UI_TimeChestPopUp.Instance != null && UI_TimeChestPopUp.Instance.m_isShow);
+			UI_TimeChestPopUp.Instance.BlackBackground_OnClick();
+			UI_PreviousPagePanel.Instance.PreviousButton_OnClick();
+			hall.Frames(2);
+
+			// Its buyable time and cooldown pass on both copies.
+			int id = hall.ServerPlayer.GetExMerchantID();
+			ExceptionExchangeExcelEntity excel = hall.ServerPlayer.exExchangeTable[id].excelData;
+			hall.ServerPlayer.exExchangeTable[id].lastCheckTime -= excel.buyableTime + excel.cooldownTime;
+			hall.ClientPlayer.exExchangeTable[id].lastCheckTime -= excel.buyableTime + excel.cooldownTime;
+			UI_MainPagePanel.Instance.Gacha_OnClick();
+			hall.Until(() => UI_TimeChestPopUp.Instance.m_isShow);
+			UI_TimeChestPopUp.Instance.BlackBackground_OnClick();
+			UI_GachaNewSubPanel chest = UI_GachaNewPanel.Instance.exPanel;
+			hall.Frames(2);
+			Assert.True(chest.gameObject.activeSelf);
+			Assert.Equal("100", chest.txtP1OneValue.text);
+			Assert.Equal("0/1", chest.gachaCountText.text);
+
+			chest.OnClick_BuyEx();
+			hall.Until(() => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
+			RevealCards(hall, 1, 3);
+			Assert.Equal(380, Diamonds(hall.ClientPlayer));
+			Assert.Equal(380, Diamonds(hall.ServerPlayer));
+			Assert.Equal(1, hall.ServerPlayer.exExchangeTable[id].alreadyBuyCount);
+			Assert.Equal(1, hall.ClientPlayer.exExchangeTable[id].alreadyBuyCount);
+		}
+	}
+
 	// The result's chest opens and shows a page of cards, each skipped to what it holds; the drawn items then agree on
 	// both copies.
 	static void RevealCards(Hall hall, int pages, int cards = 1)

@@ -139,14 +139,20 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// The exchange offer of the merchant, as the player's record holds it; one the player doesn't hold yet is
-        /// made (by the data factory) while the merchant's row stands, from its first sub row whose condition the
-        /// player meets: its items drawn by the sub row's rule, its buyable time starting now.
+        /// The exchange offer of the merchant, as the player's record holds it; one the player doesn't hold yet, or
+        /// whose buyable time and cooldown have passed, is made anew (by the data factory) while the merchant's row
+        /// stands, from its first sub row whose condition the player meets: its items drawn by the sub row's rule,
+        /// its buyable time starting now.
         /// </summary>
         private AquireExceptionExchangeDataResponse AquireExceptionExchange(AquireExceptionExchangeDataRequest r)
         {
             ExceptionExchangeDBEntity offer;
             Player.exExchangeTable.TryGetValue(r.mainId, out offer);
+            if (offer != null && offer.excelData != null && offer.lastCheckTime + offer.excelData.buyableTime + offer.excelData.cooldownTime <= Player.synchronizedNowTime)
+            {
+                Player.exExchangeTable.Remove(r.mainId);
+                offer = null;
+            }
             if (offer != null || ExceptionExchangeExcelManager.Instance.GetDataByID(r.mainId) == null)
             {
                 return new AquireExceptionExchangeDataResponse(offer == null || offer.excelData == null ? GameOPResultCode.ExceptionExchangeNotExist : GameOPResultCode.Success, r.mainId, offer);
@@ -294,7 +300,7 @@ namespace StandInServer
         /// <summary>
         /// One purchase of a gacha: its price (or the alternative one, or nothing when the draw is
         /// free), gachaTimes items drawn from its pools (the first-time pool on the first purchase)
-        /// and its draw record counted on.
+        /// and its draw record counted on. A hero held already is given as its soul gems, and shown as drawn.
         /// </summary>
         private BuyGachaResponse BuyGacha(BuyGachaRequest r)
         {
@@ -320,10 +326,17 @@ namespace StandInServer
                 }
             }
             var items = new List<ItemDBEntity>();
+            var shown = new List<ItemDBEntity>();
             for (int i = 0; i < gacha.gachaTimes; i++)
             {
                 GachaItemExcelEntity drawn = gacha.getGachaItem(record.isFirstTime && i == 0 ? GachaGetType.First : GachaGetType.Normal, Player);
                 var item = new ItemDBEntity(drawn.itemDBEntity.itemId, drawn.itemDBEntity.quantity);
+                shown.Add(item);
+                // A hero held already (or given by an earlier draw) is given as its soul gems, the hero only shown.
+                if (item.excelData.itemType == ItemType.FullHero && Player.heroDictionary.ContainsKey(item.excelData.itemAttributes[AttributeType.ItemHero].baseValue))
+                {
+                    item = new ItemDBEntity(HeroExcelManager.Instance.GetDataByID(item.excelData.itemAttributes[AttributeType.ItemHero].baseValue).soulGemItemId, GameDefinitions.Instance.COUNT_OF_SOULGEMS_WHEN_DUPLICATE_HERO);
+                }
                 Run(new GainItemGOP(item.itemId, item.quantity));
                 items.Add(item);
             }
@@ -335,7 +348,7 @@ namespace StandInServer
             record.isFirstTime = false;
             record.gachaCount += 1;
             record.latestUpdateTime = Player.synchronizedNowTime;
-            return new BuyGachaResponse(GameOPResultCode.Success, cost, items, record, items);
+            return new BuyGachaResponse(GameOPResultCode.Success, cost, items, record, shown);
         }
     
 
