@@ -1,21 +1,19 @@
+using System;
 using System.Collections.Generic;
-using Dorvimex.SevenSouls.Utilities.Localization;
 
 namespace Dorvimex.Game.Entity
 {
 	/// <summary>
-	/// The lines that describe an item: its text (ItemDisplayTextCategory), then one per attribute, its
-	/// name (localized in AttributeTypeCategory) and its value at the given enchant level.
+	/// The lines that describe an item: its text (ItemDisplayTextCategory), then one per attribute that
+	/// has a fight-power row (the stats), named by that row, and its value at the given enchant level.
 	/// </summary>
 	public class ItemDisplayTextManager
 	{
 		public static ItemDisplayTextManager Instance = new ItemDisplayTextManager();
 
-		private static string s_AttributeTypeCategory = "AttributeTypeCategory";
-
 		/// <summary>
 		/// The item's own text first, where it has one; each attribute's value grows by its increaseValue
-		/// per enchant point.
+		/// per enchant point, a point below 0 (the empty equipment slot's -1) counting as none.
 		/// </summary>
 		public List<string> getDisplayStringList(ItemExcelEntity item, int enchantPoint)
 		{
@@ -26,8 +24,11 @@ namespace Dorvimex.Game.Entity
 			}
 			foreach (var attribute in item.itemAttributesList)
 			{
-				int value = attribute.baseValue + attribute.increaseValue * enchantPoint;
-				lines.Add(Localizer.GetLocalization(s_AttributeTypeCategory, attribute.attributeType.ToString(), false) + " +" + value);
+				var data = attribute.getData();
+				if (data != null)
+				{
+					lines.Add(data.getName + " +" + (attribute.baseValue + attribute.increaseValue * Math.Max(enchantPoint, 0)));
+				}
 			}
 			return lines;
 		}
