@@ -191,7 +191,7 @@ public class CampaignJobsTests
             team.onClickGetLeaderListButton();
             hall.Frames(5);
 
-            Assert.Equal("The team does not have the right number of heroes", TextAlertSystem.Instance.txtMessage.text);
+            Assert.Equal("The team does not have the right number of heroes.", TextAlertSystem.Instance.txtMessage.text);
             Assert.True(team.m_isShow);
             Assert.Equal((int)clientEnergy, (int)hall.ClientPlayer.playerDBEntity.currentEnergy);
             Assert.Equal((int)serverEnergy, (int)hall.ServerPlayer.playerDBEntity.currentEnergy);

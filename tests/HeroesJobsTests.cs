@@ -72,7 +72,7 @@ public class HeroesJobsTests
 			hall.Frames(2);
 
 			Assert.False(UI_YesOrNoPopUp.Instance.m_isShow);
-			Assert.Equal("Not enough items", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("Not enough items.", TextAlertSystem.Instance.txtMessage.text);
 			Assert.Equal(1, hall.ServerPlayer.heroDictionary[2].star);
 		}
 	}
@@ -113,7 +113,7 @@ public class HeroesJobsTests
 			openHero(hall, 2).EquipAll_OnClick();
 			confirm(hall);
 
-			Assert.Equal("Not enough items", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("Not enough items.", TextAlertSystem.Instance.txtMessage.text);
 			Assert.Equal(4, hall.ClientPlayer.heroDictionary[2].equipDict.Count);
 			Assert.Equal(4, hall.ServerPlayer.heroDictionary[2].equipDict.Count);
 			Assert.Equal(2, hall.ClientPlayer.getItemQuantity(2101));
@@ -205,7 +205,7 @@ public class HeroesJobsTests
 			panel.Enchant_OnClick();
 			hall.Frames(5);
 
-			Assert.Equal("Not enough items", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("Not enough items.", TextAlertSystem.Instance.txtMessage.text);
 			Assert.Equal("+0", panel.txtEnchantLevel.text);
 			Assert.Equal(3, hall.ClientPlayer.getItemQuantity(14));
 			Assert.Equal(0, hall.ServerPlayer.heroDictionary[1].equipDict[0].enchantValue);
@@ -665,7 +665,7 @@ public class HeroesJobsTests
 			tier.onClickFunctionButton();
 			hall.Frames(40);
 
-			Assert.Equal("Not enough items", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("Not enough items.", TextAlertSystem.Instance.txtMessage.text);
 			Assert.Equal("Lv.0", tier.equipLevel.text);
 			Assert.Equal(0, hall.ServerPlayer.heroDictionary[3].awakenDic[1].Level);
 			Assert.Equal(24000, hall.ServerPlayer.getItemQuantity(1));

@@ -240,7 +240,7 @@ public class ShopJobsTests
 			Assert.Equal("VIP level too low", UI_VIPPopUp.Instance.NotExcuteButtonContent.text);
 			UI_VIPPopUp.Instance.OnPaymentButtonClick();
 			hall.Frames(30);
-			Assert.Equal("Your VIP level is too low for this gift", TextAlertSystem.Instance.txtMessage.text);
+			Assert.Equal("Your VIP level is too low.", TextAlertSystem.Instance.txtMessage.text);
 			Assert.Equal(480, Diamonds(hall.ClientPlayer));
 			Assert.Equal(480, Diamonds(hall.ServerPlayer));
 			Assert.Empty(hall.ServerPlayer.vipGiftTable);

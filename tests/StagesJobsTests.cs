@@ -141,7 +141,7 @@ public class StagesJobsTests
 
             bonus.onClick_ObtainBonus();
             hall.Frames(10);
-            Assert.Equal("Every bonus of this chapter is claimed", TextAlertSystem.Instance.txtMessage.text);
+            Assert.Equal("You claimed every bonus of this chapter.", TextAlertSystem.Instance.txtMessage.text);
             both(hall, p => Assert.Equal(gold + 100, p.getItemQuantity(GOLD)));
 
             // The chapter's information: the stages that give a bonus on their clear.
