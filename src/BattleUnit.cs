@@ -35,16 +35,10 @@ public class BattleUnit
 	}
 
 	/// <summary>
-	/// A unit at another level than its data's (the unit's level is set first).
+	/// An enemy of a wave; its callers pass the wave's number, and the unit keeps its data's level.
 	/// </summary>
-	public BattleUnit(BattleUnitData data, int level) : this(setLevel(data, level))
+	public BattleUnit(BattleUnitData data, int level) : this(data)
 	{
-	}
-
-	static BattleUnitData setLevel(BattleUnitData data, int level)
-	{
-		data.unitLevel = level;
-		return data;
 	}
 
 	public BattleUnitData Data {

@@ -53,8 +53,11 @@ public class BattleTests
         using (var hall = new Hall())
         {
             var battle = StartFight(hall);
+            // Each enemy fights at its wave entry's level.
+            var levels = CampaignStageExcelManager.Instance.GetDataByID("Normal_1_3").stageWaveList.SelectMany(w => w.stageWaveData).ToDictionary(e => e.id, e => e.realLevel);
             for (int frame = 0; battle.EndState != BattleContorller.EndGameState.END; frame++)
             {
+                Assert.All(battle.BattleEnemyList, e => Assert.Equal(levels[e.Unit.Data.m_id], e.Unit.Data.unitLevel));
                 if (frame % 10 == 0) LinkAGem();
                 Engine.RunFrame(1f / 20f);
                 Assert.True(frame < 20 * 200);
