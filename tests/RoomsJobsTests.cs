@@ -238,6 +238,12 @@ public class RoomsJobsTests
 			panel.onClick_Ready();
 			hall.Until(() => SceneManager.GetActiveScene().name == SceneName.Real_NormalFight.ToString());
 			Assert.Equal(hall.ServerPlayer.playerDBEntity.currentEnergy, hall.ClientPlayer.playerDBEntity.currentEnergy);
+
+			// The guest leaves during the fight: the disconnect scene tells that too few players are left.
+			rooms.AsGuest(null, () => PhotonNetwork.LeaveRoom());
+			hall.Until(() => UnityEngine.Object.FindObjectsOfType<CoopDisconnectManager>().Length == 1);
+			hall.Frames(2);
+			Assert.Equal("Too few players are left in the room", UnityEngine.Object.FindObjectsOfType<CoopDisconnectManager>()[0].txtReason.text);
 		}
 	}
 

@@ -177,12 +177,17 @@ namespace ExitGames.Client.Photon
         }
 
         /// <summary>
-        /// Delivers everything received since the last call to the listener; nothing more once
-        /// the listener has called Disconnect.
+        /// Delivers everything received before the call to the listener (what arrives meanwhile
+        /// waits for the next call); nothing more once the listener has called Disconnect.
         /// </summary>
         public void Service()
         {
-            while (!m_closed)
+            int count;
+            lock (m_incoming)
+            {
+                count = m_incoming.Count;
+            }
+            while (!m_closed && count-- > 0)
             {
                 Action next;
                 lock (m_incoming)
