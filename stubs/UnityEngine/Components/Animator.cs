@@ -2,11 +2,11 @@
 // AnimationClip (UnityEngine): the animator keeps the state last played and the parameters it was given; nothing is
 // animated. Its state machine behaviours are made on first request, one per type, as its controller would hold them.
 // A controller may list its states (AnimatorState: name, the trigger leading to it, a fixed length, the state after
-// it, its behaviours' types; the first is the default): then the animator enters a state on Play or on its trigger,
-// and the engine steps it each frame after Update, calling the behaviours' OnStateEnter/OnStateUpdate/OnStateExit
-// and moving on after the state's length; the state's animation events (function names) are sent, evenly spread
-// over its length, to the behaviours of the animator's object. An inactive animator starts again from the default
-// state.
+// it, its behaviours' types; the first is the default): then the animator enters a state on Play or on its trigger
+// (from another state: a state's trigger does not enter it again from itself), and the engine steps it each frame
+// after Update, calling the behaviours' OnStateEnter/OnStateUpdate/OnStateExit and moving on after the state's
+// length; the state's animation events (function names) are sent, evenly spread over its length, to the behaviours
+// of the animator's object. An inactive animator starts again from the default state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,7 +36,7 @@ namespace UnityEngine
         {
             Parameters[name] = true;
             AnimatorState state = States.FirstOrDefault(s => s.trigger == name);
-            if (state == null) return;
+            if (state == null || state == m_current) return;
             Parameters[name] = false;
             Enter(state);
         }
