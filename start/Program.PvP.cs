@@ -38,6 +38,17 @@ public static partial class Program
 			fillSlots(summit.heroTeamList, summit.transform, 3);
 			fillSlots(summit.uiOpponents, summit.transform, GameDefinitions.Instance.ARENA_OPPONENT_POWER_BONUS_POINT.Count);
 		}
+		UI_SummitPVPResultWinPopup summitResult = component as UI_SummitPVPResultWinPopup;
+		if (summitResult != null)
+		{
+			// The win's row for each of the three rounds, with the round team's three heroes.
+			fillSlots(summitResult.teamItems, summitResult.transform, 3);
+		}
+		UI_SummitPvPResultTeamItem summitRound = component as UI_SummitPvPResultTeamItem;
+		if (summitRound != null)
+		{
+			fillSlots(summitRound.heroObject, summitRound.transform, 3);
+		}
 		UI_NewFarQuestPanel farQuest = component as UI_NewFarQuestPanel;
 		if (farQuest != null)
 		{

@@ -208,6 +208,11 @@ public class PvPJobsTests
 			hall.Until(() => BattleContorller.Instance == null && UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60 * 400);
 			hall.Until(() => UI_SummitPVPResultWinPopup.Instance.talentQuantityText.text == "+" + reward);
 			Assert.Equal(new[] { true, false, true }, UI_SummitPVPResultWinPopup.Instance.m_fightData.isAttackerSingleFightWin);
+			// A row for each round shows its result and its team.
+			var rounds = UI_SummitPVPResultWinPopup.Instance.teamItems;
+			hall.Until(() => rounds.Count == 3 && rounds[2].victoryText.text == "Win");
+			Assert.Equal(new[] { "Win", "Lose", "Win" }, rounds.Select(r => r.victoryText.text));
+			Assert.Equal(UI_SummitPVPResultWinPopup.Instance.m_fightData.playerHeroTeam.getHeroList(hall.ClientPlayer, true, false).Select(h => h.heroId), rounds.SelectMany(r => r.heroObject).Select(h => h.hero.heroId));
 			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
 			{
 				Assert.Equal(talent + reward, player.getItemQuantity(GameDefinitions.Instance.ITEM_TALENT_ID));
