@@ -17,6 +17,14 @@ public static partial class Program
 			UI_PrefabLoader.FillFields(friends.inviteArea.AddComponent<InviteArea>());
 		}
 
+		// The hall's line that shows the newest chat message.
+		UI_MainPagePanel mainPage = component as UI_MainPagePanel;
+		if (mainPage != null && mainPage.singleChatMessage.Length == 0)
+		{
+			mainPage.singleChatMessage = new[] { child(mainPage.gameObject, "SingleChatMessage").gameObject.AddComponent<ChatSystem_QuckWindow_SItem>() };
+			UI_PrefabLoader.FillFields(mainPage.singleChatMessage[0]);
+		}
+
 		// An achievement row's stars, which the finished missions of its group fill.
 		NewAchievementSItem achievement = component as NewAchievementSItem;
 		if (achievement != null && achievement.stars.Count == 0)

@@ -170,6 +170,7 @@ public class SocialJobsTests
 			hall.Until(() => Items<ChatSystem_QuckWindow_SItem>(UI_MainPagePanel.Instance.chatQuickWindow).Length == 1);
 			Assert.Equal("Hello", Items<ChatSystem_PopUpPanel_SItem>(chat.Grid).Single().chatMessage.messageContent);
 			Assert.Equal("Hello", Items<ChatSystem_QuckWindow_SItem>(UI_MainPagePanel.Instance.chatQuickWindow).Single().content.text);
+			hall.Until(() => UI_MainPagePanel.Instance.singleChatMessage.Length == 1 && UI_MainPagePanel.Instance.singleChatMessage[0].content.text == "Hello");
 			Assert.Equal(1, hall.ServerPlayer.playerDBEntity.serverWideChatTimes);
 			Assert.Equal(1, hall.ClientPlayer.playerDBEntity.serverWideChatTimes);
 		}
