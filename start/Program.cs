@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
@@ -22,13 +23,19 @@ public static partial class Program
 	static readonly Assembly s_game = typeof(UI_PrefabLoader).Assembly;
 
 	/// <summary>
-	/// Usage: Start [server address "host:port"]. Ends the process with Run's code (the client's network
-	/// thread would keep it alive).
+	/// Usage: Start [server address "host:port"]. Ends the process with Run's code at once, as the engine's
+	/// player quits: the client's network thread would keep it alive, and aborting it (Environment.Exit) midway
+	/// through building a serializer ends in an unhandled exception.
 	/// </summary>
 	public static void Main(string[] args)
 	{
-		Environment.Exit(Run(args.Length > 0 ? args[0] : null));
+		int code = Run(args.Length > 0 ? args[0] : null);
+		Console.Out.Flush();
+		exit(code);
 	}
+
+	[DllImport("libc", EntryPoint = "_exit")]
+	static extern void exit(int code);
 
 	/// <summary>
 	/// Runs the game from the start scene to the game hall. serverAddress ("host:port"), when given, takes the
