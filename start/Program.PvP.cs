@@ -2,6 +2,7 @@
 // screens: the slots and list items their editor would hold, counted from the code's constants and tables.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
@@ -48,6 +49,30 @@ public static partial class Program
 		if (summitRound != null)
 		{
 			fillSlots(summitRound.heroObject, summitRound.transform, 3);
+		}
+		// A summit record's round: each side's hero slots.
+		PVPRecordDetail_SItem round = component as PVPRecordDetail_SItem;
+		if (round != null)
+		{
+			fillSlots(round.normal_attackSide.heroObjects, round.normal_attackSide.transform, GameDefinitions.Instance.HEROES_PER_TEAM);
+			fillSlots(round.normal_defenderSide.heroObjects, round.normal_defenderSide.transform, GameDefinitions.Instance.HEROES_PER_TEAM);
+		}
+		UI_AnalysisPopUp analysis = component as UI_AnalysisPopUp;
+		if (analysis != null)
+		{
+			// A slot of each row (a team's hero) of its kind for each list; the bars' background has its width.
+			foreach (FieldInfo field in typeof(UI_AnalysisPopUp).GetFields().Where(f => f.FieldType.IsArray))
+			{
+				Type kind = field.FieldType.GetElementType();
+				Array slots = Array.CreateInstance(kind, GameDefinitions.Instance.HEROES_PER_TEAM);
+				for (int i = 0; i < slots.Length; i++)
+				{
+					GameObject slot = child(analysis.gameObject, field.Name + i).gameObject;
+					slots.SetValue(kind == typeof(GameObject) ? (object)slot : slot.AddComponent(kind), i);
+				}
+				field.SetValue(analysis, slots);
+			}
+			analysis.progressBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 20);
 		}
 		UI_NewFarQuestPanel farQuest = component as UI_NewFarQuestPanel;
 		if (farQuest != null)

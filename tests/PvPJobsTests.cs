@@ -321,6 +321,20 @@ public class PvPJobsTests
 			hall.Until(() => rounds.Count == 3 && rounds[2].victoryText.text == "Win");
 			Assert.Equal(new[] { "Win", "Lose", "Win" }, rounds.Select(r => r.victoryText.text));
 			Assert.Equal(UI_SummitPVPResultWinPopup.Instance.m_fightData.playerHeroTeam.getHeroList(hall.ClientPlayer, true, false).Select(h => h.heroId), rounds.SelectMany(r => r.heroObject).Select(h => h.hero.heroId));
+			// The won first round's detail shows the damage of its three heroes and of the opponent's, each bar growing
+			// to its share of the background.
+			var fight = UI_SummitPVPResultWinPopup.Instance.m_fightData;
+			var allyDamage = fight.playerHeroTeam.getHeroAndDataList(hall.ClientPlayer).Take(3).Select(h => h.item2.damageAmount.ToString());
+			var enemyDamage = fight.enemyData.heroTeam.Take(3).Select(h => fight.enemyData.teamData[h.heroId].damageAmount.ToString());
+			rounds[0].onClickDetail();
+			UI_AnalysisPopUp analysis = UI_AnalysisPopUp.Instance;
+			Assert.Equal(allyDamage, analysis.damageAlly.Select(t => t.text));
+			Assert.Equal(enemyDamage, analysis.damageEnemy.Select(t => t.text));
+			hall.Frames(600);
+			float background = analysis.progressBackground.GetComponent<RectTransform>().sizeDelta.x;
+			Assert.True(background > 0);
+			Assert.All(new[] { analysis.progressAlly, analysis.progressEnemy }, bars => Assert.InRange(bars.Sum(b => b.GetComponent<RectTransform>().sizeDelta.x), background, background + 5));
+			analysis.BlackBackground_OnClick();
 			foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
 			{
 				Assert.Equal(talent + reward, player.getItemQuantity(GameDefinitions.Instance.ITEM_TALENT_ID));
@@ -332,6 +346,11 @@ public class PvPJobsTests
 			Assert.Equal(ai[0].playerNickName, record.txtPlayerName.text);
 			Assert.Equal("Win", record.txtWinLoseText.text);
 			Assert.Equal(reward.ToString(), record.txtTalent.text);
+			// The record's first round shows the same.
+			record.onClick_Detail();
+			UI_PVPRecordDetailPopup.Instance.itemGrid.GetComponentInChildren<PVPRecordDetail_SItem>().onClick_Detail();
+			Assert.Equal(allyDamage, UI_AnalysisPopUp.Instance.damageAlly.Select(t => t.text));
+			Assert.Equal(enemyDamage, UI_AnalysisPopUp.Instance.damageEnemy.Select(t => t.text));
 		}
 	}
 

@@ -164,7 +164,8 @@ namespace StandInServer
                 return new GetHyperArenaOpponentResponse(Available(r.levelConstraintName), Player.playerDBEntity, opponents, m_summitRecords, talent.quantity);
             });
             On<HyperArenaStartFightRequest>(r => new HyperArenaStartFightResponse(Run(new HyperArenaFightGOP(r.youHeroTeam)), SummitOpponent(r.defenderData.playerKey)));
-            // A summit fight's end is kept as a record of both sides, its rounds won and lost as the fight gave them;
+            // A summit fight's end is kept as a record of both sides, their heroes with the damage each did, its rounds
+            // won and lost as the fight gave them;
             // a won match gains the opponent's talent times SUMMIT_PVP_GET, rounded to a whole number as its card shows it
             // (UI_SummitArenaOpponent: the float reward shown with "0").
             On<HyperArenaFinishFightRequest>(r =>
@@ -181,6 +182,8 @@ namespace StandInServer
                     defenderKey = fight.enemyData.playerKey,
                     defenderPartialData = fight.enemyData,
                     winLoseList = fight.isAttackerSingleFightWin,
+                    playerHeroes = fight.playerHeroTeam.getHeroAndDataList(Player).ToDictionary(h => new PartialHeroData(h.item1.heroId, h.item1.exp, h.item1.rank, h.item1.star), h => h.item2),
+                    enemyHeroes = fight.enemyData.heroTeam.ToDictionary(h => new PartialHeroData(h.heroId, h.exp, h.rank, h.star), h => fight.enemyData.teamData[h.heroId]),
                     attackerTalentChange = gain,
                     defenderTalentChange = -gain,
                     datetime = Player.synchronizedNowTime,
