@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A won fight: the stars earned, then each hero of the team with the experience it gained, and
+/// A won fight: the stars earned, then a copy of each hero of the team as before the win, with the experience it gained, and
 /// at the end of the stars' animation (BattleResultAfterStar) the items dropped.
 /// </summary>
 public class UI_NewBattleResultWin : MultiUIPopUpPanel
@@ -40,7 +40,7 @@ public class UI_NewBattleResultWin : MultiUIPopUpPanel
         PlayerData playerData = DataManager.Instance.GetPlayerData;
         DestroyAllChildGameObject(heroGrid);
         DestroyAllChildGameObject(itemGrid);
-        foreach (HeroDBEntity hero in fightData.playerHeroTeam.getHeroList(playerData, false))
+        foreach (HeroDBEntity hero in fightData.playerHeroTeam.getHeroList(playerData, false).ConvertAll(playerHero => playerHero.Clone()))
         {
             HeroResultObject heroResult = UI_PrefabLoader.Load<HeroResultObject>(heroGrid, GetType());
             heroResult.init(hero);

@@ -9,16 +9,16 @@ using Xunit;
 public class CampaignJobsTests
 {
     /// <summary>
-    /// From the hall to the team screen of the chapter's second stage (the first one passed, the next one not),
-    /// as a player clicks: the campaign, its chapter, the stage, its fight button.
+    /// From the hall to the team screen of the chapter's second stage (the first one passed, the next one not; or the
+    /// block's stage named), as a player clicks: the campaign, its chapter, the stage, its fight button.
     /// </summary>
-    static void OpenTeam(Hall hall)
+    static void OpenTeam(Hall hall, int block = 1)
     {
         UI_MainPagePanel.Instance.Campaign_OnClick();
         hall.Frames(5);
         UI_CampaignEpisodePanel.Instance.chapterGrid.GetComponentInChildren<SpecialChapterPanel_SItem>().OnClick_WholeButton();
         hall.Frames(5);
-        UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>()[1].onClick();
+        UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>()[block].onClick();
         hall.Frames(5);
         UI_StageInformationPanel.Instance.onClick_Fight();
         hall.Frames(5);
@@ -89,6 +89,9 @@ public class CampaignJobsTests
             int stars = int.Parse(result.txtStar.text);
             Assert.InRange(stars, 1, 3);
             Assert.All(result.heroGrid.GetComponentsInChildren<HeroResultObject>(), hero => Assert.EndsWith("40", hero.m_exp.text));
+            // Each slot's bar fills from the hero's exp before the fight by the 40 it gained, a level being 100.
+            hall.Frames(180);
+            Assert.All(result.heroGrid.GetComponentsInChildren<HeroResultObject>(), hero => Assert.InRange(hero.expFill.fillAmount, 0.4f, 0.41f));
             var fd = (Dorvimex.Game.IngameData.NormalFightData)typeof(UI_NewBattleResultWin).GetField("m_fightData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(result);
             Assert.Equal(new[] { 1, 2001 }, UI_NewBattleResultWin.Instance.itemGrid.GetComponentsInChildren<ItemObject>().Select(i => i.item.itemId).OrderBy(i => i));
             NewCampaignStageBlock block = UI_NewCampaignPanel.Instance.chapterView.allBlockGrid.GetComponentsInChildren<NewCampaignStageBlock>()[1];
@@ -114,6 +117,17 @@ public class CampaignJobsTests
             foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
             {
                 Assert.Equal(stars, player.starContainer.getData("Normal_1_2", player).star);
+            }
+
+            // The next stage's 60 brings the heroes to 100, level 2: each slot's bar fills through the level, its label
+            // reads the new level, and the heroes hold the exp once.
+            OpenTeam(hall, 2);
+            Assert.Equal(BattleResultState.Win, Fight(hall, false));
+            hall.Frames(180);
+            Assert.All(UI_NewBattleResultWin.Instance.heroGrid.GetComponentsInChildren<HeroResultObject>(), hero => Assert.Equal("Lv.  2", hero.level.text));
+            foreach (PlayerData player in new[] { hall.ClientPlayer, hall.ServerPlayer })
+            {
+                Assert.Equal(100, player.heroDictionary[1].exp);
             }
         }
     }
