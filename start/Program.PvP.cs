@@ -50,10 +50,16 @@ public static partial class Program
 		{
 			fillSlots(summitRound.heroObject, summitRound.transform, 3);
 		}
-		// A summit record's round: each side's hero slots.
+		// A record's round: each mode's sides inside its box, the round's index inside its title, and each
+		// summit side's hero slots.
 		PVPRecordDetail_SItem round = component as PVPRecordDetail_SItem;
 		if (round != null)
 		{
+			round.normal_attackSide.transform.SetParent(round.normalPVPBox.transform);
+			round.normal_defenderSide.transform.SetParent(round.normalPVPBox.transform);
+			round.rank_attackSide.transform.SetParent(round.rankPVPBox.transform);
+			round.rank_defenderSide.transform.SetParent(round.rankPVPBox.transform);
+			round.txtFightIndex.transform.SetParent(round.title.transform);
 			fillSlots(round.normal_attackSide.heroObjects, round.normal_attackSide.transform, GameDefinitions.Instance.HEROES_PER_TEAM);
 			fillSlots(round.normal_defenderSide.heroObjects, round.normal_defenderSide.transform, GameDefinitions.Instance.HEROES_PER_TEAM);
 		}

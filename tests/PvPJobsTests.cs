@@ -346,9 +346,12 @@ public class PvPJobsTests
 			Assert.Equal(ai[0].playerNickName, record.txtPlayerName.text);
 			Assert.Equal("Win", record.txtWinLoseText.text);
 			Assert.Equal(reward.ToString(), record.txtTalent.text);
-			// The record's first round shows the same.
+			// The record's first round shows the same, its row only the summit's sides.
 			record.onClick_Detail();
-			UI_PVPRecordDetailPopup.Instance.itemGrid.GetComponentInChildren<PVPRecordDetail_SItem>().onClick_Detail();
+			PVPRecordDetail_SItem row = UI_PVPRecordDetailPopup.Instance.itemGrid.GetComponentInChildren<PVPRecordDetail_SItem>();
+			Assert.True(row.normal_attackSide.gameObject.activeInHierarchy && row.txtFightIndex.gameObject.activeInHierarchy);
+			Assert.False(row.rank_attackSide.gameObject.activeInHierarchy || row.rank_defenderSide.gameObject.activeInHierarchy);
+			row.onClick_Detail();
 			Assert.Equal(allyDamage, UI_AnalysisPopUp.Instance.damageAlly.Select(t => t.text));
 			Assert.Equal(enemyDamage, UI_AnalysisPopUp.Instance.damageEnemy.Select(t => t.text));
 		}

@@ -183,7 +183,12 @@ namespace StandInServer
                     defenderPartialData = fight.enemyData,
                     winLoseList = fight.isAttackerSingleFightWin,
                     playerHeroes = fight.playerHeroTeam.getHeroAndDataList(Player).ToDictionary(h => new PartialHeroData(h.item1.heroId, h.item1.exp, h.item1.rank, h.item1.star), h => h.item2),
-                    enemyHeroes = fight.enemyData.heroTeam.ToDictionary(h => new PartialHeroData(h.heroId, h.exp, h.rank, h.star), h => fight.enemyData.teamData[h.heroId]),
+                    enemyHeroes = fight.enemyData.heroTeam.ToDictionary(h => new PartialHeroData(h.heroId, h.exp, h.rank, h.star), h =>
+                    {
+                        // A hero of a round not played has no fight data; it keeps an empty one, so the rounds' slices line up.
+                        SingleHeroFightData data;
+                        return fight.enemyData.teamData.TryGetValue(h.heroId, out data) ? data : new SingleHeroFightData(h.heroId);
+                    }),
                     attackerTalentChange = gain,
                     defenderTalentChange = -gain,
                     datetime = Player.synchronizedNowTime,
