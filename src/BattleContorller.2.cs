@@ -432,7 +432,7 @@ public partial class BattleContorller : MonoBehaviour
 		}
 		allyGemEnergy.setUnits (CharaList);
 		realPvpAllyIconInfoArea.init (CharaList, null, false);
-		enemyGemEnergy.setUnits (CharaList);
+		enemyGemEnergy.setUnits (m_enemyList);
 		realPvpEnemyIconInfoArea.init (m_enemyList, null, false);
 		yield return null;
 		PassiveHeroSkillController.applyPassive(m_charaList, true, false);
