@@ -585,8 +585,9 @@ public partial class BattleContorller : MonoBehaviour
             else
                 star = 3;
             star = Mathf.Clamp(star, 0, 3);
-            // The writes below use normalFightData even when it is null, which is the case that
-            // sets star to 3.
+            // Without fight data there is no campaign stage to write the result to or to request.
+            if (normalFightData == null)
+                return;
             normalFightData.star = star;
             normalFightData.isWin = isWin;
             fillFightDataToTeam(normalFightData.playerHeroTeam, CharaList);
