@@ -206,8 +206,9 @@ public partial class BattleContorller : MonoBehaviour
 
                     DataManager.Instance.setGuildDungeonCheckPointResponse = null;
                     DataManager.Instance.setGuildDungeonCheckPointRequest = null;
+                    normalFightData.resultState = state;
                     // The checkpoint request carries normalFightData.resultState, which this
-                    // branch never sets from state.
+                    // branch sets from state just above.
                     DataManager.Instance.setGuildDungeonCheckPointRequest = new SetGuildDungeonCheckPointRequest(m_currentWave, DataManager.Instance.fightStartWave + 1, normalFightData.stageData.ID, normalFightData.playerHeroTeam, normalFightData.resultState.ToString());
 
                     DorvimexPhotonClientWrapper.Instance.SendRequest(DataManager.Instance.setGuildDungeonCheckPointRequest, false);
@@ -529,9 +530,10 @@ public partial class BattleContorller : MonoBehaviour
                 {
                     if (EnemyDataList.DataTable.ContainsKey(nextWaveData.stageWaveData[i].id))
                     {
-                        monster = MonsterExcelManager.Instance.GetDataByID(nextWaveData.stageWaveData[i].id);
-                        if (monster.isBoss)
+                        MonsterExcelEntity listedMonster = MonsterExcelManager.Instance.GetDataByID(nextWaveData.stageWaveData[i].id);
+                        if (listedMonster.isBoss)
                         {
+                            monster = listedMonster;
                             BattleUnitData data = EnemyDataList.DataTable[nextWaveData.stageWaveData[i].id];
                             string abName = data.m_prefabName;
                             GameObject prefab = EnemyDataList.PrefabTable[abName];
