@@ -100,7 +100,7 @@ public partial class BattleContorller : MonoBehaviour
                     int enemyCount = 0;
                     foreach (BattleUnitController battleUnit in m_enemyList)
                     {
-                        if (battleUnit == null || !battleUnit.IsDead)
+                        if (battleUnit != null && !battleUnit.IsDead)
                         {
                             enemyCount++;
                         }
@@ -108,7 +108,7 @@ public partial class BattleContorller : MonoBehaviour
                     int heroCount = 0;
                     foreach (BattleUnitController battleUnit in m_charaList)
                     {
-                        if (battleUnit == null || !battleUnit.IsDead)
+                        if (battleUnit != null && !battleUnit.IsDead)
                         {
                             heroCount++;
                         }
