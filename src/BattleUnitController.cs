@@ -1551,7 +1551,7 @@ public class BattleUnitController : MonoBehaviour
             float myRes = Unit.getCurrentAttrValue(AttributeType.Res);
             
             float criticalProbability = GetCriticalChance(attackerAgi, myRes);
-            criticalProbability += Unit.getCurrentAttrValue (AttributeType.CriticalChance);
+            criticalProbability += fullData.caster.Unit.getCurrentAttrValue (AttributeType.CriticalChance);
             criticalProbability = Mathf.Clamp (criticalProbability, IngameDefaultValue.MinCriticalRate, IngameDefaultValue.MaxCriticalRate);
             
             if (criticalProbability >= 100)
