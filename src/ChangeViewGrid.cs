@@ -88,6 +88,7 @@ public class ChangeViewGrid : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     public virtual void Initialize() {
         if (isInit) {
             m_dataList = new List<GameObject>();
+            m_itemIndex = 0;
         }
         m_moveQueue = new Queue<System.Action>();
         if (Grid == null) {
@@ -348,9 +349,9 @@ public class ChangeViewGrid : MonoBehaviour, IPointerDownHandler, IPointerUpHand
             {
                 MovingAction();
             }
-            // Compares the item after the new index with the lock, the same check moveNextAction
+            // Compares the new index with the lock, the same check moveNextAction
             // makes before a step.
-            if (m_nextItemIndex == m_lockIndex && ReachLockIndexAction != null)
+            if (m_itemIndex == m_lockIndex && ReachLockIndexAction != null)
                 ReachLockIndexAction();
 
             if (onChangeIndexCallback != null)
