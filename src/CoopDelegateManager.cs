@@ -26,6 +26,7 @@ public class CoopDelegateManager : MonoBehaviour
 
     public bool victoryFlag = false;
     private Stack<string> strStack = new Stack<string>();
+    private bool disconnectReasonSet = false;
 
     void Awake()
     {
@@ -82,6 +83,7 @@ public class CoopDelegateManager : MonoBehaviour
         // 將聊天室中屬於大廳相關的訊息清栘
         DataManager.Instance.chatData.ClearMessageByType(ChatMessageType.Coop);
         DataPass.ClearParameter(SceneLoadingSystem.COOP_DISCONNECT_REASON);
+        this.disconnectReasonSet = false;
         this.COOP_DEBUG_LOG("OnJoinRoom", true);
     }
 
@@ -127,7 +129,7 @@ public class CoopDelegateManager : MonoBehaviour
     {
         bool isHandle = false;
 
-        if (SceneManager.GetActiveScene().name != SceneName.GameHall.ToString())
+        if (SceneManager.GetActiveScene().name != SceneName.GameHall.ToString() && !this.disconnectReasonSet)
         {
             this.changeToCoopDisconnectScene("CoopDis_YouLeaveRoom");
             isHandle = true;
@@ -162,6 +164,7 @@ public class CoopDelegateManager : MonoBehaviour
             // The reason is stored before the scene change so the disconnect screen can read it in
             // its Start.
             DataPass.SetParameter<string>(SceneLoadingSystem.COOP_DISCONNECT_REASON, reason);
+            this.disconnectReasonSet = true;
             // Skips the scene change when already on the disconnect screen, so repeated events
             // only replace the reason.
             if (SceneManager.GetActiveScene().name != SceneName.CoopDisconnect.ToString())
