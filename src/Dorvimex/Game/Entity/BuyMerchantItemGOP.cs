@@ -124,6 +124,7 @@ namespace Dorvimex.Game.Entity
                 deleteGOP.rollback(playerData);
             }
 
+            if (gainItemGOPList != null)
             foreach (var gainItem in gainItemGOPList)
             {
                 gainItem.rollback(playerData);
