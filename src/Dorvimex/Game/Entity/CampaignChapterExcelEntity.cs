@@ -162,14 +162,15 @@ namespace Dorvimex.Game.Entity
 			get{
 				if(_requireLevel < 0){
 					int level = 1;
+					bool first = true;
 					List<CampaignStageExcelEntity> stageList = CampaignStageExcelManager.Instance.getStageByEpisode(ID);
 					foreach(CampaignStageExcelEntity entity in stageList){
 						int rLevel = entity.requireLevel;
-						// The level == 1 test lets the first stage replace the starting value,
-						// e.g. stages at 5 and 3 give 3. A stage at level 1 means the next stage
-						// replaces it again. With no stages the result is 1.
-						if(rLevel < level || level == 1){
+						// The first stage replaces the starting value,
+						// e.g. stages at 5 and 3 give 3. With no stages the result is 1.
+						if(first || rLevel < level){
 							level = rLevel;
+							first = false;
 						}
 					}
 					_requireLevel = level;
