@@ -94,9 +94,9 @@ namespace Dorvimex.Game.Entity
             get
             {
                 // For a Stage row with an unknown stage id, stageExcel is null and this
-                // dereference throws.
+                // returns null.
                 if (idType == IdType.Stage)
-                    return this.stageExcel.getChapterExcelEntity;
+                    return this.stageExcel != null ? this.stageExcel.getChapterExcelEntity : null;
                 return CampaignChapterExcelManager.Instance.GetDataByID(id);
             }
         }
