@@ -70,6 +70,15 @@ namespace Dorvimex.Game.Entity
             {
                 playerData.gachaDictionary.Add(gachaId, new Dictionary<int, GachaTimeDBEntity>());
             }
+            // A non-event gacha keeps a single record, whatever operation id is passed.
+            if (excelEntity.enableRule != GachaEnableMode.XOpEnable && playerData.gachaDictionary[gachaId].Count > 0 && !playerData.gachaDictionary[gachaId].ContainsKey(xopId))
+            {
+                foreach (int existingXopId in playerData.gachaDictionary[gachaId].Keys)
+                {
+                    xopId = existingXopId;
+                    break;
+                }
+            }
             // Records are stored per gacha id and per operation id, so each operation run of the
             // same gacha counts draws separately. A new record has its cooldown start at now.
             if(!playerData.gachaDictionary[gachaId].ContainsKey(xopId))
