@@ -124,10 +124,10 @@ namespace Dorvimex.Game.Entity
                         this.gainExpGOP = new HeroGainExpGOP(heroId, finalExp);
                         this.gainExpGOP.execute(playerData);
 
-                        // Both operands test the same code, so only ReachMaxLevelByHeroLevel
-                        // returns the consumed items.
+                        // The consumed items are returned when the hero is at max level or the
+                        // exp grant fails for any other reason.
                         if (this.gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel ||
-                            this.gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel
+                            !this.gainExpGOP.result.IsGeneralSuccsess()
                             )
                         {
                             deleteItemGOP.rollback(playerData);
@@ -173,7 +173,7 @@ namespace Dorvimex.Game.Entity
                         this.gainExpGOP.execute(playerData);
 
                         if (this.gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel ||
-                            this.gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel
+                            !this.gainExpGOP.result.IsGeneralSuccsess()
                             )
                         {
                             deleteItemGOP.rollback(playerData);
