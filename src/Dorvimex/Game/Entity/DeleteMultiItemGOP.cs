@@ -90,7 +90,7 @@ namespace Dorvimex.Game.Entity
                 return result = GameOPResultCode.Success;
 
             }
-            return result = GameOPResultCode.NotExcute;
+            return GameOPResultCode.NotExcute;
         }
 
         /// <summary>
