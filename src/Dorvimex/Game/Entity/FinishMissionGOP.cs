@@ -105,6 +105,7 @@ namespace Dorvimex.Game.Entity
                     // This indexing relies on check having ensured a record exists at
                     // recordTable[xopId][missionId].
                     var recordDB = playerData.missionController.recordTable[xopId][missionId];
+                    var wasFinished = recordDB.isFinished;
                     gainItemList = new List<ItemDBEntity>();
                     // The first claim grants the normal bonus. A later claim grants only the high
                     // monthly card bonus, and only when XOPBuyPeriodGOP reports CannotBuyPeriod.
@@ -129,9 +130,9 @@ namespace Dorvimex.Game.Entity
                     // The mission is finished even when the bonus list is empty, for example when
                     // the card is not active on a repeat claim.
                     playerData.missionController.finishMissionAndCheckNewMission(missionId, xopId, playerData);
-                    // Daily missions also count toward the daily-mission requirement and the
-                    // player history.
-                    if (missionExcel.missionType == MissionType.Daily)
+                    // The first claim of a daily mission also counts toward the daily-mission
+                    // requirement and the player history.
+                    if (!wasFinished && missionExcel.missionType == MissionType.Daily)
                     {
                         playerData.missionController.addMissionCount(MissionRequireType.FinishDailyMissionCount, 1);
                         playerData.missionController.addHistoryQuantity(playerData, PlayerHistroyType.FinishDailyMission, 0, 1);
