@@ -115,9 +115,9 @@ namespace Dorvimex.Game.Entity
 			{
 				if (entry.isUnlock(playerData))
 				{
-					// Each child's chance is this pool's chance times its share, e.g. base 1, pool
-					// chance 1, children 1 and 3 give 0.25 and 0.75.
-					var childItemList = entry.getAllItemsWithChance(playerData, multiply * quantityMultiply, baseChance * chance / totalEntryChanceForCalculation);
+					// Each child's chance is the base chance times its share, e.g. base 1,
+					// children 1 and 3 give 0.25 and 0.75.
+					var childItemList = entry.getAllItemsWithChance(playerData, multiply * quantityMultiply, baseChance * entry.chance / totalEntryChanceForCalculation);
 					result.AddRange(childItemList);
 				}
 			}
