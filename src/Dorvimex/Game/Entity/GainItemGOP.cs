@@ -172,6 +172,10 @@ namespace Dorvimex.Game.Entity
                             break;
                     }
                 }
+                else
+                {
+                    result = GameOPResultCode.Success;
+                }
 
             }
 
