@@ -84,13 +84,14 @@ namespace Dorvimex.Game.Entity
             string text = string.Empty;
             string time = diaryTime.Hour.ToString("D2") + ":" + diaryTime.Minute.ToString("D2");
             string content = Localizer.GetLocalization("ContentText", localizeID.ToString(), true);
-            // Throws when paramArray is null, i.e. when the diary has no parameters.
-            string[] array = new string[paramArray.Length + 1];
+            // A null paramArray, i.e. a diary with no parameters, is treated as no parameters.
+            string[] parameters = paramArray ?? new string[0];
+            string[] array = new string[parameters.Length + 1];
             array[0] = time;    //时间
 
-            for (int i = 0; i < paramArray.Length; i++)
+            for (int i = 0; i < parameters.Length; i++)
             {
-                array[i + 1] = paramArray[i];
+                array[i + 1] = parameters[i];
             }
 
             for(int i=0;i<array.Length;i++)
