@@ -81,7 +81,7 @@ namespace Dorvimex.Game.Entity
                 }
             }
 
-            return GameOPResultCode.Success;
+            return (int)result == (int)GameOPResultCode.NotInOP ? GameOPResultCode.Success : result;
         }
 
         /// <summary>
@@ -91,6 +91,11 @@ namespace Dorvimex.Game.Entity
         /// <returns></returns>
         public override GameOPResultCode execute(PlayerData playerData)
         {
+            if ((int)this.result != (int)GameOPResultCode.NotInOP)
+            {
+                return this.result;
+            }
+
             GameOPResultCode result = check(playerData);
             if (result == GameOPResultCode.Success)
             {
