@@ -193,10 +193,11 @@ namespace Dorvimex.Game.Entity
             // the hero level that skill level needs.
             var dict = HeroSkillParamsExcelManager.Instance.getSkillDict(skillLvLimitParam);
 
-            // Highest skill level whose required hero level is at or below heroLevel. Max throws
-            // when no entry qualifies, and the dictionary is null when the parameter ID has no
-            // rows.
-            var maxLevel = dict.Where(s => s.Value.paramValue <= heroLevel).Max(s => s.Key);
+            // Highest skill level whose required hero level is at or below heroLevel; 0 when no
+            // entry qualifies or when the parameter ID has no rows (the dictionary is null).
+            if (dict == null)
+                return 0;
+            var maxLevel = dict.Where(s => s.Value.paramValue <= heroLevel).Select(s => s.Key).DefaultIfEmpty(0).Max();
 
             return Math.Max(0, maxLevel);
         }
