@@ -157,8 +157,12 @@ namespace Dorvimex.Game.Entity
 
             foreach (var item in heroList.Values)
             {
-                // Throws if a team hero is missing from the player's dictionary, unlike
-                // getHeroList which skips it. The mercenary is not counted.
+                // Skips a team hero missing from the player's dictionary, as
+                // getHeroList does. The mercenary is not counted.
+                if (!playerData.heroDictionary.ContainsKey(item.heroId))
+                {
+                    continue;
+                }
                 var dbEntity = playerData.heroDictionary[item.heroId];
                 result += dbEntity.fightPower;
             }
