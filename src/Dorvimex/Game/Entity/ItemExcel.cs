@@ -302,14 +302,14 @@ namespace Dorvimex.Game.Entity
             string[] sectionArray = str.Split(";".ToCharArray());
             for (int i = 0, iMax = sectionArray.Length; i < iMax; i++)
             {
-                // Only non-empty sections add a list, yet outterList[i] is indexed by the section
-                // index.
+                // Only non-empty sections add a list.
                 if (sectionArray[i].Length > 0)
                 {
                     try
                     {
-                        outterList.Add(new StringList());
-                        outterList[i].List = new List<string>();
+                        var sectionList = new StringList();
+                        outterList.Add(sectionList);
+                        sectionList.List = new List<string>();
                         string[] propertyString = sectionArray[i].Split(":".ToCharArray());
                         for (int j = 0, jMax = propertyString.Length; j < jMax; j++)
                         {
@@ -317,7 +317,7 @@ namespace Dorvimex.Game.Entity
                             {
                                 try
                                 {
-                                    outterList[i].List.Add(propertyString[j]);
+                                    sectionList.List.Add(propertyString[j]);
                                 }
                                 catch (Exception)
                                 {
