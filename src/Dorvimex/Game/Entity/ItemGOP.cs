@@ -57,7 +57,7 @@ namespace Dorvimex.Game.Entity
 					return result;
 				}
 				// unknown item
-				if (targetItem == null)
+				if (targetItem.excelData == null)
 				{
 					result = Utilities.GameOPResultCode.ItemDoesntExist;
 					return result;
@@ -209,8 +209,8 @@ namespace Dorvimex.Game.Entity
 							int expGain = itemAttribute.baseValue * quantity;
 							PlayerGainExpGOP op = new PlayerGainExpGOP(expGain);
 							op.execute(playerData);
-							// At the player level cap the item is returned, but the op still ends
-							// with Success after the loop.
+							// At the player level cap the item is returned, and the op ends
+							// with that code after the loop.
 							if (op.result == Utilities.GameOPResultCode.ReachMaxPlayerLevel)
 							{
 								deleteItemGOP.rollback(playerData);
@@ -278,9 +278,10 @@ namespace Dorvimex.Game.Entity
 							break;
 						}
 					}
-					// The loop's break sets result to the failing code, but this line then
-					// overwrites it with Success.
-					result = Utilities.GameOPResultCode.Success;
+					// The loop's break sets result to the failing code, which is kept; otherwise
+					// the op ends with Success.
+					if (result == Utilities.GameOPResultCode.NotExcute)
+						result = Utilities.GameOPResultCode.Success;
 				}
 				else
 				{
