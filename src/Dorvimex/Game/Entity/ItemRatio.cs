@@ -35,7 +35,7 @@ namespace Dorvimex.Game.Entity
             if (section.Length != 2)
                 return null;
             rank.itemId = Convert.ToInt32(section[0]);
-            rank.ratio= Convert.ToSingle(section[1]);
+            rank.ratio= Convert.ToSingle(section[1], System.Globalization.CultureInfo.InvariantCulture);
 
             return rank;
         }
