@@ -26,6 +26,7 @@ namespace Dorvimex.Game.Entity
             if (isSuccess)
             {
                 dictByDailyGroupTable = new Dictionary<int, List<MissionExcelEntity>>();
+                dictByAchievementGroupTable = new Dictionary<int, List<MissionExcelEntity>>();
                 // Within each group, missions keep the order they have in GetList.
                 foreach (MissionExcelEntity m in GetList)
                 {
