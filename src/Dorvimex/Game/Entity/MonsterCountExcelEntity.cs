@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Game.Utilities;
@@ -49,9 +50,9 @@ namespace Dorvimex.Game.Entity
             {
               var type = (AttributeType) StringToEnumObject(tempStrList.List[0], typeof
                 (AttributeType));
-              // Convert.ToSingle uses the current culture, unlike the StringToFloat used by the
+              // Convert.ToSingle is given the invariant culture, like the StringToFloat used by the
               // awaken and enchant tables.
-              var value = Convert.ToSingle(tempStrList.List[1]);
+              var value = Convert.ToSingle(tempStrList.List[1], CultureInfo.InvariantCulture);
               temp.Add(type,value);
             }
           }
