@@ -24,6 +24,7 @@ namespace Dorvimex.Game.Entity
             bool isSuccess = base.Init(forceInit);
             if (isSuccess)
             {
+                farQuestMonsterIdTable.Clear();
                 foreach (MonsterExcelEntity m in m_list)
                 {
                     if (!farQuestMonsterIdTable.ContainsKey(m.id))
