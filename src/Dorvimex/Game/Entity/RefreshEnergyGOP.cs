@@ -69,9 +69,9 @@ namespace Dorvimex.Game.Entity
 
                     foreach(KeyValuePair<XOperationBase,DorvimexTuple<DateTime,string>> kvp in ActivityDataWithEnergyRatio)
                     {
-                        // Status is taken at the synchronized now, not at the slice start, so
-                        // every slice uses the bonus set active at the present moment.
-                        XOperationStatus status = kvp.Key.getOperationStatus(playerData.synchronizedNowTime,playerData);
+                        // Status is taken half a second into the slice, so an event at the slice
+                        // start already counts and each slice uses the bonus active during it.
+                        XOperationStatus status = kvp.Key.getOperationStatus(energyTime.AddSeconds(0.5),playerData);
                         if(status == XOperationStatus.Working)
                         {
                             ratio += kvp.Key.ratioExtend.ratio;
