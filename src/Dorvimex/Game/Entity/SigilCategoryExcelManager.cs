@@ -26,6 +26,10 @@ namespace Dorvimex.Game.Entity
 			}
 			// Next's upper bound is exclusive, so index stays within the filtered list when it has
 			// rows.
+			if (checkCatList.Count == 0)
+			{
+				return null;
+			}
 			int index = RandomGenerator.Instance.Next(0, checkCatList.Count);
 			return checkCatList[index];
 		}
