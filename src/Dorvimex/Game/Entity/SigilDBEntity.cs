@@ -634,8 +634,10 @@ namespace Dorvimex.Game.Entity
         public void CopyData(SigilDBEntity otherSigil)
         {
             star = otherSigil.star;
+            mainType = otherSigil.mainType;
             rank = otherSigil.rank;
             prefix = otherSigil.prefix;
+            prefixValue = otherSigil.prefixValue;
             category = otherSigil.category;
             position = otherSigil.position;
             heroKey = otherSigil.heroKey;
