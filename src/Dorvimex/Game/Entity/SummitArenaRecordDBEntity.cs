@@ -59,9 +59,9 @@ namespace Dorvimex.Game.Entity
             }
             set
             {
-                if (strWinLoseList == "-")
+                winLoseList = new List<bool>();
+                if (value != "-")
                 {
-                    winLoseList = new List<bool>();
                     // Any token other than "True" is read back as a loss.
                     foreach (string result in value.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries))
                     {
