@@ -110,9 +110,9 @@ namespace Dorvimex.Game.Entity
                     return false;
             }
 
-            // A null triggerConditions would throw here; the translator itself always returns a
-            // list.
-            foreach (var condition in this.triggerConditions)
+            // A null triggerConditions is treated as an empty list; the translator itself always
+            // returns a list.
+            foreach (var condition in this.triggerConditions ?? new List<WeightedGiftCondition>())
             {
                 if (!condition.IsConditionMeets(playerData))
                     return false;
