@@ -157,12 +157,12 @@ namespace Dorvimex.Game.Entity
 				{
 					dbEntiy.count = this.counts;
 					// A value of -1 days makes the period permanent. Otherwise the days are added
-					// to those already available.
+					// to those already available, unless the held period is already permanent.
 					if(this.days == -1)
 					{
 						this.dbEntiy.avalibleDays = -1;
 					}
-					else
+					else if(this.dbEntiy.avalibleDays != -1)
 						this.dbEntiy.avalibleDays += this.days;
 				}
 
