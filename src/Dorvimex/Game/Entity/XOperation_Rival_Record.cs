@@ -96,9 +96,9 @@ namespace Dorvimex.Game.Entity
 			}}
 		[NotMapped]
 		public int loserGuildKey{get{
-				if (guild1Key != null && guild2Key != null) {
-					// Uses <=, so on a tie guild1 is reported as loser while winnerGuildKey is 0.
-					return guild1Point <= guild2Point ? guild1Key.Value : guild2Key.Value;
+				if (guild1Key != null && guild2Key != null && guild1Point != guild2Point) {
+					// A tie gives 0, matching winnerGuildKey.
+					return guild1Point < guild2Point ? guild1Key.Value : guild2Key.Value;
 				}
 				return 0;
 			}}
@@ -133,6 +133,10 @@ namespace Dorvimex.Game.Entity
 
 		[ProtoMember(50)]
 		public Dictionary<string, DorvimexTuple<float,float>> pointDicByLine = new Dictionary<string, DorvimexTuple<float, float>>();
+
+		private RivalRoundResult()
+		{
+		}
 
 		public RivalRoundResult(XOperation_RivalRound roundData, List<HeroDBEntity> guild1HeroList, List<HeroDBEntity> guild2HeroList)
 		{
