@@ -140,7 +140,7 @@ namespace Dorvimex.Game.Entity
 
         public float getBuffParamByProperty(string propertyId)
         {
-            if (buffParams.ContainsKey(propertyId))
+            if (buffParams != null && buffParams.ContainsKey(propertyId))
             {
                 return buffParams[propertyId];               
             }
