@@ -66,8 +66,8 @@ namespace Dorvimex.Game.Photon.Operations
         }
 
         /// <summary>
-        /// Only operationBase and puzzleType are copied here, and only when deserializing gives a
-        /// result.
+        /// The page list, operationBase and puzzleType are copied here, and only when deserializing
+        /// gives a result.
         /// </summary>
         public override void Deserialize(string str)
         {
@@ -76,6 +76,7 @@ namespace Dorvimex.Game.Photon.Operations
             {
 			    operationBase = t.operationBase;
 			    puzzleType = t.puzzleType;
+			    _pageList = t._pageList;
             }
         }
         
