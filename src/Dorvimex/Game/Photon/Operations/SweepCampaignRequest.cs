@@ -22,7 +22,7 @@ namespace Dorvimex.Game.Photon.Operations
         /// </summary>
         [ProtoMember(30)]
         public int sweepCount = 1;
-        [ProtoMember(40)]
+        [ProtoMember(40, IsRequired = true)]
         public bool isUsingTicket = true;
 
         [ProtoMember(1)]
