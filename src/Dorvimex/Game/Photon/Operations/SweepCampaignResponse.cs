@@ -23,10 +23,10 @@ namespace Dorvimex.Game.Photon.Operations
         [ProtoMember(40)]
         public List<DropAndSweepItemList> realItems = new List<DropAndSweepItemList>();
         /// <summary>
-        /// Defaults to true. In protobuf-net a field left at its default is not written, so after a
-        /// round trip it comes back true unless the sender set it to false.
+        /// Defaults to true. The field is always written, so after a round trip it comes back
+        /// true unless the sender set it to false.
         /// </summary>
-        [ProtoMember(50)]
+        [ProtoMember(50, IsRequired = true)]
         public bool isUsingTicket = true;
         /// <summary>
         /// Defaults to 1 on an instance built by the parameterless constructor, so a message that
