@@ -93,12 +93,15 @@ namespace Dorvimex.Game.XOperation
 		[NotMapped]
 		public List<ConstraintExcelEntity> constraintList {
 			get {
-				// The lock is taken only after the null check, and the list is assigned before it
-				// is filled, so a concurrent reader can see a partly filled list.
+				// The list is filled under the lock and assigned only once it is complete.
 				if (_constraintList == null) {
 					lock (m_constraintListLock) {
-						_constraintList = new List<ConstraintExcelEntity>();
+						if (_constraintList != null) {
+							return _constraintList;
+						}
+						var list = new List<ConstraintExcelEntity>();
 						if (strConstraintList == null) {
+							_constraintList = list;
 							return _constraintList;
 						}
 						// Entries are colon separated; ids that do not resolve or whose type is
@@ -110,8 +113,9 @@ namespace Dorvimex.Game.XOperation
 							if (tmp == null || tmp.constraintType == ConstrinatType.None) {
 								continue;	
 							}
-							_constraintList.Add(tmp);
+							list.Add(tmp);
 						}
+						_constraintList = list;
 					}
 				}
 				return _constraintList;
@@ -129,8 +133,12 @@ namespace Dorvimex.Game.XOperation
 				// Same lazy, colon separated build as constraintList, but for the display rules.
 				if (_displayConstraintList == null) {
 					lock (m_displayConstraintListLock) {
-						_displayConstraintList = new List<ConstraintExcelEntity>();
+						if (_displayConstraintList != null) {
+							return _displayConstraintList;
+						}
+						var list = new List<ConstraintExcelEntity>();
 						if (strDisplayConstraintList == null) {
+							_displayConstraintList = list;
 							return _displayConstraintList;
 						}
 						var strArr = strDisplayConstraintList.Split(new char[] { ':' });
@@ -139,8 +147,9 @@ namespace Dorvimex.Game.XOperation
 							if (tmp == null || tmp.constraintType == ConstrinatType.None) {
 								continue;	
 							}
-							_displayConstraintList.Add(tmp);
+							list.Add(tmp);
 						}
+						_displayConstraintList = list;
 					}
 				}
 				return _displayConstraintList;
