@@ -92,8 +92,9 @@ namespace Dorvimex.PhotonClient {
             lock ( client.m_requestLock ) {
               if ( client.ShouldAutoConnect ) {
                 try {
-                  // Member data is cleared before anything else. If a later step throws, the next
-                  // pass sees ShouldAutoConnect as false and does not try again.
+                  // Member data is kept aside, then cleared before anything else. If a later step
+                  // throws, the next pass sees ShouldAutoConnect as false and does not try again.
+                  MemberDBEntity heldMemberData = client.m_memberData;
                   client.clearAutoConnect();
                   client.Disconnect();
                   // Nulling the singleton makes GetPhotonClient build a fresh client with its own
@@ -104,7 +105,7 @@ namespace Dorvimex.PhotonClient {
                   DorvimexPhotonClient.Instance.serverId = client.serverId;
                   DorvimexPhotonClient.Instance.showFirstTutorial = client.showFirstTutorial;
                   DorvimexPhotonClient.Instance.addtionalInfo = client.addtionalInfo;
-                  DorvimexPhotonClient.Instance.m_memberData = client.m_memberData;
+                  DorvimexPhotonClient.Instance.m_memberData = heldMemberData;
                   DorvimexPhotonClient.Instance.Initialize();
                   return;
                 } catch ( System.Exception ) {
