@@ -20,7 +20,7 @@ namespace Dorvimex.SevenSouls.Utilities.Localization
 
         private static void BinaryToData () {
             LocalizationConverter.Initialize ();
-            Localizations = LocalizationConverter.GetLocalization (LanguageName, out LanguageName);
+            Localizations = LocalizationConverter.GetLocalization (LanguageName, out LanguageName) ?? new LocalizationLanguage ();
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace Dorvimex.SevenSouls.Utilities.Localization
         /// </summary>
         public static void Clear () {
             s_inited = false;
-            Localizations.Categories.Clear ();
+            Localizations = new LocalizationLanguage ();
         }
 
         /// <summary>
