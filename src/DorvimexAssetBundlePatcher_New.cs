@@ -167,12 +167,15 @@ public class DorvimexAssetBundlePatcher_New : MonoBehaviour
 
     private void Update()
     {
-        // The timer counts down on every frame. goingToDone sets it to float.MaxValue so that a
-        // finished patch never times out.
-        stuckingTime -= Time.deltaTime;
-        if (stuckingTime < 0f)
+        // The timer counts down on every frame while a step is running. goingToDone sets it to
+        // float.MaxValue so that a finished patch never times out.
+        if (patcherState > AssetBundlePatcherState_New.NotActive && patcherState != AssetBundlePatcherState_New.Done)
         {
-            stateChange(AssetBundlePatcherState_New.ERROR_OutOfTime);
+            stuckingTime -= Time.deltaTime;
+            if (stuckingTime < 0f)
+            {
+                stateChange(AssetBundlePatcherState_New.ERROR_OutOfTime);
+            }
         }
 
         // The order of steps is Start, local data, announcement, game version, bundle versions,
@@ -456,6 +459,19 @@ public class DorvimexAssetBundlePatcher_New : MonoBehaviour
 
                 }
             }
+
+            // A saved machine code takes priority over the device identifier. A listed code replaces
+            // the fetched server list with every table server set to Light.
+            string oldMachineCode = PlayerPrefs.GetString("machineCode", string.Empty);
+            if (oldMachineCode == string.Empty)
+            {
+                oldMachineCode = SystemInfo.deviceUniqueIdentifier;
+            }
+            if (GameDefinitions.Instance.GM_MACHINE_CODE_LIST.Contains(oldMachineCode))
+            {
+                OpenAllServer();
+            }
+
             stateChange(AssetBundlePatcherState_New.ServerListLoaded);
         }
     }
@@ -648,18 +664,6 @@ public class DorvimexAssetBundlePatcher_New : MonoBehaviour
         Localizer.LanguageName = DataManager.Instance.clientCacheData.language;
         Localizer.Clear();
         Localizer.Initialize();
-
-        // A saved machine code takes priority over the device identifier. A listed code replaces
-        // the fetched server list with every table server set to Light.
-        string oldMachineCode = PlayerPrefs.GetString("machineCode", string.Empty);
-        if (oldMachineCode == string.Empty)
-        {
-            oldMachineCode = SystemInfo.deviceUniqueIdentifier;
-        }
-        if (GameDefinitions.Instance.GM_MACHINE_CODE_LIST.Contains(oldMachineCode))
-        {
-            OpenAllServer();
-        }
 
         stateChange(AssetBundlePatcherState_New.AssetBundleStartLoading);
     }
