@@ -250,7 +250,10 @@ public class EnergyBarController : MonoBehaviour
     {
         // Ally recovery ratio rises by 0.5 per segment. For example, 0 segments give 1.0 and 4
         // segments give 3.0.
-        BattleContorller.Instance.SetAllyEnergyRecoveryRatio(0.5f * nowCount + 1);
+        if (!isFever || BattleContorller.Instance.m_gameMode == BattleContorller.GameMode.RealPVP)
+        {
+            BattleContorller.Instance.SetAllyEnergyRecoveryRatio(0.5f * nowCount + 1);
+        }
         if (countText != null)
         {
             countText.text = nowCount.ToString();
