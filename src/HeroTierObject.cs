@@ -157,7 +157,7 @@ public class HeroTierObject : MonoBehaviour
 				condition = ButtonCondition.LevelUp;
 			}
 		}
-		else if (hero.awakenTier - tier <= -1)
+		else if (hero.awakenTier - tier == -1)
 		{
 			detailPanel.SetActive(false);
 			conditionPanel.SetActive(true);
@@ -283,7 +283,7 @@ public class HeroTierObject : MonoBehaviour
 			equipImage.material = ImageLoader.LoadMaterial(MaterialName.GreyScaleMat_GreyScale);
 		}
 
-		else if (hero.awakenTier - tier <= -1)
+		else if (hero.awakenTier - tier == -1)
 		{
 			detailPanel.SetActive(false);
 			conditionPanel.SetActive(true);
