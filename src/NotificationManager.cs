@@ -36,11 +36,15 @@ public class NotificationManager : MonoBehaviour
 	void OnApplicationFocus(bool focusStatus)
     {
 		if (focusStatus) {
-			// Notification ids are the enum values, so removing by each value clears every
-			// reminder this class can schedule.
+			// Removes reminders by the enum values and by every id scheduled since focus was
+			// last lost.
 			foreach (NotificationType notifyType in Enum.GetValues(typeof(NotificationType))) {
 				JPushBinding.removeLocalNotification((int)notifyType);
 			}
+			foreach (int scheduledId in scheduledNotificationIds) {
+				JPushBinding.removeLocalNotification(scheduledId);
+			}
+			scheduledNotificationIds.Clear();
 			JPushBinding.clearAllNotifications();
 		}
         else {	//set local notification
@@ -54,10 +58,13 @@ public class NotificationManager : MonoBehaviour
         }
     }
 
+	private List<int> scheduledNotificationIds = new List<int>();
+
 	private void AddNotification(NotificationType type, int time, string title, string content) {
-		// The enum value is passed as the notification id, so every meal and chest reminder shares
-		// the MealMission id.
-		JPushBinding.addLocalNotification(1, content, title, (int)type, time, null);
+		// Each reminder gets its own id, so later reminders do not replace earlier ones.
+		int notificationId = scheduledNotificationIds.Count + 1;
+		scheduledNotificationIds.Add(notificationId);
+		JPushBinding.addLocalNotification(1, content, title, notificationId, time, null);
 	}
 
 	private void HandlePushNotificationByType(NotificationType type) {
