@@ -218,6 +218,7 @@ public class PVPMemberInfoController : MonoBehaviour {
 		if (null != playerRankIcon) {
 			// Re-enables the badge, since the summit path may have hidden it on this same object.
 			playerRankIcon.gameObject.SetActive (true);
+			playerRankNum.gameObject.SetActive (true);
 			string battleIcon = string.Empty;
 			string battleNum = string.Empty;
 			if (isRealPVP) {
@@ -249,6 +250,8 @@ public class PVPMemberInfoController : MonoBehaviour {
 		}
 
 		if (null != enemyRankIcon) {
+			enemyRankIcon.gameObject.SetActive (true);
+			enemyRankNum.gameObject.SetActive (true);
 			string battleIcon = string.Empty;
 			string battleNum = string.Empty;
 			if (isRealPVP) {
