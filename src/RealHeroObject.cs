@@ -92,10 +92,12 @@ public class RealHeroObject : MonoBehaviour {
 				this.Frame.sprite = ImageLoader.LoadHeroFrame (hero.rankDataEntity.framePic);
 			}
 			else {
-				// Without HeroFrame the entity's rank is overwritten with 1 before loading the
-				// frame, which changes the hero object itself, not just the display.
+				// Without HeroFrame the frame for rank 1 is loaded; the entity's own rank is
+				// put back afterwards so only the display changes.
+				var savedRank = hero.rank;
 				hero.rank = 1;
 				this.Frame.sprite = ImageLoader.LoadHeroFrame (hero.rankDataEntity.framePic);
+				hero.rank = savedRank;
 			}
 
 
