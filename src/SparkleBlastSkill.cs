@@ -190,9 +190,12 @@ public class SparkleBlastSkill : BaseSkill
     void startSkill()
     {
         StartCoroutine(sparkle());
-        // This needs m_landbreakEffect, which Awake sets only when the land-break prefab exists.
-        m_landbreakEffect.gameObject.SetActive(true);
-        StartCoroutine(delaySpineAnim(m_landbreakEffect, m_landFrameOffset));
+        // The land-break effect plays only when Awake created it from the shared prefab.
+        if (m_landbreakEffect != null)
+        {
+            m_landbreakEffect.gameObject.SetActive(true);
+            StartCoroutine(delaySpineAnim(m_landbreakEffect, m_landFrameOffset));
+        }
         m_isFinished = false;
     }
 
