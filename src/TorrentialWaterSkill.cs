@@ -160,9 +160,9 @@ public class TorrentialWaterSkill : BaseSkill
         for (int i = 0; i < m_WaterCount; ++i)
         {
             m_torrentialUnitList[i].m_onHit = OnHit;
-            // Columns are spaced m_distance apart along the facing. Local y and z are copied from
-            // the parent's world position.
-            m_torrentialUnitList[i].transform.localPosition = new Vector3(0 + m_distance * i * (m_facingRight ? 1 : -1), transform.position.y, transform.position.z);
+            // Columns are spaced m_distance apart along the facing. Local y and z are zero, so the
+            // columns sit at the parent's height.
+            m_torrentialUnitList[i].transform.localPosition = new Vector3(0 + m_distance * i * (m_facingRight ? 1 : -1), 0, 0);
         }
     }
 
