@@ -16,6 +16,7 @@ public class TutorialLargeTextController : TutorialTextController
 
     private List<TutorialTextExcelEntity> waitingShowText = new List<TutorialTextExcelEntity>();
     private bool isShowing;
+    private bool isTyping;
     private float showTime;
     private bool showNext;
     public float showDelayTime = 0.2f;
@@ -52,10 +53,11 @@ public class TutorialLargeTextController : TutorialTextController
     /// </summary>
     void Update()
     {
-        if (isShowing == false && waitingShowText.Count > 0 && showNext)
+        if (isShowing == false && !isTyping && waitingShowText.Count > 0 && showNext)
         {
             realShowString = string.Empty;
             isShowing = true;
+            isTyping = true;
             showNext = false;
             showTime = 0;
 
@@ -86,7 +88,7 @@ public class TutorialLargeTextController : TutorialTextController
                 }
             }
 
-            StartCoroutine(ShowString(0));
+            StartCoroutine(ShowString(-1));
         }
 
         contentText.text = realShowString;
@@ -130,6 +132,7 @@ public class TutorialLargeTextController : TutorialTextController
         {
             isShowing = false;
             waitingShowText.RemoveAt(0);
+            isTyping = false;
             yield return null;
         }
         else
@@ -140,7 +143,7 @@ public class TutorialLargeTextController : TutorialTextController
             // with "<color=red>Hi</color>" partly shown, the text becomes "<color=red>H</color>".
             if (showString[endIndex] == '<')
             {
-                if (endIndex + endTagString.Length < showString.Length && showString.Substring(endIndex, endTagString.Length) == endTagString)
+                if (endIndex + endTagString.Length <= showString.Length && showString.Substring(endIndex, endTagString.Length) == endTagString)
                 {
                     endIndex += endTagString.Length;
                     needEndTag = false;
@@ -161,7 +164,7 @@ public class TutorialLargeTextController : TutorialTextController
             }
             else
             {
-                realShowString = showString.Substring(0, endIndex + 1);
+                realShowString = showString.Substring(0, Mathf.Min(endIndex + 1, showString.Length));
             }
 
             yield return new WaitForSeconds(showDelayTime);
