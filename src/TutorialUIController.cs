@@ -156,6 +156,9 @@ public class TutorialUIController : MonoBehaviour {
 	
 	public void TutorialEnd()
 	{
+		if (!isTutorialStart)
+			return;
+
 		if (uiObject != null)
 			uiObject.SetActive (false);
 
