@@ -121,7 +121,7 @@ public class UISceneConfig
             widgetConfig.ConvertClassNameToMultiUIPanelBase();
 
             // Two names that resolve to the same panel keep only the first config.
-            if (widgetConfigsDict.ContainsKey(currentPanel))
+            if (currentPanel == null || widgetConfigsDict.ContainsKey(currentPanel))
             {
                 continue;
             }
