@@ -329,6 +329,9 @@ public class UI_AnalysisPopUp : MultiUIPopUpPanel, IBlackGroundOnClick {
 			}
 			enemyStatic.SetActive(true);
 		}
+		else if (m_ingameMode == BattleContorller.GameMode.PVP) {
+			enemyStatic.SetActive(true);
+		}
 		else {
 			enemyStatic.SetActive(false);
 		}
