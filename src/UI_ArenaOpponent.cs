@@ -112,6 +112,10 @@ public class UI_ArenaOpponent : MonoBehaviour {
     }
 
     public void pointerDown_PlayerIcon(){
+        if (playerArenaData == null)
+        {
+            return;
+        }
         RectTransform rect = imgPlayerIcon.gameObject.GetComponent<RectTransform>();
         PlayerData player = DataManager.Instance.GetPlayerData;
         NewToolTipContent_ArenaOpponent content = NewToolTip.instance.getContent<NewToolTipContent_ArenaOpponent>();
