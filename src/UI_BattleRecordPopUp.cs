@@ -37,8 +37,11 @@ public class UI_BattleRecordPopUp : MultiUIPopUpPanel, IBlackGroundOnClick {
 
 	public override void RenewData() {
 
-		// Adds three new rows on every RenewData without removing old ones, so rows accumulate
-		// across shows.
+		// Removes the rows from the previous show, then adds three new rows.
+		foreach(GameObject row in rankInfoList) {
+			GameObject.Destroy(row);
+		}
+		rankInfoList.Clear();
 		for(int i = 0; i < 3; i ++) {
 			GameObject gameObject = (GameObject)GameObject.Instantiate(rankInfoPrefab);
 			gameObject.transform.SetParent(rankInfoArea);
