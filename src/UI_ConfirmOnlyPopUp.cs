@@ -440,8 +440,9 @@ public class UI_ConfirmOnlyPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 		// showing.
 		if (m_targetAction != null)
 		{
-			m_targetAction();
+			System.Action action = m_targetAction;
 			m_targetAction = null;
+			action();
 		}
 	}
 
