@@ -50,6 +50,7 @@ public class UI_DailyConfirmOnlyPopUpPanel : MultiUIPopUpPanel
         string word = PanelContentExcelManager.GetContentText("DailyConfirm_Explain");
         reachVipExplain.text = UI_Utility.ReplaceStringWithResourceContent(word, data.requestVIPLevel.ToString());
         getVipBonusTitle.gameObject.SetActive(true);
+        vipTagLabel.SetActive(true);
         // The VIP bonus title's parent starts hidden and is reopened below only when the player
         // qualifies.
         getVipBonusTitle.gameObject.transform.parent.gameObject.SetActive(false);
