@@ -303,11 +303,13 @@ public class UI_FeedExpPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 			if (m_level == m_hero.levelData.level)
 			{
 				ListTool.resetList(objectList);
+				currentUsingExp = 0;
 			}
 		}
 		else if(m_level - 1 == m_hero.levelData.level)
 		{
 			ListTool.resetList(objectList);
+			currentUsingExp = 0;
 			m_level -= 1;
 			level.text = m_level.ToString();
 		}
@@ -341,6 +343,10 @@ public class UI_FeedExpPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 	{
 		// Spends the set cached for the last aimed amount, so the shown items and the request
 		// always match.
+		if(!resultDic.ContainsKey(currentUsingExp))
+		{
+			return;
+		}
 		ConsumeItemsToHero_ClientRequest request = new ConsumeItemsToHero_ClientRequest(resultDic[currentUsingExp]);
 		bool success = request.DoGOP_AndSendRequest(m_hero);
         if (success)
