@@ -436,11 +436,13 @@ public class UI_HeroDetailPanel : MultiUIPanelBase
             else
             {
                 PlayerData myPlayerData = DataManager.Instance.GetPlayerData;
-                // In any other mode the hero is re-read from the live player data by id. If the
-                // player does not own that id, m_currentHero becomes whatever getOneHero returns
-                // for a missing hero.
-                HeroDBEntity herofromDataManager = myPlayerData.getOneHero(m_currentHero.heroId);
-                m_currentHero = herofromDataManager;
+                // In PlayerControl mode the hero is re-read from the live player data by id. In
+                // GuildMember mode the given hero is kept as it is.
+                if (m_showType == ShowType.PlayerControl)
+                {
+                    HeroDBEntity herofromDataManager = myPlayerData.getOneHero(m_currentHero.heroId);
+                    m_currentHero = herofromDataManager;
+                }
                 flag = true;
             }
 
