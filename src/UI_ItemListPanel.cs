@@ -47,7 +47,7 @@ public class UI_ItemListPanel : MultiUIPanelBase
         base.Initialize();
         subPanel.Initialize();
 
-        // The detail sub panel is optional here, but RenewData calls it without a check.
+        // The detail sub panel is optional here.
         if (itemDetalSubPanel != null || itemDetalSubPanel != null)
         {
             itemDetalSubPanel.Initialize();
@@ -107,7 +107,10 @@ public class UI_ItemListPanel : MultiUIPanelBase
     {
         base.RenewData();
         subPanel.RenewData();
-        itemDetalSubPanel.RenewData();
+        if (itemDetalSubPanel != null)
+        {
+            itemDetalSubPanel.RenewData();
+        }
         checkPlayerConsumableReminder();
     }
 
