@@ -338,8 +338,8 @@ public class UI_MainPagePanel : MultiUIPanelBase
         foreach (var record in DataManager.Instance.GetPlayerData.milkGiftItemRecord)
         {
             // Stamps each record with the key that onClick_MilkGift later passes to the gift
-            // popup.
-            record.Key.xopTempKey = keyCounter;
+            // popup, which advances the key only for a package with a main item.
+            record.Key.xopTempKey = record.Value.Any(item => item.isMain) ? keyCounter++ : keyCounter;
             mainRecordList.Add(record.Key);
         }
 
