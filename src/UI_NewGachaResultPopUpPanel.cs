@@ -111,6 +111,7 @@ public class UI_NewGachaResultPopUpPanel : MultiUIPopUpPanel, IBlackGroundOnClic
 
 		m_indexToItemDBEntityDict = new Dictionary<int, ItemDBEntity>();
 		m_showOneButtonDict = new Dictionary<string, GameObject>();
+		setShowOneButton();
 		m_boxCountTextComponent = BoxCountText.GetComponentInChildren<Text>();
 		base.Initialize();
 	}
