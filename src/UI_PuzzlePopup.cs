@@ -133,8 +133,10 @@ public class UI_PuzzlePopup : MultiUIPopUpPanel, IBlackGroundOnClick {
 
         // The leaderboard is re-requested on every refresh. This needs m_leaderboardOP set by
         // intPuzzle.
-        XOpGetLeaderBoard_ClientRequest getRequest = new XOpGetLeaderBoard_ClientRequest (m_leaderboardOP.key, onXOpLeaderboardCallback);
-        getRequest.doGopSendRequest ();
+        if (m_leaderboardOP != null) {
+            XOpGetLeaderBoard_ClientRequest getRequest = new XOpGetLeaderBoard_ClientRequest (m_leaderboardOP.key, onXOpLeaderboardCallback);
+            getRequest.doGopSendRequest ();
+        }
     }
 
     /// <summary>
