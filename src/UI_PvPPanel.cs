@@ -360,12 +360,12 @@ public class UI_PvPPanel : MultiUIPanelBase {
 
     /// <summary>
     /// Sendting the request of arena opponent data to server and waiting for server to return the reponse. 
-    /// Only used when the opponent data is null.
+    /// Used when the opponent data is null or a refresh is requested.
     /// </summary>
     private void requestServerForArenaOpponent(bool isRefresh = false) {
-        // A server request is made only when the cache is empty. Otherwise the cached data is
-        // applied directly, and isRefresh is then ignored.
-        if (DataManager.Instance.getCurrentArenaOpponent() == null) {
+        // A server request is made when the cache is empty or isRefresh is set. Otherwise the
+        // cached data is applied directly.
+        if (isRefresh || DataManager.Instance.getCurrentArenaOpponent() == null) {
             GetArenaOpponent_ClientRequest opReq = new GetArenaOpponent_ClientRequest(onCallbackGetArenaOpponent, isRefresh);
             opReq.DoGOP_SendRequest(false);
         }
