@@ -10,6 +10,7 @@ public class UI_RealPVPRecordDetailPopup : MultiUIPopUpPanel, IBlackGroundOnClic
 	public GridLayoutGroup itemGrid;
 
 	private static UI_RealPVPRecordDetailPopup m_instance;
+	private float? m_baseCellWidth;
     public UI_RealPVPRecordDetailPopup() {
 	}
 	public static UI_RealPVPRecordDetailPopup Instance {
@@ -69,8 +70,11 @@ public class UI_RealPVPRecordDetailPopup : MultiUIPopUpPanel, IBlackGroundOnClic
 			defenderRank.setRankData(record.defenderBeforeLevel, record.defenderBeforeExp);
 			comp.init (record, 0);
 		}
-		// Each call adds 20 to the width, so filling the grid twice widens it by 40.
-		this.itemGrid.cellSize = new Vector2(this.itemGrid.cellSize.x + 20, 126);
+		// Each call sets the width to 20 more than the original, so refilling the grid keeps the same width.
+		if (!this.m_baseCellWidth.HasValue) {
+			this.m_baseCellWidth = this.itemGrid.cellSize.x;
+		}
+		this.itemGrid.cellSize = new Vector2(this.m_baseCellWidth.Value + 20, 126);
 	}
 	public void BlackBackground_OnClick(){
 		Hide(true);
