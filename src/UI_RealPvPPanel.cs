@@ -504,6 +504,12 @@ public class UI_RealPvPPanel : MultiUIPanelBase
 
         while (!(bool)otherPlayer.CustomProperties["isReady"])
         {
+            if (Array.IndexOf(PhotonNetwork.playerList, otherPlayer) < 0)
+            {
+                hasStart = false;
+                HideWaitingPopUp(true);
+                yield break;
+            }
             yield return new WaitForSeconds(0.2f);
         }
 
