@@ -202,9 +202,10 @@ public class UI_SigilFilterPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
     public void OnMinRankValueChanged(string value)
     {
-        // int.Parse throws on text that is not a whole number, such as a cleared field.
-        int minRank = int.Parse(minRankInput.text);
-        int maxRank = int.Parse(maxRankInput.text);
+        // Text that is not a whole number, such as a cleared field, is left as it is.
+        int minRank, maxRank;
+        if (!int.TryParse(minRankInput.text, out minRank) || !int.TryParse(maxRankInput.text, out maxRank))
+            return;
         // Keeps the minimum between 0 and the lower of the top rank index and the current maximum;
         // with 16 rank rows the top index is 15.
         minRank = Mathf.Clamp(minRank, 0, Mathf.Min(DataWithIDManager<SigilRankExcelEntity, int>.Instance.GetList.Count - 1, maxRank));
@@ -215,8 +216,9 @@ public class UI_SigilFilterPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
     public void OnMaxRankValueChanged(string value)
     {
-        int minRank = int.Parse(minRankInput.text);
-        int maxRank = int.Parse(maxRankInput.text);
+        int minRank, maxRank;
+        if (!int.TryParse(minRankInput.text, out minRank) || !int.TryParse(maxRankInput.text, out maxRank))
+            return;
         // The lower bound is the current minimum (never below 0) and the upper bound is the top
         // rank index, so maximum stays at or above minimum.
         maxRank = Mathf.Clamp(maxRank, Mathf.Max(0, minRank), DataWithIDManager<SigilRankExcelEntity, int>.Instance.GetList.Count - 1);
