@@ -25,6 +25,7 @@ public class UI_SignInSheetPopUpPanel : MultiUIPopUpPanel, IBlackGroundOnClick {
     private SortedDictionary<int, DailyBonusExcelEntity> bonusList;
     private List<Action> actionList;
     private List<GameObject> objectList;
+    private bool autoSignFailed;
 
     /// <summary>
     /// Cached on Awake and cleared on OnDestroy. When it is null, the getter asks the main UI
@@ -83,7 +84,9 @@ public class UI_SignInSheetPopUpPanel : MultiUIPopUpPanel, IBlackGroundOnClick {
         }
         // Runs after the items are built. A successful claim calls RenewData again, which
         // re-checks the flag, so a claimed day is not requested twice.
-        checkAutoSign();
+        if (!autoSignFailed) {
+            checkAutoSign();
+        }
     }
 
     public void checkAutoSign() {
@@ -109,6 +112,7 @@ public class UI_SignInSheetPopUpPanel : MultiUIPopUpPanel, IBlackGroundOnClick {
     protected override void OnShow() {
         base.OnShow();
         pd = DataManager.Instance.GetPlayerData;
+        autoSignFailed = false;
         RenewData();
     }
 
@@ -205,6 +209,7 @@ public class UI_SignInSheetPopUpPanel : MultiUIPopUpPanel, IBlackGroundOnClick {
             UI_MainUIManager.Instance.RenewResourcesPanelAction();
         }
         else {
+            autoSignFailed = true;
             RenewData();
             TextAlertSystem.Instance.Show(response.result);
         }
