@@ -226,8 +226,8 @@ public class UI_StoryPopUp : MonoBehaviour, IPointerDownHandler {
         // A color opening tag is skipped as one unit, and "</color>" is appended until the closing
         // tag is reached, so partial text stays valid rich text.
         if (showString[endIndex] == '<') {
-            if (endIndex + endTagString.Length < showString.Length && showString.Substring(endIndex, endTagString.Length) == endTagString) {
-                endIndex += endTagString.Length;
+            if (endIndex + endTagString.Length <= showString.Length && showString.Substring(endIndex, endTagString.Length) == endTagString) {
+                endIndex += endTagString.Length - 1;
                 needEndTag = false;
             } else {
                 needEndTag = true;
