@@ -125,8 +125,8 @@ public class UI_SummitPVPPanel : MultiUIPanelBase {
 	}
 
 	public void refreshEnemy() {
-		// Indexes currentOpponent by card, so it needs at least as many entries as uiOpponents.
-		for (int i = 0; i < uiOpponents.Count; i++) {
+		// Fills only the cards that have a matching entry in currentOpponent.
+		for (int i = 0; i < Mathf.Min (uiOpponents.Count, currentOpponent.Count); i++) {
 			PlayerSummitArenaData opponent = new PlayerSummitArenaData ();
 			opponent.nickName = currentOpponent [i].nickName;
 			opponent.picName = currentOpponent [i].picName;
@@ -146,7 +146,7 @@ public class UI_SummitPVPPanel : MultiUIPanelBase {
 	}
 
 	public IEnumerator delaySetEnemyFightPower() {
-		for (int i = 0; i < uiOpponents.Count; i++) {
+		for (int i = 0; i < Mathf.Min (uiOpponents.Count, currentOpponent.Count); i++) {
 			yield return null;
 			StartCoroutine (this.uiOpponents [i].setFightPower ());
 		}
