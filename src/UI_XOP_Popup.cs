@@ -54,9 +54,10 @@ public class UI_XOP_Popup : MultiUIPopUpPanel,IBlackGroundOnClick {
 
 	public override UIWidgetConfig SaveConfig ()
 	{
-		// Saving needs a selected operation; currentXOperation is set only once a tile was
-		// clicked.
-		return CreateConfig(this.xopType, this.currentXOperation.ID);
+		// currentXOperation is set only once a tile was clicked; without one, a target that
+		// matches no tile is saved so the rebuild's default selection stands.
+		int targetXOP = this.currentXOperation != null ? this.currentXOperation.ID : int.MinValue;
+		return CreateConfig(this.xopType, targetXOP);
 	}
 
 	
