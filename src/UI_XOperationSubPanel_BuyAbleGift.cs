@@ -68,6 +68,10 @@ public class UI_XOperationSubPanel_BuyAbleGift : UI_XOperationSubPanelBase
                     return;
                 }
             }
+            else
+            {
+                return;
+            }
             if (giftExcel.priceType == GiftPaymentType.ItemPaid)
             {
                 itemPrice.setItem(giftExcel.itemPrice);
