@@ -65,6 +65,10 @@ public class UI_XOperationSubPanel_BuyAbleLevel : UI_XOperationSubPanelBase
                 return;
             }
         }
+        else
+        {
+            return;
+        }
 
         if (this.giftExcel.priceType == GiftPaymentType.ItemPaid)
         {
