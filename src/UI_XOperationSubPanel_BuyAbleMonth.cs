@@ -80,7 +80,7 @@ public class UI_XOperationSubPanel_BuyAbleMonth : UI_XOperationSubPanelBase
                         PlayerData playerData = DataManager.Instance.GetPlayerData;
                         // Stores the server's gift record and period table on the player so the
                         // rebuilt slots show the new card state.
-                        playerData.personalGiftRecordTable[response.personalRecord.giftId] = res.personalRecord;
+                        playerData.personalGiftRecordTable[res.personalRecord.giftId] = res.personalRecord;
                         playerData.periodBonusTable = res.periodTable;
                     }
                     else
