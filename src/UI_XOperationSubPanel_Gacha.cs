@@ -93,6 +93,7 @@ public class UI_XOperationSubPanel_Gacha : UI_XOperationSubPanelBase
         foreach (ItemDBEntity itemDB in response.getItems)
         {
             GainItemGOP gainItemGOP = new GainItemGOP(itemDB);
+            gainItemGOP.execute(DataManager.Instance.GetPlayerData);
         }
 
         // The popup shows the response's items directly.
