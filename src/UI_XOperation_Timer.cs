@@ -37,9 +37,9 @@ public class UI_XOperation_Timer : MonoBehaviour
     public void setData(Dorvimex.Game.XOperation.XOperationBase data)
     {
         this.data = data;
+        this.workingTimeJudger = null;
         // Player-constrained events may take their end time from the first time-based constraint.
-        // The judger chosen here is replaced by data.workingTimeJudger further down, so only the
-        // initial text set here remains.
+        // The judger chosen here is kept; data.workingTimeJudger is used only when none is chosen.
         if (data.isPlayerConstraint)
         {
             Dorvimex.Game.Utilities.XOperationStatus xpstatus = data.getOperationStatus(DataManager.Instance.GetPlayerData.synchronizedNowTime, DataManager.Instance.GetPlayerData);
@@ -74,9 +74,11 @@ public class UI_XOperation_Timer : MonoBehaviour
             }
         }
 
-        // Overrides any constraint judger; Update uses this one only to decide whether to run at
-        // all.
-        this.workingTimeJudger = data.workingTimeJudger;
+        // Falls back to the event's own judger when no constraint judger was chosen.
+        if (this.workingTimeJudger == null)
+        {
+            this.workingTimeJudger = data.workingTimeJudger;
+        }
         // Forces the next Update to fetch fresh open or close events.
         this.prevStatus = Dorvimex.Game.Utilities.XOperationStatus.NotEnable;
     }
