@@ -173,8 +173,8 @@ public class UI_YesOrNoPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         m_confirmIntParam = confirmIntParam;
         m_cancelAction = cancelAction;
         m_contentName = contentName;
-        // This overload does not reset m_replaceContent, so a replacement from an earlier Show
-        // stays in effect unless replaced.
+        // The replacement is stored as given, as in the other overload.
+        m_replaceContent = replaceContent;
         m_subContent = string.Empty;
         Show(true);
     }
@@ -188,6 +188,7 @@ public class UI_YesOrNoPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         m_guideAction = guideAction;
         m_cancelAction = cancelAction;
         m_contentName = contentName;
+        m_replaceContent = replaceContent;
         m_subContent = subContent;
         Show(true);
     }
