@@ -109,8 +109,8 @@ public class UI_YesOrNoPopUpForGuild : MultiUIPopUpPanel, IBlackGroundOnClick
 		m_cancelAction = cancelAction;
 		m_contentName = contentName;
 		m_replaceContent = replaceContent;
-		// Only m_confirmAction is set here; an int callback left from an earlier call would still
-		// fire on confirm until the popup is hidden.
+		// Any int callback left from an earlier call is dropped so only this confirm action fires.
+		m_confirmActionWithInt = null;
 		m_subContent = string.Empty;
 		base.Show(true);
 	}
