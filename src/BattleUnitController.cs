@@ -1575,7 +1575,7 @@ public class BattleUnitController : MonoBehaviour
             float myDef = Unit.getCurrentAttrValue(AttributeType.Res);
             
             float penetrateProbability = GetPenetrateChance(attackerAgi, myDef);
-            penetrateProbability += Unit.getCurrentAttrValue (AttributeType.PenetrateChance);
+            penetrateProbability += fullData.caster.Unit.getCurrentAttrValue (AttributeType.PenetrateChance);
             penetrateProbability = Mathf.Clamp (penetrateProbability, IngameDefaultValue.MinPenetrateRate, IngameDefaultValue.MaxPenetrateRate);
 
             if (penetrateProbability >= 100)
