@@ -106,6 +106,13 @@ public class OperationsTests : IDisposable
         Assert.Equal(GameOPResultCode.SuccessButMaxPlayerLevel, new PlayerGainExpGOP(1000).execute(pd));
         Assert.Equal(700, player.exp);
         Assert.Equal(GameOPResultCode.ReachMaxPlayerLevel, new PlayerGainExpGOP(1).execute(pd));
+        // An exp scroll used at the level cap is given back and the use refused.
+        const int Scroll = 102;
+        ItemExcelManager.Instance.AddDataByID(new ItemExcelEntity { id = Scroll, itemType = ItemType.PlayerConsumable,
+            itemAttributesList = { new ItemAttribute { attributeType = AttributeType.PlayerItemExp, baseValue = 50 } } }, Scroll);
+        Give(Scroll, 1);
+        Assert.Equal(GameOPResultCode.ReachMaxPlayerLevel, new ConsumeItemToPlayerGOP(Scroll, 1).execute(pd));
+        Assert.Equal(1, Quantity(Scroll));
         player.exp = 0;
         player.currentEnergy = 10;
 
@@ -216,6 +223,13 @@ public class OperationsTests : IDisposable
         Assert.Equal(GameOPResultCode.SuccessButMaxHeroLevel, new HeroGainExpGOP(1, 5000).execute(pd));
         Assert.Equal(900, hero.exp);
         Assert.Equal(GameOPResultCode.ReachMaxLevelByPlayerLevel, new HeroGainExpGOP(1, 1).execute(pd));
+        // An exp potion on a hero held back by the player's level is given back.
+        const int Potion = 103;
+        ItemExcelManager.Instance.AddDataByID(new ItemExcelEntity { id = Potion, itemType = ItemType.HeroConsumable,
+            itemAttributesList = { new ItemAttribute { attributeType = AttributeType.ItemIncreaseHeroExp, baseValue = 50 } } }, Potion);
+        Give(Potion, 1);
+        Assert.Equal(GameOPResultCode.ReachMaxLevelByPlayerLevel, new ConsumeItemToHeroGOP(1, Potion, 1).execute(pd));
+        Assert.Equal(1, Quantity(Potion));
 
         Give(SoulGem, 5);
         Assert.Equal(GameOPResultCode.NotEnoughItem, new HeroStarUpGOP(1).checkStarUp(pd));
