@@ -148,9 +148,9 @@ namespace Dorvimex.Game.Entity
             try
             {
                 _ret.itemId = System.Convert.ToInt32(strList.List[0]);
-                _ret.chance = System.Convert.ToSingle(strList.List[1]);
-                _ret.fromValue = System.Convert.ToSingle(strList.List[2]);
-                _ret.toValue = System.Convert.ToSingle(strList.List[3]);
+                _ret.chance = System.Convert.ToSingle(strList.List[1], System.Globalization.CultureInfo.InvariantCulture);
+                _ret.fromValue = System.Convert.ToSingle(strList.List[2], System.Globalization.CultureInfo.InvariantCulture);
+                _ret.toValue = System.Convert.ToSingle(strList.List[3], System.Globalization.CultureInfo.InvariantCulture);
                 return _ret;
             }
             catch (System.Exception)
