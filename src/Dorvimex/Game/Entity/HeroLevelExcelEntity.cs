@@ -40,7 +40,7 @@ namespace Dorvimex.Game.Entity
                     foreach(var item in list) {
                         if(item.List.Count == 2) {
                             var key = (AttributeType)this.StringToEnumObject(item.List[0], typeof(AttributeType));
-                            var value = Convert.ToSingle(item.List[1]);
+                            var value = Convert.ToSingle(item.List[1], System.Globalization.CultureInfo.InvariantCulture);
                             result.Add(key, value);
                         }
                     }
