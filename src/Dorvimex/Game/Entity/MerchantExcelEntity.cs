@@ -121,7 +121,7 @@ namespace Dorvimex.Game.Entity
           try
           {
             string episodeId = stringList.List[0];
-            float chance = Convert.ToSingle(stringList.List[1]);
+            float chance = Convert.ToSingle(stringList.List[1], System.Globalization.CultureInfo.InvariantCulture);
             randomAppearDict.Add(episodeId, chance);
           }
           catch (Exception)
