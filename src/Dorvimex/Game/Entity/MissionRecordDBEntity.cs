@@ -222,14 +222,14 @@ namespace Dorvimex.Game.Entity
                         // last event before the synchronized time is Open, for example between 10
                         // and 22.
                         DateTimeEvent dateTimeEvent = new DateTimeEvent();
-                        float beginHoursOfDay = System.Convert.ToSingle(requireParams[0]);
+                        float beginHoursOfDay = System.Convert.ToSingle(requireParams[0], System.Globalization.CultureInfo.InvariantCulture);
                         dateTimeEvent.dataString = "Open";
                         dateTimeEvent.eventType = DateTimeEventType.EveryInterval;
                         dateTimeEvent.startTime = GameDefinitions.DATETIME_MIN_VALUE.AddHours(beginHoursOfDay);
                         dateTimeEvent.timeInterval = new TimeSpan(1,0,0,0);
 
                         DateTimeEvent dateTimeCloseEvent = new DateTimeEvent();
-                        float endHoursOfDay= System.Convert.ToSingle(requireParams[1]);
+                        float endHoursOfDay= System.Convert.ToSingle(requireParams[1], System.Globalization.CultureInfo.InvariantCulture);
                         dateTimeCloseEvent.dataString = "Close";
                         dateTimeCloseEvent.eventType = DateTimeEventType.EveryInterval;
                         dateTimeCloseEvent.startTime = GameDefinitions.DATETIME_MIN_VALUE.AddHours(endHoursOfDay);
