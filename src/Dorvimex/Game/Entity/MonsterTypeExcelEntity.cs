@@ -54,7 +54,7 @@ namespace Dorvimex.Game.Entity
                         {
 
                             AttributeType key = (AttributeType)(int)StringToEnumObject(attrName.List[0], typeof(AttributeType));
-                            float value = Convert.ToSingle(attrName.List[1]);
+                            float value = Convert.ToSingle(attrName.List[1], System.Globalization.CultureInfo.InvariantCulture);
                             float_dict.Add(key, value);
                         }
                     }
