@@ -68,9 +68,9 @@ namespace Dorvimex.Game.Entity
 						if (value.List.Count == 3)
 						{
 							SigilMainTypeValue newValue = new SigilMainTypeValue(); 
-							newValue.baseValue = Convert.ToSingle(value.List[0]);
-							newValue.growValue = Convert.ToSingle(value.List[1]);
-							newValue.finalGrowValue = Convert.ToSingle(value.List[2]);
+							newValue.baseValue = Convert.ToSingle(value.List[0], System.Globalization.CultureInfo.InvariantCulture);
+							newValue.growValue = Convert.ToSingle(value.List[1], System.Globalization.CultureInfo.InvariantCulture);
+							newValue.finalGrowValue = Convert.ToSingle(value.List[2], System.Globalization.CultureInfo.InvariantCulture);
 							result.Add(newValue);
 						}
 					}
