@@ -72,7 +72,7 @@ namespace Dorvimex.Game.Entity
                             type = System.Convert.ToInt32(subStrSub);
                             break;
                         case 'd':
-                            seconds = System.Convert.ToSingle(subStrSub);
+                            seconds = System.Convert.ToSingle(subStrSub, System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case 'c':
                             count = System.Convert.ToInt32(subStrSub);
@@ -81,7 +81,7 @@ namespace Dorvimex.Game.Entity
                             waveCount = System.Convert.ToInt32(subStrSub);
                             break;
                         case 's':
-                            size = System.Convert.ToSingle(subStrSub);
+                            size = System.Convert.ToSingle(subStrSub, System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case 'o':
                             onHitPassiveStr = subStrSub;
