@@ -102,9 +102,7 @@ namespace Dorvimex.Game.Entity
                     try
                     {
                         string[] strItems = strArray[i].Split(":".ToCharArray());
-                        // float.Parse follows the current culture, so a decimal comma locale may
-                        // reject "1.5".
-                        result.Add(strItems[0], float.Parse(strItems[1]));
+                        result.Add(strItems[0], float.Parse(strItems[1], System.Globalization.CultureInfo.InvariantCulture));
                     }
                     catch (Exception)
                     {
