@@ -127,7 +127,7 @@ namespace Dorvimex.Game.Entity
                     {
                         if (!resultDic.ContainsKey(propertyBuffPair.List[0]))
                         {
-                            resultDic.Add(propertyBuffPair.List[0], Convert.ToSingle(propertyBuffPair.List[1]));
+                            resultDic.Add(propertyBuffPair.List[0], Convert.ToSingle(propertyBuffPair.List[1], System.Globalization.CultureInfo.InvariantCulture));
                         }
                     }
                     catch (Exception)
