@@ -226,7 +226,7 @@ namespace Dorvimex.Game.Entity
         public static float getFightPowerWithBuff(HeroDBEntity heroData, HeroPropertyType compareType, Dictionary<string, float> buffParams)
         {
             float fightPower = heroData.getFightPower(null);
-            foreach(var pair in buffParams)
+            foreach(var pair in buffParams ?? new Dictionary<string, float>())
             {
                 var excel = DataWithIDManager<HeroPropertyExcelEntity, string>.Instance.GetDataByID(pair.Key);
                 // Buff ids missing from the property table are skipped.
