@@ -105,7 +105,7 @@ namespace Dorvimex.Game.Entity
 					}
 					else if (fieldInfo.FieldType == typeof(float))
 					{
-						fieldInfo.SetValue (this, Convert.ToSingle (strValue));
+						fieldInfo.SetValue (this, Convert.ToSingle (strValue, System.Globalization.CultureInfo.InvariantCulture));
 					}
                     else if (fieldInfo.FieldType == typeof(bool))
                     {
