@@ -16,6 +16,7 @@ namespace Dorvimex.Game.Entity
     protected override bool Init (bool forceInit = false)
     {
       if (base.Init (forceInit)) {
+        table.Clear ();
         foreach (var data in m_list) {
           if (!table.ContainsKey (data.periodId)) {
             table.Add (data.periodId, new List<PeriodBonusDaysExcelEntity> ());
