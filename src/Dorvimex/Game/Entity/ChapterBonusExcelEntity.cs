@@ -98,6 +98,7 @@ namespace Dorvimex.Game.Entity
             // The index is filled only when base.Init reports that it initialised.
             if (init)
             {
+                chapterBonusTable.Clear();
                 foreach (var item in m_list)
                 {
                     if (!chapterBonusTable.ContainsKey(item.chapterId))
