@@ -21,6 +21,7 @@ namespace Dorvimex.Game.Entity
             bool isSuccess = base.Init(forceInit);
             if (isSuccess)
             {
+                typeTable.Clear();
                 foreach (FightPowerExcelEntity entity in m_list)
                 {
                     if(!typeTable.ContainsKey(entity.attrType))
