@@ -54,6 +54,7 @@ namespace Dorvimex.Game.Entity
 			bool result = base.Init(forceInit);
 			if (result)
 			{
+				dataTable.Clear();
 				// Only runs when base.Init reports success, so a failed load leaves dataTable
 				// empty.
 				foreach (var entity in m_list)
