@@ -25,6 +25,7 @@ namespace Dorvimex.Game.Entity
       bool output = base.Init(forceInit);
       if (output)
       {
+        heroAwakenTable.Clear();
         foreach (var item in GetList)
         {
           if (!heroAwakenTable.ContainsKey(item.heroId))
