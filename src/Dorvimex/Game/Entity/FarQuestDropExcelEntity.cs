@@ -56,6 +56,7 @@ namespace Dorvimex.Game.Entity {
 		protected override bool Init(bool forceInit = false) {
 			bool result = base.Init(forceInit);
 			if (result) {
+				this.stageTable.Clear();
 				foreach (var data in this.m_list) {
 					if (!this.stageTable.ContainsKey(data.dropRank)) {
 						this.stageTable.Add(data.dropRank, new Dictionary<int, List<FarQuestDropExcelEntity>>());
