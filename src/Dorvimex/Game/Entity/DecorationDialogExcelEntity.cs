@@ -219,6 +219,7 @@ namespace Dorvimex.Game.Entity
             bool result = base.Init(forceInit);
             if (result)
             {
+                this.dialogExcelPriorityDic.Clear();
                 foreach (var decoration in this.GetList)
                 {
                     if (!this.dialogExcelPriorityDic.ContainsKey(decoration.priority))
