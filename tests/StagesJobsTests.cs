@@ -59,6 +59,28 @@ public class StagesJobsTests
     }
 
     [Fact]
+    public void SweepingWithDiamondsSpendsDiamondsAndKeepsTheTickets()
+    {
+        using (var hall = new Hall())
+        {
+            // VIP 1 allows a diamond sweep, at one diamond a sweep.
+            both(hall, p => p.playerDBEntity.totalPurchaseDiamond = 100);
+            int diamonds = hall.ServerPlayer.getItemQuantity(DIAMOND);
+            UI_MainPagePanel.Instance.Campaign_OnClick();
+            openFirstChapter(hall);
+            openStage(hall, 1);
+            UI_StageInformationPanel.Instance.onClick_SweepWithDiamond(1);
+            hall.Until(() => UI_StageInformationPanel.Instance.sweepResultGrid.transform.childCount == 1);
+
+            both(hall, p =>
+            {
+                Assert.Equal(3, p.getItemQuantity(SWEEP_TICKET));
+                Assert.Equal(diamonds - 1, p.getItemQuantity(DIAMOND));
+            });
+        }
+    }
+
+    [Fact]
     public void SweepingAStageNotPassedWithThreeStarsShowsTheRulesAlert()
     {
         using (var hall = new Hall())
