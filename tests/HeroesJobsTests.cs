@@ -307,6 +307,25 @@ public class HeroesJobsTests
 	}
 
 	[Fact]
+	public void FeedExpLoweredBackToTheHerosLevelSpendsNothing()
+	{
+		using (var hall = new Hall())
+		{
+			UI_HeroDetailPanel detail = openHero(hall, 1);
+			int level = hall.ClientPlayer.heroDictionary[1].levelData.level;
+			detail.onClickFeedExp();
+			hall.Frames(3);
+			UI_FeedExpPopUp.Instance.onClickMinusLevel();
+			UI_FeedExpPopUp.Instance.onClickConfirm();
+			hall.Frames(40);
+
+			Assert.Equal(level, hall.ClientPlayer.heroDictionary[1].levelData.level);
+			Assert.Equal(20, hall.ClientPlayer.getItemQuantity(5));
+			Assert.Equal(20, hall.ServerPlayer.getItemQuantity(5));
+		}
+	}
+
+	[Fact]
 	public void FeedExpPastWhatThePotionsGiveShowsTheAlert()
 	{
 		using (var hall = new Hall())
