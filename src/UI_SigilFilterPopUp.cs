@@ -183,8 +183,12 @@ public class UI_SigilFilterPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         myInput.rarityList = rarityFilter.SelectingValueList;
         myInput.categoryList = categoryFilter.SelectingValueList;
         myInput.positionList = positionFilter.SelectingValueList;
-        myInput.minRank = int.Parse(minRankInput.text);
-        myInput.maxRank = int.Parse(maxRankInput.text);
+        // A cleared rank field keeps the bound it had.
+        int rank;
+        if (int.TryParse(minRankInput.text, out rank))
+            myInput.minRank = rank;
+        if (int.TryParse(maxRankInput.text, out rank))
+            myInput.maxRank = rank;
         myInput.searchString = searchInput.text;
         // The sorting groups hold enum names as values, so index 0 must be a name that parses back
         // to the enum.
