@@ -39,11 +39,11 @@ public class AttributeObject : ToolTipSItem
 		imgAttributeIcon.sprite = ImageLoader.LoadAttributeTypePic(m_attribute.pic);
 		imgBackground.sprite = ImageLoader.LoadItemPic("White");
 		imgIconBack.sprite = ImageLoader.LoadItemPic("icon_frame02");
-		int num = Mathf.RoundToInt(singleAttr.baseValue);
-		int num2 = Mathf.RoundToInt(singleAttr.addValue);
-		int num3 = Mathf.RoundToInt(singleAttr.valueFromGuildBuilding);
+		int baseValue = Mathf.RoundToInt(singleAttr.baseValue);
+		int addValue = Mathf.RoundToInt(singleAttr.addValue);
+		int guildBuildingValue = Mathf.RoundToInt(singleAttr.valueFromGuildBuilding);
 		// The building bonus is left out when it rounds to zero or less.
-		txtAttributeValue.text = string.Format(heroAttrFormat, num.ToString(), num2.ToString(), (num3 <= 0) ? string.Empty : ("+" + num3.ToString()));
+		txtAttributeValue.text = string.Format(heroAttrFormat, baseValue.ToString(), addValue.ToString(), (guildBuildingValue <= 0) ? string.Empty : ("+" + guildBuildingValue.ToString()));
 	}
 
 	public void setSigilAttributeData(HeroSingleAttribute singleAttr, Color bgColor)
@@ -55,12 +55,12 @@ public class AttributeObject : ToolTipSItem
 		imgAttributeIcon.sprite = ImageLoader.LoadAttributeTypePic(m_attribute.pic);
 		imgBackground.sprite = ImageLoader.LoadItemPic("White");
 		imgIconBack.sprite = ImageLoader.LoadItemPic("icon_frame02");
-		float num = 0f;
+		float sigilValue = 0f;
 		// Base stat types show the flat sigil bonus, plain stat types the multiplier bonus, and
 		// all others the general sigil value.
-		num = ((singleAttr.attributeType == AttributeType.BaseAtk || singleAttr.attributeType == AttributeType.BaseDef || singleAttr.attributeType == AttributeType.BaseAgi || singleAttr.attributeType == AttributeType.BaseDex || singleAttr.attributeType == AttributeType.BaseRes || singleAttr.attributeType == AttributeType.BaseLife) ? singleAttr.baseValueFromSigil : ((singleAttr.attributeType == AttributeType.Atk || singleAttr.attributeType == AttributeType.Def || singleAttr.attributeType == AttributeType.Agi || singleAttr.attributeType == AttributeType.Dex || singleAttr.attributeType == AttributeType.Res || singleAttr.attributeType == AttributeType.Life) ? singleAttr.multiValueFromSigil : singleAttr.valueFromSigil));
+		sigilValue = ((singleAttr.attributeType == AttributeType.BaseAtk || singleAttr.attributeType == AttributeType.BaseDef || singleAttr.attributeType == AttributeType.BaseAgi || singleAttr.attributeType == AttributeType.BaseDex || singleAttr.attributeType == AttributeType.BaseRes || singleAttr.attributeType == AttributeType.BaseLife) ? singleAttr.baseValueFromSigil : ((singleAttr.attributeType == AttributeType.Atk || singleAttr.attributeType == AttributeType.Def || singleAttr.attributeType == AttributeType.Agi || singleAttr.attributeType == AttributeType.Dex || singleAttr.attributeType == AttributeType.Res || singleAttr.attributeType == AttributeType.Life) ? singleAttr.multiValueFromSigil : singleAttr.valueFromSigil));
 		// Shown as a percentage with one decimal, e.g. 0.125 becomes "+12.5%".
-		txtAttributeValue.text = string.Format(sigilAttrFormat, (num * 100f).ToString("F1"));
+		txtAttributeValue.text = string.Format(sigilAttrFormat, (sigilValue * 100f).ToString("F1"));
 	}
 
 	public void setData(ItemAttribute singleAttr, Color bgColor, HeroDBEntity hero = null)
@@ -72,14 +72,14 @@ public class AttributeObject : ToolTipSItem
 		imgAttributeIcon.sprite = ImageLoader.LoadAttributeTypePic(m_attribute.pic);
 		imgBackground.sprite = ImageLoader.LoadItemPic("White");
 		imgIconBack.sprite = ImageLoader.LoadItemPic("icon_frame02");
-		int num = singleAttr.baseValue;
+		int attributeValue = singleAttr.baseValue;
 		// With a hero that has this attribute, baseValue is read as a percentage of the hero's
 		// total. Example: 120 with total 500 gives (1.2 - 1) * 500 = 100.
 		if (hero != null && hero.getHeroAttributes(false, null, false).attributes.ContainsKey(singleAttr.attributeType))
 		{
-			num = Mathf.RoundToInt(((float)num * 0.01f - 1f) * hero.getHeroAttributes(false, null, false).attributes[singleAttr.attributeType].totalValue);
+			attributeValue = Mathf.RoundToInt((attributeValue * 0.01f - 1f) * hero.getHeroAttributes(false, null, false).attributes[singleAttr.attributeType].totalValue);
 		}
-		txtAttributeValue.text = string.Format(itemAttrFormat, num.ToString());
+		txtAttributeValue.text = string.Format(itemAttrFormat, attributeValue.ToString());
 	}
 
 	public void DownAction(GameObject itemObj, int index)

@@ -373,11 +373,11 @@ public partial class BattleContorller : MonoBehaviour
             // For a player unit, true when a living ally with a lower ingamePos sits at an x below
             // this unit's x plus the minimum distance. Enemies use the mirrored test with
             // subtraction.
-            float num = unit.transform.localPosition.x + MINIMUN_DISTANCE_BETWEEN_POSITIONS;
-            foreach (BattleUnitController chara2 in this.BattleHeroList)
+            float limitX = unit.transform.localPosition.x + MINIMUN_DISTANCE_BETWEEN_POSITIONS;
+            foreach (BattleUnitController hero in this.BattleHeroList)
             {
-                if (!chara2.IsDead && chara2 != unit && (int)chara2.Unit.Data.ingamePos < (int)unit.Unit.Data.ingamePos 
-                    && chara2.transform.localPosition.x < num)
+                if (!hero.IsDead && hero != unit && (int)hero.Unit.Data.ingamePos < (int)unit.Unit.Data.ingamePos 
+                    && hero.transform.localPosition.x < limitX)
                 {
                     return true;
                 }
@@ -385,11 +385,11 @@ public partial class BattleContorller : MonoBehaviour
         }
         else
         {
-            float num2 = unit.transform.localPosition.x - MINIMUN_DISTANCE_BETWEEN_POSITIONS;
+            float limitX = unit.transform.localPosition.x - MINIMUN_DISTANCE_BETWEEN_POSITIONS;
             foreach (BattleUnitController enemy in this.BattleEnemyList)
             {
                 if (!enemy.IsDead && enemy != unit && (int)enemy.Unit.Data.ingamePos < (int)unit.Unit.Data.ingamePos 
-                    && enemy.transform.localPosition.x > num2)
+                    && enemy.transform.localPosition.x > limitX)
                 {
                     return true;
                 }
@@ -402,11 +402,11 @@ public partial class BattleContorller : MonoBehaviour
     {
         if (unit.BattleUnitCamp == BattleUnitController.UnitCamp.PLAYER)
         {
-            float num = unit.transform.localPosition.x + distance;
+            float limitX = unit.transform.localPosition.x + distance;
             foreach (BattleUnitController enemy in this.BattleEnemyList)
             {
                 if (!enemy.IsDead && enemy != unit 
-                    && enemy.transform.localPosition.x - enemy.Width * 0.5f < num 
+                    && enemy.transform.localPosition.x - enemy.Width * 0.5f < limitX 
                     && enemy.transform.localPosition.x > unit.transform.localPosition.x)
                 {
                     return true;
@@ -415,12 +415,12 @@ public partial class BattleContorller : MonoBehaviour
         }
         else
         {
-            float num2 = unit.transform.localPosition.x - distance;
-            foreach (BattleUnitController chara2 in this.BattleHeroList)
+            float limitX = unit.transform.localPosition.x - distance;
+            foreach (BattleUnitController hero in this.BattleHeroList)
             {
-                if (!chara2.IsDead && chara2 != unit 
-                    && chara2.transform.localPosition.x + chara2.Width * 0.5f > num2 
-                    && chara2.transform.localPosition.x < unit.transform.localPosition.x)
+                if (!hero.IsDead && hero != unit 
+                    && hero.transform.localPosition.x + hero.Width * 0.5f > limitX 
+                    && hero.transform.localPosition.x < unit.transform.localPosition.x)
                 {
                     return true;
                 }
@@ -481,27 +481,27 @@ public partial class BattleContorller : MonoBehaviour
         }
         if (unit.BattleUnitCamp == BattleUnitController.UnitCamp.PLAYER)
         {
-            float num = unit.transform.localPosition.x + MINIMUN_DISTANCE_BETWEEN_POSITIONS;
+            float limitX = unit.transform.localPosition.x + MINIMUN_DISTANCE_BETWEEN_POSITIONS;
             List<BattleUnitController> orderedPlayerUnits = new List<BattleUnitController>(this.BattleHeroList);
             orderedPlayerUnits.Sort(delegate(BattleUnitController unitA, BattleUnitController unitB) {
                 return unitA.transform.localPosition.x.CompareTo(unitB.transform.localPosition.x);
             });
-            foreach (BattleUnitController chara2 in orderedPlayerUnits)
+            foreach (BattleUnitController hero in orderedPlayerUnits)
             {
                 // Matches only units in the same ingamePos slot that are ahead on x and closer
                 // than the minimum distance. The list is sorted by ascending x, so the nearest
                 // such unit is returned.
-                if (!chara2.IsDead && chara2 != unit && chara2.Unit.Data.ingamePos == unit.Unit.Data.ingamePos 
-                    && chara2.transform.localPosition.x < num
-                    && chara2.transform.localPosition.x > unit.transform.localPosition.x)
+                if (!hero.IsDead && hero != unit && hero.Unit.Data.ingamePos == unit.Unit.Data.ingamePos 
+                    && hero.transform.localPosition.x < limitX
+                    && hero.transform.localPosition.x > unit.transform.localPosition.x)
                 {
-                    return chara2;
+                    return hero;
                 }
             }
         }
         else
         {
-            float num2 = unit.transform.localPosition.x - MINIMUN_DISTANCE_BETWEEN_POSITIONS;
+            float limitX = unit.transform.localPosition.x - MINIMUN_DISTANCE_BETWEEN_POSITIONS;
             List<BattleUnitController> orderedEnemyUnits = new List<BattleUnitController>(this.BattleEnemyList);
             orderedEnemyUnits.Sort(delegate(BattleUnitController unitA, BattleUnitController unitB) {
                 // Enemies face the other way, so this sorts by descending x and the nearest enemy
@@ -511,7 +511,7 @@ public partial class BattleContorller : MonoBehaviour
             foreach (BattleUnitController enemy in orderedEnemyUnits)
             {
                 if (!enemy.IsDead && enemy != unit && enemy.Unit.Data.ingamePos == unit.Unit.Data.ingamePos 
-                    && enemy.transform.localPosition.x > num2
+                    && enemy.transform.localPosition.x > limitX
                     && enemy.transform.localPosition.x < unit.transform.localPosition.x)
                 {
                     return enemy;

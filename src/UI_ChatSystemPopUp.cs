@@ -776,15 +776,15 @@ public class UI_ChatSystemPopUp : UI_RefreshScrollView_PopUpPanel<ChatMessage>, 
             string msg = message.messageContent;
             string[] splitWords = msg.Split(new string[] { GameDefinitions.Instance.MAIL_SPECIAL_SPLIT_MARK }, System.StringSplitOptions.RemoveEmptyEntries);
             // If the split leaves no entries, Length - 1 is -1 and this allocation throws.
-            string[] array2 = new string[splitWords.Length - 1];
+            string[] contentWords = new string[splitWords.Length - 1];
             // Drops the tag segment (splitWords[0]) and keeps the rest. For example "tag&X", "a",
             // "b" becomes "a##b". The rejoin uses "##" rather than MAIL_SPECIAL_SPLIT_MARK, so
             // getTranslateString only splits it again if the two are equal.
             for (int i = 1; i < splitWords.Length; i++)
             {
-                array2[i - 1] = splitWords[i];
+                contentWords[i - 1] = splitWords[i];
             }
-            message.messageContent = string.Join("##", array2);
+            message.messageContent = string.Join("##", contentWords);
             if (isShowPopUp)
             {
                 // The tag segment has the form "<marker>&<target>". Without a '&' there is no
@@ -821,12 +821,12 @@ public class UI_ChatSystemPopUp : UI_RefreshScrollView_PopUpPanel<ChatMessage>, 
         {
             string msg = message.messageContent;
             string[] splitWords = msg.Split(new string[] { GameDefinitions.Instance.MAIL_SPECIAL_SPLIT_MARK }, System.StringSplitOptions.RemoveEmptyEntries);
-            string[] array2 = new string[splitWords.Length - 1];
+            string[] contentWords = new string[splitWords.Length - 1];
             for (int i = 1; i < splitWords.Length; i++)
             {
-                array2[i - 1] = splitWords[i];
+                contentWords[i - 1] = splitWords[i];
             }
-            message.messageContent = string.Join("##", array2);
+            message.messageContent = string.Join("##", contentWords);
             if (isShowPopUp)
             {
                 string[] sub = splitWords[0].Split('&');
