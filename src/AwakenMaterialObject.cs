@@ -180,22 +180,21 @@ public class AwakenMaterialObject : MonoBehaviour, IPointerDownHandler, IEventSy
 			}
 			if (txtQuantity != null && showQuantity)
 			{
-				int num = 0;
+				int ownedQuantity = 0;
 				// An item missing from the player's inventory counts as zero owned.
 				if (DataManager.Instance.GetPlayerData.itemDictionary.ContainsKey(item.itemId))
 				{
-					num = DataManager.Instance.GetPlayerData.itemDictionary[item.itemId].quantity;
+					ownedQuantity = DataManager.Instance.GetPlayerData.itemDictionary[item.itemId].quantity;
 				}
 				// Above 999999 the number is shown in thousands, rounded down: 1234567 becomes
 				// 1234k.
-				if (num <= 999999)
+				if (ownedQuantity <= 999999)
 				{
-					txtQuantity.text = num.ToString();
+					txtQuantity.text = ownedQuantity.ToString();
 				}
 				else
 				{
-					int num2 = num / 1000;
-					txtQuantity.text = num2.ToString() + "<color=#60FF00>k</color>";
+					txtQuantity.text = (ownedQuantity / 1000).ToString() + "<color=#60FF00>k</color>";
 				}
 			}
 			// Appends the required amount to the owned amount already written, giving
@@ -204,14 +203,11 @@ public class AwakenMaterialObject : MonoBehaviour, IPointerDownHandler, IEventSy
 			{
 				if (item.quantity <= 999999)
 				{
-					Text text = txtQuantity;
-					text.text = text.text + "/" + item.quantity;
+					txtQuantity.text = txtQuantity.text + "/" + item.quantity;
 				}
 				else
 				{
-					int num3 = item.quantity / 1000;
-					Text text2 = txtQuantity;
-					text2.text = text2.text + "/" + num3 + "<color=#60FF00>k</color>";
+					txtQuantity.text = txtQuantity.text + "/" + item.quantity / 1000 + "<color=#60FF00>k</color>";
 				}
 			}
 		}

@@ -45,7 +45,7 @@ public class ExpItemObject : MonoBehaviour
 			}else
 			{
 				// Amounts above 999 are shown in thousands, rounded down; 1500 shows as 1k.
-				itemQuantity = (int)item.quantity / 1000;
+				itemQuantity = item.quantity / 1000;
 				txtQuantity.text = itemQuantity.ToString() + "k";
 			}
 			int holdItemQuantity = DataManager.Instance.GetPlayerData.getItemQuantity(item.itemId);
@@ -54,8 +54,7 @@ public class ExpItemObject : MonoBehaviour
 				txtQuantity.text += "\n(" + holdItemQuantity.ToString() + ")";
 			}else
 			{
-				int num = (int)holdItemQuantity/1000;
-				txtQuantity.text += "\n(" + num.ToString() + "k)";
+				txtQuantity.text += "\n(" + (holdItemQuantity / 1000).ToString() + "k)";
 			}
 		}
 	}

@@ -123,10 +123,10 @@ public class UI_AnnoucementWidget : MonoBehaviour
 
 	private void setToggleList()
 	{
-		int num = getCurrentIndex();
+		int currentIndex = getCurrentIndex();
 		for (int i = 0; i < sToggleList.Count; i++)
 		{
-			sToggleList[i].turnOnOff(i == num);
+			sToggleList[i].turnOnOff(i == currentIndex);
 		}
 	}
 
@@ -136,9 +136,8 @@ public class UI_AnnoucementWidget : MonoBehaviour
 	/// </summary>
 	private int getCurrentIndex()
 	{
-		float num = gridContent.transform.localPosition.x + 0.5f * gridContent.cellSize.x;
-		float num2 = num + 0.5f * (gridContent.cellSize.x + gridContent.spacing.x);
-		int num3 = -1 * Mathf.FloorToInt(num2 / (gridContent.cellSize.x + gridContent.spacing.x));
-		return num3;
+		float cellCentreX = gridContent.transform.localPosition.x + 0.5f * gridContent.cellSize.x;
+		float pageEdgeX = cellCentreX + 0.5f * (gridContent.cellSize.x + gridContent.spacing.x);
+		return -1 * Mathf.FloorToInt(pageEdgeX / (gridContent.cellSize.x + gridContent.spacing.x));
 	}
 }
