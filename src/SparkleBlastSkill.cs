@@ -65,17 +65,17 @@ public class SparkleBlastSkill : BaseSkill
             // stopped; an empty explosion list counts as stopped.
             if (m_smoke.isStopped && m_sparkle.isStopped)
             {
-                bool flag = true;
+                bool allExplosionsStopped = true;
                 foreach (ParticleSystem exp in m_explosionList)
                 {
                     if (!exp.isStopped)
                     {
-                        flag = false;
+                        allExplosionsStopped = false;
                         break;
                     }
                 }
 
-                if (flag)
+                if (allExplosionsStopped)
                 {
 					m_isFinished = true;
                     // On loop the old explosions are destroyed before the next round, so the list

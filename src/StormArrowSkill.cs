@@ -37,17 +37,17 @@ public class StormArrowSkill : BaseSkill
         // starts from an empty list.
         if (!m_isFinished)
         {
-            bool flag = true;
+            bool allArrowsInactive = true;
             foreach (BulletSkillUnit arrow in m_arrowList)
             {
                 if (arrow.gameObject.activeSelf)
                 {
-                    flag = false;
+                    allArrowsInactive = false;
                     break;
                 }
             }
 
-            if (flag)
+            if (allArrowsInactive)
             {
 				m_isFinished = true;
                 foreach (BulletSkillUnit arrow in m_arrowList)

@@ -37,17 +37,17 @@ public class ToDustSkill : BaseSkill
     {
         if (!m_isFinished)
         {
-            bool flag = true;
+            bool allParticlesDead = true;
             foreach (ParticleSystem particle in m_particles)
             {
                 if (particle.IsAlive())
                 {
-                    flag = false;
+                    allParticlesDead = false;
                     break;
                 }
             }
 
-            if (flag)
+            if (allParticlesDead)
             {
                 // The finish callback runs before m_isFinished is set and again after every loop
                 // round.

@@ -50,17 +50,17 @@ public class TorrentialUnit : MonoBehaviour
     {
         if (!m_isFinished)
         {
-            bool flag = true;
+            bool allParticlesStopped = true;
             foreach (ParticleSystem particle in m_particles)
             {
                 if (!particle.isStopped)
                 {
-                    flag = false;
+                    allParticlesStopped = false;
                     break;
                 }
             }
 
-            if (flag)
+            if (allParticlesStopped)
             {
                 m_isFinished = true;
             }

@@ -46,18 +46,18 @@ public class TorrentialWaterSkill : BaseSkill
     {
         if (!m_isFinished)
         {
-            bool flag = true;
+            bool allWaterInactive = true;
             // This assumes the list holds at least m_WaterCount entries, which Awake ensures.
             for (int i = 0; i < m_WaterCount; ++i)
             {
                 if (m_torrentialUnitList[i].gameObject.activeSelf)
                 {
-                    flag = false;
+                    allWaterInactive = false;
                     break;
                 }
             }
 
-            if (flag)
+            if (allWaterInactive)
             {
 				m_isFinished = true;
             }

@@ -37,19 +37,19 @@ public class UI_AnnoucementWidget : MonoBehaviour
 		MultiUIPanelBase.DestroyAllChildGameObject(gridToggles.gameObject);
 		sItemList = new List<Annoucement_SItem>();
 		sToggleList = new List<AnnoucementToggle_SItem>();
-		int num = 0;
+		int index = 0;
 		foreach (XAnnouncement data in dataList)
 		{
-			GameObject gameObject = UI_PrefabLoader.Load(typeof(Annoucement_SItem).ToString(), gridContent.gameObject, GetType());
-			Annoucement_SItem component = gameObject.GetComponent<Annoucement_SItem>();
-			component.setData(data, onClick_SItem);
-			sItemList.Add(component);
-			GameObject gameObject2 = UI_PrefabLoader.Load(typeof(AnnoucementToggle_SItem).ToString(), gridToggles.gameObject, GetType());
-			AnnoucementToggle_SItem component2 = gameObject2.GetComponent<AnnoucementToggle_SItem>();
-			component2.setIndex(num);
-			component2.turnOnOff(isTurnOn: false);
-			sToggleList.Add(component2);
-			num++;
+			GameObject pageObject = UI_PrefabLoader.Load(typeof(Annoucement_SItem).ToString(), gridContent.gameObject, GetType());
+			Annoucement_SItem page = pageObject.GetComponent<Annoucement_SItem>();
+			page.setData(data, onClick_SItem);
+			sItemList.Add(page);
+			GameObject toggleObject = UI_PrefabLoader.Load(typeof(AnnoucementToggle_SItem).ToString(), gridToggles.gameObject, GetType());
+			AnnoucementToggle_SItem toggle = toggleObject.GetComponent<AnnoucementToggle_SItem>();
+			toggle.setIndex(index);
+			toggle.turnOnOff(isTurnOn: false);
+			sToggleList.Add(toggle);
+			index++;
 		}
 		// Pictures load on the next Update rather than here.
 		shouldRefreshPic = true;

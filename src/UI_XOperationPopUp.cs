@@ -119,7 +119,7 @@ public class UI_XOperationPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
 	public void setLeftSide(XOperationBase xOperation)
 	{
-		bool flag = false;
+		bool isListed = false;
 		this.xOperation = xOperation;
 		if (xOperation == null)
 		{
@@ -133,7 +133,7 @@ public class UI_XOperationPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 			if (sitem.data.key == xOperation.key)
 			{
 				sitem.setSelected(true);
-				flag = true;
+				isListed = true;
 			}
 			else
 			{
@@ -141,7 +141,7 @@ public class UI_XOperationPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 			}
 		}
 		// Operations not in the list leave the old sub-panel and title in place.
-		if (!flag)
+		if (!isListed)
 		{
 			return;
 		}

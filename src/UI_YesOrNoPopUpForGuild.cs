@@ -87,8 +87,7 @@ public class UI_YesOrNoPopUpForGuild : MultiUIPopUpPanel, IBlackGroundOnClick
 			}
 			if (m_subContent != string.Empty)
 			{
-				Text content = Content;
-				content.text = content.text + "\n" + m_subContent;
+				Content.text = Content.text + "\n" + m_subContent;
 			}
 			// DirectYesOrNo shows m_contentName itself rather than the text looked up under that
 			// key.
