@@ -59,13 +59,13 @@ public class UI_ScrapCombinePanel : UI_RefreshScrollView_TabPanel<ItemDBEntity>
     public void OnClick_ItemObject(ItemObject itemObj)
     {
         ItemExcelEntity target = itemObj.item.excelData.getScrapTargetItem;
-        CombineItemGOP gop = new CombineItemGOP(target.id, 1);
+        CombineItemGOP gop = new CombineItemGOP(target.id, UI_MainUIManager.COMBINE_ONCE_ITEM_QUANTITY);
         if (gop.execute(DataManager.Instance.GetPlayerData).IsGeneralSuccsess() == false)
         {
             TextAlertSystem.Instance.Show(gop.result, 1.5f);
             return;
         }
-        new CombineItems_ClientRequest().DoSendRequest(new ItemDBEntity(target.id, 1, 0f));
+        new CombineItems_ClientRequest().DoSendRequest(new ItemDBEntity(target.id, UI_MainUIManager.COMBINE_ONCE_ITEM_QUANTITY, 0f));
         RenewData();
         UI_MainUIManager.Instance.RenewResourcesPanelAction();
     }

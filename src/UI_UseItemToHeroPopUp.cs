@@ -60,7 +60,7 @@ public class UI_UseItemToHeroPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
     private void onClickHero(RealHeroObject heroObject)
     {
-        if (new ConsumeItemsToHero_ClientRequest(new List<ItemDBEntity> { new ItemDBEntity(m_item.itemId, 1, 0f) }).DoGOP_AndSendRequest(heroObject.hero) == false)
+        if (new ConsumeItemsToHero_ClientRequest(new List<ItemDBEntity> { new ItemDBEntity(m_item.itemId, UI_MainUIManager.USING_ITEM_TO_HERO_QUANTITY, 0f) }).DoGOP_AndSendRequest(heroObject.hero) == false)
         {
             return;
         }
