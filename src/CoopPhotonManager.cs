@@ -343,7 +343,7 @@ public class CoopPhotonManager : Photon.MonoBehaviour
         PhotonPlayer localPlayer = PhotonNetwork.player;
         Hashtable attrs = new Hashtable
         {
-            {"o", ((int)99999) },
+            {"o", 99999 },
         };
         localPlayer.SetCustomProperties(attrs);
         PhotonNetwork.JoinRoom(roomName);
