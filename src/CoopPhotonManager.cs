@@ -288,7 +288,7 @@ public class CoopPhotonManager : Photon.MonoBehaviour
     {
         TypedLobby pvpLobby = new TypedLobby("PVPLobby", LobbyType.SqlLobby);
         RealPVPRoomOptions roomOptions = new RealPVPRoomOptions(
-                    (float)DataManager.Instance.GetPlayerData.playerDBEntity.realPVPLevel,
+                    DataManager.Instance.GetPlayerData.playerDBEntity.realPVPLevel,
                     DataManager.Instance.GetPlayerData.playerDBEntity.nickname,
                     DataManager.Instance.GetPlayerData.playerDBEntity.playerKey,
                     DataManager.Instance.GetPlayerData.playerDBEntity.serverId);

@@ -144,7 +144,7 @@ public class UI_ChooseDifficultPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 		// Opens stage information for the clicked stage as a normal fight; the null arguments are
 		// slots this panel switch does not use.
 		NormalFightData fightData = new NormalFightData (chooseStage.ID);
-		UI_MainUIManager.Instance.switchPanels(PanelName.StageInformation, true, (HeroDBEntity)null, (ItemDBEntity)null, chooseStage, fightData, (string)null, (RoomOptions)null, -1, "Normal");
+		UI_MainUIManager.Instance.switchPanels(PanelName.StageInformation, true, null, null, chooseStage, fightData, null, null, -1, "Normal");
 	}
 
 	#endregion

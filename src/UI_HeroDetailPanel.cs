@@ -595,7 +595,7 @@ public class UI_HeroDetailPanel : MultiUIPanelBase
         int maxLevel = DataManager.Instance.GetPlayerData.playerDBEntity.levelData.playerLevelData.maximumHeroLevel;
 
         this.Level.text = m_currentHero.levelData.level.ToString() + "/" + maxLevel.ToString();
-        this.BattlePoint.text = Mathf.Floor((float)(m_currentHero.getFightPower(DataManager.Instance.GetPlayerData))).ToString();
+        this.BattlePoint.text = Mathf.Floor(m_currentHero.getFightPower(DataManager.Instance.GetPlayerData)).ToString();
 
         float expRatio = 0f;
 
@@ -943,7 +943,7 @@ public class UI_HeroDetailPanel : MultiUIPanelBase
         }
         foreach (var item in animatedList)
         {
-            m_equipHandler.equipList[(int)item].setEquipAnimation();
+            m_equipHandler.equipList[item].setEquipAnimation();
         }
         UI_YesOrNoPopUp.Instance.Hide(true);
     }

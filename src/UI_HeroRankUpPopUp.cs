@@ -82,8 +82,8 @@ public class UI_HeroRankUpPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 		lifeAttrText.attrAdd.text = (lifeAttrTo - lifeAttrFrom).ToString("0");
 		
 		battlePointAttrText.name.text = PanelContentExcelManager.GetContentText("HeroRank_BattlePoint");
-		int battlePointAttrFrom = Mathf.FloorToInt((float)oldHero.getFightPower(DataManager.Instance.GetPlayerData, false));
-		int battlePointAttrTo = Mathf.FloorToInt((float)currentHero.getFightPower(DataManager.Instance.GetPlayerData, false));
+		int battlePointAttrFrom = Mathf.FloorToInt(oldHero.getFightPower(DataManager.Instance.GetPlayerData, false));
+		int battlePointAttrTo = Mathf.FloorToInt(currentHero.getFightPower(DataManager.Instance.GetPlayerData, false));
 		battlePointAttrText.attrFrom.text = battlePointAttrFrom.ToString();
 		battlePointAttrText.attrTo.text = battlePointAttrTo.ToString();
 		battlePointAttrText.attrAdd.text = (battlePointAttrTo - battlePointAttrFrom).ToString("0");

@@ -32,7 +32,7 @@ public class UI_RaidBossDetailPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         {
             if (m_instance == null)
             {
-                m_instance = UI_MainUIManager.Instance.tryGetInstance<UI_RaidBossDetailPopUp>() as UI_RaidBossDetailPopUp;
+                m_instance = UI_MainUIManager.Instance.tryGetInstance<UI_RaidBossDetailPopUp>();
             }
             return m_instance;
         }

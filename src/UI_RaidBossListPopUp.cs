@@ -33,7 +33,7 @@ public class UI_RaidBossListPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         {
             if (m_instance == null)
             {
-                m_instance = UI_MainUIManager.Instance.tryGetInstance<UI_RaidBossListPopUp>() as UI_RaidBossListPopUp;
+                m_instance = UI_MainUIManager.Instance.tryGetInstance<UI_RaidBossListPopUp>();
             }
             return m_instance;
         }

@@ -34,7 +34,7 @@ public class UI_SigilListSubPanel : UI_RefreshScrollView_TabPanel<SigilDBEntity>
         // TabButton_OnClick always rebuilds the content on show.
         m_currentTab = SigilListTabType.None;
         selectingObjList = new List<SigilObject>();
-        ActiveTabButton((int)ActiveDefaultTabButtonIndex);
+        ActiveTabButton(ActiveDefaultTabButtonIndex);
     }
     void OnDisable()
     {

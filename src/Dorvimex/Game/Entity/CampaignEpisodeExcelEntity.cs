@@ -62,10 +62,10 @@ namespace Dorvimex.Game.Entity
 					{
 						// An unknown condition name or a repeated condition throws, and that row
 						// is silently dropped.
-						CampaignCondition cc = (CampaignCondition)Enum.Parse(typeof(CampaignCondition), sl.List[0] as string);
+						CampaignCondition cc = (CampaignCondition)Enum.Parse(typeof(CampaignCondition), sl.List[0]);
 						List<string> condition = new List<string>();
 						for(int i = 1; i < sl.List.Count; i++){
-							condition.Add(sl.List[i] as string);
+							condition.Add(sl.List[i]);
 						}
 						result.Add(cc, condition);
 					}

@@ -100,7 +100,7 @@ namespace Dorvimex.Game.Entity
 
                 // Remaining draw batches until the bonus, rounded up, e.g. bonus 10, 3 so far, 5
                 // per batch gives 2.
-                return (Int32)Math.Ceiling((Single)(this.excelEntity.bonusCount - this.bonusPoolTime) / (Single)this.excelEntity.gachaTimes);
+                return (Int32)Math.Ceiling((Single)(this.excelEntity.bonusCount - this.bonusPoolTime) / this.excelEntity.gachaTimes);
             }
         }
         #endregion

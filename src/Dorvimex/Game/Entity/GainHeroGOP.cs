@@ -55,7 +55,7 @@ namespace Dorvimex.Game.Entity
         public override GameOPResultCode execute(PlayerData playerData)
         {
             //try action only when result is not taken. if result is taken, just return.
-            if ((int)result == (int)GameOPResultCode.NotInOP)
+            if (result == GameOPResultCode.NotInOP)
             {
                 //check system level
                 if (!playerData.isSubSystemAvalible(levelConstriantName))

@@ -35,7 +35,7 @@ namespace Dorvimex.Game.Entity
         public GameOPResultCode check(PlayerData pd)
         {
             //try action only when result is not taken. if result is taken, just return.
-            if ((int)result == (int)GameOPResultCode.NotInOP)
+            if (result == GameOPResultCode.NotInOP)
             {
                 //check system level
                 if (!pd.isSubSystemAvalible(levelConstriantName))

@@ -40,7 +40,7 @@ namespace Dorvimex.Game.Entity
         {
             HeroSingleAttribute attr = new HeroSingleAttribute();
             attr.attributeType = attributeType;
-            attr.valueFromHero = (float)initValue;
+            attr.valueFromHero = initValue;
             plusSingleAttr(attr);
         }
 

@@ -44,7 +44,7 @@ namespace Dorvimex.Game.Entity
             Dictionary<AttributeType, float> float_dict = new Dictionary<AttributeType, float>();
             try
             {
-                List<StringList> attrList = (List<StringList>)StringToListOfStringList((string)str);
+                List<StringList> attrList = (List<StringList>)StringToListOfStringList(str);
                 if (attrList != null)
                 {
                     foreach (StringList attrName in attrList)

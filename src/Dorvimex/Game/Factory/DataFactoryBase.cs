@@ -391,10 +391,10 @@ namespace Dorvimex.Game.Factory
             entity.fromTotalExp = gop.hero.exp;
             // For rank-up, the level fields hold the rank as an int, and the exp fields stay the
             // same because the rank changes without exp moving.
-            entity.fromLevel = (int)gop.oldRank;
+            entity.fromLevel = gop.oldRank;
             entity.fromExpValue = 0;
             entity.toTotalExp = gop.hero.exp;
-            entity.toLevel = (int)gop.newRank;
+            entity.toLevel = gop.newRank;
             entity.toExpValue = 0;
 
             return entity;
@@ -410,10 +410,10 @@ namespace Dorvimex.Game.Factory
             entity.fromTotalExp = gop.hero.exp;
             // For star-up, the level fields hold the star count, and exp is unchanged for the same
             // reason as rank-up.
-            entity.fromLevel = (int)gop.oldStar;
+            entity.fromLevel = gop.oldStar;
             entity.fromExpValue = 0;
             entity.toTotalExp = gop.hero.exp;
-            entity.toLevel = (int)gop.newStar;
+            entity.toLevel = gop.newStar;
             entity.toExpValue = 0;
 
             return entity;

@@ -70,7 +70,7 @@ namespace Dorvimex.Game.Photon.Operations
     {
       AcceptForJoinGuildRequest joinGuildRequest = new AcceptForJoinGuildRequest();
       joinGuildRequest.Deserialize(str);
-      return (RequestBase) joinGuildRequest;
+      return joinGuildRequest;
     }
 
     public override string Serialize()

@@ -41,7 +41,7 @@ namespace Dorvimex.Game.Photon.Operations
     {
       AcceptForJoinGuildResponse joinGuildResponse = new AcceptForJoinGuildResponse();
       joinGuildResponse.Deserialize(str);
-      return (ResponseBase) joinGuildResponse;
+      return joinGuildResponse;
     }
 
     public override string Serialize()

@@ -74,7 +74,7 @@ namespace Dorvimex.Game.Photon.Operations
     {
       ChangeLevelOfGuildMemberRequest memberRequest = new ChangeLevelOfGuildMemberRequest();
       memberRequest.Deserialize(str);
-      return (RequestBase) memberRequest;
+      return memberRequest;
     }
 
     public override string Serialize()

@@ -49,7 +49,7 @@ namespace Dorvimex.Game.Photon.Operations
     {
       ChangeLevelOfGuildMemberResponse memberResponse = new ChangeLevelOfGuildMemberResponse();
       memberResponse.Deserialize(str);
-      return (ResponseBase) memberResponse;
+      return memberResponse;
     }
 
     public override string Serialize()

@@ -85,7 +85,7 @@ namespace Dorvimex.Game.Photon.Operations
     {
       CreateGuildRequest createGuildRequest = new CreateGuildRequest();
       createGuildRequest.Deserialize(str);
-      return (RequestBase) createGuildRequest;
+      return createGuildRequest;
     }
 
     public override string Serialize()

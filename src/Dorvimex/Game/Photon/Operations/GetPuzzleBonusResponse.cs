@@ -58,7 +58,7 @@ namespace Dorvimex.Game.Photon.Operations
         {
             GetPuzzleBonusResponse response = new GetPuzzleBonusResponse();
             response.Deserialize(str);
-            return response as ResponseBase;
+            return response;
         }
 
         public override string Serialize()

@@ -71,7 +71,7 @@ namespace Dorvimex.Game.Photon.Operations
     {
       GetXDataRequest xdataRequest = new GetXDataRequest();
       xdataRequest.Deserialize(str);
-      return (RequestBase) xdataRequest;
+      return xdataRequest;
     }
 
     public override string Serialize()

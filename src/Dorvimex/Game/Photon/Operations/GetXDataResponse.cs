@@ -39,7 +39,7 @@ namespace Dorvimex.Game.Photon.Operations
     {
       GetXDataResponse xdataResponse = new GetXDataResponse();
       xdataResponse.Deserialize(str);
-      return (ResponseBase) xdataResponse;
+      return xdataResponse;
     }
 
     public override string Serialize()

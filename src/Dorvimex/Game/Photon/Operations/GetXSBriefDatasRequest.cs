@@ -71,7 +71,7 @@ namespace Dorvimex.Game.Photon.Operations
         {
             GetXSBriefDatasRequest response = new GetXSBriefDatasRequest();
             response.Deserialize(str);
-            return response as RequestBase;
+            return response;
         }
 
         public override string Serialize()

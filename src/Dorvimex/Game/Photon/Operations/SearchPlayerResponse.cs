@@ -59,7 +59,7 @@ namespace Dorvimex.Game.Photon.Operations
     {
       SearchPlayerResponse searchPlayerResponse = new SearchPlayerResponse();
       searchPlayerResponse.Deserialize(str);
-      return (ResponseBase) searchPlayerResponse;
+      return searchPlayerResponse;
     }
 
     public override string Serialize()

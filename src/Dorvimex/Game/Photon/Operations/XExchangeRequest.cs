@@ -89,7 +89,7 @@ namespace Dorvimex.Game.Photon.Operations
         {
             XExchangeRequest response = new XExchangeRequest();
             response.Deserialize(str);
-            return response as RequestBase;
+            return response;
         }
 
         public override string Serialize()

@@ -57,7 +57,7 @@ namespace Dorvimex.Game.Photon.Operations
         {
             XExchangeResponse response = new XExchangeResponse();
             response.Deserialize(str);
-            return response as ResponseBase;
+            return response;
         }
 
         public override string Serialize()

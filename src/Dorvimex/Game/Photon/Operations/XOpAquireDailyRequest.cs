@@ -81,7 +81,7 @@ namespace Dorvimex.Game.Photon.Operations
         {
             XOpAquireDailyRequest response = new XOpAquireDailyRequest();
             response.Deserialize(str);
-            return response as RequestBase;
+            return response;
         }
 
         public override string Serialize()

@@ -52,7 +52,7 @@ namespace Dorvimex.Game.Photon.Operations
         {
             XOpAquireDailyResponse response = new XOpAquireDailyResponse();
             response.Deserialize(str);
-            return response as ResponseBase;
+            return response;
         }
 
         public override string Serialize()

@@ -77,7 +77,7 @@ namespace Dorvimex.Game.Photon.Operations
         {
             XOpGetLeaderBoardRequest response = new XOpGetLeaderBoardRequest();
             response.Deserialize(str);
-            return response as RequestBase;
+            return response;
         }
 
         public override string Serialize()

@@ -70,7 +70,7 @@ namespace Dorvimex.Game.Photon.Operations
         {
             XOpGetLeaderBoardResponse response = new XOpGetLeaderBoardResponse();
             response.Deserialize(str);
-            return response as ResponseBase;
+            return response;
         }
 
         public override string Serialize()
