@@ -413,17 +413,17 @@ public static class ChangeSceneHelper
         m_curStage = "SummitPVP";
         HashSet<string> abNames = getBaseBattleBundleNames();
 
-        foreach (ListOfHeroDBEntity mLOH in fightData.playerHeroes)
+        foreach (ListOfHeroDBEntity round in fightData.playerHeroes)
         { 
-            foreach (HeroDBEntity hero in mLOH.heroes)
+            foreach (HeroDBEntity hero in round.heroes)
             {
                 collectHeroData(hero,ref abNames);
             }
         }
 
-        foreach (ListOfHeroDBEntity mLOH in fightData.enemyHeroes)
+        foreach (ListOfHeroDBEntity round in fightData.enemyHeroes)
         { 
-            foreach (HeroDBEntity hero in mLOH.heroes)
+            foreach (HeroDBEntity hero in round.heroes)
             {
                 collectHeroData(hero,ref abNames);
             }

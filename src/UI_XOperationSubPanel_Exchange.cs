@@ -88,8 +88,8 @@ public class UI_XOperationSubPanel_Exchange : UI_XOperationSubPanelBase
 			UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.DirectYesOrNo, () =>
 			{
 
-                XExchange_ClientRequest xxxrequest = new XExchange_ClientRequest(data.key, sitem.data.key, 1, XExchange_ClientRequest_Callback);
-                xxxrequest.doGopSendRequest();
+                XExchange_ClientRequest exchangeRequest = new XExchange_ClientRequest(data.key, sitem.data.key, 1, XExchange_ClientRequest_Callback);
+                exchangeRequest.doGopSendRequest();
                 UI_YesOrNoPopUp.Instance.Hide(true);
             }
 		  , () =>

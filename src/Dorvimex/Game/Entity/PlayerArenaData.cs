@@ -32,11 +32,11 @@ namespace Dorvimex.Game.Entity
         {
 			this.defendTeamData = defendTeamData;
 			this.arenaDefendTeam = new Dictionary<HeroDBEntity, SingleHeroFightData>();
-			foreach (HeroDBEntity hte in arenaDefendTeam)
+			foreach (HeroDBEntity hero in arenaDefendTeam)
 			{
 				// Repeated entities in the input list are skipped instead of throwing on Add.
-				if(!this.arenaDefendTeam.ContainsKey(hte))
-					this.arenaDefendTeam.Add(hte, new SingleHeroFightData(hte.heroId, 100f, 0f));
+				if(!this.arenaDefendTeam.ContainsKey(hero))
+					this.arenaDefendTeam.Add(hero, new SingleHeroFightData(hero.heroId, 100f, 0f));
 			}
         }
 

@@ -105,8 +105,8 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public Dictionary<int, StarDBEntity> getChapterTable(string episodeId, int chapter, PlayerData playerData)
         {
-            CampaignChapterExcelEntity cccee = CampaignChapterExcelManager.Instance.getChaptersInOneEpisode(episodeId)[chapter];
-            int curAvailableId = UtilitiesFunctions.GetChapterXopId(cccee.ID, playerData);
+            CampaignChapterExcelEntity chapterEntity = CampaignChapterExcelManager.Instance.getChaptersInOneEpisode(episodeId)[chapter];
+            int curAvailableId = UtilitiesFunctions.GetChapterXopId(chapterEntity.ID, playerData);
             // A return of -1 means no current xop for this chapter; nothing is created and callers
             // get null.
             if (curAvailableId == -1)
