@@ -34,8 +34,8 @@ public class AwakenAttributeObject : ToolTipSItem
 		imgBackground.sprite = ImageLoader.LoadItemPic("White");
 		imgIconBack.sprite = ImageLoader.LoadItemPic("icon_frame02");
 		// Gain is base * attrValue^totalLevel - base; e.g. base 100, 1.1, level 2 gives 21.
-		int num = Mathf.RoundToInt(singleAttr.baseValue * (float)Math.Pow(attrValue, equipData.totalLevel) - singleAttr.baseValue);
-		txtAttributeValue.text = string.Format(heroAttrFormat, num);
+		int gain = Mathf.RoundToInt(singleAttr.baseValue * (float)Math.Pow(attrValue, equipData.totalLevel) - singleAttr.baseValue);
+		txtAttributeValue.text = string.Format(heroAttrFormat, gain);
 	}
 
 	public void DownAction(GameObject itemObj, int index)

@@ -348,10 +348,10 @@ public class SceneLoadingSystem : MonoBehaviour
         List<HeroExcelEntity> getHeroList = HeroExcelManager.Instance.GetList;
         System.Random ran = new System.Random();
         // Throws if the hero list is empty.
-        int num = ran.Next(0, getHeroList.Count);
+        int heroIndex = ran.Next(0, getHeroList.Count);
 
-        string heroName = getHeroList[num].heroPrefab;
-        heroId = getHeroList[num].id;
+        string heroName = getHeroList[heroIndex].heroPrefab;
+        heroId = getHeroList[heroIndex].id;
 
         string abName = heroName + ".unity3d";
         if (DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions.ContainsKey(abName))

@@ -67,8 +67,7 @@ public class UI_FarQuestRankPopup : MultiUIPopUpPanel,IBlackGroundOnClick
 	{
 		_playerData = DataManager.Instance.GetPlayerData;
 		FarQuestRankExcelEntity result = FarQuestRankExcelManager.Instance.GetDataByID(rankID);
-		string text = result.getRankName;
-		this.m_tNowRank.text = string.Format(PanelContentExcelManager.GetContentText("UI_FarQuestRankPopUp_Content"), text);
+		this.m_tNowRank.text = string.Format(PanelContentExcelManager.GetContentText("UI_FarQuestRankPopUp_Content"), result.getRankName);
 		this.iconText.text = resetNum.ToString();
 		CheckSweep();
 		itemObj.setItem(GameDefinitions.Instance.FARQUEST_SWEEP_ITEM);

@@ -29,9 +29,7 @@ namespace Dorvimex.Game.Entity
       // Math.Pow works in double; callers cast the float result to int, dropping fractions.
       double powValue = System.Math.Pow(baseValue, indexValue);
 
-      float num = (float)(entity.multiplier * powValue + entity.Constant);
-
-      return num;
+      return (float)(entity.multiplier * powValue + entity.Constant);
     }
 
 
