@@ -17,6 +17,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { m_calls.Add(call); }
 
+        public int GetPersistentEventCount() { return m_persistentCalls.Count; }
+
         public void RemoveListener(UnityAction call) { m_calls.Remove(call); }
 
         public void RemoveAllListeners() { m_calls.Clear(); }
