@@ -433,9 +433,9 @@ public class ChangeViewGrid : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         // A rightward drag of at least MinScrollPageThreshold pixels goes back a page, and a
         // leftward drag goes forward. Vertical movement is ignored.
         if(deltaX > 0 && Mathf.Abs(deltaX) >= MinScrollPageThreshold) {
-            // An assigned UnityEvent is never null, even with no listeners, so in that case the
-            // swipe does nothing.
-            if(customMovePrevious == null) {
+            // A serialized UnityEvent is never null, so one with no listener set in the editor
+            // takes the built-in move too.
+            if(customMovePrevious == null || customMovePrevious.GetPersistentEventCount() == 0) {
                 GoPreviousItem();
             }
             else {
@@ -443,7 +443,7 @@ public class ChangeViewGrid : MonoBehaviour, IPointerDownHandler, IPointerUpHand
             }
         }
         else if(deltaX < 0 && Mathf.Abs(deltaX) >= MinScrollPageThreshold) {
-            if(customMoveNext == null) {
+            if(customMoveNext == null || customMoveNext.GetPersistentEventCount() == 0) {
                 GoNextItem();
             }
             else {
