@@ -65,8 +65,8 @@ static class TutorialConditionChecker
     }
 
     /// <summary>
-    /// True when the template team is not full; otherwise false as soon as one listed hero is
-    /// missing from the team, and true when all are in it or the list is empty.
+    /// True when the template team is not full; otherwise true as soon as one listed hero is
+    /// missing from the team, and false when all are in it or the list is empty.
     /// </summary>
     public static bool NotAllHeroInPattern(TutorialCondition condi)
     {
@@ -80,11 +80,11 @@ static class TutorialConditionChecker
             int heroId = Int32.Parse(par);
             if (!UI_TeamArrangePanel.Instance.checkInTeam(heroId))
             {
-                return false;
+                return true;
             }
         }
 
-        return true;
+        return false;
     }
 
 
