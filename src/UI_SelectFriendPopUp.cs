@@ -129,13 +129,14 @@ public class UI_SelectFriendPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
             foreach (var player in friendDic)
             {
                 GameObject g = UI_PrefabLoader.Load(PrefabName.SelectFriend_SItem, friendGrid, GetType());
-                // Writes the cap into the shared entity itself: with targetLevel 30 a level-45
-                // helper becomes 30 and stays 30 after the panel closes.
-                if (player.Value.levelData.level > targetLevel)
+                // The cap goes on a copy, so the shared entity keeps its own level.
+                HeroDBEntity hero = player.Value;
+                if (hero.levelData.level > targetLevel)
                 {
-                    player.Value.levelData.level = targetLevel;
+                    hero = hero.Clone();
+                    hero.levelData.level = targetLevel;
                 }
-                g.GetComponent<SelectFriend_SItem>().init(player.Key, player.Value);
+                g.GetComponent<SelectFriend_SItem>().init(player.Key, hero);
                 friendObj.Add(g);
             }
         }
