@@ -134,6 +134,7 @@ public class UI_SummitPVPPanel : MultiUIPanelBase {
 			opponent.talentQuantity = currentOpponent [i].talentQuantity;
 			opponent.exp = currentOpponent[i].exp;
 			opponent.guildName = currentOpponent [i].guildName;
+			opponent.hyperArenaDefendTime = currentOpponent [i].hyperArenaDefendTime;
 
 			foreach (KeyValuePair<HeroDBEntity, SingleHeroFightData> arenaHero in currentOpponent [i].arenaDefendTeam) {
 				opponent.heroTeam.Add (arenaHero.Key);
