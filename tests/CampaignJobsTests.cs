@@ -211,4 +211,38 @@ public class CampaignJobsTests
             Assert.Equal((int)serverEnergy, (int)hall.ServerPlayer.playerDBEntity.currentEnergy);
         }
     }
+
+    [Fact]
+    public void AFullTeamLackingAListedHeroMeetsTheTutorialsNotAllHeroesInPlaceCondition()
+    {
+        using (var hall = new Hall())
+        {
+            OpenTeam(hall);
+            UI_TeamArrangePanel team = UI_TeamArrangePanel.Instance;
+            string[] inTeam = team.currentTeam.Where(h => h != null).Select(h => h.heroId.ToString()).ToArray();
+            string absent = hall.ClientPlayer.heroDictionary.Keys.First(id => !team.checkInTeam(id)).ToString();
+
+            var condition = new TutorialCondition { condition = TutorialConditionEnum.NotAllHeroInPattern, stringPara = inTeam.Concat(new[] { absent }).ToArray() };
+            Assert.True(condition.isConditionMeets);
+            condition.stringPara = inTeam;
+            Assert.False(condition.isConditionMeets);
+        }
+    }
+
+    [Fact]
+    public void AFriendsLeaderAboveTheTeamsLevelIsOfferedAtItAndKeepsItsOwnLevel()
+    {
+        using (var hall = new Hall())
+        {
+            HeroDBEntity leader = DataManager.Instance.friendList.Values.First();
+            leader.exp = HeroLevelExcelManager.Instance.GetDataByID(10).totalExp;
+            OpenTeam(hall);
+            UI_TeamArrangePanel.Instance.onClickGetLeaderListButton();
+            hall.Until(() => UI_SelectFriendPopUp.Instance != null && UI_SelectFriendPopUp.Instance.m_isShow);
+
+            SelectFriend_SItem friend = UI_SelectFriendPopUp.Instance.friendGrid.GetComponentsInChildren<SelectFriend_SItem>().First(f => f.playerName.text == "Bramble");
+            Assert.Equal(1, friend.heroObject.hero.levelData.level);
+            Assert.Equal(10, leader.levelData.level);
+        }
+    }
 }

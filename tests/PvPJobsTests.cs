@@ -358,6 +358,25 @@ public class PvPJobsTests
 	}
 
 	[Fact]
+	public void ASummitOpponentWhoDefendedAnHourAgoIsProtectedFromAChallenge()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.onClickSummitPVP();
+			hall.Until(() => UI_SummitPVPPanel.Instance != null && UI_SummitPVPPanel.Instance.uiOpponents[0].data != null);
+			UI_SummitPVPPanel summit = UI_SummitPVPPanel.Instance;
+			// The opponents come with one who defended an hour ago.
+			var defender = new PlayerArenaData { nickName = "Warden", playerKey = 5, hyperArenaDefendTime = hall.ClientPlayer.synchronizedNowTime.AddHours(-1) };
+			summit.onGetOpponentCallback(new Dorvimex.Game.Photon.Operations.GetHyperArenaOpponentResponse(GameOPResultCode.Success, hall.ClientPlayer.playerDBEntity,
+				new System.Collections.Generic.List<PlayerArenaData> { defender }, new System.Collections.Generic.List<SummitArenaRecordDBEntity>(), hall.ClientPlayer.getItemQuantity(GameDefinitions.Instance.ITEM_TALENT_ID)));
+			summit.uiOpponents[0].btnOnClick_Challenge();
+			hall.Frames(5);
+			Assert.Equal(alert(GameOPResultCode.HyperArenaOpponentUnderProtect), TextAlertSystem.Instance.txtMessage.text);
+			Assert.False(UI_SummitTeamArrangePanel.Instance != null && UI_SummitTeamArrangePanel.Instance.m_isShow);
+		}
+	}
+
+	[Fact]
 	public void FarQuestStartsARankAgainAndRefusesASweepOfAnUnfinishedRank()
 	{
 		using (var hall = new Hall())

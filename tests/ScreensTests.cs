@@ -112,6 +112,23 @@ public class ScreensTests
         Assert.False(list.TabSwitcherInstance.ButtonList[0].IsActive);
     }
 
+    [Fact]
+    public void ALeftSwipeOnAPagedGridWhoseMoveEventsHaveNoListenerGoesToTheNextPage()
+    {
+        new GameObject("runner").AddComponent<CoroutineRunner>();
+        var grid = (ChangeViewGrid)UI_PrefabLoader.Build(typeof(ChangeViewGrid));
+        // The engine gives each serialized event its own object, here with no listener set.
+        grid.customMoveNext = new UnityEngine.Events.UnityEvent();
+        grid.customMovePrevious = new UnityEngine.Events.UnityEvent();
+        for (int i = 0; i < 3; i++) new GameObject("page" + i).transform.SetParent(grid.Grid.transform);
+        grid.Initialize();
+
+        grid.OnPointerDown(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(300, 0) });
+        grid.OnPointerUp(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(200, 0) });
+        Engine.RunFrame();
+        Assert.Equal(1, grid.CurrentItemIndex);
+    }
+
     static string[] Children(GameObject grid)
     {
         return Enumerable.Range(0, grid.transform.childCount).Select(i => grid.transform.GetChild(i).name).ToArray();
