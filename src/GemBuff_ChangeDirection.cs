@@ -22,7 +22,7 @@ public abstract class GemBuff_ChangeDirection : GemBuffEffect
     }
     /// <summary>
     /// An ENEMY receiver runs the base apply; in RealPVP another receiver applies the buff to the
-    /// local controller itself, not the opponent board.
+    /// opponent board.
     /// </summary>
     public override void onApply(BattleUnitController reciever)
     {
@@ -38,8 +38,8 @@ public abstract class GemBuff_ChangeDirection : GemBuffEffect
         {
             if (ReGemController.Instance != null)
             {
-                ReGemController.Instance.ApplyBuff(this);
-                ReGemController.Instance.refreshGravityDirection();
+                ReGemController.Instance.enemyGemController.ApplyBuff(this);
+                ReGemController.Instance.enemyGemController.refreshGravityDirection();
             }
         }
     }
@@ -60,8 +60,8 @@ public abstract class GemBuff_ChangeDirection : GemBuffEffect
         {
             if (ReGemController.Instance != null)
             {
-                ReGemController.Instance.RemoveBuff(this);
-                ReGemController.Instance.refreshGravityDirection();
+                ReGemController.Instance.enemyGemController.RemoveBuff(this);
+                ReGemController.Instance.enemyGemController.refreshGravityDirection();
             }
         }
     }
