@@ -53,12 +53,12 @@ public class GemBuff_Fog_Random : GemBuff_Fog_Base
         slots.Shuffle();
     }
     /// <summary>
-    /// A slot is fogged if it lies in the first fogCount entries of the shuffled list; slots not in
-    /// the list are never fogged.
+    /// A slot is fogged if the local slot at its place lies in the first fogCount entries of the
+    /// shuffled list, so the opponent board's slots are matched by place too.
     /// </summary>
     public override bool getSlotFogging(ReGemGridSlot slot)
     {
-        int index = slots.IndexOf(slot);
+        int index = slots.IndexOf(ReGemController.Instance.gemGrid.getGridSlotFromIndex(slot.realIndex_x, slot.realIndex_y));
         if (index >= 0 && index < fogCount)
         {
             return true;
