@@ -205,6 +205,37 @@ public class RoomsJobsTests
 	}
 
 	[Fact]
+	public void ARandomFogOnThePlayersHeroInRealtimePvpFogsHalfTheOpponentsBoard()
+	{
+		using (var rooms = new Rooms())
+		{
+			Hall hall = rooms.Hall;
+			UI_MainPagePanel.Instance.OnClickRealPVP();
+			hall.Until(() => UI_RealPvPPanel.Instance.m_isShow);
+			ArenaFightData guestData = Match(rooms);
+			// The guest's heroes, as in the fight above; then the boards are set up.
+			int battleView = BattleContorller.Instance.GetComponent<PhotonView>().viewID;
+			rooms.AsGuest(new Hashtable { { "o", TeammateOperationType.Add }, { "isInBattle", true }, { "p", true } }, () =>
+			{
+				PhotonView view = new GameObject("guestFight").AddComponent<PhotonView>();
+				PhotonNetwork.Client.Objects.Add(view.gameObject);
+				view.viewID = battleView;
+				int order = 0;
+				foreach (HeroDBEntity guestHero in guestData.enemyData.arenaDefendTeam.Keys)
+				{
+					view.RPC("createRealPVPHero", PhotonTargets.AllBuffered, PhotonNetwork.player, order++, PhotonNetwork.AllocateViewID(), OperationBase.Serialize(guestHero));
+				}
+			});
+			hall.Until(() => ReGemController.Instance.enemyGemController.gemGrid.realGridSlots.Length > 0);
+			// A random fog on the player's own hero fogs half of the opponent's board.
+			BattleUnitController hero = BattleContorller.Instance.CharaList[0];
+			hero.Unit.attachBuff(new BuffBase { duration = new OSkillValue { realValue = 60 }, gemBuffList = { new GemBuff_Fog_Random() } }, hero);
+			ReGemGridSlot[,] board = ReGemController.Instance.enemyGemController.gemGrid.realGridSlots;
+			Assert.Equal(board.Length / 2, board.Cast<ReGemGridSlot>().Count(s => s.fogMask.gameObject.activeSelf));
+		}
+	}
+
+	[Fact]
 	public void ACoopRoomMadeInTheHallIsJoinedByItsCodeAndAWrongCodeIsNotFound()
 	{
 		using (var rooms = new Rooms())
