@@ -205,15 +205,14 @@ namespace Dorvimex.Game.Entity
                 stageTable.Add(_chapter, new SortedDictionary<int, CampaignStageExcelEntity>());
             }
 
-            stageTable[_chapter][_stage] = value;
-
             // This checks value.ID, while storage uses chapterId_stageId. When these differ, an
             // old entry under the composite key is not removed here.
             if (m_tbl.ContainsKey(value.ID))
             {
-                // This also removes the entry from the chapter table that was just set above.
                 removeDataByCSID(value.chapterId, value.stageId);
             }
+
+            stageTable[_chapter][_stage] = value;
 
             base.AddDataByID(value, _chapter + "_" + _stage);
         }
