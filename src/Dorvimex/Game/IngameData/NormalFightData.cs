@@ -7,6 +7,7 @@ using Dorvimex.Game.Utilities;
 namespace Dorvimex.Game.IngameData
 {
 	[ProtoContract]
+	[ProtoInclude(1004, typeof(CoopFightData))]
 	public class NormalFightData : FightDataBase
 	{
 		[ProtoMember(110)]
