@@ -87,7 +87,7 @@ namespace Dorvimex.Game.Entity
                 }
             }
 
-            return GameOPResultCode.Success;
+            return result == GameOPResultCode.NotInOP ? GameOPResultCode.Success : result;
         }
 
         /// <summary>
@@ -97,6 +97,11 @@ namespace Dorvimex.Game.Entity
         /// <returns></returns>
         public override GameOPResultCode execute(PlayerData playerData)
         {
+            if (this.result != GameOPResultCode.NotInOP)
+            {
+                return this.result;
+            }
+
             GameOPResultCode result = check(playerData);
             List<AttributeType> attributeList = new List<AttributeType>();
             addValue.Clear();
