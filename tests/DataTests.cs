@@ -4,6 +4,7 @@ using System.Linq;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 using Xunit;
@@ -71,5 +72,14 @@ public class DataTests
         Assert.Throws<FormatException>(() => cell.StringToIntList("1,x"));
         Assert.Throws<FormatException>(() => cell.StringToIntIntDictionary("1,2|3"));
         Assert.Throws<ArgumentException>(() => cell.StringToEnumObject("Ice", typeof(ElementType)));
+    }
+
+    [Fact]
+    public void ACoopFightRecordRoundTripsThroughTheFightBaseType()
+    {
+        var copy = ProtoBuf.Serializer.DeepClone<FightDataBase>(new CoopFightData("Normal_1_1", new List<HeroDBEntity>(), true));
+        Assert.IsType<CoopFightData>(copy);
+        Assert.Equal("Normal_1_1", ((CoopFightData)copy).id);
+        Assert.True(((CoopFightData)copy).isHostClient);
     }
 }
