@@ -495,4 +495,20 @@ public class OperationsTests : IDisposable
         refresh.rollback(pd);
         Assert.False(pd.rouletteDictionary["wheel"].ContainsKey(0));
     }
+
+    [Fact]
+    public void AFailedHeroEnchantTriedAgainKeepsItsResult()
+    {
+        defs.ENCHANT_ROLL_COUNT = 1;
+        Use(HeroEnchantExcelManager.Instance, new HeroEnchantExcelEntity { heroId = 1, enchantId = 1,
+            enchantAttribute = { { AttributeType.PhysicalAttack, 1.5f } }, materialList = new List<ItemDBEntity> { new ItemDBEntity(Gold, 100) } });
+        var hero = new HeroDBEntity { heroId = 1 };
+        hero.enchantDic[1] = new HeroEnchantData { heroId = 1, enchantId = 1 };
+        hero.enchantDic[1].attributeDic[AttributeType.PhysicalAttack] = new EnchantDBEntity { type = AttributeType.PhysicalAttack };
+        pd.heroDictionary[1] = hero;
+        var enchant = new HeroEnchantGop(1, 1, false);
+        Assert.Equal(GameOPResultCode.ItemQuantityIsNotEnough, enchant.execute(pd));
+        Assert.Equal(GameOPResultCode.ItemQuantityIsNotEnough, enchant.execute(pd));
+        Assert.Empty(enchant.addValue);
+    }
 }
