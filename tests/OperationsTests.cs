@@ -511,4 +511,19 @@ public class OperationsTests : IDisposable
         Assert.Equal(GameOPResultCode.ItemQuantityIsNotEnough, enchant.execute(pd));
         Assert.Empty(enchant.addValue);
     }
+
+    [Fact]
+    public void ACampaignStageAddedAgainStaysInItsChapter()
+    {
+        // The chapter index holds just this stage too (the loaded one is given back).
+        FieldInfo index = typeof(CampaignStageExcelManager).GetField("stageTable", BindingFlags.NonPublic | BindingFlags.Instance);
+        object loaded = index.GetValue(CampaignStageExcelManager.Instance);
+        index.SetValue(CampaignStageExcelManager.Instance, new Dictionary<string, SortedDictionary<int, CampaignStageExcelEntity>>());
+        var stage = new CampaignStageExcelEntity { chapterId = "ep_1", stageId = 1 };
+        Use(CampaignStageExcelManager.Instance, stage);
+        cleanup.Add(() => index.SetValue(CampaignStageExcelManager.Instance, loaded));
+        CampaignStageExcelManager.Instance.AddDataByID(stage, stage.ID);
+        Assert.Same(stage, CampaignStageExcelManager.Instance.getStage("ep_1_1"));
+        Assert.Same(stage, CampaignStageExcelManager.Instance.getStagesInOneChapter("ep_1")[1]);
+    }
 }
