@@ -495,4 +495,35 @@ public class OperationsTests : IDisposable
         refresh.rollback(pd);
         Assert.False(pd.rouletteDictionary["wheel"].ContainsKey(0));
     }
+
+    [Fact]
+    public void AFailedHeroEnchantTriedAgainKeepsItsResult()
+    {
+        defs.ENCHANT_ROLL_COUNT = 1;
+        Use(HeroEnchantExcelManager.Instance, new HeroEnchantExcelEntity { heroId = 1, enchantId = 1,
+            enchantAttribute = { { AttributeType.PhysicalAttack, 1.5f } }, materialList = new List<ItemDBEntity> { new ItemDBEntity(Gold, 100) } });
+        var hero = new HeroDBEntity { heroId = 1 };
+        hero.enchantDic[1] = new HeroEnchantData { heroId = 1, enchantId = 1 };
+        hero.enchantDic[1].attributeDic[AttributeType.PhysicalAttack] = new EnchantDBEntity { type = AttributeType.PhysicalAttack };
+        pd.heroDictionary[1] = hero;
+        var enchant = new HeroEnchantGop(1, 1, false);
+        Assert.Equal(GameOPResultCode.ItemQuantityIsNotEnough, enchant.execute(pd));
+        Assert.Equal(GameOPResultCode.ItemQuantityIsNotEnough, enchant.execute(pd));
+        Assert.Empty(enchant.addValue);
+    }
+
+    [Fact]
+    public void ACampaignStageAddedAgainStaysInItsChapter()
+    {
+        // The chapter index holds just this stage too (the loaded one is given back).
+        FieldInfo index = typeof(CampaignStageExcelManager).GetField("stageTable", BindingFlags.NonPublic | BindingFlags.Instance);
+        object loaded = index.GetValue(CampaignStageExcelManager.Instance);
+        index.SetValue(CampaignStageExcelManager.Instance, new Dictionary<string, SortedDictionary<int, CampaignStageExcelEntity>>());
+        var stage = new CampaignStageExcelEntity { chapterId = "ep_1", stageId = 1 };
+        Use(CampaignStageExcelManager.Instance, stage);
+        cleanup.Add(() => index.SetValue(CampaignStageExcelManager.Instance, loaded));
+        CampaignStageExcelManager.Instance.AddDataByID(stage, stage.ID);
+        Assert.Same(stage, CampaignStageExcelManager.Instance.getStage("ep_1_1"));
+        Assert.Same(stage, CampaignStageExcelManager.Instance.getStagesInOneChapter("ep_1")[1]);
+    }
 }
