@@ -79,5 +79,11 @@ public class SweepCampaignStage_ClientRequest : ClientRequestBaseClass<SweepCamp
 
             base.receiveServerResponseCallBack(response);
         }
+        else
+        {
+            // The local op already took its cost: the server's copy is read back.
+            showGOPResultCode(response.resultCode);
+            handleResponseError();
+        }
     }
 }
