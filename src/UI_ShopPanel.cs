@@ -429,8 +429,8 @@ public class UI_ShopPanel : MultiUIPanelBase
 		var index = showID.IndexOf(m_nowMerchantID);		
 		bool hasCheck = false;
 		int delatPosition = isNext ? 1 : -1;
-		// Loops without end if no merchant passes validation, including the current one.
-		while (!hasCheck)
+		// One round at most: when no merchant passes validation, including the current one, none is given.
+		for (int step = 0; !hasCheck && step < showID.Count; step++)
 		{
 			// Adding Count keeps the value non-negative when moving back from index 0 (or from -1
 			// when the current id is not in the list).
