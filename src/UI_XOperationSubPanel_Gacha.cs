@@ -4,6 +4,7 @@ using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Entity;
 using System.Collections.Generic;
 using Dorvimex.Game.Factory;
+using Dorvimex.Game.Utilities;
 using UnityEngine;
 
 /// <summary>
@@ -84,6 +85,11 @@ public class UI_XOperationSubPanel_Gacha : UI_XOperationSubPanelBase
 
 	void onRecieveResponse(BuyGachaResponse response)
 	{
+        if (!response.result.IsGeneralSuccsess())
+        {
+            TextAlertSystem.Instance.Show(response.result);
+            return;
+        }
 
         // Removes the cost locally from the response so the shown balance matches without a
         // resync.
