@@ -1,6 +1,7 @@
 using System.Linq;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
+using Dorvimex.Game.XOperation;
 using UnityEngine;
 using Xunit;
 
@@ -66,6 +67,27 @@ public class ShopJobsTests
 			Assert.Equal("Not enough diamonds. Go to the payment page?", UI_YesOrNoPopUp.Instance.Content.text);
 			Assert.Equal(30, Diamonds(hall.ClientPlayer));
 			Assert.Equal(30, Diamonds(hall.ServerPlayer));
+		}
+	}
+
+	[Fact]
+	public void AnEventsDrawTheServerRefusesShowsWhyAndNoItems()
+	{
+		using (var hall = new Hall())
+		{
+			// An event's pool of the diamond summon, 100 diamonds a draw; 30 held.
+			hall.ClientPlayer.itemDictionary[DIAMOND].quantity = hall.ServerPlayer.itemDictionary[DIAMOND].quantity = 30;
+			var xop = new XOperationBase { generator_key = 900, strWorkingTimeJudger = "empty", strDisplayTimeJudger = "empty",
+				xOperationGenerator = new XOperationGenerator { opeationType = XOpeartionType.ExtraGacha, pic = "" } };
+			XOperation_GachaManager.Instance.byOperationTable[900] = new System.Collections.Generic.Dictionary<int, XOperation_Gacha> { { 1, new XOperation_Gacha { gachaName = "diamond_1" } } };
+			var panel = (UI_XOperationSubPanel_Gacha)UI_PrefabLoader.Build(typeof(UI_XOperationSubPanel_Gacha));
+			panel.setData(xop, null);
+			panel.GetComponentInChildren<XOperationGacha_SItem>().onClick();
+			hall.Frames(30);
+
+			Assert.Equal("Not enough items.", TextAlertSystem.Instance.txtMessage.text);
+			Assert.False(UI_GetItemPopUp.Instance != null && UI_GetItemPopUp.Instance.m_isShow);
+			Assert.Equal(30, Diamonds(hall.ClientPlayer));
 		}
 	}
 
@@ -346,6 +368,25 @@ public class ShopJobsTests
 			Assert.Equal(1, hall.ServerPlayer.merchantDictionary["basic"].refreshCount);
 			Assert.Equal(0, hall.ServerPlayer.merchantDictionary["basic"].itemTable[0].buyCount);
 			Assert.False(grid.GetChild(0).GetComponent<ShopPanel_SItem>().soldOutObj.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void TheNextShopWithNoShopOpenAfterTheDayTurnedKeepsTheShopShown()
+	{
+		using (var hall = new Hall())
+		{
+			UI_MainPagePanel.Instance.Shop_OnClick();
+			hall.Frames(5);
+			string title = UI_ShopPanel.Instance.ShopTitle.text;
+			// The day turns with the shop shown: its stock awaits the day's refresh, and the black market hasn't appeared.
+			foreach (MerchantItemDBEntity item in hall.ClientPlayer.merchantDictionary["basic"].itemTable.Values)
+			{
+				item.lastRefreshTime = item.lastRefreshTime.AddDays(-1);
+			}
+			Assert.True(System.Threading.Tasks.Task.Run(() => UI_ShopPanel.Instance.NextShop_OnClick()).Wait(5000));
+			hall.Frames(5);
+			Assert.Equal(title, UI_ShopPanel.Instance.ShopTitle.text);
 		}
 	}
 

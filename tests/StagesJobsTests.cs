@@ -97,6 +97,24 @@ public class StagesJobsTests
     }
 
     [Fact]
+    public void ASweepTheServerRefusesShowsWhyAndTakesTheServersCopyBack()
+    {
+        using (var hall = new Hall())
+        {
+            // The tickets were spent on another device: the server's copy holds none.
+            hall.ServerPlayer.itemDictionary[SWEEP_TICKET].quantity = 0;
+            UI_MainPagePanel.Instance.Campaign_OnClick();
+            openFirstChapter(hall);
+            openStage(hall, 1);
+            UI_StageInformationPanel.Instance.onClick_Sweep(1);
+            hall.Until(() => hall.ClientPlayer.getItemQuantity(SWEEP_TICKET) == 0);
+
+            Assert.Equal("Not enough sweep tickets.", TextAlertSystem.Instance.txtMessage.text);
+            Assert.Equal(hall.ServerPlayer.playerDBEntity.exp, hall.ClientPlayer.playerDBEntity.exp);
+        }
+    }
+
+    [Fact]
     public void TheSpecialEpisodesChapterShowsItsQuotaAndItsStageSweepsOnce()
     {
         using (var hall = new Hall())
